@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Lanbenex.UI.Widgets
+{
+    /// <summary>
+    /// Lays out one knob per stage and one fill bar between each pair of neighbouring knobs, so n
+    /// stages give n knobs and n-1 bars.
+    /// </summary>
+    public class StageProgressWidget : MonoBehaviour
+    {
+        public StageProgressWidgetFillBar fillBarSample;
+
+        public StageProgressWidgetKnob knobSample;
+
+        /// <summary>
+        /// Spacing between knobs. Knob j sits at x = -j * knobDistance, so the row runs leftwards
+        /// from the anchor.
+        /// </summary>
+        public float knobDistance;
+
+        public float fillBarSizeOffset;
+
+        public float knobAnimationDuration;
+
+        public float knobAnimationStartScale;
+
+        public float fillBarAnimationDuration;
+
+        private bool _isStagePassAnimationActive;
+
+        private List<StageProgressWidgetFillBar> _fillBars;
+
+        private List<StageProgressWidgetKnob> _knobs;
+
+        private Action _stagePassAnimationFinishCallback;
+
+        public int ActiveItemIndex { get; private set; }
+
+        public int TotalItemCount { get; private set; }
+
+        private StageProgressWidgetKnob ActiveItemKnob
+        {
+            get
+            {
+                // Returns null when the index is one past the last stage, which happens while the
+                // pass animation steps beyond the final knob.
+                if (ActiveItemIndex < 0 || ActiveItemIndex >= _knobs.Count)
+                {
+                    return null;
+                }
+                return _knobs[ActiveItemIndex];
+            }
+        }
+
+        private StageProgressWidgetFillBar ActiveItemFillBar
+        {
+            get
+            {
+                // There is one bar fewer than knobs, so the last active index has no bar and this
+                // yields null.
+                if (ActiveItemIndex < 0 || ActiveItemIndex >= _fillBars.Count)
+                {
+                    return null;
+                }
+                return _fillBars[ActiveItemIndex];
+            }
+        }
+
+        private void Awake()
+        {
+            // The samples are only templates for Instantiate. Hiding them keeps them out of the
+            // visible row, and clones start hidden until InitializeUIElements shows them.
+            fillBarSample.gameObject.SetActive(value: false);
+            knobSample.gameObject.SetActive(value: false);
+            _fillBars = new List<StageProgressWidgetFillBar>();
+            _knobs = new List<StageProgressWidgetKnob>();
+        }
+
+        /// <summary>
+        /// Gives every stage the sample knob's current icon. For example, itemCount 4 gives four
+        /// copies of that sprite.
+        /// </summary>
+        public void Initialize(int itemCount, int activeItemIndex)
+        {
+            Sprite[] array = new Sprite[itemCount];
+            Sprite iconSprite = knobSample.iconImage.sprite;
+            for (int i = 0; i < itemCount; i++)
+            {
+                array[i] = iconSprite;
+            }
+            Initialize(array, activeItemIndex);
+        }
+
+        public void Initialize(Sprite[] itemIcons, int activeItemIndex)
+        {
+            // An empty or null icon set, or an active index outside [0, count), leaves the widget
+            // unchanged with no error.
+            if (itemIcons == null || itemIcons.Length <= 0)
+            {
+                return;
+            }
+            int num = itemIcons.Length;
+            if (activeItemIndex < 0 || activeItemIndex >= num)
+            {
+                return;
+            }
+            TotalItemCount = num;
+            ActiveItemIndex = activeItemIndex;
+
+            // Each call adds new knobs and bars to the lists without removing earlier ones, so a
+            // second Initialize adds to the row.
+            CreateUIElements(itemIcons.Length);
+            InitializeLayout(itemIcons.Length);
+            InitializeUIElements(itemIcons.Length, activeItemIndex);
+            _isStagePassAnimationActive = false;
+            _stagePassAnimationFinishCallback = null;
+            for (int i = 0; i < itemIcons.Length; i++)
+            {
+                SetItemIcon(i, itemIcons[i]);
+            }
+        }
+
+        /// <summary>
+        /// itemIndex must be in [0, knob count). There is no range check here.
+        /// </summary>
+        public void SetItemIcon(int itemIndex, Sprite itemIcon)
+        {
+            _knobs[itemIndex].iconImage.sprite = itemIcon;
+        }
+
+        private void CreateUIElements(int itemCount)
+        {
+            for (int i = 0; i < itemCount; i++)
+            {
+                StageProgressWidgetKnob item = UnityEngine.Object.Instantiate(knobSample, base.transform);
+                _knobs.Add(item);
+            }
+            for (int j = 0; j < itemCount - 1; j++)
+            {
+                StageProgressWidgetFillBar item2 = UnityEngine.Object.Instantiate(fillBarSample, base.transform);
+                _fillBars.Add(item2);
+            }
+        }
+
+        private void InitializeLayout(int itemCount)
+        {
+            RectTransform rectTransform = (RectTransform)fillBarSample.transform;
+            RectTransform rectTransform2 = (RectTransform)base.transform;
+            // Every bar gets the same width, the container width less two knob distances, and the
+            // sample bar's height. All bars are placed at the origin, not between their knobs.
+            float x = rectTransform2.rect.width - knobDistance * 2f;
+            float y = rectTransform.rect.height;
+            Vector2 sizeDelta = new Vector2(x, y);
+            for (int i = 0; i < _fillBars.Count; i++)
+            {
+                StageProgressWidgetFillBar stageProgressWidgetFillBar = _fillBars[i];
+                RectTransform obj = (RectTransform)stageProgressWidgetFillBar.transform;
+                obj.anchoredPosition = Vector2.zero;
+                obj.sizeDelta = sizeDelta;
+                obj.eulerAngles = Vector3.zero;
+            }
+            RectTransform rectTransform3 = (RectTransform)knobSample.transform;
+            for (int j = 0; j < _knobs.Count; j++)
+            {
+                StageProgressWidgetKnob stageProgressWidgetKnob = _knobs[j];
+                RectTransform obj2 = (RectTransform)stageProgressWidgetKnob.transform;
+                obj2.anchoredPosition = new Vector2(knobDistance * (float)(-j), 0f);
+                obj2.sizeDelta = rectTransform3.sizeDelta;
+                obj2.eulerAngles = Vector3.zero;
+            }
+        }
+
+        private void InitializeUIElements(int itemCount, int activeItemIndex)
+        {
+            for (int i = 0; i < _knobs.Count; i++)
+            {
+                StageProgressWidgetKnob stageProgressWidgetKnob = _knobs[i];
+                bool isActive = i == activeItemIndex;
+                // Stages before the active one count as passed. Bars before the active index start
+                // full, matching the knobs they join.
+                bool isChecked = i < activeItemIndex;
+                stageProgressWidgetKnob.Initialize(isActive, isChecked, knobAnimationDuration, knobAnimationStartScale);
+                stageProgressWidgetKnob.gameObject.SetActive(value: true);
+                if (i == activeItemIndex)
+                {
+                    stageProgressWidgetKnob.SetAsActiveItem();
+                }
+            }
+            for (int j = 0; j < _fillBars.Count; j++)
+            {
+                StageProgressWidgetFillBar stageProgressWidgetFillBar = _fillBars[j];
+                bool isFilled = j < activeItemIndex;
+                stageProgressWidgetFillBar.Initialize(isFilled, fillBarAnimationDuration);
+                stageProgressWidgetFillBar.gameObject.SetActive(value: true);
+            }
+        }
+
+        /// <summary>
+        /// Starts a chain. Each knob's finish callback advances to the next stage, so the chain
+        /// keeps stepping forward until the index reaches TotalItemCount.
+        /// </summary>
+        public void PlayStagePassAnimation(Action finishCallback = null)
+        {
+            _isStagePassAnimationActive = true;
+            _stagePassAnimationFinishCallback = finishCallback;
+            // Called directly so the first step happens now. That step increments ActiveItemIndex
+            // before any animation plays.
+            KnobStagePassAnimationFinished();
+        }
+
+        private void KnobStagePassAnimationFinished()
+        {
+            if (!_isStagePassAnimationActive)
+            {
+                return;
+            }
+            ActiveItemIndex++;
+            // After the last stage the flag and callback are cleared before the callback runs. A
+            // callback that starts a new pass therefore is not wiped out.
+            if (ActiveItemIndex == TotalItemCount)
+            {
+                Action stagePassAnimationFinishCallback = _stagePassAnimationFinishCallback;
+                _isStagePassAnimationActive = false;
+                _stagePassAnimationFinishCallback = null;
+                if (stagePassAnimationFinishCallback != null)
+                {
+                    stagePassAnimationFinishCallback();
+                }
+            }
+            else
+            {
+                StageProgressWidgetKnob activeItemKnob = ActiveItemKnob;
+                if (activeItemKnob != null)
+                {
+                    activeItemKnob.SetAsActiveItem();
+                    activeItemKnob.PlayStagePassAnimation(KnobStagePassAnimationFinished);
+                }
+                StageProgressWidgetFillBar activeItemFillBar = ActiveItemFillBar;
+                if (activeItemFillBar != null)
+                {
+                    // Bar completion does not drive the chain. Only the knob callback advances it,
+                    // so the bar and knob durations can differ freely.
+                    activeItemFillBar.PlayStagePassAnimation(FillBarStagePassAnimationFinished);
+                }
+            }
+        }
+
+        private void FillBarStagePassAnimationFinished()
+        {
+        }
+    }
+}

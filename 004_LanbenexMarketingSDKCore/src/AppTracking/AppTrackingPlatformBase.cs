@@ -1,0 +1,60 @@
+using System;
+
+namespace Lanbenex.MarketingSDK.Core.AppTracking
+{
+  /// <summary>
+  /// Contract every app-tracking adapter fulfils; the manager talks to platforms only through these
+  /// members.
+  /// </summary>
+  public abstract class AppTrackingPlatformBase
+  {
+    #region Properties
+
+    /// <summary>
+    /// Only subclasses may set this, so outside code cannot mark a platform ready before it has
+    /// done so itself.
+    /// </summary>
+    public bool IsInitialized { get; protected set; } = false;
+
+    /// <summary>
+    /// Null until assigned by the base class; subclasses should not assume it is set before
+    /// initialization.
+    /// </summary>
+    protected UnityEngine.MonoBehaviour MonoHandler { get; private set; } = null;
+
+    /// <summary>
+    /// Null until assigned by the base class, like MonoHandler.
+    /// </summary>
+    protected Settings Settings { get; private set; } = null;
+
+    #endregion
+
+    #region API Methods
+
+    /// <summary>
+    /// Takes the current consent flag so a platform can start in the correct sharing mode.
+    /// </summary>
+    public abstract void Initialize(bool dataSharable);
+
+    public abstract void DataSharableChanged(bool dataSharable);
+
+    public abstract void TrackEvent(string eventKey);
+
+    /// <summary>
+    /// Receives the integer form of the conversion value, not the float exposed by the manager.
+    /// </summary>
+    public abstract void UpdateConversionValue(int conversionValue);
+
+    /// <summary>
+    /// The result arrives through the callback, so it may come later than the call returns.
+    /// </summary>
+    public abstract void ShowATTDialogOrGetStatus(Action<ATTStatus> callback);
+
+    /// <summary>
+    /// Synchronous counterpart of ShowATTDialogOrGetStatus; it never shows a dialog.
+    /// </summary>
+    public abstract ATTStatus GetATTStatus();
+
+    #endregion
+  }
+}

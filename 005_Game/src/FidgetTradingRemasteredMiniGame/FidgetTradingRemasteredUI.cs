@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DG.Tweening;
+using MoreMountains.NiceVibrations;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace FidgetTradingRemasteredMiniGame
+{
+	// Token: 0x020003B3 RID: 947
+	public class FidgetTradingRemasteredUI : BaseMiniGameUI
+	{
+		// Token: 0x06001CFF RID: 7423 RVA: 0x000F702F File Offset: 0x000F542F
+		private void Awake()
+		{
+			// Resting Y of the info text; the bounce animation offsets from it and returns to it.
+			this._infoTextCenterY = this.infoTextTransform.anchoredPosition.y;
+		}
+
+		// Token: 0x06001D00 RID: 7424 RVA: 0x000F7064 File Offset: 0x000F5464
+		protected override void OnStartMiniGame(BaseMiniGame miniGame)
+		{
+			this._miniGame = (FidgetTradingRemasteredMiniGame)miniGame;
+			CanvasGroupExtensions.DoFade(this.itemAreaContainer, 1f, 0.5f);
+			CanvasGroupExtensions.DoFade(this.uiContainer, 1f, 0.5f);
+			CanvasGroupExtensions.DoFade(this.optionUndealedButtonContainer, 1f, 0.5f);
+			this.optionUndealedButtonContainer.transform.DOLocalMoveY(0f, 0.5f, false).SetEase(Ease.Linear);
+			this._miniGame.OnDealQualityUpdate += this.MiniGame_OnDealQualityUpdate;
+			this._miniGame.MainPlayerController.OnInventoryUpdate += this.MainPlayerController_OnInventoryUpdate;
+			// Each thrown object reopens raycasts on the item container; a click closes them at
+			// ThrowItemButton_OnClick.
+			this._miniGame.MainPlayerController.OnObjectThrown += delegate
+			{
+				this.throwItemContainer.blocksRaycasts = false;
+			};
+			// Initialize ignores repeat calls, so the lists passed here take effect only on the
+			// first start.
+			this._miniGame.MainPlayerController.Initialize(this._miniGame.MainPlayerThrowObjects.ToArray());
+			this._miniGame.OtherSidePlayerController.Initialize(this._miniGame.OtherSidePlayerThrowObjects.ToArray());
+			// The buttons are re-enabled when the main player's turn ends; hitting an action
+			// button disables them.
+			this._miniGame.MainPlayerController.OnTurnComplete += delegate(FidgetTradingAction chosenAction)
+			{
+				this.StartInfoTextAnimation();
+				this.SetButtonsInteractable(true);
+			};
+			this._miniGame.OtherSidePlayerController.OnTurnComplete += delegate(FidgetTradingAction chosenAction)
+			{
+				this.StartInfoTextAnimation();
+			};
+			this._miniGame.MainPlayerController.OnHandHitActionButton += delegate(FidgetTradingActionButton actionButton)
+			{
+				this.SetButtonsInteractable(false);
+			};
+			// Passing true includes inactive children, so hidden buttons are configured too.
+			this._throwItemButtons = this.throwItemContainer.GetComponentsInChildren<ThrowItemButton>(true);
+			for (int i = 0; i < this._throwItemButtons.Length; i++)
+			{
+				ThrowItemButton itemButton = this._throwItemButtons[i];
+				// Only buttons whose object is in the main player's list get a count of 1 and
+				// accept taps; the rest are shown empty and disabled.
+				if (this._miniGame.MainPlayerController.ThrowObjectList.Any((ThrowObject p) => p == itemButton.throwObject))
+				{
+					itemButton.SetItemCount(1);
+					itemButton.SetInteractable(true, true);
+					itemButton.OnClick += delegate
+					{
+						// Resetting scale and rotation first keeps repeated taps from stacking
+						// punch and shake offsets.
+						itemButton.transform.localScale = Vector3.one;
+						itemButton.transform.localRotation = Quaternion.identity;
+						itemButton.transform.DOPunchPosition(Vector2.up * 45f, 0.5f, 10, 5f, false).SetLink(itemButton.gameObject);
+						itemButton.transform.DOShakeRotation(0.5f, itemButton.transform.forward * 15f, 10, 90f, false).SetLink(itemButton.gameObject);
+						this.ThrowItemButton_OnClick(itemButton.throwObject);
+					};
+				}
+				else
+				{
+					itemButton.SetItemCount(0);
+					itemButton.SetInteractable(false, false);
+				}
+			}
+			// The resting Y is read again in case the layout moved since Awake.
+			this._infoTextCenterY = this.infoTextTransform.anchoredPosition.y;
+			this.StartInfoTextAnimation();
+		}
+
+		// Token: 0x06001D01 RID: 7425 RVA: 0x000F714C File Offset: 0x000F554C
+		protected override void OnFinishGame(BaseMiniGame miniGame)
+		{
+			CanvasGroupExtensions.DoFade(this.uiContainer, 0f, 0.5f);
+			CanvasGroupExtensions.DoFade(this.optionUndealedButtonContainer, 0f, 0.5f);
+			// Guards the case where the game finishes without OnStartMiniGame having run.
+			if (this._miniGame != null)
+			{
+				this._miniGame.OnDealQualityUpdate -= this.MiniGame_OnDealQualityUpdate;
+				this._miniGame.MainPlayerController.OnInventoryUpdate -= this.MainPlayerController_OnInventoryUpdate;
+			}
+		}
+
+		// Token: 0x06001D02 RID: 7426 RVA: 0x000F71C0 File Offset: 0x000F55C0
+		private void StartInfoTextAnimation()
+		{
+			// Bounce: up 25 over 0.25 s, down to −40 over 0.1 s, back to centre over 0.15 s, 0.5 s
+			// in all. Once the game is completed it stops after the first step, leaving the text
+			// 25 above centre.
+			this.infoTextTransform.DOAnchorPosY(this._infoTextCenterY + 25f, 0.25f, false).SetEase(Ease.Linear).OnComplete(delegate()
+			{
+				if (this._miniGame.IsGameCompleted)
+				{
+					return;
+				}
+				this.infoTextTransform.DOAnchorPosY(this._infoTextCenterY - 40f, 0.1f, false).SetEase(Ease.OutQuint).OnComplete(delegate()
+				{
+					this.infoTextTransform.DOAnchorPosY(this._infoTextCenterY, 0.15f, false).SetEase(Ease.Linear);
+				});
+			});
+		}
+
+		// Token: 0x06001D03 RID: 7427 RVA: 0x000F7260 File Offset: 0x000F5660
+		private void LateUpdate()
+		{
+			if (this._miniGame != null)
+			{
+				FidgetTradingRemasteredMiniGame.SubRound activeSubRound = this._miniGame.GetActiveSubRound();
+				float subRoundRate = this._miniGame.GetSubRoundRate(activeSubRound);
+				// Truncates rather than rounds: a rate of 0.734 shows "%73".
+				this.percentText.text = "%" + ((int)(subRoundRate * 100f)).ToString();
+				// Fill only rises, at 0.5 per second. It may overshoot the rate by one frame's
+				// step.
+				if (this.progressBatImage.fillAmount < subRoundRate)
+				{
+					this.progressBatImage.fillAmount += Time.deltaTime * 0.5f;
+				}
+				this.infoText.text = activeSubRound.RoundTitle;
+				if (activeSubRound.RoundType == FidgetTradingRemasteredMiniGame.SubRoundType.Match)
+				{
+					// The arrow drains 0.5 per second during Match; Image clamps fillAmount to
+					// 0..1.
+					this.progressArrowImage.fillAmount -= Time.deltaTime * 0.5f;
+				}
+			}
+		}
+
+		// Token: 0x06001D04 RID: 7428 RVA: 0x000F730C File Offset: 0x000F570C
+		private void MiniGame_OnDealQualityUpdate(float dealQuality)
+		{
+			this.dealQualityBar.SetTargetDealQuality(dealQuality);
+		}
+
+		// Token: 0x06001D05 RID: 7429 RVA: 0x000F731A File Offset: 0x000F571A
+		private void MainPlayerController_OnInventoryUpdate()
+		{
+			// An empty inventory dims the item area to 0.25 instead of hiding it.
+			CanvasGroupExtensions.DoFade(this.itemAreaContainer, this._miniGame.MainPlayerThrowObjects.Count <= 0 ? 0.25f : 1f, 0.5f);
+		}
+
+		// Token: 0x06001D06 RID: 7430 RVA: 0x000F7350 File Offset: 0x000F5750
+		private void ThrowItemButton_OnClick(ThrowObject throwObject)
+		{
+			// The turn starts before the object leaves the list, using the other side's current
+			// action and the current deal quality.
+			this._miniGame.MainPlayerController.SetTurn(this._miniGame.OtherSidePlayerController.GetSideAction(), this._miniGame.DealQuality);
+			this._miniGame.MainPlayerThrowObjects.Remove(throwObject);
+			this.throwItemContainer.blocksRaycasts = true;
+			// Round types without a case here give no haptic.
+			switch (this._miniGame.GetActiveSubRound().RoundType)
+			{
+			case FidgetTradingRemasteredMiniGame.SubRoundType.BeforeDeal:
+				MMVibrationManager.Haptic(HapticTypes.Selection, false);
+				break;
+			case FidgetTradingRemasteredMiniGame.SubRoundType.Deal:
+				MMVibrationManager.Haptic(HapticTypes.LightImpact, false);
+				break;
+			case FidgetTradingRemasteredMiniGame.SubRoundType.Match:
+				MMVibrationManager.Haptic(HapticTypes.Warning, false);
+				break;
+			}
+		}
+
+		// Token: 0x04002061 RID: 8289
+		[Header("References")]
+		public CanvasGroup throwItemContainer;
+
+		// Token: 0x04002062 RID: 8290
+		public DealQualityBar dealQualityBar;
+
+		// Token: 0x04002063 RID: 8291
+		public RectTransform infoTextTransform;
+
+		// Token: 0x04002064 RID: 8292
+		private ThrowItemButton[] _throwItemButtons;
+
+		// Token: 0x04002065 RID: 8293
+		private Sequence[] _throwItemButtonSequences;
+
+		// Token: 0x04002066 RID: 8294
+		private FidgetTradingRemasteredMiniGame _miniGame;
+
+		// Token: 0x04002067 RID: 8295
+		private float _infoTextCenterY;
+	}
+}

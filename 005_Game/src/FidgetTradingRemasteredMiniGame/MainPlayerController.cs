@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Articy.TheGodfatherOfIdle;
+using DG.Tweening;
+using ZalnoRo.Sdk.GameAnalytics;
+using ZalnoRo.Sdk.RemoteConfig;
+using ZalnoRo.Sdk.RunAnalytics;
+using ScriptableObjectDefinitions;
+using SRDebugger.Services;
+using TMPro;
+using UnityEngine;
+
+namespace FidgetTradingRemasteredMiniGame
+{
+	public class MainPlayerController : PlayerControllerBase
+	{
+		public ThrowObject[] Inventory { get; private set; }
+
+		public event Action OnInventoryUpdate;
+
+		/// <summary>
+		/// The inventory always holds 12 objects. The first pass is replaced by a second pass built
+		/// in shuffled order.
+		/// </summary>
+		protected override void OnInitialize()
+		{
+			List<ThrowObject> list = new List<ThrowObject>();
+			for (int i = 0; i < 12; i++)
+			{
+				list.Add(this.TakableObjectFactory(new int?(i), false));
+			}
+			this.Inventory = list.ToArray();
+			this._shuffledObjectIndexes = new int[12];
+			for (int num = 0; num < 12; num++)
+			{
+				this._shuffledObjectIndexes[num] = num;
+			}
+			// Fisher-Yates shuffle. The integer Random.Range excludes its maximum, so num + 1 lets
+			// an index stay in place.
+			for (int num = 11; num > 0; num--)
+			{
+				this._shufflePinIndex = UnityEngine.Random.Range(0, num + 1);
+				int num2 = this._shuffledObjectIndexes[num];
+				this._shuffledObjectIndexes[num] = this._shuffledObjectIndexes[this._shufflePinIndex];
+				this._shuffledObjectIndexes[this._shufflePinIndex] = num2;
+			}
+			// The pin served as scratch during the shuffle and must start at the first shuffled
+			// slot.
+			this._shufflePinIndex = 0;
+			List<ThrowObject> list2 = new List<ThrowObject>();
+			for (int k = 0; k < 12; k++)
+			{
+				list2.Add(this.TakableObjectFactory(new int?(this._shuffledObjectIndexes[k]), true));
+			}
+			this.Inventory = list2.ToArray();
+		}
+
+		protected override void OnSetTurn(FidgetTradingAction otherSideAction, float dealQuality)
+		{
+			this.denyButton.SetDealQualityOpinion(otherSideAction, dealQuality);
+		}
+
+		private void DenyButtonClicked()
+		{
+			this.DenyButtonClicked(true);
+		}
+
+		private void MoreButtonClicked()
+		{
+			this.DenyButtonClicked(false);
+			this.mfgtMoretext.gameObject.SetActive(true);
+		}
+
+		private void TradeButtonClicked()
+		{
+			// MiniGameController must be a FidgetTradingRemasteredMiniGame, or the next line
+			// throws.
+			FidgetTradingRemasteredMiniGame fidgetTradingRemasteredMiniGame = base.MiniGameController as FidgetTradingRemasteredMiniGame;
+			// Clicks outside the player's turn are ignored.
+			bool flag = fidgetTradingRemasteredMiniGame.TurnState != FidgetTradingTurnState.MainPlayerTurn;
+			if (!flag)
+			{
+				// Outside the tutorial and in Phase17, Trade is logged. Phases 19 to 22 log
+				// nothing, and other tutorial phases log Throw.
+				bool flag2 = base.TutorialMiniGamePhase != ETutorialMiniGamePhase.NotInTutorial;
+				if (flag2)
+				{
+					bool flag3 = base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase17;
+					if (flag3)
+					{
+						bool flag4 = base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase19 && base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase20 && base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase21 && base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase22;
+						if (flag4)
+						{
+							RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Throw.Throw();
+						}
+					}
+					else
+					{
+						RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Trade.Trade();
+					}
+				}
+				else
+				{
+					RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Trade.Trade();
+				}
+				this.OnTurnComplete(FidgetTradingAction.Trade, this.handController.CurrentAction.PerfectActionCount);
+			}
+		}
+
+		public void ThrowFromInventory(ThrowObject throwObject)
+		{
+			// After a VimOfJealousy throw, ordinary throws stop being logged.
+			bool flag = throwObject.ThrowObjectType == ThrowObjectType.VimOfJealousy;
+			if (flag)
+			{
+				RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Jealousy.Jealousy((float)base.OverallPerfectStreak);
+				base.VimOfJealousyThrown = true;
+			}
+			else
+			{
+				bool flag2 = !base.VimOfJealousyThrown;
+				if (flag2)
+				{
+					RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Throw.Throw();
+				}
+			}
+			// Only the first inventory object of the same type is launched.
+			foreach (ThrowObject throwObject2 in this.Inventory)
+			{
+				bool flag3 = throwObject2.ThrowObjectType == throwObject.ThrowObjectType;
+				if (flag3)
+				{
+					throwObject2.StartFlying();
+					break;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Starting at the pin, this walks the shuffled order past used-up objects and wraps at 12.
+		/// The pin stays on the object it returns, so repeated calls give the same object until it
+		/// is used up. It checks at most 12 slots, then returns null.
+		/// </summary>
+		private ThrowObject GetNextShuffledObject()
+		{
+			for (int attempt = 0; attempt < 12; attempt++)
+			{
+				ThrowObject throwObject = this.Inventory[this._shuffledObjectIndexes[this._shufflePinIndex]];
+				bool flag2 = !throwObject.UsedUp;
+				if (flag2)
+				{
+					return throwObject;
+				}
+				this._shufflePinIndex++;
+				bool flag3 = this._shufflePinIndex >= 12;
+				if (flag3)
+				{
+					this._shufflePinIndex = 0;
+				}
+				// Raised once for each used-up object skipped.
+				this.OnInventoryUpdate?.Invoke();
+			}
+			return null;
+		}
+
+		private int[] _shuffledObjectIndexes;
+
+		private int _shufflePinIndex;
+	}
+}

@@ -1,0 +1,114 @@
+using System.Collections;
+using Articy.TheGodfatherOfIdle;
+using DG.Tweening;
+using ZalnoRo.Sdk.RemoteConfig;
+using UnityEngine;
+
+namespace FidgetTradingRemasteredMiniGame
+{
+	public class OpponentController : PlayerControllerBase
+	{
+		private const int MinTradeActionTurnCount = 2;
+
+		private const int MaxTradeActionTurnCount = 3;
+
+		private const int MinDenyActionTurnCount = 4;
+
+		private const int MaxDenyActionTurnCount = 5;
+
+		private int _tradeActionTurnCount;
+
+		private int _denyActionTurnCount;
+
+		private float tradeQualityThreshold;
+
+		private float denyQualityThreshold;
+
+		private int safeTurnCount;
+
+		private int enoughTurnCount;
+
+		protected override void OnInitialize()
+		{
+			// Twelve objects are created without an index and launched at once.
+			for (int i = 0; i < 12; i++)
+			{
+				ThrowObject throwObject = this.TakableObjectFactory(null, false);
+				throwObject.StartFlying();
+			}
+		}
+
+		protected override void OnSetTurn(FidgetTradingAction otherSideAction, float dealQuality)
+		{
+			// The checks run in a fixed order. Trade goes first, then deny, and both press at
+			// once. Only the fallback waits 1.5 to 2.4 seconds.
+			bool flag = dealQuality >= this.tradeQualityThreshold && this._tradeActionTurnCount >= 2;
+			if (flag)
+			{
+				this.PlayHandButtonClick(this.tradeButton);
+			}
+			else
+			{
+				bool flag2 = dealQuality >= this.denyQualityThreshold && this._denyActionTurnCount >= this.safeTurnCount;
+				if (flag2)
+				{
+					this.PlayHandButtonClick(this.denyButton);
+				}
+				else
+				{
+					// After three or more trade turns at a good score, the fallback always denies.
+					// Otherwise it has a 50% chance to deny.
+					bool flag3 = Random.Range(0f, 1f) < 0.5f || (dealQuality >= this.tradeQualityThreshold && this._tradeActionTurnCount >= 3);
+					if (flag3)
+					{
+						base.StartCoroutine(this.DelayedPlayHandButtonClick(FidgetTradingAction.Deny, Random.Range(1.5f, 2f)));
+					}
+					else
+					{
+						base.StartCoroutine(this.DelayedPlayHandButtonClick(FidgetTradingAction.Trade, Random.Range(1.5f, 2.4f)));
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Only Trade and Deny are valid actions.
+		/// </summary>
+		private IEnumerator DelayedPlayHandButtonClick(FidgetTradingAction action, float delay)
+		{
+			yield return new WaitForSeconds(delay);
+			bool flag = action == FidgetTradingAction.Trade;
+			if (flag)
+			{
+				this.PlayHandButtonClick(this.tradeButton);
+			}
+			else
+			{
+				bool flag2 = action == FidgetTradingAction.Deny;
+				if (flag2)
+				{
+					this.PlayHandButtonClick(this.denyButton);
+				}
+				else
+				{
+					global::UnityEngine.Debug.LogError("Unexpected action");
+				}
+			}
+			yield break;
+		}
+
+		private IEnumerator DelayedThrowObjectToBoard(ThrowObject throwObject, float delay)
+		{
+			yield return new WaitForSeconds(delay);
+			throwObject.StartFlying();
+			yield break;
+		}
+
+		private enum DealQualityOpinion
+		{
+			Good,
+			Neutral,
+			Bad
+		}
+	}
+}

@@ -1,0 +1,190 @@
+using System;
+using UnityEngine;
+using DG.Tweening;
+
+namespace Game.MiniGame.CradleRocking
+{
+	public class CradleRockingMiniGame : BaseMiniGame
+	{
+		[Header("References")]
+		[SerializeField] public Transform cradleRotationPoint;
+		[SerializeField] public Transform tutorialHandPoint;
+		[SerializeField] public RockingZones rockingZones;
+		[SerializeField] public Animator babyAnimator;
+		[SerializeField] public CradleRockingCamera minigameCamera;
+		[SerializeField] public ParticleSystem sleepingParticle;
+		[SerializeField] public ParticleSystem[] cryingParticles;
+		[SerializeField] public float barSpeed;
+		
+
+		public event Action<float> OnProgressChanged;
+		public event Action OnHoldingButton;
+		public event Action OnReleasedButton;
+
+		private static readonly int BabyStateBlend = Animator.StringToHash("babyStateBlend");
+
+		private RockingZones.State _currentZone;
+
+		private Sequence _cradleSequence;
+		private Tween _cradleShakeTween;
+		private Tween _cradleNormalizationTween;
+
+		private float _progress;
+		private bool _canRockCradle;
+		private bool _finishedMiniGame;
+		private bool _isNormalized;
+		private int _lastProgress;
+		private int _lastVibrationProgress;
+
+		protected override void OnMiniGameStart()
+		{
+			base.OnMiniGameStart();
+
+			rockingZones.OnChangedZone += RockingZones_OnChangedZone;
+			_currentZone = RockingZones.State.Neutral;
+		}
+
+		private void Update()
+		{
+			if (IsCompleted || IsWaitingForEnd) return;
+			if (_finishedMiniGame) return;
+
+			if (Application.isMobilePlatform)
+			{
+				if (Input.touchCount == 0)
+			{
+					_canRockCradle = false;
+					return;
+				}	
+				
+				var touch0 = Input.GetTouch(0);
+				if (touch0.phase == TouchPhase.Began)
+				{
+#if !UNITY_EDITOR
+					if (Physics.Raycast(minigameCamera.GetComponent<Camera>().ScreenPointToRay(touch0.position), out RaycastHit hit200, 100f))
+					{
+						Debug.LogError(hit200.collider.name);
+					}
+#endif
+				
+					var ray = minigameCamera.GetComponent<Camera>().ScreenPointToRay(touch0.position);
+					Debug.DrawRay(ray.origin, ray.direction*200, Color.green, 100f);
+					if (Physics.Raycast(ray, out var hit,100f, LayerMask.GetMask("Crib")))
+					{
+						Debug.LogError("clicked" + hit.collider.name);
+						OnHoldingButton?.Invoke();
+						_canRockCradle = true;
+					}
+					else
+					{
+						OnReleasedButton?.Invoke();
+						_canRockCradle = false;
+					}
+				}
+				else
+				{
+					OnHoldingButton?.Invoke();
+				}
+				
+				if (!_canRockCradle) return;
+				if (touch0.phase == TouchPhase.Ended)
+                {
+                    _canRockCradle = false;
+                }
+			}
+			else
+			{
+				if (Input.GetMouseButtonDown(0))
+				{
+					if (Physics.Raycast(minigameCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out RaycastHit hit200, 100f))
+					{
+						Debug.LogError(hit200.collider.name);
+					}
+					
+					var ray = minigameCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+					Debug.DrawRay(ray.origin, ray.direction*200, Color.green, 100f);
+					if (Physics.Raycast(ray, out var hit,100f, LayerMask.GetMask("Crib")))
+					{
+						Debug.LogError("clicked" + hit.collider.name);
+						OnHoldingButton?.Invoke();
+						_canRockCradle = true;
+					}
+					else
+					{
+						OnReleasedButton?.Invoke();
+						_canRockCradle = false;
+					}
+				}
+				else
+				{
+					if (_canRockCradle) OnHoldingButton?.Invoke();
+				}
+				
+				if (!_canRockCradle) return;
+				if (Input.GetMouseButtonUp(0))
+				{
+					_canRockCradle = false;
+				}
+			}
+		}
+
+		private void RockingZones_OnChangedZone(RockingZones.State state)
+		{
+
+			_currentZone = state;
+		}
+
+		public void RockTheCradle(float multiplier)
+		{
+			if (_finishedMiniGame) return;
+			if (_currentZone is RockingZones.State.Neutral or RockingZones.State.No) return;
+			if (Math.Abs(multiplier) > 1f) return;
+			ShakeCradle(multiplier);
+		}
+
+		private void ShakeCradle(float multiplier)
+		{
+			_isNormalized = false;
+			cradleRotationPoint.rotation = Quaternion.Euler(new Vector3(10f*multiplier,0f,-20f));
+			IncreaseProgress();
+		}
+
+		private void NormalizeCradle()
+		{
+			if (_finishedMiniGame) return;
+			_isNormalized = true;
+			cradleRotationPoint.rotation = Quaternion.Euler(new Vector3(10f,0f,-20f));
+		}
+
+		private void IncreaseProgress()
+		{
+			var val = barSpeed * 0.3f;
+			_progress += val;
+			
+
+			if (_progress >= 100)
+			{
+				_progress = 99;
+				_finishedMiniGame = true;
+				_eventHandler.TriggerEvent($"{TutorialMethods.HideHand}{sequence.order}");
+				_eventHandler.TriggerEvent("BABY_SLEEP");
+				_eventHandler.TriggerEvent("HIDE_HAND");
+				KillTweens();
+				OnGameFinished?.Invoke();
+			}
+		}
+
+		private void KillTweens()
+		{
+			_cradleShakeTween?.Kill();
+			_cradleNormalizationTween?.Kill();
+
+			_cradleSequence?.Kill();
+		}
+
+		private void OnDestroy()
+		{
+			KillTweens();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+public static class PlayerPrefKeys
+{
+    /// <summary>
+    /// Changing this key string loses any value already saved under the old key.
+    /// </summary>
+    public const string IsVibrationEnabled = "IsVibrationEnabled";
+}

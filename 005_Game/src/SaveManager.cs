@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class SaveManager
+{
+    private const string SaveDataId = "SaveData";
+
+    public bool IsNotLoadedEver { get; private set; }
+
+    public void LoadData(GameData gameData)
+    {
+        // On first run, flag it and write the current defaults so the key exists on the next load.
+        if (!PlayerPrefs.HasKey("SaveData"))
+        {
+            this.IsNotLoadedEver = true;
+            this.WriteAtPlayerPrefs(gameData.SaveData);
+            return;
+        }
+        string json = PlayerPrefs.GetString("SaveData");
+        // Fills the existing SaveData object in place. Fields missing from the stored JSON keep
+        // their current values.
+        JsonUtility.FromJsonOverwrite(json, gameData.SaveData);
+    }
+
+    public void SaveData(GameData gameData)
+    {
+        this.WriteAtPlayerPrefs(gameData.SaveData);
+    }
+
+    private void WriteAtPlayerPrefs(SaveData saveData)
+    {
+        string value = JsonUtility.ToJson(saveData);
+        PlayerPrefs.SetString("SaveData", value);
+    }
+
+    public void ResetSaveData()
+    {
+        PlayerPrefs.DeleteKey("SaveData");
+    }
+}

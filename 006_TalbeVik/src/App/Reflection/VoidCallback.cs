@@ -1,0 +1,7 @@
+namespace App.Reflection
+{
+    /// <summary>
+    /// Callback with no arguments and no result.
+    /// </summary>
+    internal delegate void VoidCallback();
+}
