@@ -54,7 +54,9 @@ public abstract class BaseMiniGame : MonoBehaviour
 		OnMiniGameStarted?.Invoke(this);
 	}
 
-	protected abstract void OnMiniGameStart();
+	protected virtual void OnMiniGameStart()
+	{
+	}
 
 	/// <summary>
 	/// Runs on unscaled time, so the delay also passes while the game is paused with timeScale 0.

@@ -53,10 +53,11 @@ public class DynamicSettings: MonoBehaviour
 	{
 		get
 		{
-			return TestResult.None;
+			return (TestResult)PlayerPrefs.GetInt(PlayerPrefKeys.DynamicSettingsTestResult, (int)TestResult.None);
 		}
 		set
 		{
+			PlayerPrefs.SetInt(PlayerPrefKeys.DynamicSettingsTestResult, (int)value);
 		}
 	}
 
@@ -64,27 +65,75 @@ public class DynamicSettings: MonoBehaviour
 	{
 		get
 		{
-			return 0;
+			return PlayerPrefs.GetInt(PlayerPrefKeys.DynamicSettingsTestMinRequiredFPS, 0);
 		}
 		set
 		{
+			PlayerPrefs.SetInt(PlayerPrefKeys.DynamicSettingsTestMinRequiredFPS, value);
 		}
 	}
 
+	/// <summary>
+	/// Starts the test on a mobile device unless a saved result for the same minimum exists, which is reported
+	/// at once. A duration of 0 runs the test until StopTest.
+	/// </summary>
 	public void Initialize(int minRequiredFPS = 40, float testDuration = 0.0f)
 	{
+		MinRequiredFPS = minRequiredFPS;
+		TestDuration = testDuration;
+
+		if (IsTestNotRequired)
+		{
+			return;
+		}
+
+		if (SavedTestResult != TestResult.None && SavedTestMinRequiredFPS == minRequiredFPS)
+		{
+			OnTestFinished?.Invoke(SavedTestResult == TestResult.Passed);
+			return;
+		}
+
+		StartTest();
 	}
 
 	public void StartTest()
 	{
+		IsTestActive = true;
+		_testStartTime = Time.realtimeSinceStartup;
+		_stopTime = _testStartTime + TestDuration;
+		// Counts frames while the test runs; StopTest turns the count into the average.
+		_frameCountAvg = 0;
 	}
 
 	public void StopTest()
 	{
+		if (!IsTestActive)
+		{
+			return;
+		}
+
+		IsTestActive = false;
+		float elapsed = Time.realtimeSinceStartup - _testStartTime;
+		_frameCountAvg = elapsed > 0f ? Mathf.RoundToInt(_frameCountAvg / elapsed) : 0;
+
+		bool testPassed = IsSelfFinishedTest;
+		SavedTestResult = testPassed ? TestResult.Passed : TestResult.Failed;
+		SavedTestMinRequiredFPS = MinRequiredFPS;
+		OnTestFinished?.Invoke(testPassed);
 	}
 
 	private void Update()
 	{
+		if (!IsTestActive)
+		{
+			return;
+		}
+
+		_frameCountAvg++;
+		if (TestDuration > 0f && Time.realtimeSinceStartup >= _stopTime)
+		{
+			StopTest();
+		}
 	}
 
 	public enum TestResult

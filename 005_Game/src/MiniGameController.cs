@@ -1,15 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Game.CarManagement;
-using Game.MiniGame;
-using Game.Progression;
-using Game.Signal;
-using Game.SignalSystem.EventSystem.Structs;
-using Game.SignalSystem.ProgressionSystem.Structs;
-using Game.Spawning;
-using Game.UI.Panels;
 using UnityEngine;
-using UnityEngine.Events;
 using MoreMountains.NiceVibrations;
 
 /// <summary>
@@ -113,7 +104,7 @@ public class MiniGameController : MonoBehaviour
         foreach (BaseMiniGame miniGame in miniGames)
         {
             // If two games share a levelId, the later one in the array replaces the earlier one.
-            _miniGameIdTable[miniGame.levelId] = miniGame;
+            _miniGameIdTable[miniGame.ID] = miniGame;
         }
 
         string[] levelNumbers = levelOrder.Split(',');
@@ -159,7 +150,7 @@ public class MiniGameController : MonoBehaviour
     public void StartLevel()
     {
         ActiveMiniGame.gameObject.SetActive(true);
-        ActiveMiniGame.StartMiniGame();
+        ActiveMiniGame.StartMiniGame(_gameData);
         SubscribeMiniGameEvents();
     }
 

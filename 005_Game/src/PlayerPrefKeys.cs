@@ -4,4 +4,6 @@ public static class PlayerPrefKeys
     /// Changing this key string loses any value already saved under the old key.
     /// </summary>
     public const string IsVibrationEnabled = "IsVibrationEnabled";
+    public const string DynamicSettingsTestResult = "DynamicSettingsTestResult";
+    public const string DynamicSettingsTestMinRequiredFPS = "DynamicSettingsTestMinRequiredFPS";
 }

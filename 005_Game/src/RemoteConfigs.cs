@@ -1,4 +1,4 @@
-using Game.RemoteConfig;
+using Lanbenex.MarketingSDK.Core;
 
 [RemoteConfigDefinitionClass]
 public static class RemoteConfigs

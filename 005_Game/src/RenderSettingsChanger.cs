@@ -7,14 +7,49 @@ public class RenderSettingsChanger : MonoBehaviour
 
 	private void Awake()
 	{
+		_defaultRenderSettings = new RenderSettingsChanger.CustomRenderSettings
+		{
+			enabled = true,
+			customSkybox = new CustomRenderSettings.CustomSkybox { enabled = true, skyboxMaterial = RenderSettings.skybox },
+			customSunSource = new CustomRenderSettings.CustomSunSource { enabled = true, sunSourceLight = RenderSettings.sun },
+			customLightningColor = new CustomRenderSettings.CustomLightningColor
+			{
+				enabled = true,
+				lightningSource = RenderSettings.ambientMode,
+				intensityMultiplier = RenderSettings.ambientIntensity,
+				skyColor = RenderSettings.ambientSkyColor,
+				equatorColor = RenderSettings.ambientEquatorColor,
+				groundColor = RenderSettings.ambientGroundColor,
+				ambientColor = RenderSettings.ambientLight
+			},
+			customFog = new CustomRenderSettings.CustomFog
+			{
+				enabled = RenderSettings.fog,
+				fogColor = RenderSettings.fogColor,
+				fogMode = RenderSettings.fogMode,
+				fogDistances = new Vector2(RenderSettings.fogStartDistance, RenderSettings.fogEndDistance),
+				fogDensity = RenderSettings.fogDensity
+			}
+		};
 	}
 
 	public void SetDefaultRenderSettings()
 	{
+		ChangeRenderSettings(_defaultRenderSettings);
 	}
 
+	/// <summary>
+	/// Applies each enabled section of the given settings and the defaults remembered in Awake for the rest, so a
+	/// game without custom settings gets the defaults back.
+	/// </summary>
 	public void ChangeRenderSettings(RenderSettingsChanger.CustomRenderSettings renderSettings)
 	{
+		RenderSettingsChanger.CustomRenderSettings custom = renderSettings != null && renderSettings.enabled ? renderSettings : _defaultRenderSettings;
+
+		RenderSettings.skybox = (custom.customSkybox.enabled ? custom.customSkybox : _defaultRenderSettings.customSkybox).skyboxMaterial;
+		RenderSettings.sun = (custom.customSunSource.enabled ? custom.customSunSource : _defaultRenderSettings.customSunSource).sunSourceLight;
+		(custom.customLightningColor.enabled ? custom.customLightningColor : _defaultRenderSettings.customLightningColor).Apply();
+		(custom.customFog.enabled ? custom.customFog : _defaultRenderSettings.customFog).Apply();
 	}
 
 	/// <summary>
@@ -55,25 +90,38 @@ public class RenderSettingsChanger : MonoBehaviour
 			[ColorUsage(false)]
 			public Color ambientColor;
 
+			public void Apply()
+			{
+				RenderSettings.ambientMode = lightningSource;
+				if (IsSourceSkybox())
+				{
+					RenderSettings.ambientIntensity = intensityMultiplier;
+				}
+				else if (IsSourceTrilight())
+				{
+					RenderSettings.ambientSkyColor = skyColor;
+					RenderSettings.ambientEquatorColor = equatorColor;
+					RenderSettings.ambientGroundColor = groundColor;
+				}
+				else if (IsSourceFlat())
+				{
+					RenderSettings.ambientLight = ambientColor;
+				}
+			}
+
 			private bool IsSourceSkybox()
 			{
-				bool result;
-				result = default(bool);
-				return result;
+				return lightningSource == UnityEngine.Rendering.AmbientMode.Skybox;
 			}
 
 			private bool IsSourceTrilight()
 			{
-				bool result;
-				result = default(bool);
-				return result;
+				return lightningSource == UnityEngine.Rendering.AmbientMode.Trilight;
 			}
 
 			private bool IsSourceFlat()
 			{
-				bool result;
-				result = default(bool);
-				return result;
+				return lightningSource == UnityEngine.Rendering.AmbientMode.Flat;
 			}
 		}
 
@@ -86,18 +134,33 @@ public class RenderSettingsChanger : MonoBehaviour
 			public Vector2 fogDistances;
 			public float fogDensity;
 
+			/// <summary>
+			/// An enabled section turns fog on; the defaults' section carries whether the scene had fog.
+			/// </summary>
+			public void Apply()
+			{
+				RenderSettings.fog = enabled;
+				RenderSettings.fogColor = fogColor;
+				RenderSettings.fogMode = fogMode;
+				if (IsFogLinear())
+				{
+					RenderSettings.fogStartDistance = fogDistances.x;
+					RenderSettings.fogEndDistance = fogDistances.y;
+				}
+				else if (IsFogExponential())
+				{
+					RenderSettings.fogDensity = fogDensity;
+				}
+			}
+
 			private bool IsFogLinear()
 			{
-				bool result;
-				result = default(bool);
-				return result;
+				return fogMode == FogMode.Linear;
 			}
 
 			private bool IsFogExponential()
 			{
-				bool result;
-				result = default(bool);
-				return result;
+				return fogMode == FogMode.Exponential || fogMode == FogMode.ExponentialSquared;
 			}
 		}
 

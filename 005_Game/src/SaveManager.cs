@@ -13,16 +13,22 @@ public class SaveManager
         {
             this.IsNotLoadedEver = true;
             this.WriteAtPlayerPrefs(gameData.SaveData);
-            return;
         }
-        string json = PlayerPrefs.GetString("SaveData");
-        // Fills the existing SaveData object in place. Fields missing from the stored JSON keep
-        // their current values.
-        JsonUtility.FromJsonOverwrite(json, gameData.SaveData);
+        else
+        {
+            string json = PlayerPrefs.GetString("SaveData");
+            // Fills the existing SaveData object in place. Fields missing from the stored JSON keep
+            // their current values.
+            JsonUtility.FromJsonOverwrite(json, gameData.SaveData);
+        }
+        gameData.PlayerLinearLevelIndex = gameData.SaveData.playerLinearLevelIndex;
+        gameData.GamePoints = gameData.SaveData.gamePoints;
     }
 
     public void SaveData(GameData gameData)
     {
+        gameData.SaveData.playerLinearLevelIndex = gameData.PlayerLinearLevelIndex;
+        gameData.SaveData.gamePoints = gameData.GamePoints;
         this.WriteAtPlayerPrefs(gameData.SaveData);
     }
 

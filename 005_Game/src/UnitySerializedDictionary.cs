@@ -15,9 +15,16 @@ public abstract class UnitySerializedDictionary<TKey, TValue> : Dictionary<TKey,
 
 	public void OnAfterDeserialize()
 	{
+		Clear();
+		for (int i = 0; i < keyData.Count; i++)
+		{
+			this[keyData[i]] = valueData[i];
+		}
 	}
 
 	public void OnBeforeSerialize()
 	{
+		keyData = new List<TKey>(Keys);
+		valueData = new List<TValue>(Values);
 	}
 }
