@@ -1,5 +1,6 @@
 using System;
 using DG.Tweening;
+using GameAudio;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -15,6 +16,13 @@ public abstract class BaseMiniGame : MonoBehaviour
 	
 	[Header("GameObject")]
 	public Camera miniGameCamera;
+
+	public SoundManager soundManager;
+
+	/// <summary>
+	/// Names of this game's UIs under the gameplay panel, shown while it plays.
+	/// </summary>
+	public string[] MiniGameUIs;
 
 	public ParticleSystem finishLevelParticle;
 
@@ -32,7 +40,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 	public event Action<HapticTypes> OnVibrationRequested;
 	public event Action<int, bool> OnGamePointsChangeRequested;
 	public event Action<BaseMiniGame> OnMiniGamePreFinished;
-	public event Action<TutorialType, Vector3?> OnShowTutorialRequested;
+	public event Action<TutorialType, Vector2?> OnShowTutorialRequested;
 	public event Action OnHideTutorialRequested;
 
 	private float _levelStartTime;
@@ -42,10 +50,8 @@ public abstract class BaseMiniGame : MonoBehaviour
 		IsActive = true;
 
 		GameData = gameData;
-		if (GameData.PreviousLevelTime.TryGetValue(ID, out var result))
-		{
-			LevelTime = result;
-		}
+		// A level starts from the time kept by its failed tries, or from zero.
+		LevelTime = GameData.PreviousLevelTime.TryGetValue(ID, out var result) ? result : 0f;
 
 		// GameData and the start time are set before OnMiniGameStart, so subclasses can read them
 		// there.
@@ -94,7 +100,11 @@ public abstract class BaseMiniGame : MonoBehaviour
 	{
 		DOTween.Sequence()
 			.AppendInterval(delay)
-			.AppendCallback(() => OnMiniGameFailed?.Invoke(this))
+			.AppendCallback(() =>
+			{
+				UpdateLevelTime();
+				OnMiniGameFailed?.Invoke(this);
+			})
 			.AppendCallback(() => Vibrate(HapticTypes.Failure))
 			.SetUpdate(true)
 			.OnKill(() => IsActive = false);
@@ -107,7 +117,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 	/// </summary>
 	protected void LoseGamePoints(int points, bool playAnimation = true) => OnGamePointsChangeRequested?.Invoke(-points, playAnimation);
 
-	protected void ShowTutorial(TutorialType tutorialType, Vector3? position = null) => OnShowTutorialRequested?.Invoke(tutorialType, position);
+	protected void ShowTutorial(TutorialType tutorialType, Vector2? viewportPosition = null) => OnShowTutorialRequested?.Invoke(tutorialType, viewportPosition);
 	protected void HideTutorial() => OnHideTutorialRequested?.Invoke();
 	
 	#region Time

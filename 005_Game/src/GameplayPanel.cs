@@ -37,11 +37,20 @@ public class GameplayPanel : UIPanel
 	protected override void OnInitialize()
 	{
 		this._miniGameUIDict = new Dictionary<string, BaseMiniGameUI>();
-		foreach (BaseMiniGameUI miniGameUI in MiniGameManager.MungeMinigames())
+		foreach (BaseMiniGameUI miniGameUI in GameManager.MungeMinigames())
 		{
 			// Dictionary.Add throws on a duplicate key, so every mini-game UI needs a unique Name.
 			this._miniGameUIDict.Add(miniGameUI.Name, miniGameUI);
+			miniGameUI.Initialize(this.gameManager.MiniGameController);
+			miniGameUI.OnChangeInfoTextRequested += this.MiniGameUI_OnChangeInfoTextRequested;
+			miniGameUI.OnShowTutorialRequested += this.MiniGameUI_OnShowTutorialRequested;
+			miniGameUI.OnHideTutorialRequested += this.MiniGameUI_OnHideTutorialRequested;
 		}
+		MiniGameController miniGameController = this.gameManager.MiniGameController;
+		miniGameController.OnMiniGameStarted += this.MiniGameController_OnMiniGameStarted;
+		miniGameController.OnGamePointsChanged += this.MiniGameController_OnGamePointsChanged;
+		miniGameController.OnShowTutorialRequested += this.MiniGameUI_OnShowTutorialRequested;
+		miniGameController.OnHideTutorialRequested += this.MiniGameUI_OnHideTutorialRequested;
 	}
 
 	private void MiniGameController_OnMiniGameStarted(BaseMiniGame miniGame)
@@ -49,16 +58,18 @@ public class GameplayPanel : UIPanel
 		// Hide before showing, so only this mini-game's UIs and any GlobalEffect UIs stay visible.
 		this.HideAllMiniGameUIs(false);
 		this.ShowMiniGameUI(miniGame);
+		this.levelText.text = "Level " + this.gameManager.LevelNumber;
+		this.gamePointsText.text = GameManager.GamePoints.ToString();
 	}
 
 	private void MiniGameController_OnGamePointsChanged(int change, bool playAnimation)
 	{
-		// A zero change clears the popup and refreshes the total. A nonzero change only animates,
-		// and only when playAnimation is true.
+		// Every change refreshes the total. A zero change clears the popup; a nonzero change
+		// animates it, only when playAnimation is true.
+		this.gamePointsText.text = ((double)GameManager.GamePoints).ToString();
 		if (change == 0)
 		{
 			this.changePointsText.text = string.Empty;
-			this.gamePointsText.text = ((double)MiniGameManager.GamePoints).ToString();
 			return;
 		}
 		if (playAnimation)

@@ -28,6 +28,8 @@ public class MiniGameController : MonoBehaviour
     public event Action<BaseMiniGame>           OnMiniGameFinished;
     public event Action<BaseMiniGame>           OnMiniGameFailed;
     public event Action<int, bool>               OnGamePointsChanged;
+    public event Action<TutorialType, Vector2?> OnShowTutorialRequested;
+    public event Action OnHideTutorialRequested;
 
     #endregion
 
@@ -159,8 +161,8 @@ public class MiniGameController : MonoBehaviour
 
 
     /// <summary>
-    /// Only the points event is tied to the active game. Lifecycle events are subscribed for all
-    /// games in InitializeLevels.
+    /// Only the points and tutorial events are tied to the active game. Lifecycle events are
+    /// subscribed for all games in InitializeLevels.
     /// </summary>
     private void SubscribeMiniGameEvents()
     {
@@ -169,6 +171,8 @@ public class MiniGameController : MonoBehaviour
             return;
 
         ActiveMiniGame.OnGamePointsChangeRequested += MiniGame_OnGamePointsChangeRequested;
+        ActiveMiniGame.OnShowTutorialRequested += MiniGame_OnShowTutorialRequested;
+        ActiveMiniGame.OnHideTutorialRequested += MiniGame_OnHideTutorialRequested;
 
     }
 
@@ -179,6 +183,8 @@ public class MiniGameController : MonoBehaviour
             return;
 
         ActiveMiniGame.OnGamePointsChangeRequested -= MiniGame_OnGamePointsChangeRequested;
+        ActiveMiniGame.OnShowTutorialRequested -= MiniGame_OnShowTutorialRequested;
+        ActiveMiniGame.OnHideTutorialRequested -= MiniGame_OnHideTutorialRequested;
 
 
     }
@@ -189,6 +195,16 @@ public class MiniGameController : MonoBehaviour
     private void MiniGame_OnGamePointsChangeRequested(int change, bool playAnimation)
     {
         OnGamePointsChanged?.Invoke(change, playAnimation);
+    }
+
+    private void MiniGame_OnShowTutorialRequested(TutorialType tutorialType, Vector2? viewportPosition)
+    {
+        OnShowTutorialRequested?.Invoke(tutorialType, viewportPosition);
+    }
+
+    private void MiniGame_OnHideTutorialRequested()
+    {
+        OnHideTutorialRequested?.Invoke();
     }
     
  

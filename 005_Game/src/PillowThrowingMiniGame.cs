@@ -1,10 +1,6 @@
-using Dreamteck.Splines;
 using DG.Tweening;
 using Game.MiniGame.PillowThrowing;
-using Game.Progression;
-using Game.ScriptableObjects;
-using Game.SignalSystem.ProgressionSystem.Signals;
-using Game.SignalSystem.ProgressionSystem.Structs;
+using GameAudio;
 using UnityEngine;
 
 /// <summary>
@@ -22,6 +18,7 @@ public class PillowThrowingMiniGame : BaseMiniGame
     public Transform baby;
     public Transform fallPoint;
     public Transform indicatorArrowPivot, throwDestination;
+    public ProtectionData protectionData;
 
     private static readonly int Fall = Animator.StringToHash("Fall");
     private static readonly int Cry = Animator.StringToHash("Cry");
@@ -33,9 +30,25 @@ public class PillowThrowingMiniGame : BaseMiniGame
     private bool _isPillowShot, _willCatchBaby;
 
     private Tween _cryingTween;
+    private Vector3 _babyStartPosition, _pillowStartPosition;
+    private Quaternion _pillowStartRotation;
+
+    private void Awake()
+    {
+        _babyStartPosition = baby.position;
+        _pillowStartPosition = pillow.position;
+        _pillowStartRotation = pillow.rotation;
+    }
 
     protected override void OnMiniGameStart()
     {
+        // The game object is reused for every try, so each round starts from the first pose.
+        _isPillowShot = _willCatchBaby = false;
+        baby.position = _babyStartPosition;
+        pillow.SetPositionAndRotation(_pillowStartPosition, _pillowStartRotation);
+        pillow.gameObject.SetActive(true);
+        fallPointIndicator.SetActive(true);
+
         _maxArrowAngle = Random.Range(protectionData.minTargetAngle, protectionData.maxTargetAngle);
 
         // Timeline: move for dropTime, fall, wait 1 s, check, wait 2.6 s, complete. With a
@@ -45,25 +58,22 @@ public class PillowThrowingMiniGame : BaseMiniGame
             .AppendCallback(() =>
             {
                 babyAnimator.SetTrigger(Fall);
-                minigameCamera.Shake();
+                minigameCamera.ShakeScreen();
                 fallPointIndicator.SetActive(false);
                 soundManager.PlaySound(SoundType.OnBabyFall, Random.Range(.8f, 1.2f));
             })
             .AppendInterval(1f)
             .AppendCallback(() =>
             {
-                // No throw by 1 s after the fall counts as a failure and dispatches a change of -1
-                // through the Buy signal.
+                // No throw by 1 s after the fall counts as a failure and costs a point.
                 if (!_isPillowShot)
                 {
                     cryingParticles[0].Play();
                     cryingParticles[1].Play();
                     babyAnimator.SetTrigger(Cry);
                     soundManager.PlaySound(SoundType.OnBabyCry);
-                    OnMiniGameFailed?.Invoke(this);
-
-                    CurrencyChanger currencyChanger = new CurrencyChanger(-1, ChangeReason.MINIGAME, "");
-                    PlayerProgressSignals.Buy.Dispatch(currencyChanger);
+                    FailMiniGame(0f);
+                    LoseGamePoints(1);
                 }
 
                 // From here on, a throw rises to y 4 and is not treated as a miss.
@@ -72,7 +82,8 @@ public class PillowThrowingMiniGame : BaseMiniGame
             .AppendInterval(2.6f)
             .OnComplete(() =>
             {
-                if (_isPillowShot)
+                // A round that already failed stays failed, whatever was thrown after.
+                if (_isPillowShot && IsActive)
                 {
                     babyAnimator.SetTrigger(Laugh);
                     soundManager.PlaySound(SoundType.OnBabyLaugh);
@@ -81,7 +92,7 @@ public class PillowThrowingMiniGame : BaseMiniGame
                     // ParticleSystem on the third.
                     throwDestination.GetChild(2).GetComponent<ParticleSystem>().Play();
 
-                    OnMiniGameFinished?.Invoke(this);
+                    FinishMiniGame(0f);
                 }
             });
     }
@@ -128,10 +139,8 @@ public class PillowThrowingMiniGame : BaseMiniGame
                 cryingParticles[1].Play();
                 babyAnimator.SetTrigger(Cry);
                 soundManager.PlaySound(SoundType.OnBabyCry);
-                OnMiniGameFailed?.Invoke(this);
-
-                CurrencyChanger currencyChanger = new CurrencyChanger(-1, ChangeReason.MINIGAME, "");
-                PlayerProgressSignals.Buy.Dispatch(currencyChanger);
+                FailMiniGame(0f);
+                LoseGamePoints(1);
             }
         })
         .OnComplete(() => _pillowShootTween = null);
@@ -154,10 +163,8 @@ public class PillowThrowingMiniGame : BaseMiniGame
                 .AppendInterval(1.8f)
                 .OnComplete(() =>
                 {
-                    OnMiniGameFailed?.Invoke(this);
-
-                    CurrencyChanger currencyChanger = new CurrencyChanger(-1, ChangeReason.MINIGAME, "");
-                    PlayerProgressSignals.Buy.Dispatch(currencyChanger);
+                    FailMiniGame(0f);
+                    LoseGamePoints(1);
                 });
         });
     }

@@ -11,9 +11,13 @@ public class SROptions : INotifyPropertyChanged
     [Category("Game Testing")]
     public int TestLevelId { get; set; }
     
+    /// <summary>
+    /// Clears the saved progress, so play starts again from the first level.
+    /// </summary>
     [Category("Game Testing")]
     public void ResetLevel()
     {
+        GameManager.Instance.ResetLevel();
     }
 
     public static SROptions Current => _current;

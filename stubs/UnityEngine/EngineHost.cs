@@ -1,6 +1,8 @@
 // The stand-in engine's host calls: what Unity's player does (runs frames, feeds input, sets the screen and the prefs file),
 // for the start program and the tests. Not a Unity API.
 using System;
+using System.Linq;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -52,5 +54,13 @@ namespace UnityEngine
         public static void Touch(int fingerId, Vector2 position, TouchPhase phase) => Input.SetTouch(fingerId, position, phase);
         public static void Key(KeyCode key, bool down) => Input.SetKey(key, down);
         public static void SetAxis(string axisName, float value) => Input.SetAxis(axisName, value);
+
+        /// <summary>Clicks the active, interactable button or toggle of that name; false when there is none.</summary>
+        public static bool Click(string name)
+        {
+            Selectable target = Object.FindObjectsOfType<Selectable>().FirstOrDefault(s => s.name == name && s.IsClickable());
+            target?.Click();
+            return target != null;
+        }
     }
 }

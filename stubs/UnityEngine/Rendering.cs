@@ -80,6 +80,12 @@ namespace UnityEngine
 
     public partial class MeshRenderer : Renderer { }
 
+    public partial class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
     public partial class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;

@@ -6,12 +6,13 @@ namespace Game.Tests
 {
     public class BaseMiniGameTests : EngineTestBase
     {
-        private readonly ProbeMiniGame _game = new GameObject("Game").AddComponent<ProbeMiniGame>();
+        private readonly ProbeMiniGame _game;
         private readonly GameData _gameData = ScriptableObject.CreateInstance<GameData>();
         private readonly List<string> _log = new List<string>();
 
         public BaseMiniGameTests()
         {
+            _game = new GameObject("Game").AddComponent<ProbeMiniGame>();
             _game.ID = 3;
             _game.OnMiniGamePreFinished += g => _log.Add("prefinished");
             _game.OnMiniGameFinished += g => _log.Add("finished");

@@ -1,4 +1,5 @@
 using MoreMountains.NiceVibrations;
+using UnityEngine;
 
 namespace Game.Tests
 {
@@ -12,5 +13,7 @@ namespace Game.Tests
         public void Points(int points) => GainGamePoints(points);
         public void Penalty(int points) => LoseGamePoints(points);
         public void Buzz(HapticTypes type) => Vibrate(type);
+        public void Hint(TutorialType type, Vector2? viewportPosition) => ShowTutorial(type, viewportPosition);
+        public void Unhint() => HideTutorial();
     }
 }

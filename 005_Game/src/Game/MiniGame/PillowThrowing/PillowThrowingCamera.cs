@@ -1,10 +1,5 @@
 using UnityEngine;
-using Game.App.Core;
-using Game.App.Core.Analytics;
-using Game.App.Core.Managers;
 using DG.Tweening;
-using Game.Haptic;
-using UnityEngine.Playables;
 
 namespace Game.MiniGame.PillowThrowing
 {
@@ -30,17 +25,15 @@ namespace Game.MiniGame.PillowThrowing
         // Shake effect
         public void ShakeScreen()
         {
-            App.MiniGame.PillowThrowing.PillowThrowing _controller = GetComponent<App.MiniGame.PillowThrowing.PillowThrowing>();
             // Roll-only shake, up to 5 degrees on Z for 0.5 s, with vibrato 100 and randomness 90.
-            _controller.PillowThrowingCamera.transform.DOShakeRotation(0.5f, new Vector3(0, 0, 5), 100, 90);
+            transform.DOShakeRotation(0.5f, new Vector3(0, 0, 5), 100, 90);
         }
 
         // Shake effect
         public void ShakeScreenSoft()
         {
-            App.MiniGame.PillowThrowing.PillowThrowing _controller = GetComponent<App.MiniGame.PillowThrowing.PillowThrowing>();
             // Softer variant with half the duration, 4 degrees and a vibrato of 75.
-            _controller.PillowThrowingCamera.transform.DOShakeRotation(0.25f, new Vector3(0, 0, 4), 75, 90);
+            transform.DOShakeRotation(0.25f, new Vector3(0, 0, 4), 75, 90);
         }
     }
 }
