@@ -23,7 +23,12 @@ namespace Boot
             camera.tag = "MainCamera";
 
             var gameData = ScriptableObject.CreateInstance<GameData>();
-            BaseMiniGame[] miniGames = { Scenes.PillowThrowing.Build(root.transform) };
+            // Each mini-game's part of the scene is a class in Boot.Scenes with its Id and Build(parent).
+            BaseMiniGame[] miniGames = typeof(BootScene).Assembly.GetTypes()
+                .Where(t => t.Namespace == "Boot.Scenes" && t.GetMethod("Build", new[] { typeof(Transform) }) != null)
+                .OrderBy(t => (int)t.GetField("Id").GetValue(null))
+                .Select(t => (BaseMiniGame)t.GetMethod("Build", new[] { typeof(Transform) }).Invoke(null, new object[] { root.transform }))
+                .ToArray();
             gameData.levelOrder = string.Join(",", miniGames.Select(g => g.ID));
 
             GameObject managerObject = Child(root.transform, "GameManager", typeof(GameManager), typeof(MiniGameController), typeof(RenderSettingsChanger), typeof(DynamicSettings));

@@ -80,6 +80,13 @@ namespace UnityEngine
 
     public partial class MeshRenderer : Renderer { }
 
+    public partial class SkinnedMeshRenderer : Renderer
+    {
+        private readonly Dictionary<int, float> m_BlendShapeWeights = new Dictionary<int, float>();
+        public Mesh sharedMesh { get; set; }
+        public void SetBlendShapeWeight(int index, float value) => m_BlendShapeWeights[index] = value;
+    }
+
     public partial class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }

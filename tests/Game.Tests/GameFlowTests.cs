@@ -17,6 +17,7 @@ namespace Game.Tests
         public GameFlowTests()
         {
             _gameManager = BootScene.Build();
+            _gameManager.GameData.levelOrder = Boot.Scenes.PillowThrowing.Id.ToString();
             MMVibrationManager.Played.Clear();
         }
 
