@@ -40,12 +40,26 @@ public class PostProcessingComponent : ComponentBase
 	[Address(RVA = "0x1616608", Offset = "0x1616608", VA = "0x1616608", Slot = "4")]
 	protected override void OnInitialize()
 	{
+		if (!settings.enablePostProcessing)
+		{
+			return;
+		}
+		PrepareEnvironment();
+		LateUpdate();
 	}
 
 	[Token(Token = "0x600003C")]
 	[Address(RVA = "0x16166C0", Offset = "0x16166C0", VA = "0x16166C0")]
 	private void PrepareEnvironment()
 	{
+		_postProcessLayerIndex = FindEmptyLayerIndex();
+		_postProcessVolume = Object.Instantiate(settings.postProcessingSettings.postProcessVolumePrefab, owner.transform);
+		_postProcessVolume.gameObject.layer = _postProcessLayerIndex;
+		Camera camera = Camera.main;
+		_postProcessLayer = camera.gameObject.AddComponent<PostProcessLayer>();
+		_postProcessLayer.Init(settings.postProcessingSettings.postProcessResources);
+		_postProcessLayer.volumeTrigger = camera.transform;
+		_postProcessLayer.volumeLayer = 1 << _postProcessLayerIndex;
 	}
 
 	/// <summary>
@@ -57,6 +71,13 @@ public class PostProcessingComponent : ComponentBase
 	private int FindEmptyLayerIndex()
 	{
 		int result = 0;
+		for (int i = 8; i < 32; i++)
+		{
+			if (string.IsNullOrEmpty(LayerMask.LayerToName(i)))
+			{
+				return i;
+			}
+		}
 		return result;
 	}
 
@@ -64,36 +85,83 @@ public class PostProcessingComponent : ComponentBase
 	[Address(RVA = "0x1616988", Offset = "0x1616988", VA = "0x1616988")]
 	private void InitializeColorGrading()
 	{
+		ColorGrading colorGrading = GetEffect<ColorGrading>(settings.enableColorGrading);
+		if (!settings.enableColorGrading)
+		{
+			return;
+		}
+		colorGrading.colorFilter.Override(settings.colorGradingColorFilter);
+		colorGrading.hueShift.Override(settings.colorGradingHueShift);
+		colorGrading.saturation.Override(settings.colorGradingSaturation);
+		colorGrading.brightness.Override(settings.colorGradingBrightness);
+		colorGrading.contrast.Override(settings.colorGradingContrast);
 	}
 
 	[Token(Token = "0x600003F")]
 	[Address(RVA = "0x1616B58", Offset = "0x1616B58", VA = "0x1616B58")]
 	private void InitializeAmbientOcclusion()
 	{
+		AmbientOcclusion ambientOcclusion = GetEffect<AmbientOcclusion>(settings.enableAmbientOcclusion);
+		if (!settings.enableAmbientOcclusion)
+		{
+			return;
+		}
+		ambientOcclusion.intensity.Override(settings.ambientOcclusionIntensity);
+		ambientOcclusion.radius.Override(settings.ambientOcclusionRadius);
+		ambientOcclusion.color.Override(settings.ambientOcclusionColor);
 	}
 
 	[Token(Token = "0x6000040")]
 	[Address(RVA = "0x1616D0C", Offset = "0x1616D0C", VA = "0x1616D0C")]
 	private void InitializeDepthOfField()
 	{
+		DepthOfField depthOfField = GetEffect<DepthOfField>(settings.enableDepthOfField);
+		if (!settings.enableDepthOfField)
+		{
+			return;
+		}
+		depthOfField.focusDistance.Override(settings.depthOfFieldFocusDistance);
+		depthOfField.aperture.Override(settings.depthOfFieldAperture);
+		depthOfField.focalLength.Override(settings.depthOfFieldFocalLength);
 	}
 
 	[Token(Token = "0x6000041")]
 	[Address(RVA = "0x1616E90", Offset = "0x1616E90", VA = "0x1616E90")]
 	private void InitializeMotionBlur()
 	{
+		MotionBlur motionBlur = GetEffect<MotionBlur>(settings.enableMotionBlur);
+		if (!settings.enableMotionBlur)
+		{
+			return;
+		}
+		motionBlur.shutterAngle.Override(settings.motionBlurShutterAngle);
 	}
 
 	[Token(Token = "0x6000042")]
 	[Address(RVA = "0x1616FAC", Offset = "0x1616FAC", VA = "0x1616FAC")]
 	private void InitializeVignette()
 	{
+		Vignette vignette = GetEffect<Vignette>(settings.enableVignette);
+		if (!settings.enableVignette)
+		{
+			return;
+		}
+		vignette.color.Override(settings.vignetteColor);
+		vignette.intensity.Override(settings.vignetteIntensity);
+		vignette.smoothness.Override(settings.vignetteSmoothness);
 	}
 
 	[Token(Token = "0x6000043")]
 	[Address(RVA = "0x1617168", Offset = "0x1617168", VA = "0x1617168")]
 	private void InitializeSobelOutline()
 	{
+		SobelOutline sobelOutline = GetEffect<SobelOutline>(settings.enableSobelOutline);
+		if (!settings.enableSobelOutline)
+		{
+			return;
+		}
+		sobelOutline.sobelResolution.Override(settings.sobelOutlineResolution);
+		sobelOutline.outlineColor.Override(settings.sobelOutlineColor);
 	}
 
 	/// <summary>
@@ -104,6 +172,30 @@ public class PostProcessingComponent : ComponentBase
 	[Address(RVA = "0x16172E8", Offset = "0x16172E8", VA = "0x16172E8", Slot = "6")]
 	public override void LateUpdate()
 	{
+		if (_postProcessVolume == null)
+		{
+			return;
+		}
+		InitializeColorGrading();
+		InitializeAmbientOcclusion();
+		InitializeDepthOfField();
+		InitializeMotionBlur();
+		InitializeVignette();
+		InitializeSobelOutline();
+	}
+
+	/// <summary>
+	/// The volume's own profile copy holds the effect; it is added when missing and switched on or off.
+	/// </summary>
+	private T GetEffect<T>(bool enabled) where T : PostProcessEffectSettings
+	{
+		PostProcessProfile profile = _postProcessVolume.profile;
+		if (!profile.TryGetSettings(out T effect))
+		{
+			effect = profile.AddSettings<T>();
+		}
+		effect.enabled.Override(enabled);
+		return effect;
 	}
 
 	[Token(Token = "0x6000045")]
@@ -120,6 +212,7 @@ public class PostProcessingComponent : ComponentBase
 [Token(Token = "0x200000B")]
 [System.Serializable]
 [Attribute(Name = "PostProcessAttribute", RVA = "0x4BAAF0", Offset = "0x4BAAF0")]
+[PostProcess(typeof(SobelOutlineRenderer), PostProcessEvent.AfterStack, "Custom/SobelOutline")]
 public sealed class SobelOutline : PostProcessEffectSettings
 {
 	// Fields
@@ -144,7 +237,7 @@ public sealed class SobelOutline : PostProcessEffectSettings
 	[Address(RVA = "0x16173E0", Offset = "0x16173E0", VA = "0x16173E0", Slot = "4")]
 	public override bool IsEnabledAndSupported(PostProcessRenderContext context)
 	{
-		bool result = false;
+		bool result = enabled.value;
 		return result;
 	}
 }
@@ -162,6 +255,10 @@ public sealed class SobelOutlineRenderer : PostProcessEffectRenderer<SobelOutlin
 	[Address(RVA = "0x161751C", Offset = "0x161751C", VA = "0x161751C", Slot = "8")]
 	public override void Render(PostProcessRenderContext context)
 	{
+		PropertySheet sheet = context.propertySheets.Get(Shader.Find("Hidden/Custom/SobelOutline"));
+		sheet.properties.SetFloat("_Resolution", settings.sobelResolution);
+		sheet.properties.SetColor("_OutlineColor", settings.outlineColor);
+		context.command.BlitFullscreenTriangle(context.source, context.destination, sheet, 0);
 	}
 }
 
@@ -179,6 +276,19 @@ public partial class TagLineComponent : ComponentBase
 	[Address(RVA = "0x1618054", Offset = "0x1618054", VA = "0x1618054", Slot = "4")]
 	protected override void OnInitialize()
 	{
+		if (!settings.enableTagLine)
+		{
+			return;
+		}
+		_tagLineWidget = Object.Instantiate(settings.tagLineSettings.tagLineWidgetPrefab, owner.transform);
+		_tagLineWidget.SetTagLineText(settings.tagLineText);
+		TMP_FontAsset fontAsset = GetFontAsset(settings.tagLineFont);
+		if (fontAsset != null)
+		{
+			_tagLineWidget.SetTagLineFont(fontAsset);
+		}
+		_tagLineWidget.SetTagLineTextColor(settings.tagLineTextColor);
+		_tagLineWidget.SetBackgroundColor(settings.tagLineBackgroundColor);
 	}
 
 	/// <summary>
@@ -189,6 +299,17 @@ public partial class TagLineComponent : ComponentBase
 	[Address(RVA = "0x16182DC", Offset = "0x16182DC", VA = "0x16182DC")]
 	private TMP_FontAsset GetFontAsset(TagLineComponent.TagLineFont tagLineFont)
 	{
+		switch (tagLineFont)
+		{
+			case TagLineFont.Arial:
+				return settings.tagLineSettings.arialFontAsset;
+			case TagLineFont.ArialRounded:
+				return settings.tagLineSettings.arialRoundedFontAsset;
+			case TagLineFont.Calibri:
+				return settings.tagLineSettings.calibriFontAsset;
+			case TagLineFont.Impact:
+				return settings.tagLineSettings.impactFontAsset;
+		}
 		return null;
 	}
 
@@ -232,12 +353,14 @@ public class TagLineWidget : MonoBehaviour
 	[Address(RVA = "0x161837C", Offset = "0x161837C", VA = "0x161837C")]
 	public void SetTagLineText(string text)
 	{
+		tagLineText.SetText(text);
 	}
 
 	[Token(Token = "0x600004F")]
 	[Address(RVA = "0x16183B4", Offset = "0x16183B4", VA = "0x16183B4")]
 	public void SetTagLineFont(TMP_FontAsset fontAsset)
 	{
+		tagLineText.font = fontAsset;
 	}
 
 	/// <summary>
@@ -248,12 +371,14 @@ public class TagLineWidget : MonoBehaviour
 	[Address(RVA = "0x16183E4", Offset = "0x16183E4", VA = "0x16183E4")]
 	public void SetTagLineTextColor(Color color)
 	{
+		tagLineText.color = color;
 	}
 
 	[Token(Token = "0x6000051")]
 	[Address(RVA = "0x1618440", Offset = "0x1618440", VA = "0x1618440")]
 	public void SetBackgroundColor(Color color)
 	{
+		backgroundImage.color = color;
 	}
 }
 
@@ -270,12 +395,26 @@ public class UtilitiesComponent : ComponentBase
 	[Address(RVA = "0x16184B0", Offset = "0x16184B0", VA = "0x16184B0", Slot = "4")]
 	protected override void OnInitialize()
 	{
+		if (settings.hideGameUI)
+		{
+			HideGameUI();
+		}
 	}
 
+	/// <summary>
+	/// The game's canvases stop drawing; the overlay's own canvases, under the recording object, stay.
+	/// </summary>
 	[Token(Token = "0x6000054")]
 	[Address(RVA = "0x16184E8", Offset = "0x16184E8", VA = "0x16184E8")]
 	private void HideGameUI()
 	{
+		foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>())
+		{
+			if (canvas.GetComponentInParent<CreativeVideoRecording>() == null)
+			{
+				canvas.enabled = false;
+			}
+		}
 	}
 
 	[Token(Token = "0x6000055")]
@@ -327,7 +466,19 @@ public class CreativeVideoRecording : MonoBehaviour
 
 	// Properties
 	[Token(Token = "0x17000007")]
-	public static VideoRecordingSettings Settings { [Token(Token = "0x6000056")] [Address(RVA = "0x1614D40", Offset = "0x1614D40", VA = "0x1614D40")] get; }
+	public static VideoRecordingSettings Settings
+	{
+		[Token(Token = "0x6000056")]
+		[Address(RVA = "0x1614D40", Offset = "0x1614D40", VA = "0x1614D40")]
+		get
+		{
+			if (_videoRecordingSettings == null)
+			{
+				_videoRecordingSettings = Resources.Load<VideoRecordingSettings>(SettingsFileName);
+			}
+			return _videoRecordingSettings;
+		}
+	}
 
 	// Methods
 
@@ -335,6 +486,13 @@ public class CreativeVideoRecording : MonoBehaviour
 	[Address(RVA = "0x1614EB8", Offset = "0x1614EB8", VA = "0x1614EB8")]
 	private void Awake()
 	{
+		_instance = this;
+		_allComponents = new ComponentBase[]
+		{
+			new TagLineComponent(),
+			new PostProcessingComponent(),
+			new UtilitiesComponent()
+		};
 	}
 
 	/// <summary>
@@ -345,18 +503,31 @@ public class CreativeVideoRecording : MonoBehaviour
 	[Address(RVA = "0x1615520", Offset = "0x1615520", VA = "0x1615520")]
 	private void Start()
 	{
+		VideoRecordingSettings settings = Settings;
+		foreach (ComponentBase component in _allComponents)
+		{
+			component.Initialize(this, settings);
+		}
 	}
 
 	[Token(Token = "0x6000059")]
 	[Address(RVA = "0x1615610", Offset = "0x1615610", VA = "0x1615610")]
 	private void Update()
 	{
+		foreach (ComponentBase component in _allComponents)
+		{
+			component.Update();
+		}
 	}
 
 	[Token(Token = "0x600005A")]
 	[Address(RVA = "0x1615684", Offset = "0x1615684", VA = "0x1615684")]
 	private void LateUpdate()
 	{
+		foreach (ComponentBase component in _allComponents)
+		{
+			component.LateUpdate();
+		}
 	}
 
 	/// <summary>
@@ -367,6 +538,7 @@ public class CreativeVideoRecording : MonoBehaviour
 	[Address(RVA = "0x1615700", Offset = "0x1615700", VA = "0x1615700")]
 	static CreativeVideoRecording()
 	{
+		SettingsFileName = "VideoRecordingSettings";
 	}
 }
 
@@ -393,6 +565,10 @@ public class VideoRecordingSettings : ScriptableObject, ISerializationCallbackRe
 	[Attribute(Name = "LunaPlaygroundFieldAttribute", RVA = "0x4BAE14", Offset = "0x4BAE14")]
 	[FieldOffset(Offset = "0x10")]
 	public string tagLineText; // 0x10
+
+	[Token(Token = "0x400002A")]
+	[FieldOffset(Offset = "0x14")]
+	public TagLineComponent.TagLineFont tagLineFont; // 0x14
 
 	[Token(Token = "0x400002B")]
 	[Attribute(Name = "LunaPlaygroundFieldAttribute", RVA = "0x4BAED4", Offset = "0x4BAED4")]

@@ -73,7 +73,7 @@ namespace UnityEngine
             if (type.Assembly != typeof(Object).Assembly) return SerializedFields.Of(type);
             if (s_EngineFields.TryGetValue(type, out FieldInfo[] fields)) return fields;
             var list = new List<FieldInfo>();
-            for (Type t = type; t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+            for (Type t = type; t != null && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
                 list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(f => !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false) || f.Name.EndsWith("k__BackingField"))));
             return s_EngineFields[type] = list.ToArray();

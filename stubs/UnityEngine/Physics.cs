@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public struct LayerMask
+    public partial struct LayerMask
     {
         private static readonly List<string> s_Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
         private int m_Mask;
