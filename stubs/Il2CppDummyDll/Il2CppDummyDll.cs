@@ -1,4 +1,4 @@
-// Stand-in for the Il2CppDummyDll attributes: markers carrying their string values.
+// Stand-in for the Il2CppDummyDll attributes a decompiled il2cpp build carries: markers that record tokens, addresses and offsets.
 using System;
 
 namespace Il2CppDummyDll
@@ -9,7 +9,7 @@ namespace Il2CppDummyDll
         public string Token;
     }
 
-    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Constructor, Inherited = false)]
+    [AttributeUsage(AttributeTargets.All, Inherited = false)]
     public class AddressAttribute : Attribute
     {
         public string RVA;
@@ -18,12 +18,13 @@ namespace Il2CppDummyDll
         public string Slot;
     }
 
-    [AttributeUsage(AttributeTargets.Field, Inherited = false)]
+    [AttributeUsage(AttributeTargets.All, Inherited = false)]
     public class FieldOffsetAttribute : Attribute
     {
         public string Offset;
     }
 
+    /// <summary>Names an attribute the build carried whose type the dump left out.</summary>
     [AttributeUsage(AttributeTargets.All, Inherited = false, AllowMultiple = true)]
     public class AttributeAttribute : Attribute
     {

@@ -1,6 +1,7 @@
-// Stand-in for Unity's Resources.Load: reads <path>.json from any Resources/ folder copied next to the build output.
+// Stand-in for Unity's Resources and TextAsset: Load reads <path>.json from any Resources/ folder copied to the build output.
 using System;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -8,25 +9,29 @@ namespace UnityEngine
     {
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
-        /// <summary>A ScriptableObject of the asked type, filled from the data file; null when there is no such file.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
             string file = Find(path);
-            if (file == null || !typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance)) return null;
+            if (file == null) return null;
+            string text = File.ReadAllText(file);
+            if (systemTypeInstance == typeof(TextAsset)) return new TextAsset(text) { name = Path.GetFileNameWithoutExtension(file) };
+            if (!typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance)) return null;
             ScriptableObject asset = ScriptableObject.CreateInstance(systemTypeInstance);
-            JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
-            asset.name = Path.GetFileName(path);
+            asset.name = Path.GetFileNameWithoutExtension(file);
+            JsonUtility.FromJsonOverwrite(text, asset);
             return asset;
         }
 
-        private static string Find(string path)
-        {
-            foreach (string folder in Directory.GetDirectories(AppContext.BaseDirectory, "Resources", SearchOption.AllDirectories))
-            {
-                string file = Path.Combine(folder, path + ".json");
-                if (File.Exists(file)) return file;
-            }
-            return null;
-        }
+        private static string Find(string path) =>
+            Directory.EnumerateDirectories(AppContext.BaseDirectory, "Resources", SearchOption.AllDirectories)
+                .Select(dir => Path.Combine(dir, path + ".json"))
+                .FirstOrDefault(File.Exists);
+    }
+
+    public partial class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+        public override string ToString() => text;
     }
 }
