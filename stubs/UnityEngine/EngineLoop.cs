@@ -263,6 +263,7 @@ namespace UnityEngine
                 case CustomYieldInstruction c: return phase == null && !c.keepWaiting;
                 case WaitForEndOfFrame _: return phase == typeof(WaitForEndOfFrame);
                 case Coroutine c: return phase == null && (c.done || !s_Coroutines.Contains(c));
+                case AsyncOperation op: return phase == null && op.isDone;
                 default: return phase == null && Time.frameCount > co.yieldFrame;
             }
         }

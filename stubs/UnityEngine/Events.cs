@@ -8,7 +8,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
-    public class UnityEvent
+    public partial class UnityEvent
     {
         private readonly List<UnityAction> m_Listeners = new List<UnityAction>();
 

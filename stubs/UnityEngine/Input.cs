@@ -83,7 +83,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Touch
+    public partial struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }

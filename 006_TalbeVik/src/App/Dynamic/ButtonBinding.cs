@@ -17,18 +17,24 @@ namespace App.Dynamic
 
         public void AddClickListener(UnityAction call)
         {
-            @event.AddClickHandler(call);
+            Event().AddClickHandler(call);
         }
 
         public void RemoveClickListener(UnityAction call)
         {
-            @event.RemoveClickHandler(call);
+            Event().RemoveClickHandler(call);
         }
 
         GameObject Object()
         {
             // The name lookup runs only until it succeeds, and the result is cached in @object.
             return @object ??= GameObject.Find("BelvinixPlaygroundUnityEventGameObject");
+        }
+
+        ActionButton Event()
+        {
+            // The button is the ActionButton on the same object, looked up once like the object.
+            return @event ??= Object().GetComponent<ActionButton>();
         }
 
         void DestroySelf()

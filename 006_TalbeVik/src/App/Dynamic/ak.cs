@@ -2,13 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using App.Reflection;
-using TalbeVik.Api.Exceptions;
-using TalbeVik.Api.Input;
-using TalbeVik.Api.Storage.Binary;
-using TalbeVik.Interfaces;
-using TalbeVik.Services.Invert;
-using TalbeVik.Utils;
-using TalbeVik.Utils.Binary;
 using Unity.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,13 +20,13 @@ namespace App.Dynamic
 		private byte[] rgbBuffer;
 
 		[MethodImpl(MethodImplOptions.PreserveSig)]
-		private static extern IntPtr GetDevice();
+		private static IntPtr GetDevice() => FrameHashPlugin.GetDevice();
 
 		[MethodImpl(MethodImplOptions.PreserveSig)]
-		private static extern void ConvertTexture(int p0, int p1, int p2, IntPtr p3, IntPtr p4, int p5, int p6, int p7, int p8, bool p9);
+		private static void ConvertTexture(int p0, int p1, int p2, IntPtr p3, IntPtr p4, int p5, int p6, int p7, int p8, bool p9) => FrameHashPlugin.ConvertTexture(p0, p1, p2, p3, p4, p5, p6, p7, p8, p9);
 
 		[MethodImpl(MethodImplOptions.PreserveSig)]
-		private static extern ulong ComputeHash(byte[] p0);
+		private static ulong ComputeHash(byte[] p0) => FrameHashPlugin.ComputeHash(p0);
 
 		/// <summary>
 		/// Captures the screen, reduces it to 480x270 and stores a hash of the pixels in the

@@ -8,5 +8,9 @@ namespace App.Reflection
     internal interface IVectorTransform
     {
         Vector2 Transform(Vector2 point);
+
+        float XOffset { get; }
+
+        float YOffset { get; }
     }
 }

@@ -1,8 +1,7 @@
 using App.Reflection;
-using TalbeVik.Api.Input;
+using static TalbeVik.Api.Input;
 using TalbeVik.DTO;
 using TalbeVik.DTO.Legacy;
-using TalbeVik.View;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,4 +1,6 @@
 using System;
+using TalbeVik.Recording;
+using TalbeVik.Recording.Internal;
 
 namespace TalbeVik.Api
 {
@@ -26,6 +28,10 @@ namespace TalbeVik.Api
         /// <param name="checkpointName">The name of the checkpoint to set.</param>
         public static void Random(string checkpointName)
         {
+            if (Recorder.IsOn)
+            {
+                RecorderHandler.Active!.AddBarrier(CheckpointPrefix + RandomPrefix + checkpointName, BarrierOptions.RandomState);
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
 using UnityEngine;
@@ -39,11 +40,12 @@ namespace TalbeVik.Api
         
         public static void Set<T>(string key, T value)
         {
+            PlayerPrefs.SetString(key, SerializeValue(value));
         }
 
         public static T Get<T>(string key)
         {
-            return default;
+            return Contains(key) ? DeserializeValue<T>(PlayerPrefs.GetString(key)) : default;
         }
 
         /// <inheritdoc cref="PlayerPrefs.HasKey"/>
@@ -99,12 +101,21 @@ namespace TalbeVik.Api
 
         private static string SerializeValue<T>(T value)
         {
-            return default;
+            return IsPrimitiveType(typeof(T))
+                ? Convert.ToString(value, CultureInfo.InvariantCulture)
+                : JsonUtility.ToJson(value);
         }
 
         private static T DeserializeValue<T>(string value)
         {
-            return default;
+            if (!IsPrimitiveType(typeof(T)))
+            {
+                return JsonUtility.FromJson<T>(value);
+            }
+
+            return typeof(T).IsEnum
+                ? (T)Enum.Parse(typeof(T), value)
+                : (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -112,7 +123,7 @@ namespace TalbeVik.Api
         /// </summary>
         private static bool IsPrimitiveType(Type type)
         {
-            return false;
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal);
         }
     }
 }

@@ -1,4 +1,3 @@
-using TalbeVik.Playback;
 using UnityEngine;
 
 namespace TalbeVik.Api

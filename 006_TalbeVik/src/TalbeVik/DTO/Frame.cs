@@ -45,11 +45,11 @@ namespace TalbeVik.DTO
         /// </summary>
         public GuiEvent[] guiEvents;
 
-        public bool HasScreenshot => default;
+        public bool HasScreenshot => (flags & FrameFlags.Screenshot) != 0;
 
         /// <summary>
-        /// Read access to the frame's time snapshots; this body returns null.
+        /// Read access to the frame's time snapshots.
         /// </summary>
-        public Time[] TimeSnapshots => default;
+        public Time[] TimeSnapshots => timeSnapshots;
     }
 }

@@ -14,7 +14,7 @@ namespace TalbeVik.DTO {
     [Serializable]
     partial class MultiRecord {
         /// <summary>
-        /// The session state; PENDING, STARTING, RECORDING and COMPLETING each map to one of the
+        /// The session state; Pending, Starting, Recording and Completing each map to one of the
         /// Is* flags below.
         /// </summary>
         public RecordState state;
@@ -27,10 +27,10 @@ namespace TalbeVik.DTO {
         public string screenshotsOutputPath;
         public string progressOutputPath;
 
-        public bool IsPending => state == RecordState.PENDING;
-        public bool IsStarting => state == RecordState.STARTING;
-        public bool IsRecording => state == RecordState.RECORDING;
-        public bool IsCompleting => state == RecordState.COMPLETING;
+        public bool IsPending => state == RecordState.Pending;
+        public bool IsStarting => state == RecordState.Starting;
+        public bool IsRecording => state == RecordState.Recording;
+        public bool IsCompleting => state == RecordState.Completing;
         public FFmpegVideoPreset VideoPresetMode => MainSettings.GetVideoPresetMode();
         public bool RemoveScreenshotsAlpha => MainSettings.ShouldRemoveScreenshotsAlpha();
         /// <summary>
@@ -174,7 +174,7 @@ namespace TalbeVik.DTO {
                     30 * 1000
                 );
 
-                Time.captureFramerate = MultiRecorder.multiRecord.replay.frameRate;
+                UnityEngine.Time.captureFramerate = MultiRecorder.multiRecord.replay.frameRate;
 
                 int screenWidth = MultiRecorder.multiRecord.replay.screenWidth;
                 int screenHeight = MultiRecorder.multiRecord.replay.screenHeight;

@@ -15,5 +15,9 @@ namespace TalbeVik.DTO
         public UnityEngine.SystemLanguage systemLanguage;
         public TalbeVik.Settings.Resolution resolution;
         public BelvinixPlaygroundField[] fields;
+        /// <summary>
+        /// Milliseconds into the recording session at which this record's video starts.
+        /// </summary>
+        public long startTimestamp;
     }
 }

@@ -71,7 +71,7 @@ namespace TalbeVik.DTO
             var records = Array.FindAll(frames, frame => ShouldCaptureVideo(frame));
             var idxs = records
                 .Select((val, idx) => new {idx, val})
-                .Where(pair => pair.val.fixedFrame)
+                .Where(pair => pair.val.HasScreenshot)
                 .Select(pair => pair.idx)
                 .ToArray();
             return idxs;

@@ -51,6 +51,15 @@ namespace TalbeVik.Settings
             return i;
         }
 
+        static BuildMetadata GetBuildMetadata()
+        {
+            return new BuildMetadata
+            {
+                apiCompatibilityLevel = TryGet(),
+                captureMode = ReplaySettings.Instance.captureMode
+            };
+        }
+
         public override string ToString()
         {
             // The verbatim string starts with a line break, so the output begins with a newline

@@ -23,6 +23,6 @@ namespace TalbeVik.Settings
             }
         }
 
-        public static HudSettings Instance { get; }
+        public static HudSettings Instance { get; } = Resources.Load<HudSettings>(nameof(HudSettings));
     }
 }

@@ -23,6 +23,6 @@ namespace TalbeVik.Settings
         [HideInInspector]
         public string ApplicationId;
 
-        public static PlaygroundCredentials Instance { get; }
+        public static PlaygroundCredentials Instance { get; } = Resources.Load<PlaygroundCredentials>(nameof(PlaygroundCredentials));
     }
 }

@@ -32,12 +32,11 @@ namespace TalbeVik.Settings
         [SerializeField] public string appRoute;
 
         /// <summary>
-        /// The instance is built on first access and cached; GetInstance returns null here, so
-        /// every access calls it again and callers get null.
+        /// The instance is read from the settings file on first access and cached.
         /// </summary>
         public static PlaygroundSettings Instance => instance ?? (instance = GetInstance());
 
-        private static PlaygroundSettings GetInstance() { return default; }
+        private static PlaygroundSettings GetInstance() { return JsonUtility.FromJson<PlaygroundSettings>(Resources.Load<TextAsset>(Filename).text); }
 
         public bool IsProduction => environment == Environment.Production;
 

@@ -48,7 +48,7 @@ namespace TalbeVik.Settings
         [field: SerializeField] [field: HideInInspector] public string[] capturePlayerPrefs;
         [field: SerializeField] [field: HideInInspector] public DTO.PlayerPrefs playerPreferencesSnapshot;
 
-        public static ReplaySettings Instance => default;
+        public static ReplaySettings Instance { get; } = Resources.Load<ReplaySettings>(nameof(ReplaySettings));
 
         public TalbeVik.DTO.Replay DTO => dto;
 

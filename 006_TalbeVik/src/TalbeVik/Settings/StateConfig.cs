@@ -5,18 +5,17 @@ namespace TalbeVik.Settings
         private static StateConfig instance;
 
         /// <summary>
-        /// Lazy singleton; GetInstance returns null here, so callers get null and the lookup runs
-        /// again on each access.
+        /// Lazy singleton, built from ReplaySettings' capture mode on first access.
         /// </summary>
         public static StateConfig Instance => instance ?? (instance = GetInstance());
         /// <summary>
         /// Only settable inside this class; the IsXMode properties are meant to be derived from it.
         /// </summary>
         public ReplaySettings.CaptureMode CaptureMode { get; private set; }
-        public bool IsDisabledMode => default;
-        public bool IsCaptureMode => default;
-        public bool IsReplayMode => default;
+        public bool IsDisabledMode => CaptureMode == ReplaySettings.CaptureMode.Disabled;
+        public bool IsCaptureMode => CaptureMode == ReplaySettings.CaptureMode.Capture;
+        public bool IsReplayMode => CaptureMode == ReplaySettings.CaptureMode.Replay;
 
-        private static StateConfig GetInstance() { return default; }
+        private static StateConfig GetInstance() { return new StateConfig { CaptureMode = ReplaySettings.Instance.captureMode }; }
     }
 }

@@ -20,6 +20,12 @@ namespace TalbeVik.Settings
 
         public BelvinixPlaygroundField[] fieldSets;
         /// <summary>
+        /// The replay frames the set covers, and how many frames go into one record.
+        /// </summary>
+        public int startIndex;
+        public int endIndex;
+        public int frameStep;
+        /// <summary>
         /// Set only in OnAfterDeserialize, so it stays 0 until the object is deserialized.
         /// </summary>
         public int RecordsNumber { get; private set; }

@@ -16,5 +16,29 @@ namespace TalbeVik.DTO.Legacy
         public UnityEngine.KeyCode[] keysDown;
         public Mouse mouse;
         public Touchscreen touch;
+
+        /// <summary>
+        /// The pointer position, as a 2D point.
+        /// </summary>
+        public UnityEngine.Vector2 PMousePosition
+        {
+            get => mouse.mousePosition;
+            set => mouse.mousePosition = value;
+        }
+
+        /// <summary>
+        /// The first touch's position; zero, and nothing is set, while no finger touches.
+        /// </summary>
+        public UnityEngine.Vector2 PIndicePosition
+        {
+            get => touch.touches != null && touch.touches.Length > 0 ? touch.touches[0].position : default;
+            set
+            {
+                if (touch.touches != null && touch.touches.Length > 0)
+                {
+                    touch.touches[0].position = value;
+                }
+            }
+        }
     }
 }

@@ -43,7 +43,7 @@ namespace TalbeVik.Playground.Api
 
         /// <summary>
         /// The same json is both the request body for the presign call and the bytes uploaded as
-        /// the file. Every path returns false, including a completed upload.
+        /// the file. Returns true once the upload is accepted.
         /// </summary>
         public async Task<bool> RecordAsync(string packageId, string json, RecordRequest request)
         {
@@ -76,11 +76,12 @@ namespace TalbeVik.Playground.Api
                     var body = await r.Content.ReadAsStringAsync();
                     Debug.Log(body);
                     Debug.LogFormat("Response:{0}", body);
+                    return r.IsSuccessStatusCode;
                 }
             }
             catch (Exception e)
             {
-                // Failures are logged and not rethrown, so callers only ever see false.
+                // Failures are logged and not rethrown, so callers see false.
                 Debug.LogException(e);
             }
             return false;

@@ -1,0 +1,41 @@
+namespace App.Dynamic
+{
+    /// <summary>
+    /// The header the frame and thumbnail payloads fill in together.
+    /// </summary>
+    internal sealed class PayloadHeader
+    {
+        public string PerfectHash;
+        public int RandomSeed;
+        public int FrameRate;
+        public long Timestamp;
+    }
+
+    /// <summary>
+    /// State shared by the payload stores of one capture.
+    /// </summary>
+    internal sealed class PayloadState
+    {
+        public readonly PayloadHeader HeaderData = new PayloadHeader();
+    }
+
+    internal partial class FrameTextures
+    {
+        public FrameTextures(PayloadState state)
+        {
+            S = state;
+        }
+
+        internal PayloadState S { get; }
+    }
+
+    internal partial class ThumbnailTextures
+    {
+        public ThumbnailTextures(PayloadState state)
+        {
+            S = state;
+        }
+
+        internal PayloadState S { get; }
+    }
+}
