@@ -184,8 +184,8 @@ namespace Game.Tests
 
             Hud.SetHudAnchorPosition(TextAnchor.UpperLeft);
             Hud.Enable();
-            Recorder.StartCapture();
-            RecorderHandler.Active.CaptureFrame();
+            Recorder.Initialize();
+            EngineHost.Step();
             EngineHost.GuiRepaint();
             Assert.Equal((new Rect(10, 10, 220, 30), "REC frame 1"), Assert.Single(GUI.Labels));
         }
