@@ -129,7 +129,7 @@ namespace Lanbenex.UI.Widgets
 				// number: 125 s gives 2 minutes and 5 seconds, shown as "2:05".
 				int minutes = Mathf.RoundToInt((float)(secondsRemainPart / 60));
 				secondsRemainPart -= minutes * 60;
-				if ((float)timeSpan.Minutes >= 1f)
+				if (timeSpan.TotalMinutes >= 1.0)
 				{
 					TextMeshProUGUI text2 = this._text;
 					// The cache holds only the seconds part here, so 2:05 and 1:05 compare equal
@@ -159,7 +159,7 @@ namespace Lanbenex.UI.Widgets
 				int secondsRemainPart2 = (int)timeSpan.TotalSeconds;
 				int minutes2 = Mathf.RoundToInt((float)(secondsRemainPart2 / 60));
 				secondsRemainPart2 -= minutes2 * 60;
-				if ((float)timeSpan.Minutes >= 1f)
+				if (timeSpan.TotalMinutes >= 1.0)
 				{
 					TextMeshProUGUI text4 = this._text;
 					if (secondsRemainPart2 != this._preFormatedTotalSeconds)

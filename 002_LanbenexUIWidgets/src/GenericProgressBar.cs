@@ -43,7 +43,7 @@ namespace Lanbenex.UI.Widgets
 		{
 			if (useTimedFill)
 			{
-				_timedFillTargetAmount = fillAmount;
+				_timedFillTargetAmount = Mathf.Clamp01(fillAmount);
 				// direction is fixed here, and LateUpdate steps toward the target using it
 				_timedFillDirectionSign = _timedFillTargetAmount >= fillImage.fillAmount ? 1 : -1;
 				if (instant)

@@ -23,12 +23,33 @@ namespace Lanbenex.UI.Widgets
         /// </summary>
         public override Material materialForRendering => _renderMaterial;
 
+        /// <summary>
+        /// The gradient is applied whenever the canvas rebuilds the image before rendering.
+        /// </summary>
         public override void Rebuild(CanvasUpdate update)
         {
+            base.Rebuild(update);
+            if (update == CanvasUpdate.PreRender)
+            {
+                UpdateGradientMaterial();
+            }
         }
 
+        /// <summary>
+        /// Writes the gradient settings into the image's own copy of its material, made on first
+        /// use. Call it after changing the settings from code.
+        /// </summary>
         public void UpdateGradientMaterial()
         {
+            if (_renderMaterial == null)
+            {
+                _renderMaterial = new Material(material);
+            }
+            _renderMaterial.SetColor("_BackColor", backColor);
+            _renderMaterial.SetColor("_ForeColor", foreColor);
+            _renderMaterial.SetFloat("_ForeColorPosition", foreColorPosition);
+            _renderMaterial.SetFloat("_ForeColorWidth", foreColorWidth);
+            _renderMaterial.SetFloat("_ForeColorSolidifyFactor", foreColorSolidifyFactor);
         }
     }
 }

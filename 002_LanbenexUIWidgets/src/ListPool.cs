@@ -9,17 +9,20 @@ internal static class ListPool<T>
     [Token(Token = "0x600015A")]
     public static List<T> Get()
     {
-        return null;
+        return s_ListPool.Get();
     }
 
     [Token(Token = "0x600015B")]
     public static void Release(List<T> toRelease)
     {
+        s_ListPool.Release(toRelease);
     }
 
     [Token(Token = "0x600015C")]
     static ListPool()
     {
+        // Released lists come back empty.
+        s_ListPool = new ObjectPool<List<T>>(null, l => l.Clear());
     }
 
     [Token(Token = "0x4000138")]

@@ -29,13 +29,34 @@ public class NoThanksButton : MonoBehaviour
 
 	private void OnEnable()
 	{
+		if (playFadeInOnEnable)
+		{
+			PlayFadeIn();
+		}
 	}
 
+	/// <summary>
+	/// The group stays hidden for fadeInDelay seconds, then its alpha rises to 1 over
+	/// fadeInDuration.
+	/// </summary>
 	private void Update()
 	{
+		if (!isFadeInAnimationActive)
+		{
+			return;
+		}
+		float t = (Time.time - fadeInAnimationStartTime - fadeInDelay) / fadeInDuration;
+		parentCanvasGroup.alpha = Mathf.Clamp01(t);
+		if (t >= 1f)
+		{
+			isFadeInAnimationActive = false;
+		}
 	}
 
 	public void PlayFadeIn()
 	{
+		parentCanvasGroup.alpha = 0f;
+		fadeInAnimationStartTime = Time.time;
+		isFadeInAnimationActive = true;
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using Coffee.UIExtensions;
 
 namespace Lanbenex.UI.Widgets;
 
@@ -15,10 +16,20 @@ public class RewardedButton : GenericButton
 
 	protected override void Start()
 	{
+		base.Start();
+		_shinyEffect = GetComponentInChildren<ShinyEffectForUGUI>();
 	}
 
+	/// <summary>
+	/// Sweeps the shine across the button once every 1 / ShinyEffectSpeed seconds.
+	/// </summary>
 	protected override void Update()
 	{
+		base.Update();
+		if (_shinyEffect != null)
+		{
+			_shinyEffect.effectFactor = Mathf.Repeat(Time.time * ShinyEffectSpeed, 1f);
+		}
 	}
 
 	public RewardedButton()

@@ -58,13 +58,13 @@ namespace Lanbenex.UI.Widgets
         {
             get
             {
-                // There is one bar fewer than knobs, so the last active index has no bar and this
-                // yields null.
-                if (ActiveItemIndex < 0 || ActiveItemIndex >= _fillBars.Count)
+                // Bar j joins knob j and knob j+1, so the bar that leads to the active knob is the
+                // one before it; the first knob has none and this yields null.
+                if (ActiveItemIndex < 1 || ActiveItemIndex > _fillBars.Count)
                 {
                     return null;
                 }
-                return _fillBars[ActiveItemIndex];
+                return _fillBars[ActiveItemIndex - 1];
             }
         }
 
@@ -198,8 +198,9 @@ namespace Lanbenex.UI.Widgets
         }
 
         /// <summary>
-        /// Starts a chain. Each knob's finish callback advances to the next stage, so the chain
-        /// keeps stepping forward until the index reaches TotalItemCount.
+        /// Passes the active stage: its knob is checked, the bar to the next knob fills and that
+        /// knob grows in as the new active one. finishCallback runs when the knob's animation
+        /// ends, or at once when the last stage is passed.
         /// </summary>
         public void PlayStagePassAnimation(Action finishCallback = null)
         {
@@ -216,18 +217,11 @@ namespace Lanbenex.UI.Widgets
             {
                 return;
             }
+            ActiveItemKnob?.Initialize(false, true, knobAnimationDuration, knobAnimationStartScale);
             ActiveItemIndex++;
-            // After the last stage the flag and callback are cleared before the callback runs. A
-            // callback that starts a new pass therefore is not wiped out.
             if (ActiveItemIndex == TotalItemCount)
             {
-                Action stagePassAnimationFinishCallback = _stagePassAnimationFinishCallback;
-                _isStagePassAnimationActive = false;
-                _stagePassAnimationFinishCallback = null;
-                if (stagePassAnimationFinishCallback != null)
-                {
-                    stagePassAnimationFinishCallback();
-                }
+                StagePassAnimationFinished();
             }
             else
             {
@@ -235,7 +229,7 @@ namespace Lanbenex.UI.Widgets
                 if (activeItemKnob != null)
                 {
                     activeItemKnob.SetAsActiveItem();
-                    activeItemKnob.PlayStagePassAnimation(KnobStagePassAnimationFinished);
+                    activeItemKnob.PlayStagePassAnimation(StagePassAnimationFinished);
                 }
                 StageProgressWidgetFillBar activeItemFillBar = ActiveItemFillBar;
                 if (activeItemFillBar != null)
@@ -249,6 +243,21 @@ namespace Lanbenex.UI.Widgets
 
         private void FillBarStagePassAnimationFinished()
         {
+        }
+
+        /// <summary>
+        /// The flag and callback are cleared before the callback runs, so a callback that starts
+        /// a new pass is not wiped out.
+        /// </summary>
+        private void StagePassAnimationFinished()
+        {
+            Action stagePassAnimationFinishCallback = _stagePassAnimationFinishCallback;
+            _isStagePassAnimationActive = false;
+            _stagePassAnimationFinishCallback = null;
+            if (stagePassAnimationFinishCallback != null)
+            {
+                stagePassAnimationFinishCallback();
+            }
         }
     }
 }

@@ -30,11 +30,13 @@ namespace Lanbenex.UI.Widgets
         private Action _stagePassAnimationFinishCallback;
 
         /// <summary>
-        /// isActive and isChecked are accepted but not used here. The sprite and check fields are
-        /// not changed by this method.
+        /// The active knob shows the active background, the others the standard one; a checked
+        /// knob shows its check mark.
         /// </summary>
         public void Initialize(bool isActive, bool isChecked, float stagePassAnimationDuration, float stagePassAnimationStartScale)
         {
+            backgroundImage.sprite = isActive ? activeBackgroundSprite : standardBackgroundSprite;
+            checkImage.gameObject.SetActive(isChecked);
             _stagePassAnimationDuration = stagePassAnimationDuration;
             _stagePassAnimationStartScale = stagePassAnimationStartScale;
             _isStagePassAnimationActive = false;
@@ -52,6 +54,7 @@ namespace Lanbenex.UI.Widgets
         /// </summary>
         public void SetAsActiveItem()
         {
+            backgroundImage.sprite = activeBackgroundSprite;
             ((RectTransform)base.transform).localScale = new Vector3(_stagePassAnimationStartScale, _stagePassAnimationStartScale, 1f);
         }
 

@@ -58,7 +58,8 @@ namespace Lanbenex.UI.Widgets
             {
                 canvasGroup.DOFade(1f, 0f);
                 parentTransform.DOKill();
-                Sequence sequence = DOTween.Sequence();
+                // Targeting the sequence at the star lets Reset's DOKill stop it.
+                Sequence sequence = DOTween.Sequence().SetTarget(parentTransform);
                 sequence.AppendInterval(delay);
                 // Scales to 2 and back to 1. The total time is 2 * duration after the delay.
                 sequence.Append(parentTransform.DOScale(Vector3.one * 2f, duration));
@@ -75,7 +76,7 @@ namespace Lanbenex.UI.Widgets
             {
                 canvasGroup.DOFade(1f, 0f);
                 fillImage.rectTransform.DOKill();
-                Sequence sequence = DOTween.Sequence();
+                Sequence sequence = DOTween.Sequence().SetTarget(fillImage.rectTransform);
                 sequence.AppendInterval(delay);
                 // The nested scale pulse lasts 2 * duration. The fill tween is joined at the same
                 // point and uses the same length, so both finish together.
@@ -140,7 +141,7 @@ namespace Lanbenex.UI.Widgets
 
         /// <summary>
         /// filledStarCount must not exceed starItems.Length. With the fill animation on, zero or a
-        /// negative count starts no tweens and OnPlayFinished is never raised.
+        /// negative count fills nothing and OnPlayFinished is raised at once.
         /// </summary>
         public void Play(int filledStarCount)
         {
@@ -195,6 +196,10 @@ namespace Lanbenex.UI.Widgets
 
         private void PlayFillAnimation()
         {
+            if (_filledStarCount <= 0)
+            {
+                FillAnimationCompleted();
+            }
             for (int i = 0; i < _filledStarCount; i++)
             {
                 StarItem starItem = starItems[i];

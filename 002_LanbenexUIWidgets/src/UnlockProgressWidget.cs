@@ -31,9 +31,9 @@ public class UnlockProgressWidget : MonoBehaviour
 
 	private Material _fillImageMaterial;
 
-	public float FillAmount => default(float);
+	public float FillAmount => fillImage.fillAmount;
 
-	public Material FillImageMaterial => null;
+	public Material FillImageMaterial => _fillImageMaterial;
 
 	/// <summary>
 	/// The delegate list holds references to subscribers, so a subscriber should unsubscribe before
@@ -41,24 +41,62 @@ public class UnlockProgressWidget : MonoBehaviour
 	/// </summary>
 	public event Action OnTimedFillFinished;
 
+	/// <summary>
+	/// The fill image draws with its own copy of its material, so the sprite data set on it does
+	/// not reach other images.
+	/// </summary>
 	private void Awake()
 	{
+		_fillImageMaterial = new Material(fillImage.material);
+		fillImage.material = _fillImageMaterial;
+		fillImage.fillAmount = 0f;
 	}
 
 	public void SetSprite(Sprite sprite)
 	{
+		fillImage.sprite = sprite;
+		UpdateSpriteRectData(sprite);
 	}
 
+	/// <summary>
+	/// Hands the sprite's rectangle in its texture (xMin, yMin, xMax, yMax in pixels) to the
+	/// material.
+	/// </summary>
 	private void UpdateSpriteRectData(Sprite sprite)
 	{
+		Rect rect = sprite.textureRect;
+		_fillImageMaterial.SetVector("_SpriteRect", new Vector4(rect.xMin, rect.yMin, rect.xMax, rect.yMax));
 	}
 
+	/// <summary>
+	/// Without timed fill the fill jumps to the value. With it, LateUpdate moves toward the value
+	/// at timedFillSpeed per second and raises OnTimedFillFinished on arrival; instant jumps
+	/// there at once and raises nothing.
+	/// </summary>
 	public void SetFill(float fillAmount, bool instant = false)
 	{
+		if (useTimedFill)
+		{
+			_timedFillTargetAmount = Mathf.Clamp01(fillAmount);
+			_timedFillDirectionSign = _timedFillTargetAmount >= fillImage.fillAmount ? 1 : -1;
+			if (instant)
+			{
+				UpdateFill(_timedFillTargetAmount);
+			}
+		}
+		else
+		{
+			UpdateFill(fillAmount);
+		}
 	}
 
 	private void UpdateFill(float fillAmount)
 	{
+		fillImage.fillAmount = fillAmount;
+		if (progressText)
+		{
+			progressText.text = fillAmount.ToString("P0");
+		}
 	}
 
 	/// <summary>
@@ -67,5 +105,23 @@ public class UnlockProgressWidget : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
+		if (!useTimedFill)
+		{
+			return;
+		}
+		float currentAmount = fillImage.fillAmount;
+		float targetAmount = _timedFillTargetAmount;
+		if (currentAmount == targetAmount)
+		{
+			return;
+		}
+		int dir = _timedFillDirectionSign;
+		currentAmount += Time.deltaTime * timedFillSpeed * dir;
+		if (dir > 0 ? currentAmount >= targetAmount : currentAmount <= targetAmount)
+		{
+			currentAmount = targetAmount;
+			OnTimedFillFinished?.Invoke();
+		}
+		UpdateFill(currentAmount);
 	}
 }

@@ -34,17 +34,30 @@ public class UpgradeButton : MonoBehaviour
 
 	private void Awake()
 	{
+		_upgradeIconOriginalSprite = upgradeIconImage.sprite;
+		_currencyIconOriginalSprite = currencyIconImage.sprite;
+		IsEnabled = button.interactable;
 	}
 
 	public void SetCurrency(int currencyAmount)
 	{
+		currencyText.SetText(currencyAmount.ToString());
 	}
 
 	public void SetTitleText(string text)
 	{
+		titleText.SetText(text);
 	}
 
+	/// <summary>
+	/// A disabled button takes no clicks and shows the disabled icons; enabling it again
+	/// restores the icons it had at Awake.
+	/// </summary>
 	public void SetEnabled(bool enabled)
 	{
+		IsEnabled = enabled;
+		button.interactable = enabled;
+		upgradeIconImage.sprite = enabled ? _upgradeIconOriginalSprite : upgradeIconDisabledSprite;
+		currencyIconImage.sprite = enabled ? _currencyIconOriginalSprite : currencyIconDisabledSprite;
 	}
 }

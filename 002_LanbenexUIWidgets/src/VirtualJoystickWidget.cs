@@ -31,8 +31,8 @@ namespace Lanbenex.UI.Widgets
 		[Tooltip("if it is selected, container cannot reacts when pointer entering with mouse left button pressed")]
 		public bool autoHideWaitInitialInput;
 		/// <summary>
-		/// knob offset in canvas-local units, never longer than knobMoveRadius times the canvas
-		/// scaleFactor; it is not normalized
+		/// knob offset in canvas-local units, never longer than knobMoveRadius; it is not
+		/// normalized
 		/// </summary>
 		public Vector2 Value {get; private set;}
 		
@@ -103,8 +103,8 @@ namespace Lanbenex.UI.Widgets
 		private void KnobUpdate(PointerEventData data)
 		{
 			Vector2 vector;
-			// radius 50 at scaleFactor 2 allows 100 local units of travel
-			var hypotenuse = knobMoveRadius * _canvas.scaleFactor;
+			// localPoint is in canvas units, as the radius is, whatever the canvas scaleFactor
+			var hypotenuse = knobMoveRadius;
 			var local = useDynamicPositioning ? _contentContainer : _rectTransform;
 			RectTransformUtility.ScreenPointToLocalPointInRectangle(local, data.position, data.pressEventCamera, out var localPoint);
 
@@ -141,7 +141,9 @@ namespace Lanbenex.UI.Widgets
 			_isPointerDown = true;
 			if (useDynamicPositioning)
 			{
-				_contentContainer.anchoredPosition = eventData.position;
+				// the press point in the widget's local space, where the container sits
+				RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform, eventData.position, eventData.pressEventCamera, out var pressPoint);
+				_contentContainer.anchoredPosition = pressPoint;
 				// while waiting for initial input, the first press keeps the container hidden and
 				// later presses show it, because the flag is only set after this
 				contentCanvasGroup.alpha = autoHideWaitInitialInput ? _isInitialInputDone ? 1 : 0 : 1;

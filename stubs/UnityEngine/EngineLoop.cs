@@ -355,6 +355,7 @@ namespace UnityEngine
             TweenRunner.Update(UpdateType.Normal, Time.deltaTime, Time.unscaledDeltaTime);
             ForEachRunning("LateUpdate");
             TweenRunner.Update(UpdateType.Late, Time.deltaTime, Time.unscaledDeltaTime);
+            UI.CanvasUpdateRegistry.PerformUpdate();
             RunCoroutines(typeof(WaitForEndOfFrame));
 
             foreach (var d in s_TimedDestroys.Where(d => Time.time >= d.time).ToArray())

@@ -9,7 +9,8 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public virtual Material material { get; set; }
+        private Material m_Material;
+        public virtual Material material { get => m_Material ? m_Material : defaultMaterial; set => m_Material = value; }
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
