@@ -1,13 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Google.Play.Common;
-using Google.Play.Review;
 using Lanbenex.MarketingSDK.Core.Ads;
 using Lanbenex.MarketingSDK.Core.AppTracking;
 using Lanbenex.MarketingSDK.Core.Analytics;
 using Lanbenex.MarketingSDK.Core.GDPR;
-using Lanbenex.MarketingSDK.Core.InAppReview;
 using Lanbenex.MarketingSDK.Core.Native;
 using Lanbenex.MarketingSDK.Core.RemoteConfig;
 using Lanbenex.MarketingSDK.Core.UI;
@@ -234,8 +231,8 @@ namespace Lanbenex.MarketingSDK.Core
             _remoteConfigManager = Get<RemoteConfigManager>();
             _nativeController = Get<NativeController>();
 
-            _analyticsManager.LogFirebaseEvent("AD_REVENUE_TRACKING",
-                new Dictionary<string, object> { { "SETTING", Settings.TrackAdInfo.ToString() } });
+            _analyticsManager.LogGenericEventWithParams("AD_REVENUE_TRACKING", "SETTING", Settings.TrackAdInfo.ToString());
+            Native.SetAppTrackingSettings(Settings.ShowCustomATTDialog);
 
             _appTrackingManager.OnConversionValueUpdated += AppTrackingManager_OnConversionValueUpdated;
             _adManager.OnBannerLoadRequested += AdManager_OnBannerLoadRequested;
@@ -255,7 +252,6 @@ namespace Lanbenex.MarketingSDK.Core
             _adManager.OnRewardedShowFailed += AdManager_OnRewardedShowFailed;
             _adManager.OnRewardedRewardEarned += AdManager_OnRewardedRewardEarned;
             _adManager.OnRewardedImpression += AdManager_OnRewardedImpression;
-            _remoteConfigManager.OnLoadingCompleted += RemoteConfigManager_OnLoadingCompleted;
 
             // Starts the cooldown clock 15 seconds short of expiry, so the first missed-rewarded
             // opportunity can be tracked 15 seconds after launch rather than a full cooldown
@@ -304,7 +300,7 @@ namespace Lanbenex.MarketingSDK.Core
             var sdkObject = (GameObject)Instantiate(prefab);
             var rect = sdkObject.GetComponent<RectTransform>()
                 .ApplySDKLayout(gameObject.name + "_" + prefab.name, gameObject, 0f);
-            sdkObject.GetComponent<InfoDialogPanel>().ApplyTheme(Settings.SDKTheme);
+            sdkObject.GetComponent<InfoDialogPanel>().Initialize(Settings);
             _infoDialogPanel = sdkObject.GetComponent<InfoDialogPanel>();
             _infoDialogPanel.gameObject.SetActive(false);
         }
@@ -360,10 +356,6 @@ namespace Lanbenex.MarketingSDK.Core
                             Settings.AdsActive ? "Active" : "ASleep"));
                 }
             }
-
-            // Native is read through _instance, so this line relies on _instance having been set
-            // in Awake just before this method ran.
-            Native.SetAppTrackingSettings(Settings.ShowCustomATTDialog);
         }
 
         private IEnumerator DelayedManagerInitialize(ManagerBase manager)
@@ -503,7 +495,7 @@ namespace Lanbenex.MarketingSDK.Core
 
             // True means the controller will finish asynchronously and hide the loading panel
             // itself through its events. False hides it here.
-            if (_gdprController.HandleCheckGDPRConsentRequest())
+            if (_gdprController.StartConsentCheck())
             {
                 return;
             }
@@ -601,7 +593,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AppTrackingManager_OnConversionValueUpdated()
         {
-            int updatedConversion = AppTrackingManager.ConversionValue;
+            int updatedConversion = AppTracking.ConversionValueInt;
 
             string eventName;
 
@@ -631,6 +623,7 @@ namespace Lanbenex.MarketingSDK.Core
         // Banner
         private void AdManager_OnBannerLoadRequested(string adPlatformID, string adUnitID)
         {
+            Analytics.LogBannerAdLoadRequestedEvent(adPlatformID, adUnitID);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.LoadRequest },
@@ -644,6 +637,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnBannerLoaded(string adPlatformID, string adUnitID)
         {
+            Analytics.LogBannerAdLoadedEvent(adPlatformID, adUnitID);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.LoadSuccess },
@@ -660,6 +654,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnBannerShowed(string adPlatformID, string adUnitID)
         {
+            Analytics.LogBannerAdShownEvent(adPlatformID, adUnitID);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.Impression },
@@ -681,6 +676,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnBannerClicked(string adPlatformID, string adUnitID)
         {
+            Analytics.LogBannerAdClickedEvent(adPlatformID, adUnitID);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.Click },
@@ -694,11 +690,14 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnBannerImpression(string adPlatformID, string adUnitID, AdInfo adInfo)
         {
+            Analytics.LogBannerAdImpressionEvent(adPlatformID, adUnitID, adInfo);
+            AppTracking.TrackBannerImpressionEvent();
         }
 
         // Interstitial
         private void AdManager_OnInterstitialLoadRequested(string adPlatformID, string adUnitID)
         {
+            Analytics.LogInterstitialAdLoadRequestedEvent(adPlatformID, adUnitID);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.LoadRequest },
@@ -712,6 +711,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnInterstitialLoaded(string adPlatformID, string adUnitID)
         {
+            Analytics.LogInterstitialAdLoadedEvent(adPlatformID, adUnitID);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.LoadSuccess },
@@ -727,6 +727,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnInterstitialShowed(string adPlatformID, string adUnitID)
         {
+            Analytics.LogInterstitialAdShownEvent(adPlatformID, adUnitID);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.Impression },
@@ -748,6 +749,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnInterstitialShowFailed(string adPlatformID, string adUnitID, AdFailReason adFailReason)
         {
+            Analytics.LogInterstitialAdShowFailedEvent(adPlatformID, adUnitID, adFailReason);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.ShowFail },
@@ -764,6 +766,8 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnInterstitialClicked(string adPlatformID, string adUnitID)
         {
+            Analytics.LogInterstitialAdClickedEvent(adPlatformID, adUnitID);
+            AppTracking.TrackInterstitialClickEvent();
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.Click },
@@ -777,11 +781,14 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnInterstitialImpression(string adPlatformID, string adUnitID, AdInfo adInfo)
         {
+            Analytics.LogInterstitialAdImpressionEvent(adPlatformID, adUnitID, adInfo);
+            AppTracking.TrackInterstitialImpressionEvent();
         }
 
         // Rewarded
         private void AdManager_OnRewardedLoadRequested(string adPlatformID, string adUnitID)
         {
+            Analytics.LogRewardedAdLoadRequestedEvent(adPlatformID, adUnitID);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.LoadRequest },
@@ -795,6 +802,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnRewardedLoaded(string adPlatformID, string adUnitID)
         {
+            Analytics.LogRewardedAdLoadedEvent(adPlatformID, adUnitID);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.LoadSuccess },
@@ -809,6 +817,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnRewardedShowed(string adPlatformID, string adUnitID, string origin)
         {
+            Analytics.LogRewardedAdShownEvent(adPlatformID, adUnitID, origin);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.Impression },
@@ -832,6 +841,7 @@ namespace Lanbenex.MarketingSDK.Core
         private void AdManager_OnRewardedShowFailed(string adPlatformID, string adUnitID, string origin,
             AdFailReason adFailReason)
         {
+            Analytics.LogRewardedAdShowFailedEvent(adPlatformID, adUnitID, origin, adFailReason);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.ShowFail },
@@ -847,6 +857,7 @@ namespace Lanbenex.MarketingSDK.Core
 
         private void AdManager_OnRewardedRewardEarned(string adPlatformID, string adUnitID, string origin)
         {
+            Analytics.LogRewardedAdRewardEarnedEvent(adPlatformID, adUnitID, origin);
             var parameters = new Dictionary<string, object>
             {
                 { AnalyticsParameters.AdAction, AnalyticsAdActions.RewardEarned },
@@ -862,6 +873,8 @@ namespace Lanbenex.MarketingSDK.Core
         private void AdManager_OnRewardedImpression(string adPlatformID, string adUnitID, string origin,
             AdInfo adInfo)
         {
+            Analytics.LogRewardedAdImpressionEvent(adPlatformID, adUnitID, origin, adInfo);
+            AppTracking.TrackRewardedImpressionEvent();
         }
 
         #endregion

@@ -1,5 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 
+using Lanbenex.MarketingSDK.Core.Ads;
+using Lanbenex.MarketingSDK.Core.Analytics;
+using Lanbenex.MarketingSDK.Core.AppTracking;
+using Lanbenex.MarketingSDK.Core.RemoteConfig;
 using Lanbenex.MarketingSDK.Core.UI;
 using Lanbenex.MarketingSDK.Core.Utilities;
 
@@ -20,13 +25,13 @@ namespace Lanbenex.MarketingSDK.Core
         /// A header covers only the first field below it. Several analytics platforms may be
         /// listed, but only one of each other kind.
         /// </summary>
-        [Header("Platforms"), TypeSelector(typeof(IAnalyticsPlatform))]
+        [Header("Platforms"), TypeSelector(typeof(AnalyticsPlatformBase))]
         public string[] AnalyticsPlatformTypeName;
-        [TypeSelector(typeof(IAdsPlatform))]
+        [TypeSelector(typeof(AdPlatformBase))]
         public string AdPlatformTypeName;
-        [TypeSelector(typeof(IAppTrackingPlatform))]
+        [TypeSelector(typeof(AppTrackingPlatformBase))]
         public string AppTrackingPlatformTypeName;
-        [TypeSelector(typeof(IRemoteConfigPlatform))]
+        [TypeSelector(typeof(RemoteConfigPlatformBase))]
         public string RemoteConfigPlatformTypeName;
         /// <summary>
         /// The braces are plain header text and are never filled in.
@@ -57,5 +62,34 @@ namespace Lanbenex.MarketingSDK.Core
 
         [Header("Test (DEBUG) (WARNING!! Don't check this if the game will be published!!")]
         public bool DiscardConsentPanel;
+
+        [Header("SDK")]
+        public bool DebugMode;
+        public string BundleVersion;
+        public string SDKEnvironment;
+        public SDKTheme SDKTheme;
+        public bool AdsActive = true;
+        public bool AnalyticsActive = true;
+        public bool AppTrackingActive = true;
+        public bool TrackAdInfo;
+        public float MissedRewardedOpportunityCooldown = 60f;
+        public bool ShowCustomATTDialog;
+        public bool EditorAllowShowATTDialog;
+
+        [Header("Internet Check")]
+        public InternetCheckMethod InternetCheckMethod;
+        public string InternetCheckURL;
+        public int PingInternetCheckTimeOut = 5;
+        public float InternetCheckingInterval = 1f;
+
+        /// <summary>
+        /// Where the consent check asks for the user's country; empty means the geo service's own address.
+        /// </summary>
+        public string GeoCheckURL;
+
+        [Header("Services")]
+        public List<ServiceCredential> ServiceCredentials = new List<ServiceCredential>();
+        public bool UseTestModeOnFirstSession;
+        public bool DdnaRun;
     }
 }

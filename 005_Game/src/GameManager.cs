@@ -1,3 +1,6 @@
+using System.Collections;
+using Lanbenex.MarketingSDK.Core;
+using Lanbenex.MarketingSDK.Core.Analytics;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 
@@ -41,13 +44,19 @@ public class GameManager : MonoBehaviour
 		this.GameState = GameState.Loading;
 	}
 
-	private void Start()
+	/// <summary>
+	/// Remote config sets the frame rate, the performance minimum and the level order, so the boot goes on once the
+	/// marketing SDK has loaded it.
+	/// </summary>
+	private IEnumerator Start()
 	{
 		this._saveManager.LoadData(this.gameData);
 		if (this.miniGameController.enableLevelTesting)
 		{
 			this.gameData.GamePoints = this.miniGameController.testLevelGamePoints;
 		}
+
+		yield return new WaitUntil(() => MarketingSDK.RemoteConfig != null && MarketingSDK.RemoteConfig.IsLoadingCompleted);
 
 		Application.targetFrameRate = RemoteConfigs.TargetFrameRate;
 		this.dynamicSettings.Initialize(RemoteConfigs.PerformanceMinFPS);
@@ -114,20 +123,22 @@ public class GameManager : MonoBehaviour
 	private void MiniGameController_OnMiniGameStarted(BaseMiniGame miniGame)
 	{
 		Debug.Log("Level " + this.LevelNumber + " started: " + miniGame.name);
+		MarketingSDK.Analytics.LogLevelEvent(this.LevelNumber, miniGame.ID.ToString(), LevelStatus.Start, null);
 	}
 
 	/// <summary>
-	/// Advances and saves the progress; the next level follows on the next frame, once the finished
-	/// game's round has closed.
+	/// Advances and saves the progress; an interstitial, when one can show, comes before the next level, which
+	/// follows on a later frame, once the finished game's round has closed.
 	/// </summary>
 	private void MiniGameController_OnMiniGameFinished(BaseMiniGame miniGame)
 	{
 		Debug.Log("Level " + this.LevelNumber + " finished in " + miniGame.LevelTime.ToString("0.0") + " s");
+		MarketingSDK.Analytics.LogLevelEvent(this.LevelNumber, miniGame.ID.ToString(), LevelStatus.Success, miniGame.LevelTime);
 		this.gameData.PreviousLevelTime.Remove(miniGame.ID);
 		this.gameData.PlayerLinearLevelIndex++;
 		this._saveManager.SaveData(this.gameData);
 		this.GameState = GameState.Finish;
-		this.Invoke(nameof(PlayNextLevel), 0f);
+		MarketingSDK.Ads.ShowInterstitial(() => this.Invoke(nameof(PlayNextLevel), 0f));
 	}
 
 	private void PlayNextLevel()

@@ -7,4 +7,9 @@ using UnityEngine;
 public class TypeSelectorAttribute : PropertyAttribute
 {
     public Type baseType;
+
+    public TypeSelectorAttribute(Type baseType)
+    {
+        this.baseType = baseType;
+    }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using Lanbenex.MarketingSDK.Core;
 using Lanbenex.UI.Widgets;
 using TMPro;
 using UnityEngine;
@@ -8,8 +9,8 @@ using static Boot.SceneBuilder;
 namespace Boot
 {
     /// <summary>
-    /// The boot scene's objects, built in code: the camera, the game's manager with its GameData, the mini-game controller
-    /// with the mini-games in the build, and the UI panels. Built inactive and switched on at the end, so every Awake sees
+    /// The boot scene's objects, built in code: the camera, the marketing SDK, the game's manager with its GameData, the
+    /// mini-game controller with the mini-games in the build, and the UI panels. Built inactive and switched on at the end, so every Awake sees
     /// its fields set, as after a scene load.
     /// </summary>
     public static class BootScene
@@ -21,6 +22,7 @@ namespace Boot
 
             GameObject camera = Child(root.transform, "Main Camera", typeof(Camera)).At(0f, 1f, -10f);
             camera.tag = "MainCamera";
+            Child(root.transform, "MarketingSDK", typeof(MarketingSDK));
 
             var gameData = ScriptableObject.CreateInstance<GameData>();
             // Each mini-game's part of the scene is a class in Boot.Scenes with its Id and Build(parent).

@@ -6,6 +6,12 @@ namespace UnityEngine
 {
     public static partial class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        internal static void RaiseLogMessageReceived(string condition, LogType type) => logMessageReceived?.Invoke(condition, "", type);
+
         public static bool isMobilePlatform { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static string identifier { get; set; } = "com.lanbenex.game";

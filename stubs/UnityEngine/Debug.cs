@@ -1,16 +1,14 @@
-// Stand-in for Unity's Debug: log lines go to the console.
+// Stand-in for Unity's Debug: log lines go to the console and to Application.logMessageReceived.
 using System;
 
 namespace UnityEngine
 {
     public static partial class Debug
     {
-        public static event Action<string, LogType> OnLog;
-
         private static void Write(LogType type, object message)
         {
             string text = message?.ToString() ?? "Null";
-            OnLog?.Invoke(text, type);
+            Application.RaiseLogMessageReceived(text, type);
             (type == LogType.Log ? Console.Out : Console.Error).WriteLine(type == LogType.Log ? text : $"{type}: {text}");
         }
 

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 60f;
 
-        /// <summary>A fresh scene: destroys every object and resets the clock, input, physics and tweens.</summary>
+        /// <summary>A fresh scene: destroys every object in the scene (assets loaded from Resources stay) and resets the clock, input, physics and tweens.</summary>
         public static void Reset()
         {
             EngineLoop.Reset();
@@ -59,8 +59,9 @@ namespace UnityEngine
         public static bool Click(string name)
         {
             Selectable target = Object.FindObjectsOfType<Selectable>().FirstOrDefault(s => s.name == name && s.IsClickable());
-            target?.Click();
-            return target != null;
+            if (target == null) return false;
+            target.Click();
+            return true;
         }
     }
 }

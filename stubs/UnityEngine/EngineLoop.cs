@@ -34,7 +34,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             foreach (GameObject go in s_GameObjects.ToArray())
-                if (go.transform.parent == null) DestroyNow(go);
+                if (go.transform.parent == null && !go.m_IsAsset) DestroyNow(go);
             s_GameObjects.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();

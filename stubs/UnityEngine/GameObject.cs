@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
+        internal bool m_IsAsset;
         internal Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
@@ -36,7 +37,10 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => m_ActiveSelf;
-        public bool activeInHierarchy => m_ActiveSelf && !m_Destroyed && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => m_ActiveSelf && !m_Destroyed && (m_Transform.parent == null ? !m_IsAsset : m_Transform.parent.gameObject.activeInHierarchy);
+
+        /// <summary>Part of a prefab loaded from Resources: an asset, not in the scene.</summary>
+        internal bool IsAsset => m_Transform.root.gameObject.m_IsAsset;
 
         public bool CompareTag(string tag) => this.tag == tag;
 

@@ -56,7 +56,7 @@ namespace UnityEngine
             var found = new List<Object>();
             foreach (GameObject go in EngineLoop.AllGameObjects())
             {
-                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (!includeInactive && !go.activeInHierarchy || go.IsAsset) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.m_Components)
                     if (type.IsInstanceOfType(c) && IsAlive(c)) found.Add(c);

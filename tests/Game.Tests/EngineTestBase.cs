@@ -19,7 +19,7 @@ namespace Game.Tests
             Application.isMobilePlatform = false;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             EngineHost.Reset();
             if (File.Exists(_prefsFile)) File.Delete(_prefsFile);

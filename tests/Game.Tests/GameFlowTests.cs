@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Boot;
 using Lanbenex.UI.Widgets;
@@ -16,6 +17,7 @@ namespace Game.Tests
 
         public GameFlowTests()
         {
+            PlayerPrefs.SetInt("GDPRConsentStatus", (int)Lanbenex.MarketingSDK.Core.GDPR.ConsentStatus.Accepted);
             _gameManager = BootScene.Build();
             _gameManager.GameData.levelOrder = Boot.Scenes.PillowThrowing.Id.ToString();
             MMVibrationManager.Played.Clear();
@@ -31,7 +33,7 @@ namespace Game.Tests
 
         private void StartPlaying()
         {
-            EngineHost.Step();
+            EngineHost.Run(0.2f);
             Assert.True(EngineHost.Click("Start"));
             EngineHost.Step();
         }
@@ -39,7 +41,7 @@ namespace Game.Tests
         [Fact]
         public void BootShowsTheMenuWithAFirstRunSave()
         {
-            EngineHost.Step();
+            EngineHost.Run(0.2f);
 
             Assert.Equal(GameState.Menu, _gameManager.GameState);
             Assert.True(UI.menuPanel.gameObject.activeSelf);
@@ -68,6 +70,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALevelGoesToAnalyticsAndAnInterstitialComesBeforeTheNextOne()
+        {
+            var log = new List<string>();
+            Application.logMessageReceived += (condition, stackTrace, type) => log.Add(condition);
+            StartPlaying();
+            Lanbenex.MarketingSDK.Core.MarketingSDK.Ads.SetInterstitialCooldown(0f);
+            EngineHost.Run(2.7f);
+            Tap();
+            EngineHost.Run(3.5f);
+
+            Assert.Contains("[DummyAnalytics] LogLevelEvent 1, 1, Start, , ", log);
+            Assert.Contains(log, l => l.StartsWith("[DummyAnalytics] LogLevelEvent 1, 1, Success, 5.6"));
+            Assert.Equal(GameState.Finish, _gameManager.GameState);
+            Assert.True(EngineHost.Click("InterstitialClose"));
+            EngineHost.Step();
+            Assert.Equal(GameState.Gameplay, _gameManager.GameState);
+            Assert.Equal("Level 2", UI.gameplayPanel.levelText.text);
+        }
+
+        [Fact]
         public void AMissLosesThenRetryPlaysTheSameLevelKeepingItsTime()
         {
             StartPlaying();
@@ -82,8 +104,11 @@ namespace Game.Tests
 
             float finishedTime = 0f;
             _gameManager.MiniGameController.OnMiniGameFinished += g => finishedTime = g.LevelTime;
+            var log = new List<string>();
+            Application.logMessageReceived += (condition, stackTrace, type) => log.Add(condition);
             Assert.True(EngineHost.Click("Retry"));
             EngineHost.Step();
+            Assert.Contains(log, l => l.StartsWith("[DummyAnalytics] LogLevelEvent 1, 1, Fail, 1.0") && l.EndsWith("LoseType=Use_Move_Limit"));
             Assert.Equal(GameState.Gameplay, _gameManager.GameState);
             Assert.Equal(0, _gameManager.GameData.PlayerLinearLevelIndex);
             EngineHost.Run(2.7f);
@@ -108,7 +133,7 @@ namespace Game.Tests
         [Fact]
         public void VibrationTurnedOffInSettingsStopsHaptics()
         {
-            EngineHost.Step();
+            EngineHost.Run(0.2f);
             Assert.True(EngineHost.Click("Settings"));
             Assert.True(EngineHost.Click("Vibration"));
             Assert.True(EngineHost.Click("Close"));

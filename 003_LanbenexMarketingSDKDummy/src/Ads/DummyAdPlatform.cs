@@ -1,6 +1,5 @@
 using Lanbenex.MarketingSDK.Core.Ads;
 using Lanbenex.MarketingSDK.Core.UI;
-using System;
 using UnityEngine;
 using UnityEngine.Scripting;
 
@@ -38,6 +37,8 @@ namespace Lanbenex.MarketingSDK.Dummy.Ads
         public override void Initialize(bool dataSharable)
         {
             CreateDummyAds();
+            PlatformID = "Dummy";
+            InitializeFinished();
         }
 
         public override void DataSharableChanged(bool dataSharable)
@@ -47,28 +48,32 @@ namespace Lanbenex.MarketingSDK.Dummy.Ads
 
         private void CreateDummyAds()
         {
-            // Each ad view lives on its own new GameObject; calling this twice creates a second
+            // Each ad view is a copy of its prefab in Settings; calling this twice creates a second
             // set.
-            _dummyBannerAd = new GameObject("DummyBannerAd").AddComponent<DummyBannerAd>();
-            _dummyInterstitialAd = new GameObject("DummyInterstitialAd").AddComponent<DummyInterstitialAd>();
-            _dummyRewardedAd = new GameObject("DummyRewardedAd").AddComponent<DummyRewardedAd>();
+            _dummyBannerAd = Object.Instantiate(Settings.DummyBannerAdPrefab);
+            _dummyInterstitialAd = Object.Instantiate(Settings.DummyInterstitialAdPrefab);
+            _dummyRewardedAd = Object.Instantiate(Settings.DummyRewardedAdPrefab);
         }
 
         /// <summary>
-        /// Loading is a no-op; readiness comes from the placeholder views themselves.
+        /// Nothing is fetched; a load succeeds when the placeholder view is there to show.
         /// </summary>
         public override void LoadBanner()
         {
+            BannerLoadRequested(BannerAdUnitID);
+            BannerLoadFinished(BannerAdUnitID, _dummyBannerAd != null);
         }
 
         public override void ShowBanner()
         {
-            _dummyBannerAd.ShowBanner();
+            _dummyBannerAd.ShowAd(IsTablet() ? BannerTabletSize.y : BannerPhoneSize.y);
+            BannerShowed(BannerAdUnitID);
+            BannerImpression(BannerAdUnitID, new AdInfo());
         }
 
         public override void HideBanner()
         {
-            _dummyBannerAd.HideBanner();
+            _dummyBannerAd.HideAd();
         }
 
         public override float GetBannerHeight()
@@ -80,6 +85,8 @@ namespace Lanbenex.MarketingSDK.Dummy.Ads
 
         public override void LoadInterstitial()
         {
+            InterstitialLoadRequested(InterstitialAdUnitID);
+            InterstitialLoadFinished(InterstitialAdUnitID, IsInterstitialAvailable());
         }
 
         public override bool IsInterstitialAvailable()
@@ -89,19 +96,24 @@ namespace Lanbenex.MarketingSDK.Dummy.Ads
 
         public override void ShowInterstitial()
         {
-            // Showing when not ready does nothing and subscribes nothing, so no close callback
-            // follows.
+            // Showing when not ready does nothing, so no close callback follows.
             if (_dummyInterstitialAd != null && _dummyInterstitialAd.IsReady)
             {
-                // Subscribed per show and not removed in this file, so repeated shows stack
-                // handlers.
-                _dummyInterstitialAd.OnAdClosedEvent += DummyInterstitial_OnAdClosedEvent;
-                _dummyInterstitialAd.Show();
+                _dummyInterstitialAd.ShowAd(DummyInterstitial_OnAdClosedEvent);
+                InterstitialShowed(InterstitialAdUnitID);
+                InterstitialImpression(InterstitialAdUnitID, new AdInfo());
             }
+        }
+
+        private void DummyInterstitial_OnAdClosedEvent()
+        {
+            InterstitialShowFinished(InterstitialAdUnitID, true);
         }
 
         public override void LoadRewarded()
         {
+            RewardedLoadRequested(RewardedAdUnitID);
+            RewardedLoadFinished(RewardedAdUnitID, IsRewardedAvailable());
         }
 
         public override bool IsRewardedAvailable()
@@ -113,27 +125,28 @@ namespace Lanbenex.MarketingSDK.Dummy.Ads
         {
             if (_dummyRewardedAd != null && _dummyRewardedAd.IsReady)
             {
-                // Both handlers unsubscribe both events, so only the first of loaded or closed is
-                // reported.
-                _dummyRewardedAd.OnAdLoadedEvent += DummyRewarded_OnAdLoadedEvent;
-                _dummyRewardedAd.OnAdClosedEvent += DummyRewarded_OnAdClosedEvent;
-                _dummyRewardedAd.Show();
+                RewardedShowStarted();
+                _dummyRewardedAd.ShowAd(DummyRewarded_OnAdClosedEvent);
+                RewardedShowed(RewardedAdUnitID);
+                RewardedImpression(RewardedAdUnitID, new AdInfo());
             }
-        }
-
-        private void DummyRewarded_OnAdLoadedEvent()
-        {
-            _dummyRewardedAd.OnAdLoadedEvent -= DummyRewarded_OnAdLoadedEvent;
-            _dummyRewardedAd.OnAdClosedEvent -= DummyRewarded_OnAdClosedEvent;
-            // A loaded event counts as a rewarded show with the reward earned.
-            HandleDummyRewardedShown(true);
         }
 
         private void DummyRewarded_OnAdClosedEvent(bool rewardEarned)
         {
-            _dummyRewardedAd.OnAdLoadedEvent -= DummyRewarded_OnAdLoadedEvent;
-            _dummyRewardedAd.OnAdClosedEvent -= DummyRewarded_OnAdClosedEvent;
             HandleDummyRewardedShown(rewardEarned);
+        }
+
+        /// <summary>
+        /// The view closes with the reward claimed or not; the show itself always succeeded.
+        /// </summary>
+        private void HandleDummyRewardedShown(bool rewardEarned)
+        {
+            if (rewardEarned)
+            {
+                RewardEarned();
+            }
+            RewardedShowFinished(RewardedAdUnitID, true, rewardEarned);
         }
     }
 }

@@ -1,5 +1,6 @@
 using Lanbenex.MarketingSDK.Core.AppTracking;
 using System;
+using UnityEngine;
 using UnityEngine.Scripting;
 
 namespace Lanbenex.MarketingSDK.Dummy.AppTracking
@@ -9,6 +10,7 @@ namespace Lanbenex.MarketingSDK.Dummy.AppTracking
     {
         public override void Initialize(bool dataSharable)
         {
+            IsInitialized = true;
         }
 
         public override void DataSharableChanged(bool dataSharable)
@@ -18,20 +20,20 @@ namespace Lanbenex.MarketingSDK.Dummy.AppTracking
 
         public override void TrackEvent(string eventKey)
         {
-
+            Debug.Log($"[DummyAppTracking] TrackEvent {eventKey}");
         }
 
         public override void UpdateConversionValue(int conversionValue)
         {
-
+            Debug.Log($"[DummyAppTracking] UpdateConversionValue {conversionValue}");
         }
 
         /// <summary>
-        /// The callback is never invoked, so callers waiting on it get no answer.
+        /// No dialog: the callback gets the status at once.
         /// </summary>
         public override void ShowATTDialogOrGetStatus(Action<ATTStatus> callback)
         {
-
+            callback(GetATTStatus());
         }
 
         public override ATTStatus GetATTStatus()

@@ -24,6 +24,7 @@ namespace Lanbenex.MarketingSDK.Core.Ads
         private Action _interstitialCompleteCallback;
         private Action<bool> _rewardedCompleteCallback;
         private string _rewardedOrigin;
+        private bool _isBannerUsed;
 
         #region events
 
@@ -94,23 +95,27 @@ namespace Lanbenex.MarketingSDK.Core.Ads
             adPlatform.OnRewardedImpression += AdPlatform_OnRewardedImpression;
 
             DataSharableUtility.AddListener(OnDataSharableChanged);
+
+            adPlatform.MonoHandler = this;
+            adPlatform.Settings = MarketingSDK.Settings;
+            adPlatform.Initialize(dataSharable);
         }
 
         protected override void OnDataSharableChanged(bool dataSharable)
         {
             // This and the other forwarding methods below assume Initialize has already run;
             // adPlatform is null before that.
-            adPlatform.SetDataSharable(dataSharable);
+            adPlatform.DataSharableChanged(dataSharable);
         }
 
         public override void OnApplicationPause(bool pause)
         {
-            adPlatform.OnApplicationPauseChanged(pause);
+            adPlatform.OnApplicationPause(pause);
         }
 
         public override void OnGUI()
         {
-            adPlatform.OnGUIDraw();
+            adPlatform.OnGUI();
         }
 
         #region general
@@ -141,8 +146,20 @@ namespace Lanbenex.MarketingSDK.Core.Ads
             adPlatform.LoadBanner();
         }
 
+        /// <summary>
+        /// Loads the banner again, as on a return to the app, unless a banner has already been shown.
+        /// </summary>
+        public void LoadBannerIfHasNotUsed()
+        {
+            if (!_isBannerUsed)
+            {
+                LoadBanner();
+            }
+        }
+
         public void ShowBanner()
         {
+            _isBannerUsed = true;
             adPlatform.ShowBanner();
         }
 
@@ -210,7 +227,7 @@ namespace Lanbenex.MarketingSDK.Core.Ads
 
         public bool IsInterstitialAvailable()
         {
-            return IsInitialized && adPlatform.IsInterstitialReady();
+            return IsInitialized && adPlatform.IsInterstitialAvailable();
         }
 
         private bool IsInterstitialCooldownFinished()
@@ -315,7 +332,7 @@ namespace Lanbenex.MarketingSDK.Core.Ads
             {
                 // On a failed close the stored callback is kept and no reload starts here; the
                 // callback only runs on a later successful close or a missed opportunity.
-                OnInterstitialShowFailed?.Invoke("Interstitial", adUnitID, AdFailReason.platformFail);
+                OnInterstitialShowFailed?.Invoke("Interstitial", adUnitID, AdFailReason.DisplayFailed);
             }
         }
 
@@ -334,7 +351,7 @@ namespace Lanbenex.MarketingSDK.Core.Ads
 
         public bool IsRewardedAvailable()
         {
-            return IsInitialized && adPlatform.IsRewardedReady();
+            return IsInitialized && adPlatform.IsRewardedAvailable();
         }
 
         public void ShowRewarded(Action<bool> completeCallback = null, string origin = "Unknown")
@@ -430,7 +447,7 @@ namespace Lanbenex.MarketingSDK.Core.Ads
             {
                 // As with interstitials, the stored rewarded callback stays pending after a failed
                 // close.
-                OnRewardedShowFailed?.Invoke("Rewarded", adUnitID, _rewardedOrigin, AdFailReason.platformFail);
+                OnRewardedShowFailed?.Invoke("Rewarded", adUnitID, _rewardedOrigin, AdFailReason.DisplayFailed);
             }
         }
 

@@ -12,8 +12,8 @@ namespace Lanbenex.MarketingSDK.Core.Ads
     {
         public abstract string PlatformID { get; protected set; }
         public bool IsInitialized { get; protected set; }
-        protected MonoBehaviour MonoHandler { get; private set; }
-        protected Settings Settings { get; private set; }
+        protected internal MonoBehaviour MonoHandler { get; internal set; }
+        protected internal Settings Settings { get; internal set; }
 
         public bool IsRewardedActive { get; private set; }
         protected bool IsRewardEarned { get; set; }

@@ -21,7 +21,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <summary>
     /// List of cache data to apply in the future
     /// </summary>
-    private List<CacheData> _cacheDataList = null;
+    public List<CacheData> requests = null;
 
     #endregion
 
@@ -42,6 +42,12 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="platformInstance">Instance of target interface</param>
     public void ApplyCachedDataToPlatform(AnalyticsPlatformBase platformInstance)
     {
+      foreach (CacheData cacheData in requests)
+      {
+        typeof(AnalyticsPlatformBase).GetMethod(cacheData.methodName).Invoke(platformInstance, cacheData.parameterValues);
+      }
+
+      requests.Clear();
     }
 
     /// <summary>
@@ -66,6 +72,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="value">Value of the user property</param>
     public override void SetUserProperty(string propertyName, string value)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), propertyName, value);
     }
 
     /// <summary>
@@ -73,6 +80,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// </summary>
     public override void LogGenericEvent(string key)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), key);
     }
 
     /// <summary>
@@ -80,6 +88,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// </summary>
     public override void LogGenericEventWithParams(string key, Tuple<string, object>[] parameters)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), key, parameters);
     }
 
     /// <summary>
@@ -87,6 +96,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// </summary>
     public override void LogLevelEvent(int levelProgressIndex, string levelID, LevelStatus status, float? time, Tuple<string, object>[] parameters = null)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), levelProgressIndex, levelID, status, time, parameters);
     }
 
     /// <summary>
@@ -96,6 +106,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that loading was requested</param>
     public override void LogBannerAdLoadRequestedEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -105,6 +116,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that ad was loaded</param>
     public override void LogBannerAdLoadedEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -114,6 +126,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that ad was showed</param>
     public override void LogBannerAdShownEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -123,6 +136,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">AdUnitID of clicked ad</param>
     public override void LogBannerAdClickedEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -133,6 +147,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adInfo">Ad info</param>
     public override void LogBannerAdImpressionEvent(string adPlatformID, string adUnitID, AdInfo adInfo)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID, adInfo);
     }
 
     /// <summary>
@@ -142,6 +157,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that loading was requested</param>
     public override void LogInterstitialAdLoadRequestedEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -151,6 +167,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that ad was loaded</param>
     public override void LogInterstitialAdLoadedEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -160,6 +177,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that ad was showed</param>
     public override void LogInterstitialAdShownEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -170,6 +188,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adFailReason">Fail reason</param>
     public override void LogInterstitialAdShowFailedEvent(string adPlatformID, string adUnitID, AdFailReason adFailReason)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID, adFailReason);
     }
 
     /// <summary>
@@ -179,6 +198,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">AdUnitID of clicked ad</param>
     public override void LogInterstitialAdClickedEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -188,6 +208,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">AdUnitID of missed ad</param>
     public override void LogInterstitialMissedOpportunityEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -198,6 +219,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adInfo">Ad info</param>
     public override void LogInterstitialAdImpressionEvent(string adPlatformID, string adUnitID, AdInfo adInfo)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID, adInfo);
     }
 
     /// <summary>
@@ -207,6 +229,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that loading was requested</param>
     public override void LogRewardedAdLoadRequestedEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -216,6 +239,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that ad was loaded</param>
     public override void LogRewardedAdLoadedEvent(string adPlatformID, string adUnitID)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID);
     }
 
     /// <summary>
@@ -225,6 +249,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that ad was showed</param>
     public override void LogRewardedAdShownEvent(string adPlatformID, string adUnitID, string origin)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID, origin);
     }
 
     /// <summary>
@@ -235,6 +260,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adFailReason">Fail reason</param>
     public override void LogRewardedAdShowFailedEvent(string adPlatformID, string adUnitID, string origin, AdFailReason adFailReason)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID, origin, adFailReason);
     }
 
     /// <summary>
@@ -244,6 +270,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">Ad unit ID that reward earned</param>
     public override void LogRewardedAdRewardEarnedEvent(string adPlatformID, string adUnitID, string origin)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID, origin);
     }
 
     /// <summary>
@@ -253,6 +280,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adUnitID">AdUnitID of missed ad</param>
     public override void LogRewardedMissedOpportunityEvent(string adPlatformID, string adUnitID, string origin)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID, origin);
     }
 
     /// <summary>
@@ -263,6 +291,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="adInfo">Ad info</param>
     public override void LogRewardedAdImpressionEvent(string adPlatformID, string adUnitID, string origin, AdInfo adInfo)
     {
+      AddMethodToCache(System.Reflection.MethodBase.GetCurrentMethod(), adPlatformID, adUnitID, origin, adInfo);
     }
 
     #endregion
@@ -276,6 +305,14 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
     /// <param name="parameters">List of parameter</param>
     private void AddMethodToCache(System.Reflection.MethodBase methodBase, params object[] parameters)
     {
+      requests ??= new List<CacheData>();
+      // The oldest record makes room once the cache is full.
+      if (requests.Count >= MaxRecordCount)
+      {
+        requests.RemoveAt(0);
+      }
+
+      requests.Add(new CacheData(methodBase.Name, parameters));
     }
 
     #endregion

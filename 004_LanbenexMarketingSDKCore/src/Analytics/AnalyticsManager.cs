@@ -98,15 +98,17 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     analyticsPlatform.OnInitializeFinished += () => AnalyticsPlatform_OnInitializeFinished(analyticsPlatform);
                     // Create analytics cacher
                     AnalyticsCacher analyticsCacher = new AnalyticsCacher();
-                    // Every created platform gets a cacher, including ones skipped below. Each Log
+                    // Every created platform gets a cacher. Each Log
                     // method indexes this table for any platform whose IsInitialized is false, and
                     // a missing entry would throw KeyNotFoundException.
                     _analyticsCacherTable[analyticsPlatform] = analyticsCacher;
 
-                    // Initialize analytics if platform settings are available
-                    if (platformSettings.analyticsPlatforms.BinarySearch(analyticsPlatform.PlatformID) >= 0)
+                    // Every platform created from the settings is initialized. A platform sets its
+                    // PlatformID while it initializes, so the ID can't choose which ones start.
                     {
                         Debug.Log($"[AnalyticsManager][Initialize] analytics platform available; platform index; {i}");
+                        analyticsPlatform.MonoHandler = this;
+                        analyticsPlatform.Settings = MarketingSDK.Settings;
                         // Initialize analytics platform
                         analyticsPlatform.Initialize(dataSharable);
 
@@ -128,6 +130,8 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                 // SetUserProperty methods then do nothing, and PlatformCount reports 0.
                 Debug.LogWarning("[AnalyticsManager][Initialize] no analytics platform available;");
             }
+
+            DataSharableUtility.AddListener(OnDataSharableChanged);
         }
 
         #endregion
@@ -147,7 +151,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
             {
                 Debug.Log(
                     $"[AnalyticsManager][AnalyticsPlatform_OnInitializeFinished] cached analytics count; {analyticsCacher.requests.Count}");
-                analyticsCacher.LogCachedAnalytics();
+                analyticsCacher.ApplyCachedDataToPlatform(analyticsPlatform);
             }
         }
 
@@ -238,7 +242,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
 					else
 					{
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheGenericEvent(key, null);
+						analyticsCacher.LogGenericEvent(key);
 					}
 				}
 			}
@@ -261,7 +265,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheGenericEvent(key, parameters);
+						analyticsCacher.LogGenericEventWithParams(key, parameters);
 					}
 				}
             }
@@ -332,7 +336,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
                         AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-                        analyticsCacher.CacheLevelEvent(levelProgressIndex, levelID, status, time, parameters);
+                        analyticsCacher.LogLevelEvent(levelProgressIndex, levelID, status, time, parameters);
                     }
                 }
             }
@@ -375,7 +379,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheBannerAdLoadRequestedEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogBannerAdLoadRequestedEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -394,7 +398,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheBannerAdLoadedEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogBannerAdLoadedEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -414,7 +418,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheBannerAdShownEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogBannerAdShownEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -434,7 +438,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheBannerAdClickedEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogBannerAdClickedEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -454,7 +458,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheBannerAdImpressionEvent(adPlatformID, adUnitID, adInfo);
+						analyticsCacher.LogBannerAdImpressionEvent(adPlatformID, adUnitID, adInfo);
 					}
                 }
             }
@@ -474,7 +478,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheInterstitialAdLoadRequestedEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogInterstitialAdLoadRequestedEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -494,7 +498,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheInterstitialAdLoadedEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogInterstitialAdLoadedEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -514,7 +518,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheInterstitialAdShownEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogInterstitialAdShownEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -534,7 +538,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheInterstitialAdShowFailedEvent(adPlatformID, adUnitID, adFailReason);
+						analyticsCacher.LogInterstitialAdShowFailedEvent(adPlatformID, adUnitID, adFailReason);
 					}
                 }
             }
@@ -554,7 +558,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheInterstitialAdClickedEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogInterstitialAdClickedEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -574,7 +578,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheInterstitialMissedOpportunityEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogInterstitialMissedOpportunityEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -594,7 +598,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheInterstitialAdImpressionEvent(adPlatformID, adUnitID, adInfo);
+						analyticsCacher.LogInterstitialAdImpressionEvent(adPlatformID, adUnitID, adInfo);
 					}
                 }
             }
@@ -614,7 +618,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheRewardedAdLoadRequestedEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogRewardedAdLoadRequestedEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -634,7 +638,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheRewardedAdLoadedEvent(adPlatformID, adUnitID);
+						analyticsCacher.LogRewardedAdLoadedEvent(adPlatformID, adUnitID);
 					}
                 }
             }
@@ -654,7 +658,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheRewardedAdShownEvent(adPlatformID, adUnitID, origin);
+						analyticsCacher.LogRewardedAdShownEvent(adPlatformID, adUnitID, origin);
 					}
                 }
             }
@@ -674,7 +678,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheRewardedAdShowFailedEvent(adPlatformID, adUnitID, origin, adFailReason);
+						analyticsCacher.LogRewardedAdShowFailedEvent(adPlatformID, adUnitID, origin, adFailReason);
 					}
                 }
             }
@@ -693,7 +697,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
 					else
 					{
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheRewardedAdRewardEarnedEvent(adPlatformID, adUnitID, origin);
+						analyticsCacher.LogRewardedAdRewardEarnedEvent(adPlatformID, adUnitID, origin);
 					}
 				}
             }
@@ -713,7 +717,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
                         AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-                        analyticsCacher.CacheRewardedMissedOpportunityEvent(adPlatformID, adUnitID, origin);
+                        analyticsCacher.LogRewardedMissedOpportunityEvent(adPlatformID, adUnitID, origin);
                     }
                 }
             }
@@ -733,7 +737,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
                     else
                     {
 						AnalyticsCacher analyticsCacher = _analyticsCacherTable[analyticsPlatforms[i]];
-						analyticsCacher.CacheRewardedAdImpressionEvent(adPlatformID, adUnitID, origin, adInfo);
+						analyticsCacher.LogRewardedAdImpressionEvent(adPlatformID, adUnitID, origin, adInfo);
 					}
                 }
             }

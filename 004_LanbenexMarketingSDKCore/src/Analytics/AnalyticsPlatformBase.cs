@@ -1,7 +1,6 @@
 using System;
 using Lanbenex.MarketingSDK.Core.Ads;
 using UnityEngine;
-using Scene = UnityEngine.SceneManagement.Scene;
 
 namespace Lanbenex.MarketingSDK.Core.Analytics
 {
@@ -62,8 +61,8 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
         /// replay are cached again.
         /// </summary>
         public bool IsInitialized { get; protected set; }
-        protected MonoBehaviour MonoHandler { get; private set; }
-        protected Settings Settings { get; private set; }
+        protected internal MonoBehaviour MonoHandler { get; internal set; }
+        protected internal Settings Settings { get; internal set; }
 
         #endregion
         #region Public events

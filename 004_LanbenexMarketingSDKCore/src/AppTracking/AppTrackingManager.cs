@@ -1,4 +1,3 @@
-using Lanbenex.MarketingSDK.Core.Ads;
 using System;
 using UnityEngine;
 
@@ -54,32 +53,32 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// <summary>
     /// Interstitial click analytics event token
     /// </summary>
-    private readonly string InterstitialClickEventToken = null;
+    private readonly string InterstitialClickEventToken = MarketingSDK.Settings.SDKConfigs.AdjustInterstitialClickEvent;
 
     /// <summary>
     /// Interstitial impression analytics event token
     /// </summary>
-    private readonly string InterstitialImpressionEventToken = null;
+    private readonly string InterstitialImpressionEventToken = MarketingSDK.Settings.SDKConfigs.AdjustInterstitialImpressionEvent;
 
     /// <summary>
     /// Interstitial missed opportunity analytics event token
     /// </summary>
-    private readonly string InterstitialMissedOpportunityEventToken = null;
+    private readonly string InterstitialMissedOpportunityEventToken = MarketingSDK.Settings.SDKConfigs.AdjustInterstitialMissedOpportunityEvent;
 
     /// <summary>
     /// Rewarded impression analytics event token
     /// </summary>
-    private readonly string RewardedImpressionEventToken = null;
+    private readonly string RewardedImpressionEventToken = MarketingSDK.Settings.SDKConfigs.AdjustRewardedImpressionEvent;
 
     /// <summary>
     /// Rewarded missed opportunity analytics event token
     /// </summary>
-    private readonly string RewardedMissedOpportunityEventToken = null;
+    private readonly string RewardedMissedOpportunityEventToken = MarketingSDK.Settings.SDKConfigs.AdjustRewardedMissedOpportunityEvent;
 
     /// <summary>
     /// Banner impression analytics event token
     /// </summary>
-    private readonly string BannerImpressionEventToken = null;
+    private readonly string BannerImpressionEventToken = MarketingSDK.Settings.SDKConfigs.AdjustBannerImpressionEvent;
 
     /// <summary>
     /// Is the first session?
@@ -90,6 +89,8 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// DateTime of first session
     /// </summary>
     private DateTime _firstSessionTime;
+
+    private bool _isInitLogicRequested = false;
 
     #endregion
 
@@ -111,7 +112,7 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     {
       get
       {
-        return 0;
+        return Mathf.FloorToInt(ConversionValue);
       }
     }
 
@@ -122,7 +123,7 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     {
       get
       {
-        return false;
+        return (DateTime.UtcNow - _firstSessionTime.ToUniversalTime()).TotalHours < ConversionValueUpdatableHourDuration;
       }
     }
 
@@ -133,10 +134,13 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     {
       get
       {
-        return 0;
+        return PlayerPrefs.GetFloat(ConversionValueDataKey, 0f);
       }
       set
       {
+        PlayerPrefs.SetFloat(ConversionValueDataKey, value);
+        appTrackingPlatform.UpdateConversionValue(ConversionValueInt);
+        OnConversionValueUpdated?.Invoke();
       }
     }
 
@@ -147,10 +151,11 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     {
       get
       {
-        return 0;
+        return PlayerPrefs.GetInt(ShownBannerCountDataKey, 0);
       }
       set
       {
+        PlayerPrefs.SetInt(ShownBannerCountDataKey, value);
       }
     }
 
@@ -161,10 +166,11 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     {
       get
       {
-        return 0;
+        return PlayerPrefs.GetInt(ShownInterstitialCountDataKey, 0);
       }
       set
       {
+        PlayerPrefs.SetInt(ShownInterstitialCountDataKey, value);
       }
     }
 
@@ -175,10 +181,11 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     {
       get
       {
-        return 0;
+        return PlayerPrefs.GetInt(ShownRewardedCountDataKey, 0);
       }
       set
       {
+        PlayerPrefs.SetInt(ShownRewardedCountDataKey, value);
       }
     }
 
@@ -192,6 +199,29 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// </summary>
     public override void Initialize(bool dataSharable, bool isFirstSession, DateTime firstSessionTime)
     {
+      _isFirstSession = isFirstSession;
+      _firstSessionTime = firstSessionTime;
+      string typeName = string.IsNullOrEmpty(servicesSettings.appTrackingPlatformTypeName)
+        ? DummyPlatformTypeName
+        : servicesSettings.appTrackingPlatformTypeName;
+      appTrackingPlatform = (AppTrackingPlatformBase)Activator.CreateInstance(GetPlatformType(typeName));
+      appTrackingPlatform.MonoHandler = this;
+      appTrackingPlatform.Settings = MarketingSDK.Settings;
+      DataSharableUtility.AddListener(OnDataSharableChanged);
+      if (_isInitLogicRequested)
+      {
+        InitLogic();
+      }
+    }
+
+    /// <summary>
+    /// Starts the tracking platform once consent and the tracking dialog are settled, so it starts with the data
+    /// sharing they allow; asked for before this manager is initialized, it starts then.
+    /// </summary>
+    public void InitLogic()
+    {
+      _isInitLogicRequested = true;
+      appTrackingPlatform?.Initialize(DataSharableUtility.IsDataSharable);
     }
 
     /// <summary>
@@ -199,6 +229,7 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// </summary>
     protected override void OnDataSharableChanged(bool dataSharable)
     {
+      appTrackingPlatform.DataSharableChanged(dataSharable);
     }
 
     /// <summary>
@@ -207,6 +238,7 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// <param name="callback">Result callback</param>
     public void ShowATTDialogOrGetStatus(Action<ATTStatus> callback)
     {
+      appTrackingPlatform.ShowATTDialogOrGetStatus(callback);
     }
 
     /// <summary>
@@ -215,10 +247,7 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// <returns>Status of ATT</returns>
     public ATTStatus GetATTStatus()
     {
-      // The default of ATTStatus is its zero value, so callers get that status whenever no other
-      // value is assigned.
-      ATTStatus attStatus = default;
-      return attStatus;
+      return appTrackingPlatform.GetATTStatus();
     }
 
     #region Ad Tracking
@@ -230,6 +259,7 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// </summary>
     public void TrackInterstitialClickEvent()
     {
+      appTrackingPlatform.TrackEvent(InterstitialClickEventToken);
     }
 
     /// <summary>
@@ -237,6 +267,9 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// </summary>
     public void TrackInterstitialImpressionEvent()
     {
+      ShownInterstitialCount++;
+      appTrackingPlatform.TrackEvent(InterstitialImpressionEventToken);
+      UpdateConversionValueForImpression(ShownInterstitialCount, MarketingSDKRemoteConfigs.InterstitialConversionValueFactors);
     }
 
     /// <summary>
@@ -244,6 +277,7 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// </summary>
     public void TrackInterstitialMissedOpportunityEvent()
     {
+      appTrackingPlatform.TrackEvent(InterstitialMissedOpportunityEventToken);
     }
 
     #endregion
@@ -255,6 +289,9 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// </summary>
     public void TrackRewardedImpressionEvent()
     {
+      ShownRewardedCount++;
+      appTrackingPlatform.TrackEvent(RewardedImpressionEventToken);
+      UpdateConversionValueForImpression(ShownRewardedCount, MarketingSDKRemoteConfigs.RewardedConversionValueFactors);
     }
 
     /// <summary>
@@ -262,6 +299,7 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// </summary>
     public void TrackRewardedMissedOpportunityEvent()
     {
+      appTrackingPlatform.TrackEvent(RewardedMissedOpportunityEventToken);
     }
 
     #endregion
@@ -273,6 +311,9 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// </summary>
     public void TrackBannerImpressionEvent()
     {
+      ShownBannerCount++;
+      appTrackingPlatform.TrackEvent(BannerImpressionEventToken);
+      UpdateConversionValueForImpression(ShownBannerCount, MarketingSDKRemoteConfigs.BannerConversionValueFactors);
     }
 
     #endregion
@@ -290,6 +331,14 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// <param name="factorsTable">Table that ad impression factors</param>
     private void UpdateConversionValueForImpression(int shownCount, float[] factorsTable)
     {
+      // The n-th impression adds the n-th factor, the last factor for every one beyond the table, and nothing
+      // once the first day after the first session is over.
+      if (!IsConversionValueUpdatable || factorsTable == null || factorsTable.Length == 0)
+      {
+        return;
+      }
+
+      ConversionValue += factorsTable[Mathf.Min(shownCount, factorsTable.Length) - 1];
     }
 
     #endregion

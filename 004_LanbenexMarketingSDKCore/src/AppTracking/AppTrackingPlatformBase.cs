@@ -20,12 +20,12 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     /// Null until assigned by the base class; subclasses should not assume it is set before
     /// initialization.
     /// </summary>
-    protected UnityEngine.MonoBehaviour MonoHandler { get; private set; } = null;
+    protected internal UnityEngine.MonoBehaviour MonoHandler { get; internal set; } = null;
 
     /// <summary>
     /// Null until assigned by the base class, like MonoHandler.
     /// </summary>
-    protected Settings Settings { get; private set; } = null;
+    protected internal Settings Settings { get; internal set; } = null;
 
     #endregion
 

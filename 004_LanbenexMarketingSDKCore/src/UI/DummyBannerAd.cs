@@ -8,8 +8,15 @@ namespace Lanbenex.MarketingSDK.Core.UI
 		[Header("Banner Ad")]
 		public Image backgroundImage;
 
+		public bool IsBannerReady => backgroundImage != null;
+
+		public bool IsBannerVisible => backgroundImage.gameObject.activeSelf;
+
+		public float BannerHeight => backgroundImage.rectTransform.sizeDelta.y;
+
 		private void Awake()
 		{
+			HideAd();
 		}
 
 		/// <summary>
@@ -17,10 +24,13 @@ namespace Lanbenex.MarketingSDK.Core.UI
 		/// </summary>
 		public void ShowAd(float height = 0f)
 		{
+			backgroundImage.rectTransform.sizeDelta = new Vector2(backgroundImage.rectTransform.sizeDelta.x, height);
+			backgroundImage.gameObject.SetActive(true);
 		}
 
 		public void HideAd()
 		{
+			backgroundImage.gameObject.SetActive(false);
 		}
 	}
 }

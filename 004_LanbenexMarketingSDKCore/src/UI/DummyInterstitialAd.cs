@@ -15,8 +15,15 @@ namespace Lanbenex.MarketingSDK.Core.UI
 		/// </summary>
 		private Action _closeCallback;
 
+		/// <summary>
+		/// Ready while it isn't on screen.
+		/// </summary>
+		public bool IsReady => !base.gameObject.activeSelf;
+
 		private void Awake()
 		{
+			closeButton.onClick.AddListener(CloseButtonClicked);
+			base.gameObject.SetActive(false);
 		}
 
 		/// <summary>
@@ -24,10 +31,16 @@ namespace Lanbenex.MarketingSDK.Core.UI
 		/// </summary>
 		public void ShowAd([Optional] Action closeCallback)
 		{
+			_closeCallback = closeCallback;
+			base.gameObject.SetActive(true);
 		}
 
 		private void CloseButtonClicked()
 		{
+			base.gameObject.SetActive(false);
+			Action closeCallback = _closeCallback;
+			_closeCallback = null;
+			closeCallback?.Invoke();
 		}
 	}
 }

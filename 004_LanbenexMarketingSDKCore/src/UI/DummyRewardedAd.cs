@@ -16,20 +16,40 @@ namespace Lanbenex.MarketingSDK.Core.UI
 		/// </summary>
 		private Action<bool> _closeCallback;
 
+		/// <summary>
+		/// Ready while it isn't on screen.
+		/// </summary>
+		public bool IsReady => !base.gameObject.activeSelf;
+
 		private void Awake()
 		{
+			closeButton.onClick.AddListener(CloseButtonClicked);
+			claimButton.onClick.AddListener(ClaimButtonClicked);
+			base.gameObject.SetActive(false);
 		}
 
 		public void ShowAd(Action<bool> closeCallback)
 		{
+			_closeCallback = closeCallback;
+			base.gameObject.SetActive(true);
 		}
 
 		private void CloseButtonClicked()
 		{
+			Close(false);
 		}
 
 		private void ClaimButtonClicked()
 		{
+			Close(true);
+		}
+
+		private void Close(bool rewardEarned)
+		{
+			base.gameObject.SetActive(false);
+			Action<bool> closeCallback = _closeCallback;
+			_closeCallback = null;
+			closeCallback?.Invoke(rewardEarned);
 		}
 	}
 }

@@ -30,21 +30,53 @@ namespace Lanbenex.MarketingSDK.Core.UI
 
 		private void Awake()
 		{
+			infoMessagePanel.alpha = 0f;
 		}
 
 		/// <summary>
-		/// Settings may be set only here, since its setter is private.
+		/// Settings may be set only here, since its setter is private. The message sits at the settings' height, from 0
+		/// (bottom) to 1 (top).
 		/// </summary>
 		public void Initialize(Settings settings)
 		{
+			Settings = settings;
+			var messageRect = (RectTransform)infoMessagePanel.transform;
+			messageRect.anchorMin = new Vector2(messageRect.anchorMin.x, settings.InfoDialogVerticalPosition);
+			messageRect.anchorMax = new Vector2(messageRect.anchorMax.x, settings.InfoDialogVerticalPosition);
+			IsInitialized = true;
 		}
 
 		public void ShowInfoMessage(string message)
 		{
+			infoMessageText.text = message;
+			_showMessageTime = Time.realtimeSinceStartup;
+			infoMessagePanel.alpha = 0f;
+			base.gameObject.SetActive(true);
 		}
 
+		/// <summary>
+		/// Real time, so the message fades while the game is paused too; the panel hides itself at the end.
+		/// </summary>
 		private void Update()
 		{
+			float elapsed = Time.realtimeSinceStartup - _showMessageTime;
+			if (elapsed < ShowMessageFadeInDuration)
+			{
+				infoMessagePanel.alpha = elapsed / ShowMessageFadeInDuration;
+			}
+			else if (elapsed < ShowMessageFadeInDuration + ShowMessageStayDuration)
+			{
+				infoMessagePanel.alpha = 1f;
+			}
+			else if (elapsed < ShowMessageFadeInDuration + ShowMessageStayDuration + ShowMessageFadeOutDuration)
+			{
+				infoMessagePanel.alpha = 1f - (elapsed - ShowMessageFadeInDuration - ShowMessageStayDuration) / ShowMessageFadeOutDuration;
+			}
+			else
+			{
+				infoMessagePanel.alpha = 0f;
+				base.gameObject.SetActive(false);
+			}
 		}
 	}
 }

@@ -55,32 +55,52 @@ namespace Lanbenex.MarketingSDK.Core.UI
 		/// </summary>
 		public event Action OnPrivacyPolicyRequested;
 
+		/// <summary>
+		/// Opens on the main panel; a reject there gets a second chance before it counts.
+		/// </summary>
 		private void Awake()
 		{
+			mainPanelRejectButton.onClick.AddListener(MainPanelRejectButtonClicked);
+			mainPanelAcceptButton.onClick.AddListener(MainPanelAcceptButtonClicked);
+			secondChancePanelRejectButton.onClick.AddListener(SecondChancePanelRejectButtonClicked);
+			secondChancePanelAcceptButton.onClick.AddListener(SecondChancePanelAcceptButtonClicked);
+			mainPanelTermsOfUseButton.onClick.AddListener(TermsOfUseButtonClicked);
+			secondChancePanelTermsOfUseButton.onClick.AddListener(TermsOfUseButtonClicked);
+			mainPanelPrivacyPolicyButton.onClick.AddListener(PrivacyPolicyButtonClicked);
+			secondChancePanelPrivacyPolicyButton.onClick.AddListener(PrivacyPolicyButtonClicked);
+			mainPanel.gameObject.SetActive(true);
+			secondChancePanel.gameObject.SetActive(false);
 		}
 
 		private void MainPanelRejectButtonClicked()
 		{
+			mainPanel.gameObject.SetActive(false);
+			secondChancePanel.gameObject.SetActive(true);
 		}
 
 		private void MainPanelAcceptButtonClicked()
 		{
+			OnPanelClosed?.Invoke(true);
 		}
 
 		private void SecondChancePanelRejectButtonClicked()
 		{
+			OnPanelClosed?.Invoke(false);
 		}
 
 		private void SecondChancePanelAcceptButtonClicked()
 		{
+			OnPanelClosed?.Invoke(true);
 		}
 
 		private void TermsOfUseButtonClicked()
 		{
+			OnTermsOfUseRequested?.Invoke();
 		}
 
 		private void PrivacyPolicyButtonClicked()
 		{
+			OnPrivacyPolicyRequested?.Invoke();
 		}
 	}
 }

@@ -1,19 +1,25 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
+using System.Linq;
 
 namespace Lanbenex.MarketingSDK.Core.Utilities
 {
 	public static class GenericUtilities
 	{
+		/// <summary>
+		/// The concrete classes, in every loaded assembly, that derive from or implement the base type.
+		/// </summary>
 		public static List<Type> GetInheritedClassTypes(Type baseType)
 		{
-			return default(List<Type>);
+			return AppDomain.CurrentDomain.GetAssemblies()
+				.SelectMany(assembly => assembly.GetTypes())
+				.Where(type => type.IsClass && !type.IsAbstract && type != baseType && baseType.IsAssignableFrom(type))
+				.ToList();
 		}
 
 		public static List<Type> GetInheritedClassTypes(params Type[] baseTypes)
 		{
-			return default(List<Type>);
+			return baseTypes.SelectMany(GetInheritedClassTypes).Distinct().ToList();
 		}
 
 		/// <summary>
@@ -22,7 +28,13 @@ namespace Lanbenex.MarketingSDK.Core.Utilities
 		/// </summary>
 		public static T CreateInstanceFromTypeName<T>(string typeFullName, string fallbackTypeFullName, params object[] constructorParameters) where T : class
 		{
-			return default(T);
+			string typeName = string.IsNullOrEmpty(typeFullName) ? fallbackTypeFullName : typeFullName;
+			if (string.IsNullOrEmpty(typeName))
+			{
+				return null;
+			}
+			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(assembly => assembly.GetType(typeName)).FirstOrDefault(t => t != null);
+			return type == null ? null : Activator.CreateInstance(type, constructorParameters) as T;
 		}
 
 		/// <summary>
@@ -30,7 +42,7 @@ namespace Lanbenex.MarketingSDK.Core.Utilities
 		/// </summary>
 		public static string RemoveWhitespace(this string input)
 		{
-			return default(string);
+			return new string(input.Where(c => !char.IsWhiteSpace(c)).ToArray());
 		}
 	}
 }
