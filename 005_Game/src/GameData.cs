@@ -18,6 +18,9 @@ public class GameData : ScriptableObject, ISerializationCallbackReceiver
    [Header("Level Order")]
    public string levelOrder;
 
+   [Header("Difficulty")]
+   public int difficultyLevel;
+
    /// <summary>
    /// The order in play: RemoteConfigs.LevelOrder when remote settings are active and it is set, else levelOrder.
    /// </summary>

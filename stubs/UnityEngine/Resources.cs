@@ -15,6 +15,7 @@ namespace UnityEngine
             if (file == null) return null;
             string text = File.ReadAllText(file);
             if (systemTypeInstance == typeof(TextAsset)) return new TextAsset(text) { name = Path.GetFileNameWithoutExtension(file) };
+            if (systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance)) return LoadPrefab(file, text, systemTypeInstance);
             if (!typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance)) return null;
             ScriptableObject asset = ScriptableObject.CreateInstance(systemTypeInstance);
             asset.name = Path.GetFileNameWithoutExtension(file);

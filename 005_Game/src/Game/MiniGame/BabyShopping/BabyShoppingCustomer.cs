@@ -1,3 +1,5 @@
+using System;
+using DG.Tweening;
 using UnityEngine;
 
 namespace Game.MiniGame.BabyShopping
@@ -11,6 +13,31 @@ namespace Game.MiniGame.BabyShopping
         private static readonly int Sad = Animator.StringToHash("sad");
         private static readonly int Idle = Animator.StringToHash("idle");
         public Animator customerAnimator;
+
+        private const string PrefabPath = "BabyShopping/Customer";
+        private const float WalkInDistance = 5f;
+        private const float WalkInDuration = 1f;
+
+        /// <summary>
+        /// A new customer from the prefab in Resources, standing at the parent's origin.
+        /// </summary>
+        public static BabyShoppingCustomer SpawnCustomer(Transform parent)
+        {
+            return Instantiate(Resources.Load<BabyShoppingCustomer>(PrefabPath), parent);
+        }
+
+        /// <summary>
+        /// The customer walks in from the side with the item for the word, then stands idle and calls onArrived.
+        /// </summary>
+        public void SetCustomer(string word, Action onArrived)
+        {
+            transform.localPosition = Vector3.left * WalkInDistance;
+            transform.DOLocalMove(Vector3.zero, WalkInDuration).OnComplete(() =>
+            {
+                SetIdle();
+                onArrived?.Invoke();
+            });
+        }
 
         public void GetHappy()
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Lanlatia.Pooling;
 using DG.Tweening;
-using Game.Systems.DataSystem.Data;
 using HexUtils;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -11,8 +10,8 @@ using Random = UnityEngine.Random;
 namespace Game.MiniGame.BabyShopping
 {
     /// <summary>
-    /// Runs the words list in order: one customer and one set of items per entry, stopping after
-    /// the last entry.
+    /// Runs the words list in order: one customer and one set of items per entry; the game is won
+    /// once the last entry is scanned.
     /// </summary>
     public class BabyShoppingMiniGame : BaseMiniGame
     {
@@ -35,11 +34,15 @@ namespace Game.MiniGame.BabyShopping
 
         protected override void OnMiniGameStart()
         {
+            // Each round starts from the first word; the handlers are taken off first, so a replay doesn't add them twice.
+            _currentIndex = 0;
+            keyboard.OnFinishedTyping -= Keyboard_OnFinishedTyping;
             keyboard.OnFinishedTyping += Keyboard_OnFinishedTyping;
             for (int i = 0; i < keyboard.buttons.Length; i++)
             {
                 // Key presses go straight to the monitor display. Submit, not these presses,
                 // decides right or wrong.
+                keyboard.buttons[i].OnPressedButton -= monitor.SetLetterOnScreen;
                 keyboard.buttons[i].OnPressedButton += monitor.SetLetterOnScreen;
             }
 
@@ -57,9 +60,10 @@ namespace Game.MiniGame.BabyShopping
             string currentWord = words[_currentIndex];
 
             Transform itemPrefab = itemPool[Random.Range(0, itemPool.Length)];
+            float currentCost = 0f;
             // Item count is 4 plus difficulty clamped to 0..4, so 4 to 8 items. itemPositions
             // needs at least 8 entries at top difficulty.
-            for (int i = 0; i < 4 + (int)Mathf.Clamp(GameData.Instance.difficultyLevel, 0, 4); i++)
+            for (int i = 0; i < 4 + (int)Mathf.Clamp(GameData.difficultyLevel, 0, 4); i++)
             {
                 BabyShoppingItem babyShoppingItem = ObjectPoolRoot.InstantiateInHolder<BabyShoppingItem>(itemPrefab,
                     itemPositions[i], true, Quaternion.identity, true);
@@ -71,11 +75,12 @@ namespace Game.MiniGame.BabyShopping
                 if (i == 0)
                 {
                     _currentItem = babyShoppingItem.transform;
+                    currentCost = babyShoppingItem.cost;
                 }
             }
 
             keyboard.Initialize(currentWord);
-            monitor.Initialize(currentWord);
+            monitor.Initialize(currentWord, currentCost);
 
             _currentCustomer.SetCustomer(currentWord, () =>
             {
@@ -125,11 +130,15 @@ namespace Game.MiniGame.BabyShopping
             {
                 completeAction?.Invoke();
                 // The index advances only after the move completes. Once it reaches words.Count,
-                // no further item is spawned.
+                // no further item is spawned and the game is won.
                 _currentIndex++;
                 if (_currentIndex < words.Count)
                 {
                     NextItem();
+                }
+                else
+                {
+                    FinishMiniGame(1f);
                 }
             });
         }

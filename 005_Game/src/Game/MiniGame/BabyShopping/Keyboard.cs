@@ -65,8 +65,19 @@ namespace Game.MiniGame.BabyShopping
             }
         }
 
+        /// <summary>
+        /// A tap on a key of buttonLayer presses it.
+        /// </summary>
         private void Update()
         {
+            if (!Input.GetMouseButtonDown(0)) return;
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            if (!Physics.Raycast(ray, out RaycastHit hit, Mathf.Infinity, buttonLayer)) return;
+
+            KeyboardButton button = hit.collider.GetComponent<KeyboardButton>();
+            if (button != null) button.PressButton();
+            SubmitButton submit = hit.collider.GetComponent<SubmitButton>();
+            if (submit != null) submit.PressButton();
         }
 
         public void ShuffleButtons()

@@ -35,6 +35,7 @@ namespace Game.MiniGame.BabyShopping
         
         public void PressButton()
         {
+            if (!IsInteractable) return;
             OnPressedButton?.Invoke(ContainingChar);
         }
 

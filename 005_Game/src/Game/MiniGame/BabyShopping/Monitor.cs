@@ -28,9 +28,13 @@ namespace Game.MiniGame.BabyShopping
             _initialBorderColor = correctBorder.color;
         }
 
-        public void Initialize(string word)
+        /// <summary>
+        /// Shows the word to type and the customer's total, the price of its item.
+        /// </summary>
+        public void Initialize(string word, float totalCost)
         {
             ResetValues();
+            _totalCost = totalCost;
             UpdateText(word);
             UpdateCost();
         }
