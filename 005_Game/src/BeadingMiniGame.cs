@@ -19,6 +19,7 @@ public class BeadingMiniGame : BaseMiniGame
     public Transform beadTable;
     public Transform knife;
     public Vector3 cameraPos;
+    public BeadingLevel firstLevel;
 
     [Header("Parameters")]
     public LayerMask moveAreaLayer;
@@ -51,10 +52,10 @@ public class BeadingMiniGame : BaseMiniGame
 
     protected override void OnMiniGameStart()
     {
-        _activeLevel = MiniGameManager.Instance.FirstLevel;
+        _activeLevel = firstLevel;
         // Shared hit buffer for both overlap queries. NonAlloc calls report at most this many
         // colliders per frame and ignore any extra ones. With no colours, no bead is ever found.
-        _collidedBeadColliders = new Collider[_activeLevel.colorArray.Length];
+        _collidedBeadColliders = new Collider[_activeLevel.colors.Count];
         _beads = beadController.transform.GetComponentsInChildren<Game.MiniGame.Beading.Bead>();
         _initialCameraPos = Camera.main.transform.localPosition;
         
@@ -66,9 +67,9 @@ public class BeadingMiniGame : BaseMiniGame
         
         // Index 0 holds the base box, indices 1..n hold one box per colour, and the last slot
         // holds one trailing box, so the array has n + 2 entries.
-        _finishedBeadBoxes = new FinishedBeadBox[2 + _activeLevel.colorArray.Length];
+        _finishedBeadBoxes = new FinishedBeadBox[2 + _activeLevel.colors.Count];
         // Index 0 holds the base box and indices 1..n hold the colour boxes.
-        _beadFirstBoxes = new BeadFirstBox[_activeLevel.colorArray.Length + 1];
+        _beadFirstBoxes = new BeadFirstBox[_activeLevel.colors.Count + 1];
         
         var finishedBox = Instantiate(beadBox.finishedBoxPrefab, beadBox.beadFallArea);
         _finishedBeadBoxes[0] = finishedBox;
@@ -79,7 +80,7 @@ public class BeadingMiniGame : BaseMiniGame
         baseBox.transform.localPosition = Vector3.zero;
         _beadFirstBoxes[0] = baseBox;
         
-        for (int i = 0; i <_activeLevel.colorArray.Length; i++)
+        for (int i = 0; i <_activeLevel.colors.Count; i++)
         {
             var box = Instantiate(beadBox.beadFirstBox, beadBox.beadFirstBoxParent);
             box.transform.localPosition = new Vector3(i + 1, 0, 0);
@@ -87,6 +88,11 @@ public class BeadingMiniGame : BaseMiniGame
             // `box` is declared inside the loop, so each handler captures and passes its own box.
             box.OnBoxOpened += () =>
             { 
+                // Only the first box tapped while they wait to be chosen is selected.
+                if (_stage != Stage.SelectBox)
+                    return;
+                _stage = Stage.None;
+
                 // Saved so the knife returns to where this swing started.
                 _firstKnifePosition = knife.transform.position;
                 var knife_anim = knife.DOMove(knife.position + new Vector3(3f, 0.5f, 0), 0.15f);
@@ -114,7 +120,9 @@ public class BeadingMiniGame : BaseMiniGame
         // at x = 0, 1, 2, 3, 4.
         finishedBox.transform.localPosition = new Vector3(_finishedBeadBoxes.Length - 1, 0, 0);
         
-        beadBox.transform.DOMove(beadBox.boxMoveTarget.position, 2f).SetEase(Ease.InOutSine);
+        // The boxes can be chosen once the bead box has arrived.
+        beadBox.transform.DOMove(beadBox.boxMoveTarget.position, 2f).SetEase(Ease.InOutSine)
+            .OnComplete(() => _stage = Stage.SelectBox);
     }
 
     private void Update()
@@ -146,6 +154,10 @@ public class BeadingMiniGame : BaseMiniGame
         // recolour it.
         for (int i = 1; i < _beadFirstBoxes.Length; i++)
         {
+            // The selected box stays: the next stage moves and opens it.
+            if (_beadFirstBoxes[i] == selectedBox)
+                continue;
+
             var boxArea = _beadFirstBoxes[i].transform;
             boxArea.DOLocalMoveX(boxArea.localPosition.x + 10f, 1f).OnComplete(() =>
             {
@@ -154,8 +166,8 @@ public class BeadingMiniGame : BaseMiniGame
             });
         }
         
-        var anim = beadBox.transform.DOMoveX(beadBox.transform.position.x - 10, 1.5f);
-        anim.onComplete += () => { Destroy(beadBox.gameObject); };
+        // The bead box only moves out of sight: the syringe stage still drops it and hides its parent.
+        beadBox.transform.DOMoveX(beadBox.transform.position.x - 10, 1.5f);
 
         var camAnim = Camera.main.transform.DOLocalMove(cameraPos, 1f);
         // The next stage waits until the camera has reached cameraPos.
@@ -334,6 +346,7 @@ public class BeadingMiniGame : BaseMiniGame
     
     private void MoveSyringe()
     {
+        _targetSyringePosition = GetDragTarget(syringe.R);
         var syringePos = syringe.R;
         var syringeTargetPos = _targetSyringePosition;
         var syringeDist = Vector3.Distance(syringePos, syringeTargetPos);
@@ -372,6 +385,10 @@ public class BeadingMiniGame : BaseMiniGame
 
         if (result)
         {
+            // Cleared first so Update stops checking the syringe and doesn't finish the stage again
+            // while the camera moves.
+            _stage = Stage.None;
+
             var meltedBeadRenderer = beadTable.GetComponentInChildren<Renderer>();
             var mat = meltedBeadRenderer.material;
             mat.SetColor("_MainColor", new Color32(248, 138, 0, 255));
@@ -414,8 +431,22 @@ public class BeadingMiniGame : BaseMiniGame
             });
     }
 
+    /// <summary>
+    /// Where the held pointer meets the move area; the given position while the pointer is up or off the area, so
+    /// nothing moves.
+    /// </summary>
+    private Vector3 GetDragTarget(Vector3 currentPosition)
+    {
+        var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        if (Input.GetMouseButton(0) && Physics.Raycast(ray, out var hit, Mathf.Infinity, moveAreaLayer))
+            return hit.point;
+
+        return currentPosition;
+    }
+
     private void MoveHeatGun()
     {
+        _targetHeatGunPosition = GetDragTarget(heatGun.transform.position);
         var heatGunPos = heatGun.transform.position;
         var targetPos = _targetHeatGunPosition;
         var distToHeatGun = Vector3.Distance(heatGunPos, targetPos);
@@ -481,7 +512,7 @@ public class BeadingMiniGame : BaseMiniGame
         mat1.SetColor("_MainColor", Color.white);
         mat1.SetFloat("_Size", 1.1f);
         
-        FinishCanvasController.Instance.ShowCanvas(1.8f);
+        FinishMiniGame(1.8f);
     }
 
     private void OnDrawGizmos()

@@ -35,6 +35,13 @@ namespace Game.MiniGame.Beading
         public int ColorIndex { get; private set; }
         public Vector2 Coordinates { get; private set; }
 
+        public Color BeadColor => beadRenderer.material.GetColor(ColorId);
+
+        /// <summary>
+        /// The bead that Spawn left in a finished box.
+        /// </summary>
+        public Transform _spawnTarget { get; private set; }
+
         /// <summary>
         /// The heat-gun coroutine runs until this turns true. MeltBeadWithIron resets the factor to
         /// 0, so after ironing this reads false unless MeltingLimit is zero or below.
@@ -267,6 +274,21 @@ namespace Game.MiniGame.Beading
 
             // Clearing the handle lets StartMelting run again.
             _meltingCoroutine = null;
+        }
+
+        /// <summary>
+        /// Leaves a copy of this bead in the finished box's holder, on the Bead layer, where the syringe can take it.
+        /// </summary>
+        public void Spawn(FinishedBeadBox finishedBeadBox)
+        {
+            Bead spawnedBead = Instantiate(this, transform.position, transform.rotation, finishedBeadBox.holderTransform);
+            spawnedBead.gameObject.layer = Layers.Bead;
+            _spawnTarget = spawnedBead.transform;
+        }
+
+        public void DestroyBead()
+        {
+            Destroy(gameObject);
         }
 
         public void SetActiveDeformable(bool isActive)

@@ -7,6 +7,15 @@ namespace Game.MiniGame.Beading
     {
         public BeadBoxArea[] beadBoxAreas;
 
+        [Header("Prefabs")]
+        public BeadFirstBox beadFirstBox;
+        public FinishedBeadBox finishedBoxPrefab;
+
+        [Header("Places")]
+        public Transform beadFirstBoxParent;
+        public Transform beadFallArea;
+        public Transform boxMoveTarget;
+
         public void Initialize(BeadingLevel beadingLevel)
         {
             // Only as many colors as there are areas are placed; extra colors or extra areas are

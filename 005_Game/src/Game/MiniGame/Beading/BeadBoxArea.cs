@@ -28,6 +28,15 @@ namespace Game.MiniGame.Beading
 
         private BoxBead[] _boxBeads;
 
+        [Header("Opening")]
+        public Transform moveTarget;
+        public Bead[] beads;
+        public Transform[] boxCovers;
+        public Transform[] coverMoveTargets;
+        public GameObject boxMask;
+
+        public event Action OnBoxOpened;
+
         private void Awake()
         {
             IsInitialized = false;
@@ -48,7 +57,7 @@ namespace Game.MiniGame.Beading
             // the full value.
             ActivateBeads(beadCount);
 
-            foreach (BoxBead bead in _boxBeads) bead.SetColor(color);
+            foreach (BoxBead bead in _boxBeads) bead.SetColor(color, colorIndex);
 
             IsInitialized = true;
         }
@@ -60,7 +69,15 @@ namespace Game.MiniGame.Beading
             int availableBeadCount = Mathf.Min(beadCount, _boxBeads.Length);
 
             for (int i = 0; i < availableBeadCount; i++)
-                _boxBeads[i].SetActive(true);
+                _boxBeads[i].SetActiveBead(true);
+        }
+
+        /// <summary>
+        /// Tells the listeners that the box this area sits in is open.
+        /// </summary>
+        public void Open()
+        {
+            OnBoxOpened?.Invoke();
         }
 
         /// <summary>
@@ -103,8 +120,8 @@ namespace Game.MiniGame.Beading
                    {
                        foreach (BoxBead bead in _boxBeads)
                        {
-                           bead.SetActive(false);
-                           bead.SetActive(true);
+                           bead.SetActiveBead(false);
+                           bead.SetActiveBead(true);
                        }
 
                        ActivateBeads(Mathf.FloorToInt(currentPercentage * _boxBeads.Length));
@@ -113,8 +130,8 @@ namespace Game.MiniGame.Beading
                    {
                        foreach (BoxBead bead in _boxBeads)
                        {
-                           bead.SetActive(false);
-                           bead.SetActive(true);
+                           bead.SetActiveBead(false);
+                           bead.SetActiveBead(true);
                        }
 
                        endAction?.Invoke();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,6 +21,10 @@ public class BeadController : MonoBehaviour
     [SerializeField] public float beadHeightInfo;
     [SerializeField] public TableType tableTypeInfo;
     [HideInInspector] public Vector3 brushPosition;
+    [Header("Box"), SerializeField] public BeadBoxArea beadBoxArea;
+
+    public event Action BeadOut;
+    public event Action BeadIn;
 
     private const string DirectoryPath = "/Resources/BeadingLevels";
     /// <summary>
@@ -45,7 +50,7 @@ public class BeadController : MonoBehaviour
         // hierarchy are counted.
         foreach (Bead child in beadParent.GetComponentsInChildren<Bead>())
         {
-            if (child.IsActive && child.ColorIndex == colorIndex)
+            if (child.IsPlaced && child.ColorIndex == colorIndex)
                 ++num;
         }
         // A colour whose expected count is zero gives a non-finite ratio, so only query colours
@@ -61,7 +66,7 @@ public class BeadController : MonoBehaviour
 
         foreach (Bead child in beadParent.GetComponentsInChildren<Bead>())
         {
-            if (child.IsActive && child.ColorIndex == colorIndex)
+            if (child.IsPlaced && child.ColorIndex == colorIndex)
                 ++num;
         }
         // Goes negative when more beads of this colour are active than expected.

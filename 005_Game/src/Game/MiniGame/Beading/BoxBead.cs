@@ -31,11 +31,16 @@ public class BoxBead : MonoBehaviour
 
     public void SetActivePhysics(bool isActive) { }
 
-    public void SetColor(Color color, int colorIndex) { }
+    public void SetColor(Color color, int colorIndex)
+    {
+        beadRenderer.material.SetColor(ColorId, color);
+        ColorIndex = colorIndex;
+    }
 
     public void SetFirstBead() { }
 
     static BoxBead()
     {
+        ColorId = Shader.PropertyToID("_Color");
     }
 }

@@ -13,12 +13,26 @@ namespace Game.MiniGame.Beading
         public Vector2 pusherLimitPositions;
         public float beadVisibleOffset;
 
+        [Header("Suction")]
+        public Transform insideCup;
+        public Transform holderTransform;
+        public float speed;
+
         private BoxBead[] _boxBeads;
 
         private float _pusherPercentage;
         private Tween _pusherTween;
         public int ColorIndex { get; private set; }
         public bool IsActive { get; private set; }
+
+        /// <summary>
+        /// The syringe's position in the world.
+        /// </summary>
+        public Vector3 R
+        {
+            get => transform.position;
+            set => transform.position = value;
+        }
 
         /// <summary>
         /// Cached once in hierarchy order; SetActiveLastBeads treats the last entries of this array
@@ -91,7 +105,7 @@ namespace Game.MiniGame.Beading
             ColorIndex = colorIndex;
             for (int i = 0; i < _boxBeads.Length; i++)
             {
-                _boxBeads[i].SetColor(color);
+                _boxBeads[i].SetColor(color, colorIndex);
             }
 
             // The pusher object needs a Pusher component.
