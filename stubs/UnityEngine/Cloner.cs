@@ -23,6 +23,11 @@ namespace UnityEngine
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
 
+            // The clone starts where the original stands in the world; a parent then keeps that (worldPositionStays) or
+            // reads it as local.
+            root.transform.m_LocalPosition = source.transform.position;
+            root.transform.m_LocalRotation = source.transform.rotation;
+            root.transform.m_LocalScale = source.transform.lossyScale;
             bool active = root.m_ActiveSelf;
             root.m_ActiveSelf = false;
             if (parent != null) root.transform.SetParent(parent, worldPositionStays);

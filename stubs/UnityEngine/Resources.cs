@@ -1,8 +1,8 @@
 // Stand-in for Unity's Resources and TextAsset: Load reads <path>.json from any Resources/ folder copied to the build output.
 // A file loaded without a type names it in "$type". A ScriptableObject file holds its serialized fields; a prefab file
 // ("$type": "GameObject") names the object, its components with their field or property values and its children. An
-// object reference is written as {"$resource": "<path>"} (another resource) or "<child path>:<component type>" inside a
-// prefab (an empty path is the prefab's root).
+// object reference is written as {"$resource": "<path>"} (another resource) or "<child path>[:<component type>]" inside a
+// prefab (an empty path is the prefab's root; without a type, the member's own type).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,7 +38,8 @@ namespace UnityEngine
             if (type == typeof(TextAsset)) return new TextAsset(text) { name = name };
             using JsonDocument doc = JsonDocument.Parse(text);
             JsonElement root = doc.RootElement;
-            Type fileType = root.TryGetProperty("$type", out JsonElement t) ? FindType(t.GetString()) : type;
+            Type fileType = root.TryGetProperty("$type", out JsonElement t) ? FindType(t.GetString())
+                : typeof(Component).IsAssignableFrom(type) ? typeof(GameObject) : type;
             if (fileType == typeof(GameObject)) return BuildPrefab(root, name);
             if (!typeof(ScriptableObject).IsAssignableFrom(fileType)) return null;
             ScriptableObject asset = ScriptableObject.CreateInstance(fileType);
@@ -108,7 +109,7 @@ namespace UnityEngine
             {
                 string[] parts = p.Value.GetString().Split(':');
                 Transform t = parts[0].Length == 0 ? prefabRoot : prefabRoot.Find(parts[0]);
-                set(type == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(FindType(parts[1])));
+                set(type == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(parts.Length > 1 ? FindType(parts[1]) : type));
             }
             return true;
         }
