@@ -33,13 +33,26 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
 
     private float _angle;
     private int _targetHeadId;
+    private bool _isBuilt;
 
     /// <summary>
     /// Order matters. SetStartPosition reads the children that CreateParts has just added to each
-    /// container.
+    /// container, so the previous round's animal and parts are taken out first.
     /// </summary>
     protected override void OnMiniGameStart()
     {
+        _isBuilt = false;
+        _ringIndex = 0;
+        foreach (var container in new[] { TargetContainer, HeadContainer, BodyContainer, LegContainer })
+        {
+            for (var i = container.childCount - 1; i >= 0; i--)
+            {
+                var child = container.GetChild(i);
+                child.SetParent(null);
+                Destroy(child.gameObject);
+            }
+        }
+
         CreateTargetAnimal();
         CreateParts(HeadContainer, Heads);
         CreateParts(BodyContainer, Bodies);
@@ -49,8 +62,6 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
 
     private void SetStartPosition()
     {
-        // currentTransform trails container by one pass. The no-fixed-point check and the x tilt
-        // use the previous pass's container, which is the head container on the first two passes.
         var currentTransform = HeadContainer;
         for (var j = 0; j < 4; j++)
         {
@@ -61,6 +72,7 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
                 2 => LegContainer,
                 _ => HeadContainer
             };
+            currentTransform = container;
 
             var parts = new Transform[container.childCount];
             for (var i = 0; i < container.childCount; i++)
@@ -70,9 +82,9 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
 
             // Random order made by sorting indexes on random keys.
             var shuffleIndexes = Enumerable.Range(0, container.childCount).OrderBy(_ => Random.value).ToArray();
-            // Reshuffle until no index maps to itself, so no part starts in its own slot. With a
-            // single child no such order exists and the loop never ends.
-            while (true)
+            // Reshuffle until no index maps to itself, so no part starts in its own slot. A single
+            // child has no such order and keeps its own.
+            while (parts.Length > 1)
             {
                 var evaluateCount = 0;
                 for (var i = 0; i < currentTransform.childCount; i++)
@@ -97,8 +109,7 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
             for (var i = 0; i < parts.Length; i++)
             {
                 var child = parts[i];
-                // The name records the slot index. CheckRotations compares it with the target's
-                // name.
+                // The name records the slot index.
                 child.name = i.ToString();
                 var childIndex = shuffleIndexes[i];
                 //mevcut childin dönüşünü alıyorum
@@ -124,8 +135,6 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
                 // eulerAngles sets world rotation, not local.
                 child.eulerAngles = new Vector3(xAngle, childRota, 0);
             }
-
-            currentTransform = container;
         }
     }
 
@@ -202,13 +211,13 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
         var correctCount = 0;
         foreach (Transform child in HeadContainer)
         {
-            var target = TargetContainer.GetChild(0).GetChild(0).GetComponent<AnimalController>();
+            var target = TargetContainer.GetChild(0).GetChild(0);
             var rotY = child.GetChild(0).eulerAngles.y;
-            // A part counts only when its y rotation is within 0.1 degrees of the target's and the
-            // names match.
+            // A part counts only when its y rotation is within 0.1 degrees of the target's and it is
+            // the same part, its model named as the target's.
             if (Math.Abs(target.transform.eulerAngles.y - Math.Abs(rotY)) < 0.1f)
             {
-                if (child.name == target.name)
+                if (child.GetChild(0).name == target.name)
                 {
                     correctCount++;
                 }
@@ -217,11 +226,11 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
 
         foreach (Transform child in BodyContainer)
         {
-            var target = TargetContainer.GetChild(1).GetChild(0).GetComponent<AnimalController>();
+            var target = TargetContainer.GetChild(1).GetChild(0);
             var rotY = child.GetChild(0).eulerAngles.y;
             if (Math.Abs(target.transform.eulerAngles.y - Math.Abs(rotY)) < 0.1f)
             {
-                if (child.name == target.name)
+                if (child.GetChild(0).name == target.name)
                 {
                     correctCount++;
                 }
@@ -230,11 +239,11 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
 
         foreach (Transform child in LegContainer)
         {
-            var target = TargetContainer.GetChild(2).GetChild(0).GetComponent<AnimalController>();
+            var target = TargetContainer.GetChild(2).GetChild(0);
             var rotY = child.GetChild(0).eulerAngles.y;
             if (Math.Abs(target.transform.eulerAngles.y - Math.Abs(rotY)) < 0.1f)
             {
-                if (child.name == target.name)
+                if (child.GetChild(0).name == target.name)
                 {
                     correctCount++;
                 }
@@ -243,9 +252,11 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
 
         // Raised every frame, even when the count has not changed.
         OnUpdateCorrectCount(correctCount);
-        if (correctCount == 3)
+        if (correctCount == 3 && !_isBuilt)
         {
+            _isBuilt = true;
             Debug.Log("Oyun Tamamlandı");
+            FinishMiniGame(1f);
         }
     }
 
