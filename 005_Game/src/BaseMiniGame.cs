@@ -26,6 +26,8 @@ public abstract class BaseMiniGame : MonoBehaviour
 
 	public ParticleSystem finishLevelParticle;
 
+	public MiniGameConfig MiniGameConfig;
+
 	public bool IsActive { get; private set; }
 	
 	// Level data

@@ -47,6 +47,7 @@ namespace Game.MiniGame.CircleThrower
         {
             MeshRenderer.enabled = true;
             _canHit = true;
+            SplineFollower.spline = spline;
             SplineFollower.Restart();
             SplineFollower.follow = true;
             // A zero direction becomes 1, so a thrown ring always spins. The spin is 30 degrees
@@ -81,9 +82,10 @@ namespace Game.MiniGame.CircleThrower
                 return;
             }
 
-            // Cleared before reporting, so a throw reports at most one hit. Parenting makes the
-            // ring move with its target.
+            // Cleared before reporting, so a throw reports at most one hit. The ring leaves its
+            // spline, so it never reports the end too, and parenting makes it move with its target.
             _canHit = false;
+            SplineFollower.follow = false;
             transform.SetParent(other.transform);
             Rigidbody.isKinematic = true;
             OnThrowingEnd?.Invoke(true);

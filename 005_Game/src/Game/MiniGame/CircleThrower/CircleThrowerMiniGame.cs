@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using Firebase.RemoteConfig;
 using Game.Managers;
 using UnityEngine;
 
@@ -55,7 +54,7 @@ namespace Game.MiniGame.CircleThrower
 
         private void Update()
         {
-            if (!IsEnabled)
+            if (!IsActive)
             {
                 return;
             }
@@ -98,18 +97,24 @@ namespace Game.MiniGame.CircleThrower
 
         /// <summary>
         /// Order: shift the stack, raise OnHit, move to the next path, then recolour and unlock.
-        /// OnHit is raised for misses too; success goes only to NextPath.
+        /// OnHit is raised for misses too; success goes to NextPath and to the hits still needed.
         /// </summary>
         private void CircleOnThrowingEnd(bool success)
         {
             CircleThrowerMiniGameManager.Instance.IsThrowing = false;
+            // hitCount counts down the hits still needed; the last one wins the round.
+            if (success && --hitCount == 0)
+            {
+                FinishMiniGame(1f);
+            }
+
             circleController.SetNextCircle(Vector3.zero, () =>
             {
                 OnHit?.Invoke(initialThrowCount - throwCount, initialThrowCount);
                 PathController.NextPath(success, () =>
                 {
                     circleController.GetComponent<SpriteRenderer>().color = PathController.GetMovingController().ColorValue.Value;
-                    canThrow = true;
+                    canThrow = hitCount > 0;
                 });
             });
         }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameAnalyticsSDK.Setup;
 using UnityEngine;
 
 namespace Game.MiniGame.CircleThrower

@@ -1,3 +1,4 @@
+using System;
 using Dreamteck.Splines;
 using UnityEngine;
 
@@ -10,8 +11,20 @@ public class PathController : MonoBehaviour
     public SplineComputer Spline;
     public SplineMesh SplineMesh;
     public MeshRenderer MeshRenderer;
+    /// <summary>
+    /// The ways the aim can move; each segment of a round's path takes one at random.
+    /// </summary>
+    public MovingController[] MovingControllers;
+
+    /// <summary>
+    /// The round's path and the segment the next throw follows.
+    /// </summary>
+    public PathSegment CurrentPath { get; private set; }
 
     private Vector3 middleNormalizedPos = new(0.7f, 0.1f, 0.6f);
+    private Vector3 _aim;
+    private float _swingTime;
+    private bool _isMoving;
 
     private void Awake()
     {
@@ -23,6 +36,14 @@ public class PathController : MonoBehaviour
 
     private void Update()
     {
+        // While moving, the end point swings about the start, RotateAngle degrees each way.
+        if (_isMoving)
+        {
+            _swingTime += Time.deltaTime;
+            EndPoint.position = StartPoint.position +
+                                Quaternion.AngleAxis(GetMovingController().RotateAngle * Mathf.Sin(_swingTime), Vector3.forward) * _aim;
+        }
+
         // Recomputed every frame so the path keeps following both ends as they move.
         SetPositions(StartPoint.position, EndPoint.position);
     }
@@ -38,6 +59,54 @@ public class PathController : MonoBehaviour
     {
         // Midpoint of the two ends plus a fixed offset, so the curve always bows the same way.
         return (startPoint + endPoint) / 2 + middleNormalizedPos;
+    }
+
+    /// <summary>
+    /// Builds a path of count segments, each moved by a random MovingController, and starts the
+    /// first one from the end point's place.
+    /// </summary>
+    public void Initialize(int count)
+    {
+        var controllers = new MovingController[count];
+        for (var i = 0; i < count; i++)
+        {
+            controllers[i] = MovingControllers[UnityEngine.Random.Range(0, MovingControllers.Length)];
+        }
+
+        CurrentPath = new PathSegment { Path = new Path { computer = Spline, Controllers = controllers }, SegmentIndexNumber = 0 };
+        _aim = EndPoint.position - StartPoint.position;
+        _swingTime = 0f;
+        _isMoving = true;
+    }
+
+    public Vector3 GetMiddlePos()
+    {
+        return GetMiddlePosition(StartPoint.position, EndPoint.position);
+    }
+
+    public MovingController GetMovingController()
+    {
+        return CurrentPath.Path.Controllers[CurrentPath.SegmentIndexNumber];
+    }
+
+    public void StopMoving()
+    {
+        _isMoving = false;
+    }
+
+    /// <summary>
+    /// A hit moves on to the next segment (the last one stays); a miss keeps the segment. The aim
+    /// then moves again and onComplete runs.
+    /// </summary>
+    public void NextPath(bool success, Action onComplete)
+    {
+        if (success && CurrentPath.SegmentIndexNumber < CurrentPath.Path.Controllers.Length - 1)
+        {
+            CurrentPath = new PathSegment { Path = CurrentPath.Path, SegmentIndexNumber = CurrentPath.SegmentIndexNumber + 1 };
+        }
+
+        _isMoving = true;
+        onComplete?.Invoke();
     }
 
     public void SetPathVisibility(bool show)
