@@ -19,6 +19,8 @@ public abstract class BaseMiniGame : MonoBehaviour
 
 	public SoundManager soundManager;
 
+	public MiniGameConfig MiniGameConfig;
+
 	/// <summary>
 	/// Names of this game's UIs under the gameplay panel, shown while it plays.
 	/// </summary>
@@ -26,9 +28,11 @@ public abstract class BaseMiniGame : MonoBehaviour
 
 	public ParticleSystem finishLevelParticle;
 
-	public MiniGameConfig MiniGameConfig;
-
 	public bool IsActive { get; private set; }
+	/// <summary>True once the round is won, until the next start.</summary>
+	public bool IsCompleted { get; private set; }
+	/// <summary>True from the call of FinishMiniGame or FailMiniGame until the next start: the round is decided.</summary>
+	public bool IsWaitingForEnd { get; private set; }
 	
 	// Level data
 	public float LevelTime { get; private set; }
@@ -50,6 +54,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 	public void StartMiniGame(GameData gameData)
 	{
 		IsActive = true;
+		IsCompleted = IsWaitingForEnd = false;
 
 		GameData = gameData;
 		// A level starts from the time kept by its failed tries, or from zero.
@@ -72,6 +77,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 	/// </summary>
 	protected void FinishMiniGame(float delay, Action endAction = null)
 	{
+		IsWaitingForEnd = true;
 		DOTween.Sequence()
 			.AppendInterval(delay)
 			.AppendCallback(() =>
@@ -82,6 +88,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 			.SetUpdate(true)
 			.AppendCallback(() =>
 			{
+				IsCompleted = true;
 				endAction?.Invoke();
 				OnMiniGameFinished?.Invoke(this);
 			})
@@ -100,6 +107,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 	
 	protected void FailMiniGame(float delay)
 	{
+		IsWaitingForEnd = true;
 		DOTween.Sequence()
 			.AppendInterval(delay)
 			.AppendCallback(() =>

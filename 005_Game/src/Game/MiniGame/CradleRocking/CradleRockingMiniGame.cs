@@ -40,8 +40,11 @@ namespace Game.MiniGame.CradleRocking
 		{
 			base.OnMiniGameStart();
 
+			_progress = 0f;
+			_finishedMiniGame = false;
+			rockingZones.Initialize(this);
 			rockingZones.OnChangedZone += RockingZones_OnChangedZone;
-			_currentZone = RockingZones.State.Neutral;
+			_currentZone = RockingZones.State.WhiteZone;
 		}
 
 		private void Update()
@@ -83,13 +86,14 @@ namespace Game.MiniGame.CradleRocking
 				}
 				else
 				{
-					OnHoldingButton?.Invoke();
+					if (_canRockCradle) OnHoldingButton?.Invoke();
 				}
 				
 				if (!_canRockCradle) return;
 				if (touch0.phase == TouchPhase.Ended)
                 {
                     _canRockCradle = false;
+                    OnReleasedButton?.Invoke();
                 }
 			}
 			else
@@ -124,8 +128,12 @@ namespace Game.MiniGame.CradleRocking
 				if (Input.GetMouseButtonUp(0))
 				{
 					_canRockCradle = false;
+					OnReleasedButton?.Invoke();
 				}
 			}
+
+			// While held on the crib, it rocks to and fro once a second.
+			if (_canRockCradle) RockTheCradle(Mathf.Sin(Time.time * 2f * Mathf.PI));
 		}
 
 		private void RockingZones_OnChangedZone(RockingZones.State state)
@@ -137,7 +145,8 @@ namespace Game.MiniGame.CradleRocking
 		public void RockTheCradle(float multiplier)
 		{
 			if (_finishedMiniGame) return;
-			if (_currentZone is RockingZones.State.Neutral or RockingZones.State.No) return;
+			// The white zone (held too long) and the red zone (not held enough) do not rock the baby.
+			if (_currentZone is RockingZones.State.WhiteZone or RockingZones.State.RedZone) return;
 			if (Math.Abs(multiplier) > 1f) return;
 			ShakeCradle(multiplier);
 		}
@@ -166,11 +175,10 @@ namespace Game.MiniGame.CradleRocking
 			{
 				_progress = 99;
 				_finishedMiniGame = true;
-				_eventHandler.TriggerEvent($"{TutorialMethods.HideHand}{sequence.order}");
-				_eventHandler.TriggerEvent("BABY_SLEEP");
-				_eventHandler.TriggerEvent("HIDE_HAND");
+				HideTutorial();
+				sleepingParticle.Play();
 				KillTweens();
-				OnGameFinished?.Invoke();
+				FinishMiniGame(1f);
 			}
 		}
 

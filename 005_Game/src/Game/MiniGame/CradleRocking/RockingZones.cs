@@ -1,6 +1,4 @@
 using System;
-using Core.Pool;
-using Core.Pool.Enum;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -117,11 +115,10 @@ namespace Game.MiniGame.CradleRocking
 
         private void SetSliderValue(float value)
         {
-            // Kills the previous tween so only one runs; each frame starts a fresh 0.05 s move.
-            sliderTransform.DOKill();
-            sliderTransform.DOLocalMoveY(value, 0.05f);
-            // Reads the slider's current position, not the tween target just set, so the zone is
-            // based on where the slider is now.
+            // Moved each frame by changeSpeed per second (a tween started each frame was killed by the
+            // next frame's before it ever moved), then the zone under it is checked.
+            var position = sliderTransform.localPosition;
+            sliderTransform.localPosition = new Vector3(position.x, value, position.z);
             CheckSliderState(CalculateSliderPercentage());
         }
 
