@@ -7,7 +7,7 @@ namespace Game.MiniGame.CupStacking
 {
     /// <summary>
     /// Stackable cup holding the cups nested inside it in interiorStack. The stacking height is
-    /// tracked in CupStackingMinigame.Instance.FirstPosition.
+    /// tracked in CupStackingMiniGame.Instance.FirstPosition.
     /// </summary>
     public class Cup : MonoBehaviour
     {
@@ -32,6 +32,29 @@ namespace Game.MiniGame.CupStacking
 
         public TextMeshPro text;
 
+        public GameObject tableRender;
+        public GameObject babyBedEffect;
+
+        /// <summary>
+        /// The cup this one was sent into; null while it stands free.
+        /// </summary>
+        public Cup targetedParent;
+
+        /// <summary>
+        /// Set while the cup jumps into another.
+        /// </summary>
+        public bool blockInteractions;
+
+        /// <summary>
+        /// One more than the cup it sits in.
+        /// </summary>
+        public int stackOrder;
+
+        public bool IsCupBusy
+        {
+            get { return blockInteractions; }
+        }
+
         public Cup LastAddedCup
         {
             get;
@@ -50,6 +73,51 @@ namespace Game.MiniGame.CupStacking
         public void SetText(string text)
         {
             this.text.text = text;
+        }
+
+        /// <summary>
+        /// Takes the round's pair of materials and shows the plain one.
+        /// </summary>
+        public void ChangeMaterial(CupMaterial cupMaterial)
+        {
+            OriginalMaterial = cupMaterial.original;
+            OutlinedMaterial = cupMaterial.outline;
+            meshRenderer.material = OriginalMaterial;
+        }
+
+        public void SetTableRender()
+        {
+            tableRender.SetActive(true);
+        }
+
+        public void TurnOffBabyBedEffect()
+        {
+            babyBedEffect.SetActive(false);
+        }
+
+        /// <summary>
+        /// Shows the cup plain: it is not the picked one.
+        /// </summary>
+        public void Open()
+        {
+            ToggleMaterial(false);
+        }
+
+        /// <summary>
+        /// Outlines the picked cup, then runs onClosed.
+        /// </summary>
+        public void Close(TweenCallback onClosed = null)
+        {
+            ToggleMaterial(true);
+            onClosed?.Invoke();
+        }
+
+        /// <summary>
+        /// Drags the cup over the table to the point, at its own height.
+        /// </summary>
+        public void Move(Vector3 point)
+        {
+            transform.position = new Vector3(point.x, transform.position.y, point.z);
         }
 
         /// <summary>
@@ -76,10 +144,10 @@ namespace Game.MiniGame.CupStacking
             // 1.25.
             if (interiorStack.Count == 0)
             {
-                _finalLocalPosition = new Vector3(_finalLocalPosition.x, CupStackingMinigame.Instance.FirstPosition+0.05f, _finalLocalPosition.z);
+                _finalLocalPosition = new Vector3(_finalLocalPosition.x, CupStackingMiniGame.Instance.FirstPosition+0.05f, _finalLocalPosition.z);
                 transform.DOLocalMove(_finalLocalPosition, 0.6f).SetEase(Ease.OutBack).OnComplete(() =>
                {
-                   CupStackingMinigame.Instance.FirstPosition = _finalLocalPosition.y + Radius;
+                   CupStackingMiniGame.Instance.FirstPosition = _finalLocalPosition.y + Radius;
 
                    LastAddedCup = this;
 
@@ -89,7 +157,7 @@ namespace Game.MiniGame.CupStacking
             else
             {
                 var lastCup = interiorStack[interiorStack.Count - 1];
-                float topPosition = lastCup.transform.localPosition.y + CupStackingMinigame.Instance.VerticalOffset;
+                float topPosition = lastCup.transform.localPosition.y + CupStackingMiniGame.Instance.VerticalOffset;
                 // Stacking on the last nested cup is capped at y 6. Above that, the cup keeps its
                 // target y, and FirstPosition advances as for an empty cup.
                 if (topPosition <= 6)
@@ -108,7 +176,7 @@ namespace Game.MiniGame.CupStacking
                     _finalLocalPosition = new Vector3(_finalLocalPosition.x, _finalLocalPosition.y, _finalLocalPosition.z);
                     transform.DOLocalMove(_finalLocalPosition, 0.6f).SetEase(Ease.OutBack).OnComplete(() =>
                     {
-                        CupStackingMinigame.Instance.FirstPosition = _finalLocalPosition.y + Radius;
+                        CupStackingMiniGame.Instance.FirstPosition = _finalLocalPosition.y + Radius;
 
                         LastAddedCup = this;
 
@@ -130,13 +198,13 @@ namespace Game.MiniGame.CupStacking
         {
             if (interiorStack.Count == 0)
             {
-                _finalLocalPosition = new Vector3(transform.localPosition.x, CupStackingMinigame.Instance.LowerFirstPosition, transform.localPosition.z);
+                _finalLocalPosition = new Vector3(transform.localPosition.x, CupStackingMiniGame.Instance.LowerFirstPosition, transform.localPosition.z);
                 transform.DOLocalMove(_finalLocalPosition, 0.30f).SetEase(Ease.OutCubic);
             }
             else
             {
                 var lastCup = interiorStack[interiorStack.Count - 1];
-                float topPosition = lastCup.transform.localPosition.y + CupStackingMinigame.Instance.VerticalOffset;
+                float topPosition = lastCup.transform.localPosition.y + CupStackingMiniGame.Instance.VerticalOffset;
                 _finalLocalPosition = new Vector3(transform.localPosition.x, topPosition, transform.localPosition.z);
                 transform.DOLocalMove(_finalLocalPosition, 0.10f).SetEase(Ease.OutCubic);
             }

@@ -28,7 +28,7 @@ namespace Game.MiniGame.CupStacking
             {
                 animator.SetBool(Idle, true);
                 if (isFailedGame)
-                    CupStackingMinigame.Instance.GetBabySmile();
+                    CupStackingMiniGame.Instance.GetBabySmile();
             });
         }
 

@@ -8,7 +8,7 @@ namespace Game.MiniGame.CupStacking
 {
 	/// <summary>
 	/// Cups are stacked by tapping one cup to pick it and then tapping another to drop it in; the
-	/// game hides the hand hint once 9 cups have a target parent.
+	/// game hides the hand hint and is won once 9 cups have a target parent.
 	/// </summary>
 	public class CupStackingMiniGame : BaseMiniGame
 	{
@@ -19,6 +19,15 @@ namespace Game.MiniGame.CupStacking
 		[SerializeField] public CupStackingCamera gameCamera;
 		[Header("References")]
 		[SerializeField] public float scaleDivider;
+		[SerializeField] public float VerticalOffset;
+		[SerializeField] public float LowerFirstPosition;
+
+		public static CupStackingMiniGame Instance { get; private set; }
+
+		/// <summary>
+		/// The height the next cup stacks at, kept by the cups as they stack.
+		/// </summary>
+		public float FirstPosition { get; set; }
 
 		public LayerMask cupLayer;
 		public LayerMask moveAreaLayer;
@@ -33,6 +42,7 @@ namespace Game.MiniGame.CupStacking
 		protected override void OnMiniGameStart()
 		{
 			base.OnMiniGameStart();
+			Instance = this;
 			// Shuffled before any cup is set up, so which cup becomes the table cup and which is
 			// opened first changes each round.
 			Shuffle(cups);
@@ -60,7 +70,7 @@ namespace Game.MiniGame.CupStacking
 
 					if (touch.phase == TouchPhase.Began)
 					{
-						var ray = gameCamera.camera.ScreenPointToRay(touch.position);
+						var ray = gameCamera.cameraComponent.ScreenPointToRay(touch.position);
 						Debug.DrawRay(ray.origin, ray.direction*20, Color.green, 100f);
 						if (Physics.Raycast(ray, out var hit,100f, cupLayer))
 						{
@@ -85,7 +95,7 @@ namespace Game.MiniGame.CupStacking
 						// every finger ends it.
 						if (Physics.Raycast(ray, out var hit3,100f, moveAreaLayer))
 						{
-							_eventHandler.TriggerEvent("HIDE_HAND");
+							HideTutorial();
 							_isDragging = true;
 						}
 					}
@@ -93,7 +103,7 @@ namespace Game.MiniGame.CupStacking
 					{
 						if (_isDragging)
 						{
-							var ray = gameCamera.camera.ScreenPointToRay(touch.position);
+							var ray = gameCamera.cameraComponent.ScreenPointToRay(touch.position);
 							Debug.DrawRay(ray.origin, ray.direction*20, Color.green, 100f);
 							if (_activeCup && Physics.Raycast(ray, out RaycastHit hit2, 100f, moveAreaLayer))
 							{
@@ -108,7 +118,7 @@ namespace Game.MiniGame.CupStacking
 			{
 				if (Input.GetMouseButtonDown(0))
 				{
-					var ray = gameCamera.camera.ScreenPointToRay(Input.mousePosition);
+					var ray = gameCamera.cameraComponent.ScreenPointToRay(Input.mousePosition);
 					Debug.DrawRay(ray.origin, ray.direction*20, Color.green, 100f);
 					if (Physics.Raycast(ray, out var hit,100f, cupLayer))
 					{
@@ -130,7 +140,7 @@ namespace Game.MiniGame.CupStacking
 				{
 					if (Input.GetMouseButton(0))
 					{
-						var ray = gameCamera.camera.ScreenPointToRay(Input.mousePosition);
+						var ray = gameCamera.cameraComponent.ScreenPointToRay(Input.mousePosition);
 						Debug.DrawRay(ray.origin, ray.direction*200, Color.green, 100f);
 						if (Physics.Raycast(ray, out var hit, 100f))
 						{
@@ -160,7 +170,7 @@ namespace Game.MiniGame.CupStacking
 				activeCup.transform.SetAsLastSibling();
 				activeCup.Close(() =>
 				{
-					_eventHandler.TriggerEvent("SHOW_HAND");
+					ShowTutorial(TutorialType.Tap);
 				});
 				return;
 			}
@@ -177,10 +187,10 @@ namespace Game.MiniGame.CupStacking
 			activeCup.Open();
 
 			CheckFinishGame();
-			gameCamera.ShakeCamera();
+			gameCamera.ShakeScreen();
 
 			// Turned off so the stacked cup no longer catches the cup raycast.
-			activeCup.primaryCollider.enabled = false;
+			activeCup.cupCollider.enabled = false;
 			var ts = activeCup.transform;
 			ts.SetParent(targetCup.transform);
 			var locScale = ts.localScale;
@@ -212,7 +222,7 @@ namespace Game.MiniGame.CupStacking
 					_activeCup = activeCup;
 					
 					CheckFinishGame();
-					_eventHandler.TriggerEvent("SHOW_HAND");
+					ShowTutorial(TutorialType.Tap);
 				});
 		}
 
@@ -228,12 +238,18 @@ namespace Game.MiniGame.CupStacking
 				}
 			}
 				
-			// Exact match, so any count other than 9 does nothing.
-			if (_stackedCount == 9)
+			// Exact match, so any count other than 9 does nothing. All ten cups in one win the round,
+			// once: the call after the last jump finds it already decided.
+			if (_stackedCount == 9 && !IsWaitingForEnd)
 			{
-				_eventHandler.TriggerEvent("HIDE_HAND");
-				_eventHandler.TriggerEvent($"{TutorialMethods.HideHand}{sequence.order}");
+				HideTutorial();
+				FinishMiniGame(1f);
 			} 
+		}
+
+		public void GetBabySmile()
+		{
+			baby.GetHappy();
 		}
 
 		public static void Shuffle<T>(IList<T> list)
