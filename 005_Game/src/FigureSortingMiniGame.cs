@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Game.MiniGame.FigureSorting;
 using UnityEngine;
-using Lanbenex.Tools;
 using DG.Tweening;
 using MoreMountains.NiceVibrations;
 
@@ -38,7 +37,7 @@ public class FigureSortingMiniGame : BaseMiniGame
     /// </summary>
     protected override void OnMiniGameStart()
     {
-        if (Instance)
+        if (Instance && Instance != this)
             Destroy(Instance);
         Instance = this;
 
@@ -48,7 +47,7 @@ public class FigureSortingMiniGame : BaseMiniGame
 
     private void AllCubeController_OnGameFinished()
     {
-        FinishGame(true);
+        FinishMiniGame(1f);
     }
 
     public void DroppingCube(int newStickNo, int oldStickNo)

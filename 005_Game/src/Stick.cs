@@ -12,6 +12,7 @@ public class Stick : MonoBehaviour
     /// mouse up here sends nothing.
     /// </summary>
     private bool _isAnyTapped = false;
+    private int _tappedStick;
     [SerializeField] private int _stickNo;
 
     void Start()
@@ -21,9 +22,10 @@ public class Stick : MonoBehaviour
         FigureSortingMiniGame.Instance.OnCubeTapped += AnyTapped;
         FigureSortingMiniGame.Instance.OnSecondTapFinished += NoneTapped;
     }
-    private void AnyTapped(int dumm)
+    private void AnyTapped(int stickNo)
     {
         _isAnyTapped = true;
+        _tappedStick = stickNo;
     }
     private void NoneTapped()
     {
@@ -31,11 +33,14 @@ public class Stick : MonoBehaviour
     }
 
     /// <summary>
-    /// Mouse down always reports SecondTap, even on a first tap.
+    /// Mouse down always reports SecondTap, even on a first tap. After a tap on another stick it
+    /// also sends that stick's top figure here.
     /// </summary>
     private void OnMouseDown()
     {
         FigureSortingMiniGame.Instance.SecondTap(_stickNo);
+        if (_isAnyTapped && _tappedStick != _stickNo)
+            FigureSortingMiniGame.Instance.DroppingCube(_stickNo, _tappedStick);
     }
 
     private void OnMouseUp()

@@ -17,7 +17,7 @@ namespace Game.MiniGame.FigureSorting
         public GameObject toyCube;
         
         
-        public event Action OnGameFinished;
+        public Action OnGameFinished;
 
         private void Start()
         {
@@ -27,11 +27,18 @@ namespace Game.MiniGame.FigureSorting
             //sistem elle oynarken random deger altinda calisiyor
             InitializeAll(_stickPositionRandomizer);
 
+            FigureSortingMiniGame.Instance.OnCubeDrop += FindNewPosition;
         }
 
         private void FindNewPosition(int newStickNo,int oldStickNo)
         {
-            // Peek throws on an empty stack, so oldStickNo must hold a figure.
+            // An empty stick has no figure to send, so the taps just end.
+            if (_objectStacks[oldStickNo].Count == 0)
+            {
+                FigureSortingMiniGame.Instance.SecondTapFinished();
+                return;
+            }
+
             var hedefObje = _objectStacks[oldStickNo].Peek();
             var objeboyutu = hedefObje.GetComponent<MeshRenderer>().bounds.size.z;
             // The sticks are the last _stickCount children in creation order. With 7 children,
@@ -55,7 +62,7 @@ namespace Game.MiniGame.FigureSorting
             yPos += objeboyutu * _objectStacks[newStickNo].Count * 0.9f;
 
             var toPos = new Vector3(newStick.position.x, yPos, objectWard);
-            hedefObje.transform.DOJump(toPos, 1, 1, 0.3f);
+            hedefObje.transform.DOJump(toPos, 1, 1, 0.3f).OnComplete(FigureSortingMiniGame.Instance.SecondTapFinished);
             hedefObje.transform.DOLocalRotate(new Vector3(0, 0, 0), 0.3f);
             
             UISoundManager.instance.PlayUXSound_StageMade();
@@ -64,6 +71,7 @@ namespace Game.MiniGame.FigureSorting
             // of figures below the new one.
             _objectStacks[newStickNo].Push(_objectStacks[oldStickNo].Pop());
             MainCanvas.instance.SendFigure = false;
+            Check();
         }
 
         private void InitializeAll(int levelNo)
@@ -98,6 +106,14 @@ namespace Game.MiniGame.FigureSorting
             toyCube2.SetActive(true);
             toyCube2.transform.SetParent(transform.GetChild(0));//ToCube
             toyCube2.transform.localScale = Vector3.one;
+
+            // The two figures start on the outer sticks, one each.
+            foreach (var stickNo in new[] { 0, _stickCount - 1 })
+            {
+                var figure = Instantiate(toyCube, transform.GetChild(transform.childCount - _stickCount + stickNo));
+                figure.SetActive(true);
+                _objectStacks[stickNo].Push(figure);
+            }
         }
 
         
@@ -106,6 +122,7 @@ namespace Game.MiniGame.FigureSorting
             if (CheckWin())
             {
                 SendyLimits(-1);
+                OnGameFinished?.Invoke();
             }
         }
 

@@ -62,8 +62,10 @@ namespace Game.MiniGame.FigureSorting
 
         private void Start()
         {
-
-
+            FigureSortingMiniGame.Instance.OnSendyLimits += SetyLimits;
+            FigureSortingMiniGame.Instance.OnCubeTapped += AnyTapped;
+            FigureSortingMiniGame.Instance.OnSecondTapFinished += NoneTapped;
+            FigureSortingMiniGame.Instance.OnSecondTap += DropIt;
         }
         private Vector3 GetMouseWorldPos()
         {
