@@ -6,7 +6,7 @@ using UnityEngine;
 
 // The player's part: builds the boot scene, runs the clock, and reads one command a line from standard input;
 // what the game logs is printed. Commands: click <name>, tap <x> <y>, down|drag|up <x> <y>, key <KeyCode>,
-// wait <seconds>, option <SROptions member> [value], quit.
+// axis <name> <value>, wait <seconds>, option <SROptions member> [value], quit.
 EngineHost.Reset();
 EngineHost.SetPrefsFile(Environment.GetEnvironmentVariable("GAME_PREFS_FILE") ?? System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"));
 BootScene.Build();
@@ -41,6 +41,7 @@ while ((line = Console.ReadLine()) != null)
             EngineHost.Key(key, false);
             EngineHost.Step();
             break;
+        case "axis": EngineHost.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
         case "wait": EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
         case "option":
             PropertyInfo property = typeof(SROptions).GetProperty(words[1]);

@@ -1,8 +1,6 @@
 using System;
 using DG.Tweening;
 using Deform;
-using GameAnalyticsSDK;
-using Game.Micro;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 
@@ -20,11 +18,7 @@ namespace Game.MiniGame.FoodBender
 		private bool _playing;
 		private bool _spoonReady;
 
-		private int TargetIndex
-		{
-			get { return GameManager.instance.CurrentLevel.currentFood; }
-			set { GameManager.instance.CurrentLevel.currentFood = value; }
-		}
+		private int TargetIndex { get; set; }
 
 		public event Action<Vector2> OnMouthPosViewport;
 
@@ -59,7 +53,9 @@ namespace Game.MiniGame.FoodBender
 
 		private void Spoon_OnHitObstacle()
 		{
-			FinishGame(0f);
+			_playing = false;
+			Spoon.Playing = false;
+			FailMiniGame(0f);
 		}
 
 		private void Spoon_OnHitMouth()
@@ -83,6 +79,8 @@ namespace Game.MiniGame.FoodBender
 		{
 			_playing = true;
 			_spoonReady = false;
+			var spawnPoint = SpawnPoints.GetChild(TargetIndex);
+			Spoon.Initialize(spawnPoint.position, spawnPoint.rotation);
 			Spoon.Playing = true;
 		}
 
@@ -124,8 +122,9 @@ namespace Game.MiniGame.FoodBender
 		private void FinishGame(float delay)
 		{
 			_playing = false;
+			Spoon.Playing = false;
 
-			Invoke(nameof(FinishInvoke), delay);
+			FinishMiniGame(delay);
 		}
 
 		public override void SkipMiniGame()

@@ -1,10 +1,8 @@
 using System;
 using DG.Tweening;
-using GameAnalyticsSDK;
-using GameAnalyticsSDK.Setup;
-using Game.MiniGame.Makeup;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 using Random = UnityEngine.Random;
 
 namespace Game.MiniGame.FoodBender

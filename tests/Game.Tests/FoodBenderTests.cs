@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using Game.MiniGame.FoodBender;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Food Bender's rules: the axes move the spoon and the pointer aims it; the mouth wins, an obstacle loses.</summary>
+    public class FoodBenderTests : EngineTestBase
+    {
+        private readonly MiniGameController _controller;
+        private readonly FoodBenderMiniGame _game;
+        private readonly List<string> _log = new List<string>();
+
+        public FoodBenderTests()
+        {
+            var root = new GameObject("Scene");
+            root.SetActive(false);
+            _game = Boot.Scenes.FoodBender.Build(root.transform);
+            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
+            _controller.miniGames = new BaseMiniGame[] { _game };
+            root.SetActive(true);
+
+            var gameData = ScriptableObject.CreateInstance<GameData>();
+            gameData.levelOrder = _game.ID.ToString();
+            _controller.InitializeAfterLoading(gameData);
+            _controller.OnMiniGameFinished += g => _log.Add("finished");
+            _controller.OnMiniGameFailed += g => _log.Add("failed");
+            Play();
+        }
+
+        private void Play()
+        {
+            _controller.ClearLevel();
+            _controller.CreateLevel(_game.ID);
+            _controller.StartLevel();
+        }
+
+        [Fact]
+        public void SteeringTheSpoonIntoTheMouthWins()
+        {
+            EngineHost.PointerMove(new Vector2(1080f, 960f));
+            EngineHost.SetAxis("Vertical", 1f);
+            EngineHost.Run(1f);
+            EngineHost.SetAxis("Vertical", 0f);
+
+            Assert.Equal(60f, _game.Spoon.transform.eulerAngles.y, 2);
+            Assert.Empty(_log);
+            EngineHost.Run(1.5f);
+            Assert.Equal(new[] { "finished" }, _log);
+            Assert.Equal(Vector3.zero, _game.Spoon.Visual.localScale);
+        }
+
+        [Fact]
+        public void AnObstacleLosesAndStopsTheSpoon()
+        {
+            EngineHost.SetAxis("Vertical", 1f);
+            EngineHost.SetAxis("Horizontal", -1f);
+            EngineHost.Run(0.5f);
+            Assert.Equal(new[] { "failed" }, _log);
+
+            Vector3 stopped = _game.Spoon.transform.position;
+            EngineHost.SetAxis("Horizontal", 1f);
+            EngineHost.Run(2f);
+            Assert.Equal(stopped, _game.Spoon.transform.position);
+            Assert.Equal(new[] { "failed" }, _log);
+            Assert.True(_game.Spoon.HitParticle.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void EachFoodEatenStartsTheNextFromTheNextSpawnPointAndTheLastWrapsToTheFirst()
+        {
+            Vector3 first = _game.SpawnPoints.GetChild(0).position, second = _game.SpawnPoints.GetChild(1).position;
+            Assert.Equal(first, _game.Spoon.transform.position);
+
+            EngineHost.SetAxis("Vertical", 1f);
+            EngineHost.Run(2.5f);
+            Play();
+            Assert.Equal(second, _game.Spoon.transform.position);
+
+            EngineHost.Run(2.5f);
+            Play();
+            Assert.Equal(first, _game.Spoon.transform.position);
+            Assert.Equal(new[] { "finished", "finished" }, _log);
+        }
+    }
+}
