@@ -22,6 +22,8 @@ public class HalfMatchingMiniGame : BaseMiniGame
     public LayerMask pickerLayer;
     public LayerMask moveLayer;
     public LayerMask mergePlaceLayer;
+    public bool inputDisabled;
+    public bool linkIsOpen;
 
     private bool _isPickedPiece = false;
     private Vector3 _targetPosition;
@@ -29,10 +31,16 @@ public class HalfMatchingMiniGame : BaseMiniGame
     private Vector3 _moveOffset;
     private bool _isHiddenTutorial;
 
+    private void Awake()
+    {
+        mergePlace.OnGainGamePointsRequested += GainGamePoints;
+    }
+
     protected override void OnMiniGameStart()
     {
         _isHiddenTutorial = false;
         objectsSpawner.OnDisabled = PairObjects_OnDisabled;
+        objectsSpawner.SpawnObjects(objectsSpawner.pairObjectsDictionary.Count);
     }
 
     private void Update()
@@ -43,20 +51,20 @@ public class HalfMatchingMiniGame : BaseMiniGame
         // Only picking checks linkIsOpen. Moving and releasing carry on regardless.
         if (Input.GetMouseButtonDown(0) && !linkIsOpen)
         {
-            TutorialController.Instance.HideTutorialHand();
+            HideTutorial();
             ObjectPicker();
         }
 
         if (Input.GetMouseButton(0) && _isPickedPiece)
         {
-            TutorialController.Instance.HideTutorialHand();
+            HideTutorial();
             ObjectMover();
         }
 
         // Runs on every button-up; ObjectRelease returns at once when nothing is held.
         if (Input.GetMouseButtonUp(0))
         {
-            TutorialController.Instance.HideTutorialHand();
+            HideTutorial();
             ObjectRelease();
         }
     }
@@ -67,9 +75,9 @@ public class HalfMatchingMiniGame : BaseMiniGame
         if (_isPickedPiece == false)
         {
             RaycastHit hitPicker;
-            // Subtracting (0,0,-9.5) adds 9.5 to z. Screen point (100,200,0) becomes (100,200,9.5)
-            // plus pickerOffset.
-            Vector3 pos = (Input.mousePosition - new Vector3(0, 0, -9.5f)) + pickerOffset;
+            // Subtracting (0,0,-9.5) adds 9.5 to z, so the ray starts 9.5 units before the camera
+            // under the pointer, plus pickerOffset.
+            Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition - new Vector3(0, 0, -9.5f)) + pickerOffset;
             Ray ray = new Ray(pos, Camera.main.transform.forward);
 
             if (Physics.Raycast(ray, out hitPicker))
@@ -93,7 +101,7 @@ public class HalfMatchingMiniGame : BaseMiniGame
                         pickerOffset = new Vector3(0, 0.5f, 0);
                     }
 
-                    // Held pieces are enlarged to 1.1. Release shrinks them to 0.0125 (0.025 / 2).
+                    // Held pieces are enlarged to 1.1, and release sets them back to 1.
                     _pickedHalfObject.transform.localScale = Vector3.one * 1.1f;
 
                     if (!objectsSpawner.firstMovement)
@@ -108,7 +116,7 @@ public class HalfMatchingMiniGame : BaseMiniGame
         RaycastHit hitMover;
         RaycastHit hitClose;
 
-        Vector3 pos = (Input.mousePosition - new Vector3(0, 0, -9.5f)) + moverOffset;
+        Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition - new Vector3(0, 0, -9.5f)) + moverOffset;
         Ray ray = new Ray(pos, Camera.main.transform.forward);
 
         // Both casts use the same ray, so the hits match. The move layer is tested first and wins
@@ -124,7 +132,7 @@ public class HalfMatchingMiniGame : BaseMiniGame
         {
             _targetPosition = hitMover.point;
 
-            _pickedHalfObject.ChangeObjectMaterial(outlineMaterial);
+            _pickedHalfObject.ChangeMaterial(outlineMaterial);
 
             _pickedHalfObject.isMovable = true;
             // Very short tweens make the piece follow the pointer almost at once.
@@ -138,7 +146,7 @@ public class HalfMatchingMiniGame : BaseMiniGame
             mergePlace.targetClosed = true;
             _targetPosition = mergePlace.closeTarget.transform.position;
 
-            _pickedHalfObject.ChangeObjectMaterial(outlineMaterial);
+            _pickedHalfObject.ChangeMaterial(outlineMaterial);
             _pickedHalfObject.isMovable = false;
 
             if (_pickedHalfObject.objectType == HalfObject.ObjectType.Picker)
@@ -155,12 +163,12 @@ public class HalfMatchingMiniGame : BaseMiniGame
             return;
 
         _isPickedPiece = false;
-        _pickedHalfObject.transform.localScale = Vector3.one * (0.025f / 2);
-        _pickedHalfObject.ChangeObjectMaterial(originalMaterial);
+        _pickedHalfObject.transform.localScale = Vector3.one;
+        _pickedHalfObject.ChangeMaterial(originalMaterial);
 
         if (mergePlace.IsPairObjects() && mergePlace.firstTarget && (mergePlace.closeTarget != null))
         {
-            StartCoroutine(mergePlace.PairObjects());
+            mergePlace.CheckAndPutHalfObject(_pickedHalfObject);
             StartCoroutine(movableArea.ClearMovableArea());
             mergePlace.lastPiece = false;
             movableArea.allClear = true;
@@ -189,11 +197,12 @@ public class HalfMatchingMiniGame : BaseMiniGame
     {
         if (!_isHiddenTutorial)
         {
-            HintController.Instance.HideHint();
+            HideTutorial();
             _isHiddenTutorial = true;
         }
 
-        // Unhooks itself so the hint is hidden only once.
-        objectsSpawner.OnDisabled = null;
+        // Every pair done wins.
+        if (objectsSpawner.PairObjectsList.TrueForAll(pairObjects => !pairObjects.IsActive))
+            FinishMiniGame(1f);
     }
 }

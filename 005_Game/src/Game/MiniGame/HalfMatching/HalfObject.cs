@@ -9,6 +9,21 @@ namespace Game.MiniGame.HalfMatching
     /// </summary>
     public class HalfObject : MonoBehaviour
     {
+        public enum ObjectType
+        {
+            Mover,
+            Picker
+        }
+
+        public ObjectType objectType;
+        public bool isMovable;
+        public float maxJumpRadius;
+        public float maxDuration;
+        /// <summary>
+        /// The spawn point of the movable area this half goes back to.
+        /// </summary>
+        public int nodePath;
+
         public int Id { get; private set; }
         public bool IsPlaced { get; private set; }
 
@@ -83,7 +98,6 @@ namespace Game.MiniGame.HalfMatching
         /// </summary>
         public void PutToMerger(Vector3 mergerPosition, bool isFirst)
         {
-            OnPlaced?.Invoke();
             IsPlaced = true;
             
             _moveSequence?.Kill();
@@ -111,6 +125,9 @@ namespace Game.MiniGame.HalfMatching
             }
             
             _moveSequence?.Play();
+
+            // Raised last, so a listener that disables the pair replaces this move.
+            OnPlaced?.Invoke();
         }
 
         /// <summary>
@@ -140,6 +157,20 @@ namespace Game.MiniGame.HalfMatching
         private void OnDestroy()
         {
             _moveSequence?.Kill();
+        }
+
+        /// <summary>
+        /// Bobs up and down where it lies until it is moved again.
+        /// </summary>
+        public void StartFloatingAnimation()
+        {
+            _moveSequence?.Kill();
+            _moveSequence = DOTween.Sequence();
+
+            _moveSequence.Append(transform.DOMoveY(transform.position.y + 0.1f, 0.5f).SetEase(Ease.InOutSine));
+            _moveSequence.SetLoops(-1, LoopType.Yoyo);
+
+            _moveSequence.Play();
         }
 
         public void ChangeMaterial(Material material)

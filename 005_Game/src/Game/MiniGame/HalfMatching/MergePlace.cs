@@ -6,6 +6,20 @@ namespace Game.MiniGame.HalfMatching
 {
     public class MergePlace : MonoBehaviour
     {
+        /// <summary>
+        /// Marks the place while a half is carried over the movable area.
+        /// </summary>
+        public GameObject firstTarget;
+        /// <summary>
+        /// Where a half held over the place waits to be put on it.
+        /// </summary>
+        public GameObject closeTarget;
+        /// <summary>
+        /// Set while the held half is over the place.
+        /// </summary>
+        public bool targetClosed;
+        public bool lastPiece;
+
         private HalfObject _firstHalfObject;
         
         public event Action<HapticTypes> OnVibrationRequested;
@@ -16,6 +30,9 @@ namespace Game.MiniGame.HalfMatching
         /// </summary>
         public void CheckAndPutHalfObject(HalfObject halfObject)
         {
+            // The half held over the place is let go on it, so none is held there any more.
+            targetClosed = false;
+
             // When the spot is empty, any half is accepted and scores 10. The false flag marks it
             // as the first of the pair.
             if (_firstHalfObject == null)
@@ -35,6 +52,23 @@ namespace Game.MiniGame.HalfMatching
                 
                 OnGainGamePointsRequested?.Invoke(10, true);
             }
+        }
+
+        public bool IsPairObjects()
+        {
+            return targetClosed;
+        }
+
+        public void VisibleTargets()
+        {
+            firstTarget.SetActive(true);
+            targetClosed = false;
+        }
+
+        public void HideTargets()
+        {
+            firstTarget.SetActive(false);
+            targetClosed = false;
         }
 
         /// <summary>

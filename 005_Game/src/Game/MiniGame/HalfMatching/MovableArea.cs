@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Game.MiniGame.HalfMatching
@@ -5,6 +7,15 @@ namespace Game.MiniGame.HalfMatching
     public class MovableArea : MonoBehaviour
     {
         public Vector3 moveArea;
+        /// <summary>
+        /// Where halves let go away from the merge place go back to.
+        /// </summary>
+        public Transform[] spawnPoints;
+        /// <summary>
+        /// Halves that went back and lie on the area again.
+        /// </summary>
+        public List<HalfObject> movableObjects = new List<HalfObject>();
+        public bool allClear;
         
         /// <summary>
         /// Oluşturduğumuz alanı scene ekranında görebilmek için
@@ -17,6 +28,15 @@ namespace Game.MiniGame.HalfMatching
             Gizmos.DrawWireCube(Vector3.zero, new Vector3(1,1,1));                       
         }
         
+        /// <summary>
+        /// Takes the halves put on the merge place off the area.
+        /// </summary>
+        public IEnumerator ClearMovableArea()
+        {
+            movableObjects.RemoveAll(halfObject => halfObject.IsPlaced);
+            yield break;
+        }
+
         /// <summary>
         /// Alanımızın boyutunu ölçüyoruz
         /// </summary>

@@ -15,7 +15,11 @@ namespace Game.MiniGame.HalfMatching
         public List<PairObjects> PairObjectsList { get; private set; }
 
         public HalfObject[] HalfObjects { get; private set; }
-        public event Action OnDisabled;
+        public Action OnDisabled;
+        /// <summary>
+        /// Set once the player has picked a half.
+        /// </summary>
+        public bool firstMovement;
         
         private List<int> _availableObjectIds;
 
@@ -52,6 +56,7 @@ namespace Game.MiniGame.HalfMatching
                 // Ids come from the loop index, so they restart at 0 on each call and are unique
                 // only within one call.
                 pairObject.Init(i, objectsMaterial, movableArea.MoveAreaBounds());
+                pairObject.OnDisabled -= PairObjects_OnDisabled;
                 pairObject.OnDisabled += PairObjects_OnDisabled;
                 
                 // Removing the index stops a pair from being spawned twice before the next refill.
