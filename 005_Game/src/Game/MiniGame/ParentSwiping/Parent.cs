@@ -7,6 +7,7 @@ namespace Game.MiniGame.ParentSwiping
     /// </summary>
     public class Parent : MonoBehaviour
     {
+        public Animator animator;
         public GameObject[] shoes;
         public GameObject[] tShirts;
         public GameObject[] legs;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Game.App.Core;
 
 namespace Game.MiniGame.ParentSwiping
 {

@@ -1,10 +1,5 @@
 using UnityEngine;
-using Game.App.Core;
-using Game.App.Core.Analytics;
-using Game.App.Core.Managers;
 using DG.Tweening;
-using Game.Haptic;
-using UnityEngine.Playables;
 
 namespace Game.MiniGame.ParentSwiping
 {
@@ -31,10 +26,9 @@ namespace Game.MiniGame.ParentSwiping
         // Shake effect
         public void ShakeScreen()
         {
-            App.MiniGame.ParentSwiping.ParentSwiping _controller = GetComponent<App.MiniGame.ParentSwiping.ParentSwiping>();
             // Roll-only shake: 0.5 s, up to 5 degrees on Z, vibrato 100, randomness 90. These are
             // the same values as the pillow-throwing shake.
-            _controller.ParentSwipingCamera.transform.DOShakeRotation(0.5f, new Vector3(0, 0, 5), 100, 90);
+            transform.DOShakeRotation(0.5f, new Vector3(0, 0, 5), 100, 90);
         }
     }
 }

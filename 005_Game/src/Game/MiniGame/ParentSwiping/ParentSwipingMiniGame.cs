@@ -1,6 +1,4 @@
 using System;
-using Game.App.Core;
-using Game.App.Core.Managers;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
@@ -32,6 +30,12 @@ namespace Game.MiniGame.ParentSwiping
 
         [Header("Mobile Configurations")]
         public float swipeTreshold = 20f;
+
+        [SerializeField] private int _totalBabyCount;
+        // MoveTheLine reads up to index 9 and drops a couple each time, so this is at least 9 plus
+        // _totalBabyCount.
+        [SerializeField] private int _lineLength;
+        [SerializeField] private SliderManager _sliderManager;
         
         
         
@@ -67,6 +71,7 @@ namespace Game.MiniGame.ParentSwiping
             // The first baby leaves the pending list. Play continues while babies remain in it.
             _selectedBabies.RemoveAt(0);
             _canSwipe = true;
+            SwipeListener.Instance.swipeTreshold = swipeTreshold;
             SwipeListener.Instance.OnSwipeLeftEvent += OnSwipeLeft;
             SwipeListener.Instance.OnSwipeRightEvent += OnSwipeRight;
             ReceiveCouplesPosition();
@@ -116,6 +121,10 @@ namespace Game.MiniGame.ParentSwiping
                         GetNewBaby();
                         _canSwipe = true;
                     });
+                }
+                else
+                {
+                    FinishMiniGame(1f);
                 }
             });
         }
@@ -191,6 +200,17 @@ namespace Game.MiniGame.ParentSwiping
             _couplesInLine[^1].parents[0].gameObject.SetActive(false);
         }
 
+        /// <summary>
+        /// The front couples walk to the standing spots beside the baby.
+        /// </summary>
+        private void ReceiveCouplesPosition()
+        {
+            for (var i = 0; i < standingSpots.Length; i++)
+            {
+                _couplesInLine[i].MoveToPoint(standingSpots[i].position, null);
+            }
+        }
+
         private void GenerateBabies()
         {
             // Remembers the last cradle used so that two consecutive babies never share one. It
@@ -252,7 +272,7 @@ namespace Game.MiniGame.ParentSwiping
             if (!_currentBaby.parents.isCorrectCouple)
             {
                 // success
-                OnFirstParentSideFound?.Invoke(TutorialType.Left);
+                OnFirstParentSideFound?.Invoke(TutorialType.MoveLeft);
                 Debug.Log("Left isCorrect");
                 BabyGivenAction();
             }
@@ -260,6 +280,7 @@ namespace Game.MiniGame.ParentSwiping
             {
                 // wrong
                 Debug.Log("Left isWrong");
+                FailMiniGame(1f);
             }
         }
 
@@ -272,7 +293,7 @@ namespace Game.MiniGame.ParentSwiping
             if (_currentBaby.parents.isCorrectCouple)
             {
                 // success
-                OnFirstParentSideFound?.Invoke(TutorialType.Right);
+                OnFirstParentSideFound?.Invoke(TutorialType.MoveRight);
                 Debug.Log("Right isCorrect");
                 BabyGivenAction();
             }
@@ -281,6 +302,7 @@ namespace Game.MiniGame.ParentSwiping
                 // wrong
                 
                 Debug.Log("Right isWrong");
+                FailMiniGame(1f);
             }
         }
         #endregion

@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using Game.MiniGame.ParentSwiping;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Parent Swiping's rules: a swipe right hands the baby over when its couple is the right one, a swipe left when it
+    /// is not, and a right couple counts once; every baby handed over wins, a wrong swipe loses.
+    /// </summary>
+    public class ParentSwipingTests : EngineTestBase
+    {
+        private readonly MiniGameController _controller;
+        private readonly ParentSwipingMiniGame _game;
+        private readonly List<string> _log = new List<string>();
+
+        public ParentSwipingTests()
+        {
+            var root = new GameObject("Scene");
+            root.SetActive(false);
+            _game = Boot.Scenes.ParentSwiping.Build(root.transform);
+            // Every baby is Baby A, whose couple is the right one until it has had a baby.
+            _game.allBabies = new[] { _game.allBabies[0] };
+            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
+            _controller.miniGames = new BaseMiniGame[] { _game };
+            root.SetActive(true);
+
+            var gameData = ScriptableObject.CreateInstance<GameData>();
+            gameData.levelOrder = _game.ID.ToString();
+            _controller.InitializeAfterLoading(gameData);
+            _controller.OnMiniGameFinished += g => _log.Add("finished");
+            _controller.OnMiniGameFailed += g => _log.Add("failed");
+            _game.OnFirstParentSideFound += side => _log.Add(side.ToString());
+            _controller.CreateLevel(_game.ID);
+            _controller.StartLevel();
+            EngineHost.Run(0.5f);
+        }
+
+        private static void Swipe(float dx)
+        {
+            EngineHost.PointerDown(new Vector2(540f, 960f));
+            EngineHost.Step();
+            EngineHost.PointerUp(new Vector2(540f + dx, 960f));
+            EngineHost.Step();
+        }
+
+        [Fact]
+        public void HandingEveryBabyToItsSideWins()
+        {
+            Swipe(300f);
+            EngineHost.Run(2f);
+            Swipe(-300f);
+            EngineHost.Run(2f);
+            Swipe(-300f);
+            Assert.DoesNotContain("finished", _log);
+            EngineHost.Run(2f);
+
+            Assert.Equal(new[] { "MoveRight", "MoveLeft", "MoveLeft", "finished" }, _log);
+            Assert.Equal(100f, _game.GetComponentInChildren<SliderManager>().Slider.value, 1);
+        }
+
+        [Fact]
+        public void AWrongSwipeLosesAndLocksTheSwipes()
+        {
+            Swipe(-300f);
+            EngineHost.Run(2f);
+            Swipe(300f);
+            EngineHost.Run(2f);
+
+            Assert.Equal(new[] { "failed" }, _log);
+        }
+
+        [Fact]
+        public void AShortDragOrASwipeWhileTheLineMovesCountsForNothing()
+        {
+            Swipe(10f);
+            Swipe(-10f);
+            EngineHost.Run(1f);
+            Assert.Empty(_log);
+
+            Swipe(300f);
+            Swipe(300f);
+            EngineHost.Run(2f);
+            Assert.Equal(new[] { "MoveRight" }, _log);
+        }
+    }
+}
