@@ -66,11 +66,11 @@ namespace Game.Tests
             Assert.Equal(new[] { 0, 1, 1 }, Counts());
             Move(2, 1);
             Assert.Equal(new[] { 0, 2, 0 }, Counts());
-            Assert.Empty(_log.Where(e => e == "finished"));
+            Assert.DoesNotContain("finished", _log);
             EngineHost.Run(1f);
 
             Assert.Equal("finished", _log.Last());
-            Assert.Single(_log.Where(e => e == "finished"));
+            Assert.Single(_log, e => e == "finished");
             // Each mouse down on a stick is a second tap for both stacked figures and the toy one.
             Assert.Equal(4 * 3, _log.Count(e => e == "stick done"));
             Assert.False(Object.FindObjectsOfType<DragObject>().Where(f => f.transform.parent.name == "Ground(Clone)").Any(f => f.GetComponent<Collider>().enabled));
