@@ -1,3 +1,4 @@
+using Lanbenex.InputHandler;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 
@@ -20,6 +21,19 @@ public class GameManager : MonoBehaviour
 	public GameData GameData => this.gameData;
 	public MiniGameController MiniGameController => this.miniGameController;
 	public GameState GameState { get; private set; }
+
+	/// <summary>
+	/// The scene's input source and its axis of the frame.
+	/// </summary>
+	public InputManager InputHandler => InputManager.Instance;
+	public Vector2 GetAxisData => this.InputHandler.Axis;
+
+	/// <summary>
+	/// Flags Baby Oiling sets while the lotion is applied; nothing reads them yet.
+	/// </summary>
+	public bool AverageTimer { get; set; }
+	public bool ChildSwaddlingCompleted { get; set; }
+	public bool SetTimer { get; set; }
 
 	/// <summary>
 	/// The 1-based number of the level in play; level testing shows the controller's test number.

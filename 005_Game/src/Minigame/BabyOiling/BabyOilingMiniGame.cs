@@ -20,6 +20,7 @@ namespace Minigame.BabyOiling
 
         // State of the phase
         private bool lotioningCompleted = false;
+        internal MinigameState MinigameState { get; private set; }
 
         private int _stateID;
         internal int StateID
@@ -48,7 +49,7 @@ namespace Minigame.BabyOiling
         public event Action OnApplyingComplete;
         public event Action<float> OnProgressChanged;
 
-        private void Start() { }
+        private void Start() { Input_Handled(); }
 
         public event Action OnFirstApply;
 
@@ -80,12 +81,13 @@ namespace Minigame.BabyOiling
                     Debug.Log("Vibration Triggered");
                 }
 
-                // 0.9 of 220 is a lotion value of 198. There is no guard, so this is raised on
-                // every frame while the ratio stays at or above 0.9.
-                if (GameLogic.LotionApplyingPercentage() >= 0.9f)
+                // 0.9 of 220 is a lotion value of 198. Raised once, and the round is won.
+                if (!lotioningCompleted && GameLogic.LotionApplyingPercentage() >= 0.9f)
                 {
+                    lotioningCompleted = true;
                     OnApplyingComplete?.Invoke();
                     isGameStarted = false;
+                    FinishMiniGame(1f);
                 }
             }
 
@@ -125,6 +127,11 @@ namespace Minigame.BabyOiling
                 // Calculate direction
                 Vector3 dir = new Vector3(inputAxis.x, 0, inputAxis.y);
                 GameLogic.HandTool.LotionApplying(dir, GameLogic.GetActiveSplatObjects());
+
+                // Each splat left under the hand adds 1 to the lotion value, which tops out at 220
+                // as the splat count of the progress does.
+                if (GameLogic.SetSplatObject(GameLogic.HandTool.transform.position))
+                    GameLogic.ChangeLotionValue(1);
 
                 // Moves to LotionApply only from Start, and only while the ratio is below 150/220
                 // (about 0.68). Every other call clears AverageTimer.
@@ -196,6 +203,8 @@ namespace Minigame.BabyOiling
         }
         protected override void OnMiniGameStart() {
             base.OnMiniGameStart();
+            isGameStarted = true;
+            Initialize();
             Debug.Log("ENTER STARTED: " + name);
         }
     }

@@ -105,7 +105,7 @@ namespace Minigame.BabyOiling {
             {
                 int index = SplatObjectsList.IndexOf(comp);
                 yield return comp;
-                yield return SplatObjectsList.GetRange(index, SplatObjectsList.Count - index).FirstOrDefault(s => s == false);
+                yield return SplatObjectsList.GetRange(index, SplatObjectsList.Count - index).FirstOrDefault(s => s.activeSelf == false);
             }
                 
         }
