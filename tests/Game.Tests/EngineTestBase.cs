@@ -11,11 +11,13 @@ namespace Game.Tests
     public abstract class EngineTestBase : IDisposable
     {
         private readonly string _prefsFile = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".json");
+        private readonly string _easySaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-es3-" + Guid.NewGuid().ToString("N"));
 
         protected EngineTestBase()
         {
             EngineHost.Reset();
             EngineHost.SetPrefsFile(_prefsFile);
+            EngineHost.SetEasySaveFolder(_easySaveFolder);
             Application.isMobilePlatform = false;
         }
 
@@ -23,6 +25,7 @@ namespace Game.Tests
         {
             EngineHost.Reset();
             if (File.Exists(_prefsFile)) File.Delete(_prefsFile);
+            if (Directory.Exists(_easySaveFolder)) Directory.Delete(_easySaveFolder, true);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Unity_ES3;
 using UnityEngine;
 
 namespace Minigame.BabySwaddling
@@ -32,12 +31,14 @@ namespace Minigame.BabySwaddling
             // onFinished is static, so the subscription outlives this instance. The matching
             // removal in OnDisable keeps a disabled game from ending.
             GameLogic.onFinished += GameLogic_onFinished;
+            GameLogic.OnVibrationRequested += Vibrate;
         }
 
         private void OnDisable()
         {
             EventHolder.IsInputHandled.UnRegister(Input_Handled);
             GameLogic.onFinished -= GameLogic_onFinished;
+            GameLogic.OnVibrationRequested -= Vibrate;
         }
 
         private void Update()
@@ -72,11 +73,12 @@ namespace Minigame.BabySwaddling
 
         void GameLogic_onFinished()
         {
-            EndMiniGame(true);
+            FinishMiniGame(1f);
         }
 
         protected override void OnMiniGameStart()
         {
+            Initialize();
         }
     }
 }

@@ -6,8 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Unity_ES3;
-
 using UnityEngine;
 
 namespace Minigame.BabySwaddling
@@ -67,7 +65,7 @@ namespace Minigame.BabySwaddling
                     EventHolder.ClothStatus.Trigger((rollObject, false));
                     rollObject.OpenSewingPath();
                     rollObject.OpenClosingPath();
-                    Vibration.Play(HapticTypes.SoftImpact);
+                    OnVibrationRequested?.Invoke(HapticTypes.SoftImpact);
                     // The Contains check keeps each cloth piece counted once toward the five
                     // needed.
                     if (!openedObjects.Contains(rollObject))
@@ -82,13 +80,13 @@ namespace Minigame.BabySwaddling
                         int index = rollObject.GetComponent<InsertionColumn>().index;
                         // Tapping the column that was last saved again is ignored. The saved value
                         // holds the last triggered column index.
-                        if (index == ES3.Load<int>("SaveKey1"))
+                        if (index == ES3.Load<int>("SaveKey1", ES3.ArchivedFilePath))
                             return;
 
-                        ES3.Save<int>("SaveKey1", index);
+                        ES3.Save<int>("SaveKey1", index, ES3.ArchivedFilePath);
 
                         rollObject.GetComponentInParent<InsertionColumn>()?.Trigger();
-                        Vibration.Play(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
+                        OnVibrationRequested?.Invoke(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
 
                     }
                     break;
@@ -103,7 +101,7 @@ namespace Minigame.BabySwaddling
                     {
                         EventHolder.ClothStatus.Trigger((rollObject, false));
                         rollObject.OpenSewingPath();
-                        Vibration.Play(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
+                        OnVibrationRequested?.Invoke(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
                         if (!openedObjects.Contains(rollObject))
                             openedObjects.Push(rollObject);
                     }
@@ -111,7 +109,7 @@ namespace Minigame.BabySwaddling
                     {
                         EventHolder.ClothStatus.Trigger((rollObject, false));
                         rollObject.OpenSewingPath();
-                        Vibration.Play(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
+                        OnVibrationRequested?.Invoke(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
                         if (!openedObjects.Contains(rollObject))
                             openedObjects.Push(rollObject);
                     }
@@ -126,7 +124,7 @@ namespace Minigame.BabySwaddling
                     {
                         EventHolder.ClothStatus.Trigger((rollObject, false));
                         rollObject.OpenSewingPath();
-                        Vibration.Play(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
+                        OnVibrationRequested?.Invoke(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
                         if (!openedObjects.Contains(rollObject))
                             openedObjects.Push(rollObject);
                     }
@@ -134,7 +132,7 @@ namespace Minigame.BabySwaddling
                     {
                         EventHolder.ClothStatus.Trigger((rollObject, false));
                         rollObject.OpenSewingPath();
-                        Vibration.Play(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
+                        OnVibrationRequested?.Invoke(MoreMountains.NiceVibrations.HapticTypes.SoftImpact);
                         if (!openedObjects.Contains(rollObject))
                             openedObjects.Push(rollObject);
                     }

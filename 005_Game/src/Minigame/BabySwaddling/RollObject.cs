@@ -10,6 +10,9 @@ namespace Minigame.BabySwaddling
     {
         // Roll id
         public int RollId = 0;
+
+        // The baby's side the piece folds from, 0 to 3
+        public int Hand = 0;
         
         // Shape to be controlled
         public SkinnedMeshRenderer ShapeRenderer;
@@ -24,6 +27,24 @@ namespace Minigame.BabySwaddling
         private void Awake()
         {
             initialPos = ShapeRenderer.transform.localPosition;
+        }
+
+        // A tap on the piece goes to the level's logic
+        private void OnMouseDown()
+        {
+            GetComponentInParent<GameLogic>().ChangeRollStatus(this);
+        }
+
+        // The piece rolls over the baby
+        internal void OpenSewingPath()
+        {
+            OpenRoll(RollId);
+        }
+
+        // The piece closes once OpenRoll's two seconds are over
+        internal void OpenClosingPath()
+        {
+            DOVirtual.DelayedCall(2f, () => CloseRoll(), false);
         }
 
         /// <summary>
