@@ -7,6 +7,12 @@ namespace Minigame.FruitCutting
 {
     public class CameraMover : MonoBehaviour
     {
+        // Starts from its rest point
+        internal void Initialize()
+        {
+            transform.localPosition = Vector3.zero;
+        }
+
         internal void Go2Y(float endYpos, float duration = 0.5f)
         {
             transform.DOMoveY(endYpos, duration);

@@ -27,6 +27,31 @@ namespace Minigame.FruitCutting
 
         private bool canPass = false;
 
+        // Raised with its height when the pool puts it in the stack
+        internal System.Action<int> OnCreated;
+
+        internal FruitType Type => IsObstacle ? FruitType.OBSTACLE : FruitType.FRUIT;
+
+        // Its height in the stack, 0 at the bottom
+        internal int Index { get; set; }
+
+        internal Vector3 Rotation => transform.localEulerAngles;
+
+        // Cut or hit, and so leaving the stack
+        internal bool IsCut => canPass;
+
+        // The top of the stack is the one nearest the knife
+        internal bool IsClosest()
+        {
+            return _fruitPool.CurrentFruits.Count > 0 && _fruitPool.CurrentFruits[_fruitPool.CurrentFruits.Count - 1] == this;
+        }
+
+        // The knife goes through it: sliced, or hit when hitMe; either way it leaves the stack
+        internal void Gentle(bool hitMe)
+        {
+            Cut();
+        }
+
         internal void SetPool(FruitPool fruitPool)
         {
             _fruitPool = fruitPool;
@@ -46,12 +71,12 @@ namespace Minigame.FruitCutting
 
             // Reading .material gives each renderer its own material instance, so recolouring one
             // pooled fruit leaves the others unchanged.
-            meshR1.material.color = fruitData.FruitColor;
-            meshR2.material.color = fruitData.FruitColor;
+            meshR1.material.color = fruitData.Color;
+            meshR2.material.color = fruitData.Color;
 
             foreach (var part in Particles)
             {
-                SetParticleColor(fruitData.FruitColor);
+                SetParticleColor(fruitData.Color);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using Lanbenex.InputHandler;
 using UnityEngine;
 using DG.Tweening;
 
@@ -124,16 +125,27 @@ namespace Minigame.FruitCutting
 
             // Raised on every tap once playing, not only the first.
             onFirstTapHandled?.Invoke();
+
+            GameLogic.Cut();
         }
 
         private void GameLogic_onFinished(bool success)
         {
-            ShowResults();
+            isPlayerPlaying = false;
+
+            if (success)
+                FinishMiniGame(1f);
+            else
+                FailMiniGame(1f);
         }
 
         protected override void OnMiniGameStart()
         {
             isPlayerPlaying = false;
+
+            _stateID = GetInstanceID();
+            Initialize();
+            GameLogic.InitializeGame();
         }
 
         public override void SkipMiniGame()

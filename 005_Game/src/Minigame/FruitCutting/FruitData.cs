@@ -9,6 +9,7 @@ namespace Minigame.FruitCutting
     public class FruitData : ScriptableObject
     {
         public bool IsObstacle;
+        public GameObject ObjectPref;
         public Mesh Part1;
         public Mesh Part2;
         public Color Color;

@@ -1,13 +1,7 @@
-using Extentions;
-
-using MiniGames;
-
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-
-using Unity_ES3;
 
 using UnityEngine;
 using UnityEngine.Events;
@@ -39,6 +33,9 @@ namespace Minigame.FruitCutting
 
         bool isCrashed;
 
+        // Reported by the mini-game: slices add to it, a crash sets it to 1
+        internal float Progress { get; set; }
+
         internal int Level
         {
             get
@@ -69,7 +66,7 @@ namespace Minigame.FruitCutting
         {
         }
 
-        void OnDisable()
+        internal void OnDisable()
         {
         }
 
@@ -387,6 +384,9 @@ namespace Minigame.FruitCutting
             // isHit is set, since this class never clears it.
             if (isCutting || isCrashed || isHit)
                 return;
+
+            // The knife is over an obstacle when the stack's closest one is one.
+            haveObstacle = FruitPool.CurrentFruits.Any(x => x.IsClosest() && x.Type == FruitType.OBSTACLE);
 
             if (haveObstacle)
             {

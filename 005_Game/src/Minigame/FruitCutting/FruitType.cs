@@ -1,0 +1,8 @@
+namespace Minigame.FruitCutting
+{
+    public enum FruitType
+    {
+        FRUIT,
+        OBSTACLE
+    }
+}

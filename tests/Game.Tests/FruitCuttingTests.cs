@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using Boot;
+using Minigame.FruitCutting;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Fruit Cutting: after the camera's 1.85 s drop each tap cuts the top of the stack of four; all four cut wins, the
+    /// knife on an obstacle loses. Fruits turned round (0, 180, 0) get an obstacle put in above one of them.
+    /// </summary>
+    public class FruitCuttingTests : EngineTestBase
+    {
+        private readonly MiniGameController _controller;
+        private readonly FruitCuttingMiniGame _game;
+        private readonly List<string> _log = new List<string>();
+
+        public FruitCuttingTests()
+        {
+            var root = new GameObject("Scene");
+            root.SetActive(false);
+            SceneBuilder.Child(root.transform, "Main Camera", typeof(Camera)).At(0f, 1f, -10f).tag = "MainCamera";
+            _game = Boot.Scenes.FruitCutting.Build(root.transform);
+            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
+            _controller.miniGames = new BaseMiniGame[] { _game };
+            root.SetActive(true);
+
+            var gameData = ScriptableObject.CreateInstance<GameData>();
+            gameData.levelOrder = _game.ID.ToString();
+            _controller.InitializeAfterLoading(gameData);
+            _controller.OnMiniGameFinished += g => _log.Add("finished");
+            _controller.OnMiniGameFailed += g => _log.Add("failed");
+        }
+
+        private void Start()
+        {
+            _controller.CreateLevel(_game.ID);
+            _controller.StartLevel();
+        }
+
+        private static void Tap(float after = 0.2f)
+        {
+            EngineHost.PointerDown(new Vector2(540f, 960f));
+            EngineHost.Step();
+            EngineHost.PointerUp(new Vector2(540f, 960f));
+            EngineHost.Run(after);
+        }
+
+        [Fact]
+        public void CuttingThroughTheStackWins()
+        {
+            Start();
+            Tap(2f);
+            for (int i = 0; i < 3; i++) Tap();
+            EngineHost.Run(2f);
+            Assert.Empty(_log);
+
+            Tap(1.1f);
+            Tap(2f);
+            Assert.Equal(new[] { "finished" }, _log);
+        }
+
+        [Fact]
+        public void TapsWhileTheKnifeCutsAreLost()
+        {
+            Start();
+            EngineHost.Run(2f);
+            for (int i = 0; i < 4; i++) Tap(0.05f);
+            EngineHost.Run(2f);
+            Assert.Empty(_log);
+
+            Tap();
+            Tap(1.1f);
+            Assert.Equal(new[] { "finished" }, _log);
+        }
+
+        [Fact]
+        public void TheKnifeOnAnObstacleLoses()
+        {
+            foreach (Fruit fruit in _game.GetComponentsInChildren<Fruit>(true).Where(f => f.name.StartsWith("Fruit ")))
+                fruit.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+            Start();
+            EngineHost.Run(2f);
+            Fruit obstacle = _game.GetComponentsInChildren<Fruit>().Single(f => f.IsObstacle);
+
+            for (int i = 0; i < 4; i++) Tap();
+            EngineHost.Run(4.5f);
+            Assert.Equal(new[] { "failed" }, _log);
+            Assert.True(obstacle.transform.localPosition.y < -2f);
+        }
+    }
+}
