@@ -186,6 +186,23 @@ namespace Minigame.SortedOnRods
             }
         }
 
+        // Dragged by the pointer: pulled toward it while held; on release what it holds goes to the rod under it
+        private void OnMouseDrag()
+        {
+            Vector3 pointer = Input.mousePosition;
+            pointer.z = transform.position.z - Camera.main.transform.position.z;
+            Move(Camera.main.ScreenToWorldPoint(pointer), 1f, false);
+        }
+
+        private void OnMouseUp()
+        {
+            if (CheckRods(out RodScript rod))
+            {
+                SetTargetRod(rod);
+                ReleaseCollectibles(GetComponentInParent<GameLogic>().CollectibleArea);
+            }
+        }
+
         #region Movement
         internal void Move(Vector3 inputPos, float speed, bool immediate)
         {
@@ -209,7 +226,7 @@ namespace Minigame.SortedOnRods
                     threshold = 99 * threshold;
                 }
 
-                if (rodDistance <= threshold && E.M.Magnitude(newPosDelta) > 0.5f)
+                if (rodDistance <= threshold && Vector3.Magnitude(newPosDelta) > 0.5f)
                 {
                     // The body is snapped to the world origin and stopped. The delta is divided by
                     // 100 and then scaled by 10000, so the net force is delta * speed * 100.
@@ -218,7 +235,7 @@ namespace Minigame.SortedOnRods
                     newPosDelta /= 100;
                     finalDeltaForce = newPosDelta * speed * 10000f;
                 }
-                else if (E.M.Magnitude(newPosDelta) <= 2f)
+                else if (Vector3.Magnitude(newPosDelta) <= 2f)
                 {
                     finalDeltaForce = newPosDelta * speed * 85f;
                 }

@@ -27,6 +27,9 @@ namespace Minigame.SortedOnRods
 
         internal int Level { set; get; }
 
+        // Reported by the mini-game: collects add to it, a fail sets it to 100
+        internal float Progress { get; set; }
+
         private void OnEnable()
         {
 			// Handlers are added here and removed in OnDisable as a mirrored set, so re-enabling
@@ -104,6 +107,7 @@ namespace Minigame.SortedOnRods
                 _collectibleCount += _rods[i].CurrentCapacity;
             }
             _initialCollectibleCount = _collectibleCount;
+            Collector.SetRods(_rods);
             int setIndex = 0;
             foreach (var rod in _rods)
             {

@@ -1,7 +1,5 @@
 using System;
-using Unity.VisualScripting;
 using UnityEngine;
-using UnityEngine.UIElements;
 using Random = UnityEngine.Random;
 
 
@@ -16,5 +14,7 @@ namespace Minigame.SortedOnRods
     {
         public RodScript Rod1;
         public RodScript Rod2;
+
+        public RodScript[] Rods => new[] { Rod1, Rod2 };
     }
 }

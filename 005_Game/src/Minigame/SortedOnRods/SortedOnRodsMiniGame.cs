@@ -1,4 +1,5 @@
 using System;
+using Lanbenex.InputHandler;
 using UnityEngine;
 using DG.Tweening;
 
@@ -52,6 +53,9 @@ namespace Minigame.SortedOnRods
 
             if (InputManager.Instance != null)
                 InputManager.Instance.onTakeInput -= Input_Handled;
+
+            Collectible.OnCollect -= Collectible_OnCollect;
+            Collectible.OnFail -= Collectible_OnFail;
 
             onLevelStarted = null;
 
@@ -129,7 +133,13 @@ namespace Minigame.SortedOnRods
 
         private void GameLogic_onFinished(bool success)
         {
-            ShowResults();
+            // Every collectible returning after the last release reports the end again.
+            GameLogic.onFinished -= GameLogic_onFinished;
+
+            if (success)
+                FinishMiniGame(1f);
+            else
+                FailMiniGame(1f);
         }
 
         protected override void OnMiniGameStart()
@@ -137,14 +147,18 @@ namespace Minigame.SortedOnRods
             isPlayerPlaying = false;
 
             // Unsubscribed in the handler, so it fires at most once per start.
-            Collector.onFirstCollecectibleCollected += Collector_onFirstCollecectibleCollected;
+            GameLogic.Collector.onFirstCollecectibleCollected += Collector_onFirstCollecectibleCollected;
+
+            _stateID = GetInstanceID();
+            Initialize();
+            GameLogic.InitializeGame();
         }
 
         private void Collector_onFirstCollecectibleCollected()
         {
             isPlayerPlaying = true;
 
-            Collector.onFirstCollecectibleCollected -= Collector_onFirstCollecectibleCollected;
+            GameLogic.Collector.onFirstCollecectibleCollected -= Collector_onFirstCollecectibleCollected;
 
             onFirstCollectibleCollected?.Invoke();
         }

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.Linq;
+using Boot;
+using Minigame.SortedOnRods;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Sorted On Rods: the collector, dragged by the pointer, vacuums the collectibles in its reach and on release drops
+    /// them onto the rod under it; once all four are released, the rod of the last release decides the win.
+    /// </summary>
+    public class SortedOnRodsTests : EngineTestBase
+    {
+        private readonly MiniGameController _controller;
+        private readonly SortedOnRodsMiniGame _game;
+        private readonly List<string> _log = new List<string>();
+
+        public SortedOnRodsTests()
+        {
+            var root = new GameObject("Scene");
+            root.SetActive(false);
+            SceneBuilder.Child(root.transform, "Main Camera", typeof(Camera)).At(0f, 1f, -10f).tag = "MainCamera";
+            _game = Boot.Scenes.SortedOnRods.Build(root.transform);
+            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
+            _controller.miniGames = new BaseMiniGame[] { _game };
+            root.SetActive(true);
+
+            var gameData = ScriptableObject.CreateInstance<GameData>();
+            gameData.levelOrder = _game.ID.ToString();
+            _controller.InitializeAfterLoading(gameData);
+            _controller.OnMiniGameFinished += g => _log.Add("finished");
+            _controller.OnMiniGameFailed += g => _log.Add("failed");
+            Random.InitState(3);
+            _controller.CreateLevel(_game.ID);
+            _controller.StartLevel();
+            EngineHost.Run(1.1f);
+        }
+
+        private Transform Collector => _game.GameLogic.Collector.transform;
+
+        /// <summary>The collectibles lowest first, which with this layout keeps each trip clear of the others.</summary>
+        private static Collectible[] Collectibles => Object.FindObjectsOfType<Collectible>().OrderBy(c => c.transform.position.y).ToArray();
+
+        private static Vector3 Rod(Color color) =>
+            Object.FindObjectsOfType<RodScript>().Single(r => r.CollectedColor == color).transform.position + new Vector3(0.35f, 0f, 0f);
+
+        private static Color ColorOf(Collectible collectible) => collectible.GetComponent<Renderer>().material.color;
+
+        /// <summary>Presses on the collector, drags it a second to each stop in turn and lets go.</summary>
+        private void Carry(params Vector3[] stops)
+        {
+            EngineHost.PointerDown(Camera.main.WorldToScreenPoint(Collector.position));
+            EngineHost.Step();
+            foreach (Vector3 stop in stops)
+                for (int i = 0; i < 60; i++)
+                {
+                    EngineHost.PointerMove(Camera.main.WorldToScreenPoint(stop));
+                    EngineHost.Step();
+                }
+            EngineHost.PointerUp(Vector2.zero);
+            EngineHost.Run(0.5f);
+        }
+
+        [Fact]
+        public void SortingEveryCollectibleOntoItsRodWins()
+        {
+            Collectible[] collectibles = Collectibles;
+            Assert.Equal(4, collectibles.Length);
+            Carry(collectibles[0].transform.position, Collector.position + Vector3.right * 0.2f);
+            Assert.True(collectibles[0].gameObject.activeSelf);
+            Assert.Equal(Collector, collectibles[0].transform.parent.parent);
+
+            foreach (Collectible collectible in collectibles)
+                Carry(collectible.transform.position, Rod(ColorOf(collectible)));
+            Assert.All(collectibles, c => Assert.False(c.gameObject.activeSelf));
+            Assert.Empty(_log);
+            EngineHost.Run(1f);
+            Assert.Equal(new[] { "finished" }, _log);
+        }
+
+        [Fact]
+        public void ALastLoadWithAnotherColourOnTheRodFailsOnce()
+        {
+            Collectible[] collectibles = Collectibles;
+            foreach (Collectible collectible in collectibles.Take(2))
+                Carry(collectible.transform.position, Rod(ColorOf(collectible)));
+            Assert.NotEqual(ColorOf(collectibles[2]), ColorOf(collectibles[3]));
+            Carry(collectibles[2].transform.position, collectibles[3].transform.position, Rod(Color.red));
+            EngineHost.Run(2f);
+
+            Assert.Equal(new[] { "failed" }, _log);
+        }
+    }
+}
