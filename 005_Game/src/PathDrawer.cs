@@ -84,6 +84,11 @@ public class PathDrawer : MonoBehaviour
         {
             DrawPath();
         }
+        else if (Input.GetKeyUp(KeyCode.Mouse0) && firingMode == FiringMode.Ready)
+        {
+            // Releasing the button fires along the path drawn while it was held.
+            firingMode = FiringMode.Fire;
+        }
 
         // Graphics.DrawMesh draws for one frame only, so nodes are submitted every frame. This
         // keeps them visible at their last matrices after the button is released.
@@ -135,7 +140,7 @@ public class PathDrawer : MonoBehaviour
             distance += (Mathf.Lerp(MinDistance, MaxDistance, ((float)i / NodeCount)));
             x += (Mathf.Lerp(0f, 0f, ((float)i / NodeCount)));
             y = (Width) * curve.Evaluate((float)i / NodeCount);
-            SetMatrixPositions(x, y);
+            SetMatrixPositions(i, y);
         }
         // Column 3 of a TRS matrix is its translation, so the direction is the last node's
         // position.
@@ -144,7 +149,7 @@ public class PathDrawer : MonoBehaviour
 
     private void SetMatrixPositions(float x, float y)
     {
-        Quaternion rotation = default;
+        Quaternion rotation = defaultRotation;
 
         //Create a new Matrix
         Matrix4x4 mat = Matrix4x4.TRS(transform.position, rotation, nodeScale * transform.localScale);

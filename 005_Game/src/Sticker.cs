@@ -1,5 +1,4 @@
 using System;
-using _SC_MINI_GAMES.Scripts.StickerMasterScripts;
 using DG.Tweening;
 using Game;
 using Game.MiniGame;
@@ -162,7 +161,7 @@ public class Sticker : MonoBehaviour
             float yOffsetTarget = 0.0051f;
             Vector3 tabOffsetTarget = new Vector3(yOffsetTarget, 0, 0);
             _preInputExists = _currentInputExists;
-            var tabLocation = tabOffsetTarget + _pivotPos;
+            var tabLocation = tabOffsetTarget + (_preInputExists ? _pivotPos : transform.position);
             DebugPoint(tabLocation, Color.blue);
             _currentInputExists = false;
 
@@ -264,6 +263,7 @@ public class Sticker : MonoBehaviour
             sticker.transform.localPosition = startLocalPos;
             sticker.transform.localRotation = Quaternion.Euler(new Vector3(90f, 0, 0));
             parent.localRotation = Quaternion.Euler(new Vector3(0, 0, startLocalZ));
+            IsUnstickAnimActive = false;
             OnUnstickAnimFinished?.Invoke(this);
         });
     }
@@ -467,8 +467,7 @@ public class Sticker : MonoBehaviour
     private void SetMaterialFields()
     {
         var rotationOfCurve = MiniGameHelpers.DirectionToRotation(transform.rotation, new Vector2(-1f, 0));
-        SRTween tween = (SRTween)this.stickerMeshRenderer.material.shader;
-        tween.SetFieldValueFloat(SRShaders.tween, rotationOfCurve);
+        this.stickerMeshRenderer.material.SetFloat(SRShaders.tween, rotationOfCurve);
     }
 
     private void DebugPoint(Vector3 position, Color color)

@@ -28,7 +28,7 @@ public class StickerDecorationMiniGame : BaseMiniGame
     private int[] _stickerMaterialRenderQueues;
 
     private Plane _stickerInputPlane;
-    private StickerInfo ActiveStickerInfo => null;
+    private StickerInfo ActiveStickerInfo => stickerInfos[_activeStickerIndex];
     private int _activeStickerIndex;
     private bool _isInputEnabled;
     private bool _hasWrongOrder;
@@ -70,7 +70,7 @@ public class StickerDecorationMiniGame : BaseMiniGame
         // Level 1 maps to index 0 and is capped at the last slot: with 3 positions, level 7 gives
         // 2.
         _levelRequiredStickerIndex =
-            Mathf.Clamp(GameManager.Instance.CurrentLevel - 1, 0, _stickerFinalPositions.Length - 1);
+            Mathf.Clamp(GameManager.Instance.LevelNumber - 1, 0, _stickerFinalPositions.Length - 1);
 
         // assign new positions to the chosen stickers
         for (int i = 0; i < stickerInfos.Length; i++)
@@ -79,6 +79,7 @@ public class StickerDecorationMiniGame : BaseMiniGame
 
             // After the shuffle, each sticker takes one of the recorded original positions.
             stickerBody.position = _stickerFinalPositions[i];
+            stickerBody.gameObject.SetActive(true);
         }
     }
 
@@ -96,6 +97,7 @@ public class StickerDecorationMiniGame : BaseMiniGame
 
     protected override void OnMiniGameStart()
     {
+        _isInputEnabled = true;
         ChooseRandomStickers();
         foreach (StickerInfo stickerInfo in this.stickerInfos)
         {
@@ -120,6 +122,19 @@ public class StickerDecorationMiniGame : BaseMiniGame
             var stickerInfo = stickerInfos[GetIndexOfSticker(sticker)];
             var stickerTransform = stickerInfo.sticker.transform;
             stickerTransform.SetParent(finalStickerParent);
+
+            // The first sticker placed ends the round: the lifted one wins, any other is out of order.
+            if (!_isInputEnabled) return;
+            _isInputEnabled = false;
+            if (stickerInfo == ActiveStickerInfo)
+            {
+                FinishMiniGame(1f);
+            }
+            else
+            {
+                _hasWrongOrder = true;
+                FailMiniGame(1f);
+            }
         }
     }
 

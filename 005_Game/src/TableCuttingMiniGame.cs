@@ -25,12 +25,20 @@ public class TableCuttingMiniGame : BaseMiniGame
     {
         public Texture2D tableTexture;
         public Sprite background;
+        public Vector2 TableSize;
+        public Vector2 RulerScale;
     }
 
     public event Action<float> OnProgressChanged;
 
     protected override void OnMiniGameStart()
     {
+        table.OnCubeReleased -= Table_OnCubeReleased;
+        table.OnCubeReleased += Table_OnCubeReleased;
+        table.OnTableCleaned -= Table_OnTableCleaned;
+        table.OnTableCleaned += Table_OnTableCleaned;
+        table.Init(tables[tableIndex]);
+
         // Set target to initial position
         _targetPosition = new Vector3(table.rulerMeshRenderer.material.GetFloat("_RulerPosition"), 0, 0);
     }
@@ -45,25 +53,25 @@ public class TableCuttingMiniGame : BaseMiniGame
     {
         bool canInteract = false;
         // determine which touch device status.
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButton(0))
         {
-            // Input is processed only on a frame where the press-down ray, or the first touch's
+            // Input is processed only on a frame where the held pointer's ray, or the first touch's
             // ray, hits moveAreaLayer.
-            canInteract = Physics.Raycast(table.mainCamera.ScreenPointToRay(Input.mousePosition), float.MaxValue, moveAreaLayer);
+            canInteract = Physics.Raycast(miniGameCamera.ScreenPointToRay(Input.mousePosition), float.MaxValue, moveAreaLayer);
         }
 
         if (Input.touchCount > 0 && canInteract == false)
         {
-            canInteract = Physics.Raycast(table.mainCamera.ScreenPointToRay(Input.touches[0].position), float.MaxValue, moveAreaLayer);
+            canInteract = Physics.Raycast(miniGameCamera.ScreenPointToRay(Input.touches[0].position), float.MaxValue, moveAreaLayer);
         }
 
         if (canInteract == false) return;
 
         // Ray check for click position
-        Ray ray = table.mainCamera.ScreenPointToRay(Input.mousePosition);
+        Ray ray = miniGameCamera.ScreenPointToRay(Input.mousePosition);
         // Plane(up, -y + 0.0062) holds the points at table y - 0.0062; for example, a table at 0
         // gives -0.0062.
-        table.plane = new Plane(Vector3.up, -table.table.transform.position.y + 0.0062f);
+        table.plane = new Plane(Vector3.up, -table.transform.position.y + 0.0062f);
         table.plane.Raycast(ray, out float distance);
         Vector3 mousePosition = ray.GetPoint(distance);
 
@@ -98,6 +106,9 @@ public class TableCuttingMiniGame : BaseMiniGame
 
     private void Table_OnTableCleaned()
     {
+        // One cleaned table ends the round; later refills don't finish it again.
+        table.OnTableCleaned -= Table_OnTableCleaned;
+        FinishMiniGame(1f);
     }
 
     private void Table_OnCubeReleased(int cleanedCubeCount, int totalCubeCount)

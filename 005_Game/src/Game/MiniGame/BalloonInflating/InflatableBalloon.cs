@@ -114,16 +114,17 @@ namespace Game.MiniGame.BalloonInflating
 
         public void LoseAirInTime(float duration)
         {
-            var startVal = _currentPumpAmount;
-            var endVal = 100;
+            var startVal = _pumpAmount;
+            var endVal = 0;
 
             _pumpTween.Kill();
-            // Each tweened value passes through SetCurrentPump and the curve, not straight into
-            // _currentPumpAmount.
+            // The pumped amount runs down to nothing; each value passes through SetCurrentPump and
+            // the curve, not straight into _currentPumpAmount.
             _pumpTween = DOTween.To(() => startVal, SetCurrentPump, endVal, duration).OnComplete(() =>
             {
                 // Zeroing and returning to Pumping lets Pump work again after deflating.
                 _currentPumpAmount = 0;
+                _pumpAmount = 0;
                 _pumpState = PumpState.Pumping;
             });
         }

@@ -11,6 +11,9 @@ namespace Game.MiniGame.TableCutting
         public Transform ruler;
         public Rigidbody rulerRigidbody;
         public SpriteRenderer background;
+        public MeshRenderer rulerMeshRenderer;
+        public Transform cutterHead;
+        [HideInInspector] public Plane plane;
 
         [Header("Table")] public Vector2 tableSize;
         public float cubeSize;
@@ -32,7 +35,7 @@ namespace Game.MiniGame.TableCutting
             // SetRuler and CreateTable both read the first Renderer found under this table.
             SetTable();
             SetRuler();
-            CreateTable(tablePair.TableTexture);
+            CreateTable(tablePair.tableTexture);
         }
 
         private void SetTable()
@@ -110,13 +113,13 @@ namespace Game.MiniGame.TableCutting
             var previousCubeCount = _releasedCubeCount;
             _releasedCubeCount++;
             OnCubeReleased?.Invoke(_releasedCubeCount, _totalCubeCount);
-            // Fires only when the count steps across half the total, e.g. with 9 cubes on the 5th
-            // release.
-            if (previousCubeCount < _totalCubeCount * 0.5f && _releasedCubeCount > _totalCubeCount * 0.5f)
+            // Fires only when the count reaches half the total, e.g. with 9 cubes on the 5th release
+            // and with 8 on the 4th.
+            if (previousCubeCount < _totalCubeCount * 0.5f && _releasedCubeCount >= _totalCubeCount * 0.5f)
             {
                 var tablePair =
                     TableCuttingData.GetTablePair(
-                        TableCuttingData.TablePairCount - (GameManager.Level + Random.Range(1, 4)));
+                        TableCuttingData.TablePairCount - (GameManager.Instance.LevelNumber + Random.Range(1, 4)));
                 // SetTable spawns a fresh grid and recomputes _totalCubeCount before the released
                 // count restarts at 0.
                 SetTable();
