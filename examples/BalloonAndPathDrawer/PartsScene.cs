@@ -27,8 +27,8 @@ namespace BalloonAndPathDrawer
             Set(balloon, "pumpCountRange", new Vector2Int(20, 26));
             Set(balloon, "balloonMesh", mesh);
             Set(balloon, "_balloonOutline", outline);
-            // Empty (1) gives 0 and full (0) gives 1, so the shown amount rises with the pumps.
-            Set(balloon, "pumpCurve", AnimationCurve.Linear(0f, 1f, 1f, 0f));
+            // Empty (1) gives 0 and full (0) gives 1, so the shown amount rises with the pumps, slowly at first.
+            Set(balloon, "pumpCurve", AnimationCurve.EaseInOut(0f, 1f, 1f, 0f));
             go.SetActive(true);
             return balloon;
         }
