@@ -152,7 +152,7 @@ public class Sticker : MonoBehaviour
 
     /// <summary>
     /// Input is read only while no peel animation runs and ForceStartCurl was never called. The tab
-    /// sits 0.0051 along x from the last pivot position.
+    /// sits 0.0051 along x from the sticker, or from the pivot while a drag holds it.
     /// </summary>
     private void LateUpdate()
     {
@@ -218,8 +218,8 @@ public class Sticker : MonoBehaviour
     /// <summary>
     /// Reparents the sticker under a new pivot at its own position and plays the scripted peel. On
     /// completion it snaps to a fixed pose (local X 90, parent Z 90.9) and raises
-    /// OnUnstickAnimFinished. IsUnstickAnimActive stays true, so LateUpdate ignores input
-    /// afterwards.
+    /// OnUnstickAnimFinished. IsUnstickAnimActive is cleared then, so the lifted sticker can be
+    /// peeled by its tab.
     /// </summary>
     public void StartUnstickSticker()
     {
