@@ -27,6 +27,10 @@ public abstract class BaseMiniGame : MonoBehaviour
 	public ParticleSystem finishLevelParticle;
 
 	public bool IsActive { get; private set; }
+	/// <summary>True once the round is won, until the next start.</summary>
+	public bool IsCompleted { get; private set; }
+	/// <summary>True from the call of FinishMiniGame or FailMiniGame until the next start: the round is decided.</summary>
+	public bool IsWaitingForEnd { get; private set; }
 	
 	// Level data
 	public float LevelTime { get; private set; }
@@ -48,6 +52,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 	public void StartMiniGame(GameData gameData)
 	{
 		IsActive = true;
+		IsCompleted = IsWaitingForEnd = false;
 
 		GameData = gameData;
 		// A level starts from the time kept by its failed tries, or from zero.
@@ -70,6 +75,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 	/// </summary>
 	protected void FinishMiniGame(float delay, Action endAction = null)
 	{
+		IsWaitingForEnd = true;
 		DOTween.Sequence()
 			.AppendInterval(delay)
 			.AppendCallback(() =>
@@ -80,6 +86,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 			.SetUpdate(true)
 			.AppendCallback(() =>
 			{
+				IsCompleted = true;
 				endAction?.Invoke();
 				OnMiniGameFinished?.Invoke(this);
 			})
@@ -98,6 +105,7 @@ public abstract class BaseMiniGame : MonoBehaviour
 	
 	protected void FailMiniGame(float delay)
 	{
+		IsWaitingForEnd = true;
 		DOTween.Sequence()
 			.AppendInterval(delay)
 			.AppendCallback(() =>

@@ -41,13 +41,17 @@ namespace Game.MiniGame.CubeTurning
 
 			if (!hasInteraction) return;
 			var cameraToUse = Camera.main;
-			var pos = Application.isMobilePlatform ? Input.GetTouch(0).position : Input.mousePosition;
+			var pos = Application.isMobilePlatform ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
 			Ray ray = cameraToUse.ScreenPointToRay(pos);
 			// The ray only reaches 18 units and only hits the cube layer.
 			if (!Physics.Raycast(ray, out var hit, 18f, cubeLayer)) return;
 			// The collider sits below the cube, so the search starts at its parent.
 			var turningCube = hit.transform.parent.GetComponentInParent<TurningCube>();
 			turningCube.TurnCube();
+			if (!CheckFinish()) return;
+
+			babyAnimator.SetTrigger(Clap);
+			FinishMiniGame(1f);
 		}
 
 		private bool CheckFinish()

@@ -22,6 +22,7 @@ namespace Game.MiniGame.CubeTurning
 			if (!_canTurn) return;
 			_canTurn = false;
 			ClickCount++;
+			side = (Side)(ClickCount % 4);
 			var nextRotation = transform.localRotation.eulerAngles + new Vector3(90f, 0f, 0f);
 			_turnTween?.Complete();
 			_turnTween = transform.DOLocalRotate(nextRotation, 0.2f)
@@ -35,6 +36,7 @@ namespace Game.MiniGame.CubeTurning
 			// Random.Range with ints excludes the max, so the count is 0 to 3. For example, 2
 			// gives 180°.
 			ClickCount = UnityEngine.Random.Range(0, 4);
+			side = (Side)ClickCount;
 			transform.rotation = Quaternion.Euler(ClickCount * 90f, 0f, 0f);
 		}
 
