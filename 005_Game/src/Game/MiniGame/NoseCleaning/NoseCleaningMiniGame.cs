@@ -16,6 +16,7 @@ namespace Game.MiniGame.NoseCleaning
         private float _fillAmount;
 
         private Tween _tween;
+        private Tween _stepTween;
 
         public event Action<float> OnProgressChanged;
         public Action OnComplete;
@@ -26,8 +27,37 @@ namespace Game.MiniGame.NoseCleaning
             private set => _completed = value;
         }
 
+        private void Awake()
+        {
+            Syringe.OnPressed += Syringe_OnPressed;
+        }
+
         protected override void OnMiniGameStart()
         {
+            // The object is reused for every try, so each round starts with three steps and an
+            // empty syringe.
+            StepCount = 3;
+            _fillAmount = 0f;
+            Completed = false;
+            Syringe.SetFillAmount(0f);
+        }
+
+        /// <summary>
+        /// Each press of the syringe clears a step. A press while the last step still runs is too
+        /// quick and counts as a fail.
+        /// </summary>
+        private void Syringe_OnPressed()
+        {
+            if (IsWaitingForEnd || StepCount == 0)
+                return;
+
+            if (_stepTween.IsActive())
+            {
+                Fail();
+                return;
+            }
+
+            StepChanged(StepCount - 1);
         }
 
         /// <summary>
@@ -37,11 +67,11 @@ namespace Game.MiniGame.NoseCleaning
         public void StepChanged(int count)
         {
             StepCount = count;
-            Syringe.SetFillAmount(1 - count / 3);
+            Syringe.SetFillAmount(1 - (float)count / 3);
 
             // The tween starts from the value stored when the previous tween completed, not from
             // the syringe's current fill.
-            DOVirtual.Float(_fillAmount, 1 - (float)count / 3, 0.4f, y =>
+            _stepTween = DOVirtual.Float(_fillAmount, 1 - (float)count / 3, 0.4f, y =>
             {
                 Syringe.SetFillAmount(y);
                 OnProgressChanged?.Invoke(y);
@@ -55,9 +85,11 @@ namespace Game.MiniGame.NoseCleaning
                 if (count != 0)
                     return;
 
+                Completed = true;
+                OnComplete?.Invoke();
                 BabyFaceAnimator.Play("WIN");
                 // The camera keeps its z and goes to x -0.4, y 0 after 0.8 s. It then pans to x
-                // 0.2, plays WIN_TWO and returns to x -0.3 after 1 s.
+                // 0.2, plays WIN_TWO and returns to x -0.3 after 1 s; the round is won when it is back.
                 Vector3 localPosition = CameraTransform.localPosition;
                 localPosition.x = -0.4f;
                 localPosition.y = 0.0f;
@@ -69,7 +101,7 @@ namespace Game.MiniGame.NoseCleaning
                         BabyFaceAnimator.Play("WIN_TWO");
 
                         var tween = CameraTransform.DOLocalMoveX(-0.3f, 0.5f);
-                        tween.SetDelay(1);
+                        tween.SetDelay(1).OnComplete(() => FinishMiniGame(0f));
                     });
                 });
             });
@@ -78,14 +110,17 @@ namespace Game.MiniGame.NoseCleaning
         public void Fail()
         {
             ++FailCount;
+            FailMiniGame(0f);
         }
 
         public void GainPoints(int point)
         {
+            GainGamePoints(point);
         }
 
         public void LosePoints(int point)
         {
+            LoseGamePoints(point);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Game.MiniGame.NoseCleaning
@@ -10,8 +11,15 @@ namespace Game.MiniGame.NoseCleaning
         [SerializeField] private float plungerStartLocalYPos = 0.0f;
         [SerializeField] private float plungerEndLocalYPos = -2.45f;
 
+        public event Action OnPressed;
+
         private void Start()
         {
+        }
+
+        private void OnMouseDown()
+        {
+            OnPressed?.Invoke();
         }
 
         /// <summary>

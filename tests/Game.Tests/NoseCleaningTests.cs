@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using Game.MiniGame.NoseCleaning;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Nose Cleaning's rules: each press of the syringe clears one of three steps; the last one wins, a press too soon loses.</summary>
+    public class NoseCleaningTests : EngineTestBase
+    {
+        private readonly NoseCleaningMiniGame _game;
+        private readonly MiniGameController _controller;
+        private readonly List<string> _log = new List<string>();
+
+        public NoseCleaningTests()
+        {
+            var root = new GameObject("Scene");
+            root.SetActive(false);
+            _game = Boot.Scenes.NoseCleaning.Build(root.transform);
+            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
+            _controller.miniGames = new BaseMiniGame[] { _game };
+            root.SetActive(true);
+
+            var gameData = ScriptableObject.CreateInstance<GameData>();
+            gameData.levelOrder = _game.ID.ToString();
+            _controller.InitializeAfterLoading(gameData);
+            _controller.OnMiniGameFinished += g => _log.Add("finished");
+            _controller.OnMiniGameFailed += g => _log.Add("failed");
+            _controller.OnGamePointsChanged += (change, animate) => _log.Add("points " + change);
+            _game.OnProgressChanged += p => _progress = p;
+            _controller.CreateLevel(_game.ID);
+            _controller.StartLevel();
+        }
+
+        private float _progress;
+
+        /// <summary>A tap on the syringe, in the middle of the screen, then some time.</summary>
+        private static void Press(float wait = 0.6f)
+        {
+            EngineHost.PointerDown(new Vector2(540f, 960f));
+            EngineHost.Step();
+            EngineHost.PointerUp(new Vector2(540f, 960f));
+            EngineHost.Run(wait);
+        }
+
+        [Fact]
+        public void ThreePressesFillTheSyringeAndWinOnceTheCameraIsBack()
+        {
+            Press();
+            Assert.Equal(1f / 3f, _progress, 3);
+            Press();
+            Press(0.5f);
+            Press(2f);
+
+            Assert.Equal(1f, _progress, 3);
+            Assert.True(_game.Completed);
+            Assert.Equal(0f, _game.Syringe.Plunger.localPosition.y, 3);
+            Assert.Empty(_log);
+            EngineHost.Run(1.5f);
+            Assert.Equal(new[] { "finished" }, _log);
+        }
+
+        [Fact]
+        public void APressWhileTheStepRunsLosesAndARetryStartsFromThreeSteps()
+        {
+            Press(0.1f);
+            Press(1f);
+
+            Assert.Equal(new[] { "failed" }, _log);
+            Assert.Equal(1, _game.FailCount);
+            Assert.Equal(2, _game.StepCount);
+
+            _controller.ClearLevel();
+            _controller.CreateLevel(_game.ID);
+            _controller.StartLevel();
+            Press();
+            Assert.Equal(2, _game.StepCount);
+        }
+
+        [Fact]
+        public void PointsGoThroughTheController()
+        {
+            _game.GainPoints(3);
+            _game.LosePoints(2);
+
+            Assert.Equal(new[] { "points 3", "points -2" }, _log);
+        }
+    }
+}
