@@ -145,15 +145,15 @@ public class MiniGameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Requires CreateLevel first. Points requested inside StartMiniGame are not relayed because
-    /// the subscription comes after it. Pair each call with one ClearLevel, since each call adds
-    /// another points handler.
+    /// Requires CreateLevel first. The points and tutorial handlers are subscribed before the
+    /// game starts, so what it asks for at its start is relayed too. Pair each call with one
+    /// ClearLevel, since each call adds another points handler.
     /// </summary>
     public void StartLevel()
     {
         ActiveMiniGame.gameObject.SetActive(true);
-        ActiveMiniGame.StartMiniGame(_gameData);
         SubscribeMiniGameEvents();
+        ActiveMiniGame.StartMiniGame(_gameData);
     }
 
     #endregion

@@ -62,8 +62,11 @@ namespace Game.Tests
         {
             TurningCube.Side target = Target;
             TurningCube last = _game.cubes[^1];
-            foreach (TurningCube cube in _game.cubes)
-                for (int n = (TurnsToTarget(cube, target) + (cube == last ? 1 : 0)) % 4; n > 0; n--)
+            // One turn short of the target, so it never shows the target on the way.
+            for (int n = (TurnsToTarget(last, target) + 3) % 4; n > 0; n--)
+                Tap(last);
+            foreach (TurningCube cube in _game.cubes[..^1])
+                for (int n = TurnsToTarget(cube, target); n > 0; n--)
                     Tap(cube);
             EngineHost.Run(2f);
 

@@ -42,9 +42,21 @@ namespace Game.MiniGame.JigsawPuzzle
             Destroy(gameObject);
         }
 
+        /// <summary>
+        /// Swaps places with card: both jump y high to the other's place in 0.4 s.
+        /// </summary>
         public Sequence Move(GameCard card, float y)
         {
+            Vector3 position = GetPosition();
+            Vector3 cardPosition = card.GetPosition();
             Sequence sq = DOTween.Sequence();
+            sq.Append(transform.DOJump(cardPosition, y, 1, 0.4f));
+            sq.Join(card.transform.DOJump(position, y, 1, 0.4f));
+            sq.AppendCallback(() =>
+            {
+                SetPosition(cardPosition);
+                card.SetPosition(position);
+            });
 
             return sq;
         }
@@ -63,7 +75,7 @@ namespace Game.MiniGame.JigsawPuzzle
         /// <summary>
         /// IsOnCorrectPosition is refreshed only here, not when the transform is moved directly.
         /// </summary>
-        private void SetPosition(Vector3 position)
+        public void SetPosition(Vector3 position)
         {
             transform.position = position;
             IsOnCorrectPosition = IsOnTheCorrectPosition();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using UnityEngine;
 
 namespace Game.MiniGame.JigsawPuzzle
@@ -21,11 +22,20 @@ namespace Game.MiniGame.JigsawPuzzle
         private int _lastCorrectCount;
         private bool _tutorialComplete;
         private GameCard _tutorialCard;
+        private Sequence _swapSequence;
 
         protected override void OnMiniGameStart()
         {
+            // The object is reused when the level comes round again, so the last round's cards go.
+            foreach (GameCard card in _gameCards)
+                Destroy(card.gameObject);
+            _gameCards.Clear();
+            _selectedCard = null;
+            _lastCorrectCount = 0;
+
             CreateCards();
             CheckTutorial();
+            CheckCorrectCount();
         }
 
         private void CreateCards()
@@ -49,26 +59,87 @@ namespace Game.MiniGame.JigsawPuzzle
             for (var i = 0; i < CardCount; i++)
             {
                 var newCard = Instantiate(Card, Container);
-                // Four columns spaced 4/3 apart from x -4, with rows stepping down 4/3 from y 2.
-                // Slot 5 lands at (-2.667, 0.667).
-                var position = new Vector3((-4f) + (4f / 3 * (i % 4)), (2f) - (4f / 3 * (i / 4)), 0);
-                // The card in slot i shows the index of i in the shuffled list and takes the
-                // colour at that same index, so its number and colour always match.
+                var position = SlotPosition(i);
+                // The card that belongs in slot i shows the index of i in the shuffled list and
+                // takes the colour at that same index, so its number and colour always match. It
+                // starts in the slot of its number.
                 newCard.Init(newNumbers.IndexOf(i), position, Colors[newNumbers.IndexOf(i)]);
+                newCard.SetPosition(SlotPosition(newNumbers.IndexOf(i)));
                 _gameCards.Add(newCard);
             }
         }
 
+        /// <summary>
+        /// Four columns spaced 4/3 apart from x -4, with rows stepping down 4/3 from y 2. Slot 5
+        /// lands at (-2.667, 0.667).
+        /// </summary>
+        private static Vector3 SlotPosition(int slot)
+        {
+            return new Vector3((-4f) + (4f / 3 * (slot % 4)), (2f) - (4f / 3 * (slot / 4)), 0);
+        }
+
+        /// <summary>
+        /// Until the player first picks a card, a tap hint points at a card that is not in its place.
+        /// </summary>
         private void CheckTutorial()
         {
+            if (_tutorialComplete)
+                return;
+
+            _tutorialCard = _gameCards.FirstOrDefault(card => !card.IsOnCorrectPosition);
+            if (_tutorialCard != null)
+                ShowTutorial(TutorialType.Tap, miniGameCamera.WorldToViewportPoint(_tutorialCard.GetPosition()));
         }
 
+        /// <summary>
+        /// A tap picks a card; a tap on another card swaps the two, a tap on the same card puts it
+        /// back. Taps wait while a swap runs.
+        /// </summary>
         private void Update()
         {
+            if (IsWaitingForEnd || _swapSequence.IsActive() || !Input.GetMouseButtonDown(0))
+                return;
+
+            if (!Physics.Raycast(miniGameCamera.ScreenPointToRay(Input.mousePosition), out var hit))
+                return;
+
+            var card = hit.collider.GetComponent<GameCard>();
+            if (card == null)
+                return;
+
+            if (!_tutorialComplete)
+            {
+                _tutorialComplete = true;
+                OnHideTutorial();
+            }
+
+            if (_selectedCard == null)
+            {
+                _selectedCard = card;
+                card.IsSelected = true;
+                return;
+            }
+
+            _selectedCard.IsSelected = false;
+            if (card != _selectedCard)
+                _swapSequence = _selectedCard.Move(card, 0.5f).OnComplete(CheckCorrectCount);
+            _selectedCard = null;
         }
 
+        /// <summary>
+        /// Reports the number of cards in their places when it changes; all of them win.
+        /// </summary>
         private void CheckCorrectCount()
         {
+            int correctCount = _gameCards.Count(card => card.IsOnCorrectPosition);
+            if (correctCount == _lastCorrectCount)
+                return;
+
+            _lastCorrectCount = correctCount;
+            UpdateCorrectCount?.Invoke(correctCount);
+
+            if (correctCount == CardCount)
+                FinishMiniGame(1f);
         }
 
         private List<int> ShuffleObjects(List<int> objects, int start = 0)
@@ -88,6 +159,8 @@ namespace Game.MiniGame.JigsawPuzzle
 
         protected virtual void OnHideTutorial()
         {
+            HideTutorial?.Invoke();
+            base.HideTutorial();
         }
     }
 }
