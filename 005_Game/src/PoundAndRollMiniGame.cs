@@ -2,10 +2,7 @@ using System;
 using Dreamteck.Splines;
 using DG.Tweening;
 using Game.MiniGame.PoundAndRoll;
-using Game.Progression;
-using Game.ScriptableObjects;
-using Game.SignalSystem.ProgressionSystem.Signals;
-using Game.SignalSystem.ProgressionSystem.Structs;
+using GameAudio;
 using UnityEngine;
 
 public class PoundAndRollMiniGame : BaseMiniGame
@@ -27,12 +24,22 @@ public class PoundAndRollMiniGame : BaseMiniGame
     {
         soundManager.PlaySound(SoundType.OnPoundStart);
 
+        // The object is reused when the level comes round again, so the last round's balls and
+        // pegs make way for new ones.
+        foreach (Ball ball in _balls ?? new Ball[0])
+            DestroyImmediate(ball.gameObject);
+        foreach (Obstacle obstacle in _obstacles ?? new Obstacle[0])
+            DestroyImmediate(obstacle.gameObject);
+        _fallenBallCount = 0;
+        ballHolder.GenerateBallsAndObstacles();
+
         // Includes inactive balls.
         _balls = ballBox.GetComponentsInChildren<Ball>(true);
         _obstacles = GetComponentsInChildren<Obstacle>(true);
 
         baby.gameObject.SetActive(true);
-        ballHolder.OnCheckBallRequested += Baby_OnCheckBallRequested;
+        baby.OnCheckBallRequested -= Baby_OnCheckBallRequested;
+        baby.OnCheckBallRequested += Baby_OnCheckBallRequested;
 
         foreach (Ball ball in _balls)
         {
@@ -85,7 +92,7 @@ public class PoundAndRollMiniGame : BaseMiniGame
 
         if (tempBall != null)
         {
-            tempBall.Pound();
+            tempBall.Fall(ballBox);
         }
     }
 
@@ -95,10 +102,10 @@ public class PoundAndRollMiniGame : BaseMiniGame
 
         // Counts finish events, not distinct balls. At least three are needed, and the last ball
         // in _balls must be pounded.
-        if (_fallenBallCount < 3 || !_balls[^1].IsPounded)
+        if (_fallenBallCount < 3 || !_balls[^1].IsFallen)
             return;
 
         soundManager.PlaySound(SoundType.OnPoundFinish);
-        OnMiniGameFinished?.Invoke(this);
+        FinishMiniGame(0f);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using DG.Tweening;
 using Dreamteck.Splines;
 using UnityEngine;
@@ -7,6 +8,8 @@ namespace Game.MiniGame.PoundAndRoll
     public class Ball : MonoBehaviour
     {
         public bool IsFallen { get; private set; }
+        public float thresholdDistance;
+        public event Action OnPoundFinished;
         private SplineFollower _splineFollower;
         private Rigidbody _rigidbody;
 
@@ -44,6 +47,8 @@ namespace Game.MiniGame.PoundAndRoll
                 {
                     DOTween.To(() => _splineFollower.followSpeed, (x) => _splineFollower.followSpeed = x, speed, 8f);
                 });
+
+            OnPoundFinished?.Invoke();
         }
     }
 }
