@@ -11,6 +11,7 @@ namespace GameAudio
 		OnBabyThrow,
 		OnPoundStart,
 		OnPoundSuccess,
-		OnPoundFinish
+		OnPoundFinish,
+		ConveyourBoxComplete
 	}
 }

@@ -25,6 +25,25 @@ namespace Game.MiniGame
     private bool _tapesCleared;
 
     /// <summary>
+    /// Screen position of the tape to tear next.
+    /// </summary>
+    public Vector2 TapeStartPos => Camera.main.WorldToScreenPoint(Tapes[CurrentIndex].transform.position);
+
+    /// <summary>
+    /// Starts the box from its first tape, every tape back in place; a mistake starts it over.
+    /// </summary>
+    public void StartBox()
+    {
+      CurrentIndex = 0;
+      _tapesCleared = false;
+
+      foreach (var tape in Tapes)
+        tape.BoxCollider.enabled = true;
+
+      Initialize(_animDuration, null);
+    }
+
+    /// <summary>
     /// Tape i gets index i, so taps must follow array order; even indices become spirals.
     /// </summary>
     public void Initialize(float animDuration, Action OnComplete)

@@ -1,8 +1,6 @@
 using System;
-using DesignPatterns;
 using DG.Tweening;
-using Game.Audio;
-using Game.Platform;
+using GameAudio;
 using TMPro;
 using UnityEngine;
 
@@ -17,8 +15,19 @@ namespace Game.MiniGame
 
         private Tween _camAnim;
 
+        private void Awake()
+        {
+            foreach (Box box in Boxes)
+            {
+                box.OnMistake += Box_OnMistake;
+                box.OnTape += Box_OnTape;
+                box.OnComplete += Box_OnComplete;
+            }
+        }
+
         protected override void OnMiniGameStart()
         {
+            BoxIndex = 0;
             Boxes[BoxIndex].gameObject.SetActive(true);
             Boxes[BoxIndex].StartBox();
 
@@ -50,7 +59,7 @@ namespace Game.MiniGame
         {
             OnTape?.Invoke(current, total);
 
-            if (current == 1)
+            if (current == 0)
                 OnFirstTapePos?.Invoke(Boxes[BoxIndex].TapeStartPos);
         }
 
@@ -65,9 +74,6 @@ namespace Game.MiniGame
                 return;
             }
 
-            // IsFinished is set before the final camera move, so it is already true while the
-            // camera flies up.
-            IsFinished = true;
             _camAnim.Kill();
             // Also speed-based: 500 units at 2 units/s is about 250 s before FinishGame runs.
             transform.DOLocalMove(transform.localPosition + Vector3.up * 500, 2f).SetSpeedBased(true)
@@ -76,8 +82,8 @@ namespace Game.MiniGame
 
         private void FinishGame()
         {
-            AudioPlayer.Play(SoundConfigItem.ConveyourBoxComplete);
-            Invoke(nameof(FireSuccess), 1.5f);
+            soundManager.PlaySound(SoundType.ConveyourBoxComplete);
+            FinishMiniGame(1.5f);
         }
     }
 }

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using Game.MiniGame;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Tear Tape's rules: each box's tapes are torn in order by taps; a wrong tape starts over from the first box; the last box wins.</summary>
+    public class TearTapeTests : EngineTestBase
+    {
+        private readonly TearTapeMiniGame _game;
+        private readonly List<string> _log = new List<string>();
+
+        public TearTapeTests()
+        {
+            var root = new GameObject("Scene");
+            root.SetActive(false);
+            _game = Boot.Scenes.TearTape.Build(root.transform);
+            var controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
+            controller.miniGames = new BaseMiniGame[] { _game };
+            root.SetActive(true);
+
+            var gameData = ScriptableObject.CreateInstance<GameData>();
+            gameData.levelOrder = _game.ID.ToString();
+            controller.InitializeAfterLoading(gameData);
+            controller.OnMiniGameFinished += g => _log.Add("finished");
+            _game.OnTape += (current, total) => _log.Add($"tape {current}/{total}");
+            _game.OnFirstTapePos += position => _log.Add("first tape");
+            controller.CreateLevel(_game.ID);
+            controller.StartLevel();
+            EngineHost.Step();
+        }
+
+        private void Tap(int box, int tape)
+        {
+            Vector2 screen = Camera.main.WorldToScreenPoint(_game.Boxes[box].Tapes[tape].transform.position);
+            EngineHost.PointerDown(screen);
+            EngineHost.Step();
+            EngineHost.PointerUp(screen);
+            EngineHost.Run(0.6f);
+        }
+
+        private void TearBox(int box)
+        {
+            for (int tape = 0; tape < 3; tape++)
+                Tap(box, tape);
+        }
+
+        [Fact]
+        public void TearingEveryBoxInOrderWinsWhenTheCameraHasFlownUp()
+        {
+            TearBox(0);
+            Assert.True(_game.Boxes[1].gameObject.activeSelf);
+            TearBox(1);
+
+            Assert.Equal(new[] { "tape 0/3", "first tape", "tape 1/3", "tape 2/3" }, _log.GetRange(0, 4));
+            EngineHost.Run(245f);
+            Assert.DoesNotContain("finished", _log);
+            EngineHost.Run(10f);
+
+            Assert.Equal("BoxComplete", _game.soundManager.audioSource.clip.name);
+            Assert.Equal("finished", _log[^1]);
+            Assert.Equal(9, _log.Count);
+        }
+
+        [Fact]
+        public void AWrongTapeStartsOverFromTheFirstBoxAndItsFirstTape()
+        {
+            TearBox(0);
+            Tap(1, 0);
+            Tap(1, 2);
+
+            Assert.False(_game.Boxes[1].gameObject.activeSelf);
+            Assert.Equal(0, _game.Boxes[0].CurrentIndex);
+
+            _log.Clear();
+            Tap(0, 1);
+            Tap(0, 0);
+            Assert.Equal(new[] { "tape 0/3", "first tape" }, _log);
+        }
+
+        [Fact]
+        public void ATornTapeCannotBeTornAgainAndEachTearSpeedsTheBoxUp()
+        {
+            Tap(0, 0);
+            Tap(0, 0);
+
+            Assert.Equal(1, _game.Boxes[0].CurrentIndex);
+            Assert.Equal(2f, _game.Boxes[0].BoxAnimator.speed);
+            Assert.Equal(new[] { "tape 0/3", "first tape" }, _log);
+        }
+    }
+}
