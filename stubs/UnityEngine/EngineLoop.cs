@@ -34,7 +34,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             foreach (GameObject go in s_GameObjects.ToArray())
-                if (go.transform.parent == null) DestroyNow(go);
+                if (go.transform.parent == null && !go.m_IsAsset) DestroyNow(go);
             s_GameObjects.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
@@ -263,6 +263,7 @@ namespace UnityEngine
                 case CustomYieldInstruction c: return phase == null && !c.keepWaiting;
                 case WaitForEndOfFrame _: return phase == typeof(WaitForEndOfFrame);
                 case Coroutine c: return phase == null && (c.done || !s_Coroutines.Contains(c));
+                case AsyncOperation op: return phase == null && op.isDone;
                 default: return phase == null && Time.frameCount > co.yieldFrame;
             }
         }
@@ -355,6 +356,7 @@ namespace UnityEngine
             TweenRunner.Update(UpdateType.Normal, Time.deltaTime, Time.unscaledDeltaTime);
             ForEachRunning("LateUpdate");
             TweenRunner.Update(UpdateType.Late, Time.deltaTime, Time.unscaledDeltaTime);
+            UI.CanvasUpdateRegistry.PerformUpdate();
             RunCoroutines(typeof(WaitForEndOfFrame));
 
             foreach (var d in s_TimedDestroys.Where(d => Time.time >= d.time).ToArray())
