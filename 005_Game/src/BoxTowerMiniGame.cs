@@ -1,10 +1,12 @@
 using DG.Tweening;
 using Game.MiniGame.BoxTower;
+using Lanbenex.MarketingSDK.Core;
 using UnityEngine;
 using Sequence = DG.Tweening.Sequence;
 
 /// <summary>
-/// Each tap drops the moving box onto the tower. A miss trims the box by the vertical offset.
+/// Each tap drops the moving box onto the tower. A miss trims the box by the vertical offset and
+/// ends the tower, and so does the last box.
 /// </summary>
 public class BoxTowerMiniGame : BaseMiniGame
 {
@@ -26,16 +28,30 @@ public class BoxTowerMiniGame : BaseMiniGame
     private BoxPiece _currentBoxPiece;
     private float _lastHeight;
     private float _cubeUnit;
+    private Vector3 _floorTriggerStartPosition;
+
+    private void Awake()
+    {
+        _floorTriggerStartPosition = floorTrigger.transform.localPosition;
+    }
 
     protected override void OnMiniGameStart()
     {
+        // The object is reused when the level comes round again, so the last round's boxes go and
+        // the count starts over.
+        foreach (BoxPiece piece in boxBase.GetComponentsInChildren<BoxPiece>())
+            Destroy(piece.gameObject);
+        _placedBoxCount = 0;
+        floorTrigger.transform.localPosition = _floorTriggerStartPosition;
+
         // Every box is scaled uniformly to the base box's height.
         _cubeUnit = baseBox.transform.localScale.y;
         // Height of the base box's upper face. For example, a base at 0 with unit 1 gives 0.5.
         _lastHeight = boxBase.localPosition.y + _cubeUnit / 2;
         GetNextBox();
+        floorTrigger.OnCubeTriggered -= FloorTrigger_OnCubeTriggered;
         floorTrigger.OnCubeTriggered += FloorTrigger_OnCubeTriggered;
-        AdManager.Instance.ShowInterstitialAd();
+        MarketingSDK.Ads.ShowInterstitial();
     }
 
     private void Update()
@@ -56,7 +72,6 @@ public class BoxTowerMiniGame : BaseMiniGame
 
     private void PutBox()
     {
-        FinishCanvasController.Instance.ShowCanvas(InterstitialAdTiming.TOWER_END);
         var distance = _lastHeight - _currentBoxPiece.transform.localPosition.y;
         var absDist = Mathf.Abs(distance);
 
@@ -89,10 +104,11 @@ public class BoxTowerMiniGame : BaseMiniGame
 
             DOVirtual.DelayedCall(0.5f, MachineController.Instance.MachinePush);
             // Only the cut-off piece gets physics, so it falls away.
-            subpiece.rb.isKinematic = false;
+            subpiece.thisRigidbody.isKinematic = false;
 
             subpiece.destroyDelay = 0.5f;
             _canPutBox = false;
+            FinishMiniGame(1f);
         }
     }
 
@@ -102,7 +118,8 @@ public class BoxTowerMiniGame : BaseMiniGame
         var transform = _currentBoxPiece.transform;
         transform.localScale = Vector3.one * _cubeUnit;
         transform.localRotation = Quaternion.identity;
-        transform.localPosition = Vector3.up * 2f * _currentBoxPiece.transform.localScale.y;
+        // Two box heights above the tower's top.
+        transform.localPosition = Vector3.up * (_lastHeight + 2f * _currentBoxPiece.transform.localScale.y);
         _currentBoxPiece.SetMesh(boxMeshes[Random.Range(0, boxMeshes.Length)]);
 
         Sequence verMoveSeq = DOTween.Sequence();
@@ -128,12 +145,14 @@ public class BoxTowerMiniGame : BaseMiniGame
         _placedBoxCount++;
         DOVirtual.DelayedCall(2f, DoJobSuccessfull.Instance.Play);
 
-        // Raises the next drop target by one box height.
+        // Raises the next drop target, and the trigger that counts the next box, by one box height.
         _lastHeight += _cubeUnit;
+        floorTrigger.transform.localPosition += Vector3.up * _cubeUnit;
 
         if (_placedBoxCount >= totalBoxCount)
         {
             _canPutBox = false;
+            FinishMiniGame(2f);
         }
     }
 }

@@ -26,6 +26,20 @@ public class BoxPiece : MonoBehaviour
     private Direction _direction;
     private bool _isMoving;
     private float _speed;
+    private float _destroyDelay;
+
+    /// <summary>
+    /// Seconds until the piece is destroyed, counted from when it is set.
+    /// </summary>
+    public float destroyDelay
+    {
+        get => _destroyDelay;
+        set
+        {
+            _destroyDelay = value;
+            Destroy(gameObject, value);
+        }
+    }
 
     /// <summary>
     /// Scale is uniform, then z is stretched by the mesh depth. For example, scale 0.5 and depth 2
@@ -47,6 +61,19 @@ public class BoxPiece : MonoBehaviour
         _isMoving = true;
 
         numberText.text = number.ToString();
+    }
+
+    public void SetMesh(Mesh mesh)
+    {
+        meshFilter.mesh = mesh;
+    }
+
+    /// <summary>
+    /// A copy of this piece in its place, to be the part cut off.
+    /// </summary>
+    public BoxPiece SubdividePiece()
+    {
+        return Instantiate(this, transform.parent);
     }
 
     public void SetNumber(int number)
