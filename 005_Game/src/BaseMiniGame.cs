@@ -19,6 +19,8 @@ public abstract class BaseMiniGame : MonoBehaviour
 
 	public SoundManager soundManager;
 
+	public MiniGameConfig MiniGameConfig;
+
 	/// <summary>
 	/// Names of this game's UIs under the gameplay panel, shown while it plays.
 	/// </summary>
