@@ -93,9 +93,10 @@ namespace Game.Tests
         [Fact]
         public void AWrongPartOnOneRingKeepsTheAnimalUnbuiltAndANewRoundStartsAfresh()
         {
-            Hold(SlotsToFront(0));
+            // The head ring, turned first, ends on a wrong part, so the animal can't be built whatever the others show.
+            Hold(SlotsToFront(0) == 0 ? 1f : 0f);
             Hold(SlotsToFront(1));
-            Hold(SlotsToFront(2) == 0 ? 1f : 0f);
+            Hold(SlotsToFront(2));
             EngineHost.Run(2f);
 
             Assert.Empty(_log);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Each test starts on a fresh scene, clock and prefs file.</summary>
+    /// <summary>Each test starts on a fresh scene, clock, random sequence and prefs file.</summary>
     public abstract class EngineTestBase : IDisposable
     {
         private readonly string _prefsFile = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".json");
@@ -19,6 +19,7 @@ namespace Game.Tests
             EngineHost.SetPrefsFile(_prefsFile);
             EngineHost.SetEasySaveFolder(_easySaveFolder);
             Application.isMobilePlatform = false;
+            UnityEngine.Random.InitState(0);
         }
 
         public virtual void Dispose()
