@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A mini-game's own on-screen controls, kept under the gameplay panel by Name. A game lists the
@@ -23,6 +24,8 @@ public abstract class BaseMiniGameUI : MonoBehaviour
 	public event Action<string> OnChangeInfoTextRequested;
 	public event Action<TutorialType, Vector2?> OnShowTutorialRequested;
 	public event Action OnHideTutorialRequested;
+
+	private bool _isMiniGamePlaying;
 
 	public void Initialize(MiniGameController miniGameController)
 	{
@@ -48,10 +51,29 @@ public abstract class BaseMiniGameUI : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// Refreshes what the UI's main panel shows; a UI whose panel shows game state overrides it.
+	/// </summary>
+	protected virtual void UpdateMainPanel()
+	{
+	}
+
+	/// <summary>
+	/// Makes the UI's buttons clickable while its game plays, from its start to its finish.
+	/// </summary>
+	protected void UIEnabler()
+	{
+		foreach (Selectable selectable in base.GetComponentsInChildren<Selectable>(true))
+		{
+			selectable.interactable = this._isMiniGamePlaying;
+		}
+	}
+
 	private void MiniGameController_OnMiniGameStarted(BaseMiniGame miniGame)
 	{
 		if (Array.IndexOf(miniGame.MiniGameUIs, this.Name) >= 0)
 		{
+			this._isMiniGamePlaying = true;
 			this.OnStartMiniGame(miniGame);
 		}
 	}
@@ -60,6 +82,7 @@ public abstract class BaseMiniGameUI : MonoBehaviour
 	{
 		if (Array.IndexOf(miniGame.MiniGameUIs, this.Name) >= 0)
 		{
+			this._isMiniGamePlaying = false;
 			this.OnFinishGame(miniGame);
 		}
 	}

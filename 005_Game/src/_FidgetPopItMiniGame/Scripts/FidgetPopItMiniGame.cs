@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using Utility;
 using Random = UnityEngine.Random;
 
 namespace _FidgetPopItMiniGame.Scripts
@@ -25,6 +24,7 @@ namespace _FidgetPopItMiniGame.Scripts
         private RaycastHit hit;
         private int poppedItemCount;
         private bool isStarted;
+        private bool isFinished;
         private int totalPopitItemCount;
         private bool isPressed;
         private Vector3 initialEulerAngle;
@@ -37,6 +37,7 @@ namespace _FidgetPopItMiniGame.Scripts
 
         void Update()
         {
+            SoundTiming();
             if (isPressed) return;
 
             if (Input.GetMouseButtonDown(0))
@@ -54,6 +55,7 @@ namespace _FidgetPopItMiniGame.Scripts
                 {
                     // Passes the ray direction, not the hit point.
                     RotatePopIt(ray.direction);
+                    PopItem(hit.collider.GetComponentInParent<PopitItem>());
                 }
             }   
             
@@ -90,6 +92,30 @@ namespace _FidgetPopItMiniGame.Scripts
             
         }
 
+        /// <summary>
+        /// A bubble pops once, with its animation and sound; a tap on the pop-it's body only turns
+        /// it. The last bubble wins.
+        /// </summary>
+        void PopItem(PopitItem item)
+        {
+            if (item == null || item.isPopped) return;
+
+            item.PopItPressAnim();
+            item.popItItemAnim.GetComponent<AudioSource>().Play();
+            poppedItemCount++;
+            if (poppedItemCount == totalPopitItemCount)
+            {
+                EndGame();
+            }
+        }
+
+        private void EndGame()
+        {
+            if (isFinished) return;
+            isFinished = true;
+            FinishMiniGame(1f);
+        }
+
         void RotatePopIt(Vector3 hitPos)
         {
             Vector3 direction = (hitPos - popItCameraFrontPos.forward);
@@ -115,12 +141,13 @@ namespace _FidgetPopItMiniGame.Scripts
             index--;
 
             _popItItemList[index].GetComponentInChildren<SkinSetter>().SetSkin(Random.Range(1,4));
-            totalPopitItemCount += _popItItemList.Count;
         }
 
         private void CreateLevelPopIt()
         {
             _popItOfLevel = Instantiate(popItPrefab).transform;
+            // The bubbles tapped and timed are the level copy's.
+            _popItItemList = new List<PopitItem>(_popItOfLevel.GetComponentsInChildren<PopitItem>());
         }
         
         protected override void OnMiniGameStart()
@@ -132,8 +159,9 @@ namespace _FidgetPopItMiniGame.Scripts
         {
         }
 
-        public void SkipGame()
+        public override void SkipMiniGame()
         {
+            EndGame();
         }
     }
 }

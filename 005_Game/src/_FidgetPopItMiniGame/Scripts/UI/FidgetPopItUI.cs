@@ -2,7 +2,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Utility;
 
 namespace _FidgetPopItMiniGame.Scripts.UI
 {
@@ -41,7 +40,7 @@ namespace _FidgetPopItMiniGame.Scripts.UI
         private void SkipButtonClicked()
         {
             UIEnabler();
-            _miniGame.SkipGame();
+            _miniGame.SkipMiniGame();
         }
     }
 }
