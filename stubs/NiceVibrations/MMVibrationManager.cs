@@ -8,5 +8,6 @@ namespace MoreMountains.NiceVibrations
         internal static readonly List<HapticTypes> Played = new List<HapticTypes>();
 
         public static void Haptic(HapticTypes type) => Played.Add(type);
+        public static void Haptic(HapticTypes type, bool defaultToRegularVibrate) => Played.Add(type);
     }
 }

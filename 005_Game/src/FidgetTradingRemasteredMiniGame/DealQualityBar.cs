@@ -15,6 +15,9 @@ namespace FidgetTradingRemasteredMiniGame
 			{
 				this.pinSequence.Kill(false);
 			}
+			// The pin slides across the bar: -0.5 at its left end, 0.5 at its right.
+			float barWidth = ((RectTransform)base.transform).rect.width;
+			this.pinSequence = DOTween.Sequence().Append(this.pinImage.rectTransform.DOAnchorPosX(dealQuality * barWidth, 0.5f).SetEase(Ease.OutBack));
 		}
 
 		// Token: 0x04002047 RID: 8263

@@ -8,6 +8,7 @@ namespace FidgetTradingRemasteredMiniGame
         Deny,
         More,
         Trade,
-        Throw
+        Throw,
+        None
     }
 }

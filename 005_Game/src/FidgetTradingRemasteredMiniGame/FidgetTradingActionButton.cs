@@ -1,10 +1,13 @@
 using System;
+using Lanlatia.UI.UIUtilities.Extensions;
 using UnityEngine;
 
 namespace FidgetTradingRemasteredMiniGame;
 
 public class FidgetTradingActionButton : MonoBehaviour
 {
+    public FidgetTradingAction action;
+
     public Renderer modelRenderer;
 
     public SpriteRenderer textSpriteRenderer;
@@ -12,6 +15,14 @@ public class FidgetTradingActionButton : MonoBehaviour
     public SpriteRenderer highlightRenderer;
 
     public ParticleSystem hitParticle;
+
+    /// <summary>Where the hand goes to press this button.</summary>
+    public Transform handModelAnchor;
+
+    /// <summary>Holds the objects the hand throws after pressing this button.</summary>
+    public Transform thrownObjectContainer;
+
+    private bool _isInteractable;
 
     private Color _textSpriteRendererEnabledColor;
 
@@ -37,18 +48,53 @@ public class FidgetTradingActionButton : MonoBehaviour
 
     private void OnMouseDown()
     {
+      if (_isInteractable)
+        OnClick?.Invoke();
     }
 
     private void LateUpdate()
     {
+      if (_isHighlighted && Time.time >= _highlightEndTime)
+        DeHighlight();
     }
 
+    /// <summary>A clickable button shows its text in the enabled colour, else in the disabled one.</summary>
+    public void SetInteractable(bool interactable)
+    {
+      _isInteractable = interactable;
+      textSpriteRenderer.color = interactable ? _textSpriteRendererEnabledColor : _textSpriteRendererDisabledColor;
+    }
+
+    /// <summary>Highlights the button when the result is its own action, and clears it otherwise.</summary>
+    public void ShowResult(FidgetTradingAction result)
+    {
+      if (result == action)
+        SetHighlighted();
+      else
+        DeHighlight();
+    }
+
+    /// <summary>Shows the other side's last action, with the highlight tinted from red at the worst deal (-0.5) to green at the best (0.5).</summary>
+    public void SetDealQualityOpinion(FidgetTradingAction otherSideAction, float dealQuality)
+    {
+      highlightRenderer.color = Color.Lerp(Color.red, Color.green, dealQuality + 0.5f);
+      ShowResult(otherSideAction);
+    }
+
+    /// <summary>A negative duration keeps the highlight until it is cleared.</summary>
     public void SetHighlighted(float duration = -1f, bool playParticle = true)
     {
+      _isHighlighted = true;
+      _highlightEndTime = duration < 0f ? float.PositiveInfinity : Time.time + duration;
+      highlightRenderer.enabled = true;
+      if (playParticle)
+        hitParticle.Play();
     }
 
     private void DeHighlight()
     {
+      _isHighlighted = false;
+      highlightRenderer.enabled = false;
     }
 
     private Color GetDesaturizedColor(Color origColor)

@@ -1,11 +1,8 @@
 using System;
-using Articy.TheGodfatherOfIdle;
+using System.Collections.Generic;
+using Articy.GlobalVariables;
 using DG.Tweening;
-using ZalnoRo.Sdk.GameAnalytics;
-using ZalnoRo.Sdk.RemoteConfig;
 using ZalnoRo.Sdk.RunAnalytics;
-using ScriptableObjectDefinitions;
-using SRDebugger.Services;
 using UnityEngine;
 
 namespace FidgetTradingRemasteredMiniGame
@@ -36,9 +33,28 @@ namespace FidgetTradingRemasteredMiniGame
 
 		public event Action<float> OnDealQualityUpdate;
 
+		/// <summary>
+		/// Set once the opponent's answer has ended the trade.
+		/// </summary>
+		public bool IsGameCompleted { get; private set; }
+
+		public MainPlayerController MainPlayerController => this.mainPlayerController;
+
+		public OpponentController OtherSidePlayerController => this.opponentController;
+
+		private void Awake()
+		{
+			this.mainPlayerController.OnTurnComplete += this.MainPlayerController_OnTurnComplete;
+			this.mainPlayerController.OnHandHitActionButton += this.MainPlayerController_OnHandHitActionButton;
+			this.mainPlayerController.OnObjectThrown += this.MainPlayerController_OnObjectThrown;
+			this.opponentController.OnTurnComplete += this.OpponentController_OnTurnComplete;
+			this.opponentController.OnHandHitActionButton += this.OpponentController_OnHandHitActionButton;
+			this.opponentController.OnObjectThrown += this.OpponentController_OnObjectThrown;
+		}
+
 		protected override void OnMiniGameStart()
 		{
-			this.SetTurnState(FidgetTradingTurnState.MainPlayerTurn, FidgetTradingAction.None);
+			this.SetTurnState(FidgetTradingTurnState.MainPlayer, FidgetTradingAction.None);
 		}
 
 		private void SetTurnState(FidgetTradingTurnState newTurnState, FidgetTradingAction lastAction)
@@ -51,18 +67,18 @@ namespace FidgetTradingRemasteredMiniGame
 
 		private void MainPlayerController_OnTurnComplete(FidgetTradingAction chosenAction)
 		{
-			// The state is set before Tick, so the opponent acts while TurnState is already
-			// OpponentTurn. It receives the clamped score.
-			this.SetTurnState(FidgetTradingTurnState.OpponentTurn, chosenAction);
-			this.opponentController.Tick(chosenAction, this.DealQualityClamped);
+			// The state is set before SetTurn, so the opponent acts while TurnState is already
+			// Opponent. It receives the clamped score.
+			this.SetTurnState(FidgetTradingTurnState.Opponent, chosenAction);
+			this.opponentController.SetTurn(chosenAction, this.DealQualityClamped);
 		}
 
 		private void MainPlayerController_OnHandHitActionButton(FidgetTradingActionButton actionButton)
 		{
 			bool flag = true;
-			if (actionButton.Action != FidgetTradingAction.Trade)
+			if (actionButton.action != FidgetTradingAction.Trade)
 			{
-				if (actionButton.Action != FidgetTradingAction.Deny)
+				if (actionButton.action != FidgetTradingAction.Deny)
 				{
 					global::UnityEngine.Debug.LogError("Couldn't map hit action to deal quality value");
 				}
@@ -104,18 +120,18 @@ namespace FidgetTradingRemasteredMiniGame
 
 		private void OpponentController_OnTurnComplete(FidgetTradingAction chosenAction)
 		{
-			this.SetTurnState(FidgetTradingTurnState.MainPlayerTurn, chosenAction);
+			this.SetTurnState(FidgetTradingTurnState.MainPlayer, chosenAction);
 		}
 
 		private void OpponentController_OnHandHitActionButton(FidgetTradingActionButton actionButton)
 		{
 			// Any button the opponent presses ends the whole trade.
-			if (actionButton.Action == FidgetTradingAction.Trade)
+			if (actionButton.action == FidgetTradingAction.Trade)
 			{
 				this.TradeCompletedFully(true);
 				return;
 			}
-			if (actionButton.Action == FidgetTradingAction.Deny)
+			if (actionButton.action == FidgetTradingAction.Deny)
 			{
 				this.TradeCompletedFully(false);
 				return;
@@ -157,7 +173,7 @@ namespace FidgetTradingRemasteredMiniGame
 			ArticyGlobalVariables.Default.FidgetTrading.LastTradeResultModified = this.DealQualityClamped;
 			// Outside the tutorial nothing is logged here. Phase8 logs Trade, Phase10 logs
 			// nothing, and other tutorial phases log Deny.
-			if (base.FtueManager.IsInFtue)
+			if (this.FtueManager.IsInFtue)
 			{
 				ETutorialMiniGamePhase eTutorialMiniGamePhase = this.mainPlayerController.TutorialMiniGamePhase;
 				bool flag3 = eTutorialMiniGamePhase != ETutorialMiniGamePhase.Phase8;
@@ -174,7 +190,8 @@ namespace FidgetTradingRemasteredMiniGame
 					RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Trade.Trade();
 				}
 			}
-			base.MiniGameSuccess(true, null);
+			this.IsGameCompleted = true;
+			base.FinishMiniGame(1f, null);
 		}
 
 		private void UpdateDealQuality()
@@ -183,13 +200,77 @@ namespace FidgetTradingRemasteredMiniGame
 			this.OnDealQualityUpdate?.Invoke(dealQualityClamped);
 		}
 
+		/// <summary>
+		/// Before the player's first throw the deal has not begun; it runs until the opponent's
+		/// answer completes the game, which is the match.
+		/// </summary>
+		public SubRound GetActiveSubRound()
+		{
+			SubRoundType roundType = SubRoundType.BeforeDeal;
+			if (this.IsGameCompleted)
+			{
+				roundType = SubRoundType.Match;
+			}
+			else if (this.MainPlayerThrowObjects.Count < this.mainPlayerController.ThrowObjectList.Length)
+			{
+				roundType = SubRoundType.Deal;
+			}
+			return Array.Find(this.subRounds, subRound => subRound.RoundType == roundType);
+		}
+
+		/// <summary>
+		/// How far the trade has got, from 0 to 1: nothing before the deal, the share of the
+		/// player's items thrown during it, and all of it at the match.
+		/// </summary>
+		public float GetSubRoundRate(SubRound subRound)
+		{
+			switch (subRound.RoundType)
+			{
+			case SubRoundType.BeforeDeal:
+				return 0f;
+			case SubRoundType.Deal:
+				return 1f - (float)this.MainPlayerThrowObjects.Count / this.mainPlayerController.ThrowObjectList.Length;
+			default:
+				return 1f;
+			}
+		}
+
+		public enum SubRoundType
+		{
+			BeforeDeal,
+			Deal,
+			Match
+		}
+
+		/// <summary>
+		/// A stage of the trade and the title shown for it.
+		/// </summary>
+		[Serializable]
+		public class SubRound
+		{
+			public string RoundTitle;
+
+			public SubRoundType RoundType;
+		}
+
 		[Header("References")]
 		public MainPlayerController mainPlayerController;
 
 		public OpponentController opponentController;
 
+		public FtueManager FtueManager;
+
 		[Header("Settings")]
 		public ThrowObject[] throwObjectList;
+
+		/// <summary>
+		/// The items on each side of the table; a thrown item leaves the main player's list.
+		/// </summary>
+		public List<ThrowObject> MainPlayerThrowObjects;
+
+		public List<ThrowObject> OtherSidePlayerThrowObjects;
+
+		public SubRound[] subRounds;
 
 		private const float DealQualityLimitingPercentage = 0.5f;
 	}

@@ -22,9 +22,9 @@ namespace FidgetTradingRemasteredMiniGame
 		protected override void OnStartMiniGame(BaseMiniGame miniGame)
 		{
 			this._miniGame = (FidgetTradingRemasteredMiniGame)miniGame;
-			CanvasGroupExtensions.DoFade(this.itemAreaContainer, 1f, 0.5f);
-			CanvasGroupExtensions.DoFade(this.uiContainer, 1f, 0.5f);
-			CanvasGroupExtensions.DoFade(this.optionUndealedButtonContainer, 1f, 0.5f);
+			this.itemAreaContainer.DOFade(1f, 0.5f);
+			this.uiContainer.DOFade(1f, 0.5f);
+			this.optionUndealedButtonContainer.DOFade(1f, 0.5f);
 			this.optionUndealedButtonContainer.transform.DOLocalMoveY(0f, 0.5f, false).SetEase(Ease.Linear);
 			this._miniGame.OnDealQualityUpdate += this.MiniGame_OnDealQualityUpdate;
 			this._miniGame.MainPlayerController.OnInventoryUpdate += this.MainPlayerController_OnInventoryUpdate;
@@ -60,10 +60,10 @@ namespace FidgetTradingRemasteredMiniGame
 				ThrowItemButton itemButton = this._throwItemButtons[i];
 				// Only buttons whose object is in the main player's list get a count of 1 and
 				// accept taps; the rest are shown empty and disabled.
-				if (this._miniGame.MainPlayerController.ThrowObjectList.Any((ThrowObject p) => p == itemButton.throwObject))
+				if (this._miniGame.MainPlayerController.ThrowObjectList.Any((ThrowObject p) => p == itemButton.ThrowObject))
 				{
 					itemButton.SetItemCount(1);
-					itemButton.SetInteractable(true, true);
+					itemButton.SetEnabled(true);
 					itemButton.OnClick += delegate
 					{
 						// Resetting scale and rotation first keeps repeated taps from stacking
@@ -72,13 +72,13 @@ namespace FidgetTradingRemasteredMiniGame
 						itemButton.transform.localRotation = Quaternion.identity;
 						itemButton.transform.DOPunchPosition(Vector2.up * 45f, 0.5f, 10, 5f, false).SetLink(itemButton.gameObject);
 						itemButton.transform.DOShakeRotation(0.5f, itemButton.transform.forward * 15f, 10, 90f, false).SetLink(itemButton.gameObject);
-						this.ThrowItemButton_OnClick(itemButton.throwObject);
+						this.ThrowItemButton_OnClick(itemButton.ThrowObject);
 					};
 				}
 				else
 				{
 					itemButton.SetItemCount(0);
-					itemButton.SetInteractable(false, false);
+					itemButton.SetEnabled(false);
 				}
 			}
 			// The resting Y is read again in case the layout moved since Awake.
@@ -89,8 +89,8 @@ namespace FidgetTradingRemasteredMiniGame
 		// Token: 0x06001D01 RID: 7425 RVA: 0x000F714C File Offset: 0x000F554C
 		protected override void OnFinishGame(BaseMiniGame miniGame)
 		{
-			CanvasGroupExtensions.DoFade(this.uiContainer, 0f, 0.5f);
-			CanvasGroupExtensions.DoFade(this.optionUndealedButtonContainer, 0f, 0.5f);
+			this.uiContainer.DOFade(0f, 0.5f);
+			this.optionUndealedButtonContainer.DOFade(0f, 0.5f);
 			// Guards the case where the game finishes without OnStartMiniGame having run.
 			if (this._miniGame != null)
 			{
@@ -143,6 +143,18 @@ namespace FidgetTradingRemasteredMiniGame
 			}
 		}
 
+		/// <summary>
+		/// Only the buttons of items the player still holds can be enabled.
+		/// </summary>
+		private void SetButtonsInteractable(bool interactable)
+		{
+			for (int i = 0; i < this._throwItemButtons.Length; i++)
+			{
+				ThrowItemButton itemButton = this._throwItemButtons[i];
+				itemButton.SetEnabled(interactable && this._miniGame.MainPlayerThrowObjects.Contains(itemButton.ThrowObject));
+			}
+		}
+
 		// Token: 0x06001D04 RID: 7428 RVA: 0x000F730C File Offset: 0x000F570C
 		private void MiniGame_OnDealQualityUpdate(float dealQuality)
 		{
@@ -153,7 +165,7 @@ namespace FidgetTradingRemasteredMiniGame
 		private void MainPlayerController_OnInventoryUpdate()
 		{
 			// An empty inventory dims the item area to 0.25 instead of hiding it.
-			CanvasGroupExtensions.DoFade(this.itemAreaContainer, this._miniGame.MainPlayerThrowObjects.Count <= 0 ? 0.25f : 1f, 0.5f);
+			this.itemAreaContainer.DOFade(this._miniGame.MainPlayerThrowObjects.Count <= 0 ? 0.25f : 1f, 0.5f);
 		}
 
 		// Token: 0x06001D06 RID: 7430 RVA: 0x000F7350 File Offset: 0x000F5750
@@ -188,6 +200,20 @@ namespace FidgetTradingRemasteredMiniGame
 
 		// Token: 0x04002063 RID: 8291
 		public RectTransform infoTextTransform;
+
+		public CanvasGroup itemAreaContainer;
+
+		public CanvasGroup uiContainer;
+
+		public CanvasGroup optionUndealedButtonContainer;
+
+		public Text percentText;
+
+		public Text infoText;
+
+		public Image progressBatImage;
+
+		public Image progressArrowImage;
 
 		// Token: 0x04002064 RID: 8292
 		private ThrowItemButton[] _throwItemButtons;

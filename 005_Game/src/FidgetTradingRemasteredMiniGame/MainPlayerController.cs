@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Articy.TheGodfatherOfIdle;
 using DG.Tweening;
-using ZalnoRo.Sdk.GameAnalytics;
-using ZalnoRo.Sdk.RemoteConfig;
 using ZalnoRo.Sdk.RunAnalytics;
-using ScriptableObjectDefinitions;
-using SRDebugger.Services;
 using TMPro;
 using UnityEngine;
 
@@ -25,6 +20,9 @@ namespace FidgetTradingRemasteredMiniGame
 		/// </summary>
 		protected override void OnInitialize()
 		{
+			this.denyButton.OnClick += this.DenyButtonClicked;
+			this.moreButton.OnClick += this.MoreButtonClicked;
+			this.tradeButton.OnClick += this.TradeButtonClicked;
 			List<ThrowObject> list = new List<ThrowObject>();
 			for (int i = 0; i < 12; i++)
 			{
@@ -72,13 +70,32 @@ namespace FidgetTradingRemasteredMiniGame
 			this.mfgtMoretext.gameObject.SetActive(true);
 		}
 
+		/// <summary>
+		/// Deny or More ends the player's turn; only Deny is pressed by the hand, which counts
+		/// against the deal. Clicks outside the player's turn are ignored.
+		/// </summary>
+		private void DenyButtonClicked(bool isDeny)
+		{
+			FidgetTradingRemasteredMiniGame fidgetTradingRemasteredMiniGame = base.MiniGameController as FidgetTradingRemasteredMiniGame;
+			if (fidgetTradingRemasteredMiniGame.TurnState != FidgetTradingTurnState.MainPlayer)
+			{
+				return;
+			}
+			FidgetTradingAction chosenAction = isDeny ? FidgetTradingAction.Deny : FidgetTradingAction.More;
+			if (isDeny)
+			{
+				this.PlayHandButtonClick(chosenAction);
+			}
+			base.CompleteTurn(chosenAction);
+		}
+
 		private void TradeButtonClicked()
 		{
 			// MiniGameController must be a FidgetTradingRemasteredMiniGame, or the next line
 			// throws.
 			FidgetTradingRemasteredMiniGame fidgetTradingRemasteredMiniGame = base.MiniGameController as FidgetTradingRemasteredMiniGame;
 			// Clicks outside the player's turn are ignored.
-			bool flag = fidgetTradingRemasteredMiniGame.TurnState != FidgetTradingTurnState.MainPlayerTurn;
+			bool flag = fidgetTradingRemasteredMiniGame.TurnState != FidgetTradingTurnState.MainPlayer;
 			if (!flag)
 			{
 				// Outside the tutorial and in Phase17, Trade is logged. Phases 19 to 22 log
@@ -104,7 +121,8 @@ namespace FidgetTradingRemasteredMiniGame
 				{
 					RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Trade.Trade();
 				}
-				this.OnTurnComplete(FidgetTradingAction.Trade, this.handController.CurrentAction.PerfectActionCount);
+				this.PlayHandButtonClick(FidgetTradingAction.Trade);
+				base.CompleteTurn(FidgetTradingAction.Trade);
 			}
 		}
 
@@ -163,6 +181,8 @@ namespace FidgetTradingRemasteredMiniGame
 			}
 			return null;
 		}
+
+		public TextMeshPro mfgtMoretext;
 
 		private int[] _shuffledObjectIndexes;
 

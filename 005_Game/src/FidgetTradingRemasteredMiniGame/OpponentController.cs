@@ -1,7 +1,5 @@
 using System.Collections;
-using Articy.TheGodfatherOfIdle;
 using DG.Tweening;
-using ZalnoRo.Sdk.RemoteConfig;
 using UnityEngine;
 
 namespace FidgetTradingRemasteredMiniGame
@@ -45,14 +43,14 @@ namespace FidgetTradingRemasteredMiniGame
 			bool flag = dealQuality >= this.tradeQualityThreshold && this._tradeActionTurnCount >= 2;
 			if (flag)
 			{
-				this.PlayHandButtonClick(this.tradeButton);
+				this.PlayHandButtonClick(this.tradeButton.action);
 			}
 			else
 			{
 				bool flag2 = dealQuality >= this.denyQualityThreshold && this._denyActionTurnCount >= this.safeTurnCount;
 				if (flag2)
 				{
-					this.PlayHandButtonClick(this.denyButton);
+					this.PlayHandButtonClick(this.denyButton.action);
 				}
 				else
 				{
@@ -80,14 +78,14 @@ namespace FidgetTradingRemasteredMiniGame
 			bool flag = action == FidgetTradingAction.Trade;
 			if (flag)
 			{
-				this.PlayHandButtonClick(this.tradeButton);
+				this.PlayHandButtonClick(this.tradeButton.action);
 			}
 			else
 			{
 				bool flag2 = action == FidgetTradingAction.Deny;
 				if (flag2)
 				{
-					this.PlayHandButtonClick(this.denyButton);
+					this.PlayHandButtonClick(this.denyButton.action);
 				}
 				else
 				{

@@ -43,7 +43,7 @@ namespace FidgetTradingRemasteredMiniGame
 		// Token: 0x17000102 RID: 258
 		// (get) Token: 0x06001CEC RID: 7404 RVA: 0x000F722E File Offset: 0x000F562E
 		// (set) Token: 0x06001CED RID: 7405 RVA: 0x000F7236 File Offset: 0x000F5636
-		protected ThrowObject[] ThrowObjectList { get; private set; }
+		public ThrowObject[] ThrowObjectList { get; private set; }
 
 		// Token: 0x17000103 RID: 259
 		// (get) Token: 0x06001CEE RID: 7406 RVA: 0x000F7240 File Offset: 0x000F5640
@@ -169,6 +169,7 @@ namespace FidgetTradingRemasteredMiniGame
 		protected void PlayHandButtonClick(FidgetTradingAction actionResult)
 		{
 			FidgetTradingActionButton targetActionButton = this.GetActionButton(actionResult);
+			this._sideAction = actionResult;
 			ValueTuple<float, float> actionTimings = this.GetActionTimings(actionResult);
 			// Kill(false) stops the running sequence without completing it, so its remaining
 			// reparent and throw callbacks never run.

@@ -36,5 +36,12 @@ namespace FidgetTradingRemasteredMiniGame
         {
             _button.interactable = enabled;
         }
+        /// <summary>
+        /// The thumbnail shows while the button holds an item.
+        /// </summary>
+        public void SetItemCount(int count)
+        {
+            thumbnailImage.enabled = count > 0;
+        }
     }
 }

@@ -7,6 +7,18 @@ namespace FidgetTradingRemasteredMiniGame
 	[RequireComponent(typeof(Rigidbody))]
 	public class ThrowObject : MonoBehaviour
 	{
+		/// <summary>
+		/// Flies once, from where it is along its forward; from then on it is used up.
+		/// </summary>
+		public void StartFlying()
+		{
+			this.UsedUp = true;
+			base.gameObject.SetActive(true);
+			this.GetThrown(base.transform.position, base.transform.position + base.transform.forward);
+		}
+
+		public bool UsedUp { get; private set; }
+
 		// Token: 0x06001D0A RID: 7434 RVA: 0x000F785C File Offset: 0x000F5C5C
 		public void GetThrown(Vector3 spawnPosition, Vector3 targetPosition)
 		{
@@ -31,6 +43,8 @@ namespace FidgetTradingRemasteredMiniGame
 
 		// Token: 0x0400205E RID: 8286
 		public int value;
+
+		public ThrowObjectType ThrowObjectType;
 
 		// Token: 0x0400205F RID: 8287
 		public float throwingStrength = 0.25f;
