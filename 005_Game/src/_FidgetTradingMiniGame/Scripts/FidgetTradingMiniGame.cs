@@ -8,6 +8,8 @@ namespace _FidgetTradingMiniGame.Scripts
 {
     public class FidgetTradingMiniGame : BaseMiniGame
     {
+        public static FidgetTradingMiniGame instance; //the minigame in play
+
         [Header("General")]
         public PlayerTradingController playerTrading; //the player trading controller
         public PlayerTradingController aiController; //the AI controller
@@ -49,9 +51,22 @@ namespace _FidgetTradingMiniGame.Scripts
         public float speed;
         public float distance;
         private Vector3 handDefaultPos;
+
+        [Header("Animation")]
+        public float animTime; //the player's throw animation time
+        public float animTimeScam; //the opponent's throw animation time
+
+        [Header("Sound")]
+        public AudioSource wooshSoundSource;
+        public AudioClip[] wooshClips;
+
+        private bool isTradeDone; //has the deal been closed
+
         //awake actions and any recipe actions
         private void Awake()
         {
+            instance = this;
+            playerTrading.OnButtonPressed += PlayerTrading_OnButtonPressed;
             // Captured once so each scam throw can put the opponent hand back at this position.
             handDefaultPos = aiController.hand.transform.localPosition;
         }
@@ -84,6 +99,15 @@ namespace _FidgetTradingMiniGame.Scripts
             }
         }
 
+        //the player's trade or reject closes the deal (true) and ends the minigame; wanting more does not
+        private void PlayerTrading_OnButtonPressed(bool isDealClosed)
+        {
+            if (!isDealClosed || isTradeDone)
+                return;
+            isTradeDone = true;
+            FinishMiniGame(1f);
+        }
+
         //when we have a scam scenario
         public void Scam()
         {
@@ -109,8 +133,7 @@ namespace _FidgetTradingMiniGame.Scripts
             }
             else
             {
-                // Unlike the keyboard path, this passes null instead of the getter object.
-                FidgetTradingMiniGame.instance.playerTrading.WantsMoreObjects(null);
+                FidgetTradingMiniGame.instance.playerTrading.GiveMore();
             }
         }
 
@@ -263,34 +286,32 @@ namespace _FidgetTradingMiniGame.Scripts
         //player input functions which will act on the fidget and stop moving once done
         private void PlayerWantsMore()
         {
-            // Player and opponent actions here all receive the getter object, while Scam passes
-            // null instead.
-            playerTrading.WantsMoreObjects(getter.gameObject);
+            playerTrading.GiveMore();
         }
         private void PlayerReject()
         {
-            playerTrading.RejectObjects(getter.gameObject);
+            playerTrading.Reject();
         }
 
         private void PlayerAcceptDeal()
         {
-            playerTrading.AcceptDeal(getter.gameObject);
+            playerTrading.Trade();
         }
 
         //AI input functions which will act on the fidget and stop moving once done
         private void OpponentWantsMore()
         {
-            aiController.WantsMoreObjects(getter.gameObject);
+            aiController.GiveMore();
         }
 
         private void OpponentReject()
         {
-            aiController.RejectObjects(getter.gameObject);
+            aiController.Reject();
         }
 
         private void OpponentAcceptDeal()
         {
-            aiController.AcceptDeal(getter.gameObject);
+            aiController.Trade();
         }
 
         //throw functions to throw a random object from a set after the player or AI actions

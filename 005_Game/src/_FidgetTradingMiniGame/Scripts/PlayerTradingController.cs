@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Utility;
 using Random = UnityEngine.Random;
 
 namespace _FidgetTradingMiniGame.Scripts
@@ -63,7 +62,7 @@ namespace _FidgetTradingMiniGame.Scripts
             // point.
             handDefaultPos = hand.position;
             CreateListObjects();
-            animTime = isOpponent ? TradingMiniGame.animTimeScam : TradingMiniGame.animTime;
+            animTime = isOpponent ? FidgetTradingMiniGame.instance.animTimeScam : FidgetTradingMiniGame.instance.animTime;
             if(!isOpponent)
                 currentAnimTime = 0.966f / 1.01f / animTime;
             if (isOpponent)
@@ -112,6 +111,8 @@ namespace _FidgetTradingMiniGame.Scripts
                     tradeObj.SetActive(false);
                 }
             }
+            foreach (Tradable tradable in tradeList)
+                tradeRigidList.Add(tradable.solidBody);
             if (tradeList[0].softbodyEffect != null)
                 tradeList[0].softbodyEffect.squashTimer = 0;
             CalculatePlayerArea();
@@ -373,7 +374,7 @@ namespace _FidgetTradingMiniGame.Scripts
             currentAnimTime = 0;
             // Picks woosh clip 1–3, so clip 0 is never used here and at least 4 clips must exist.
             int randomSound = UnityEngine.Random.Range(1, 4);
-            TradingMiniGame.wooshSoundSource.clip = TradingMiniGame.wooshClips[randomSound];
+            FidgetTradingMiniGame.instance.wooshSoundSource.clip = FidgetTradingMiniGame.instance.wooshClips[randomSound];
             
             Vector3 punch;
             // Aims a quarter of the object's x scale to its right. A scale of 2 gives +0.5.
@@ -381,10 +382,10 @@ namespace _FidgetTradingMiniGame.Scripts
                 tradeList[index].transform.localScale.x * 0.25f);
             punch.y = handDefaultPos.y;
             punch.z = tradeList[index].transform.position.z;
-            hand.DOMove(punch, 0.05f).OnComplete(
+            hand.DOMove(punch, 0.05f).OnStepComplete(
                 () =>
                 {
-                    TradingMiniGame.wooshSoundSource.PlayOneShot(TradingMiniGame.wooshSoundSource.clip);
+                    FidgetTradingMiniGame.instance.wooshSoundSource.PlayOneShot(FidgetTradingMiniGame.instance.wooshSoundSource.clip);
                     tradeRigidList[index].gameObject.SetActive(true);
                     Vector3 v = tradeRigidList[index].transform.position + Vector3.up * 2f;
                     

@@ -15,6 +15,8 @@ namespace _FidgetTradingMiniGame.Scripts
 
         public bool isScamObject;
 
+        public Action OnGiven; //called when the tradable is given
+
         private Vector3 forward;
         
         private Vector3 up;
