@@ -1,18 +1,19 @@
 namespace Lanbenex.MarketingSDK.Core.Ads
 {
 	/// <summary>
-	/// Setters are private, so callers outside this class cannot change any value.
+	/// Values are given only when the object is created (an ad platform fills them from its network's record), so no
+	/// caller can change them afterwards.
 	/// </summary>
 	public class AdInfo
 	{
-		public string AdUnitID { get; private set; }
+		public string AdUnitID { get; init; }
 
-		public string NetworkName { get; private set; }
+		public string NetworkName { get; init; }
 
-		public string Placement { get; private set; }
+		public string Placement { get; init; }
 
-		public string CreativeID { get; private set; }
+		public string CreativeID { get; init; }
 
-		public double Revenue { get; private set; }
+		public double Revenue { get; init; }
 	}
 }

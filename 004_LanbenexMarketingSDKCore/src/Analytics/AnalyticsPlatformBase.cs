@@ -84,7 +84,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
 
         public abstract void LogGenericEvent(string key);
 
-        public abstract void LogGenericEventWithParams(string key, Tuple<string, object>[] parameters);
+        public abstract void LogGenericEventWithParams(string key, params Tuple<string, object>[] parameters);
 
         public abstract void LogLevelEvent(int levelProgressIndex, string levelID, LevelStatus status, float? time, Tuple<string, object>[] parameters = null);
         public abstract void LogBannerAdLoadRequestedEvent(string adPlatformID, string adUnitID);
@@ -138,6 +138,23 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
             {
                 OnInitializeFinished();
             }
+        }
+
+        /// <summary>
+        /// A platform whose SDK reports that it started: marks it initialized, then replays what was cached for it.
+        /// </summary>
+        protected void InvokeSDKInitSuccess(AnalyticsPlatformBase platform)
+        {
+            platform.IsInitialized = true;
+            platform.InitializeFinished();
+        }
+
+        /// <summary>
+        /// A platform whose SDK could not start: logged; the platform stays uninitialized and its events stay cached.
+        /// </summary>
+        protected void InvokeSDKInitFailed(AnalyticsPlatformBase platform, string message)
+        {
+            Debug.LogError($"[{platform.GetType().Name}] initialization failed: {message}");
         }
         #endregion
 

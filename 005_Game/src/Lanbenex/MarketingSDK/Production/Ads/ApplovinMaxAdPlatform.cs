@@ -13,26 +13,32 @@ namespace Lanbenex.MarketingSDK.Production.Ads
     /// </summary>
     public class ApplovinMaxAdPlatform : AdPlatformBase
     {
-        private readonly string MaxSdkKey;
-        private readonly string BannerAdUnitID;
-        private readonly string InterstitialAdUnitID;
-        private readonly string RewardedAdUnitID;
-        private readonly Vector2 BannerPhoneSize;
-        private readonly Vector2 BannerTabletSize;
+        private readonly string MaxSdkKey = Core.MarketingSDK.Settings.SDKConfigs.ApplovinMaxSdkKey;
+#if UNITY_IOS
+        private readonly string BannerAdUnitID = Core.MarketingSDK.Settings.SDKConfigs.AppLovinIOSBannerAdUnitId;
+        private readonly string InterstitialAdUnitID = Core.MarketingSDK.Settings.SDKConfigs.AppLovinIOSInterstitialAdUnitId;
+        private readonly string RewardedAdUnitID = Core.MarketingSDK.Settings.SDKConfigs.AppLovinIOSRewardedVideoAdUnitId;
+#else
+        private readonly string BannerAdUnitID = Core.MarketingSDK.Settings.SDKConfigs.AppLovinAndroidBannerAdUnitId;
+        private readonly string InterstitialAdUnitID = Core.MarketingSDK.Settings.SDKConfigs.AppLovinAndroidInterstitialAdUnitId;
+        private readonly string RewardedAdUnitID = Core.MarketingSDK.Settings.SDKConfigs.AppLovinAndroidRewardedVideoAdUnitId;
+#endif
+        private readonly Vector2 BannerPhoneSize = new Vector2(320, 50);
+        private readonly Vector2 BannerTabletSize = new Vector2(728, 90);
+
+        private bool IsBannerLoaded;
 
         public override string PlatformID { get; protected set; }
 
         private bool _dataSharable;
 
         /// <summary>
-        /// Key, user id and privacy flags are set before InitializeSdk. The init callback is
-        /// subscribed before that call as well, so OnPlatformInitialized is not missed if MAX
-        /// reports completion right away.
+        /// Key, user id and privacy flags are set before InitializeSdk. The callbacks are
+        /// subscribed before that call as well, once, so InitializeFinished is not missed if MAX
+        /// reports completion right away and no load adds a second handler.
         /// </summary>
         public override void Initialize(bool dataSharable)
         {
-            base.Initialize(dataSharable);
-            
             PlatformID = "applovin";
  
             Debug.Log( "Applovin Initialization starting..." );
@@ -46,18 +52,36 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             MaxSdk.SetDoNotSell( !dataSharable );
             
             MaxSdkCallbacks.OnSdkInitializedEvent += OnSdkInitializedEvent;
+            MaxSdkCallbacks.Banner.OnAdClickedEvent += OnBannerAdClickedEvent;
+            MaxSdkCallbacks.Banner.OnAdLoadedEvent += OnBannerAdLoadedEvent;
+            MaxSdkCallbacks.Banner.OnAdLoadFailedEvent += OnBannerAdLoadFailedEvent;
+            MaxSdkCallbacks.Banner.OnAdRevenuePaidEvent += OnBannerRevenuePaidEvent;
+            MaxSdkCallbacks.Interstitial.OnAdLoadedEvent += OnInterstitialLoadedEvent;
+            MaxSdkCallbacks.Interstitial.OnAdLoadFailedEvent += OnInterstitialLoadFailedEvent;
+            MaxSdkCallbacks.Interstitial.OnAdDisplayedEvent += OnInterstitialDisplayedEvent;
+            MaxSdkCallbacks.Interstitial.OnAdDisplayFailedEvent += OnInterstitialAdFailedToDisplayEvent;
+            MaxSdkCallbacks.Interstitial.OnAdHiddenEvent += OnInterstitialHiddenEvent;
+            MaxSdkCallbacks.Interstitial.OnAdClickedEvent += OnInterstitialClickedEvent;
+            MaxSdkCallbacks.Interstitial.OnAdRevenuePaidEvent += OnInterstitialRevenuePaidEvent;
+            MaxSdkCallbacks.Rewarded.OnAdLoadedEvent += OnRewardedAdLoadedEvent;
+            MaxSdkCallbacks.Rewarded.OnAdLoadFailedEvent += OnRewardedAdLoadFailedEvent;
+            MaxSdkCallbacks.Rewarded.OnAdDisplayedEvent += OnRewardedAdDisplayedEvent;
+            MaxSdkCallbacks.Rewarded.OnAdDisplayFailedEvent += OnRewardedAdFailedToDisplayEvent;
+            MaxSdkCallbacks.Rewarded.OnAdHiddenEvent += OnRewardedAdHiddenEvent;
+            MaxSdkCallbacks.Rewarded.OnAdClickedEvent += OnRewardedAdClickedEvent;
+            MaxSdkCallbacks.Rewarded.OnAdRevenuePaidEvent += OnRewardedRevenuePaidEvent;
+            MaxSdkCallbacks.Rewarded.OnAdReceivedRewardEvent += OnRewardedAdReceivedRewardEvent;
 
             MaxSdk.InitializeSdk();
         }
         
         private void OnSdkInitializedEvent( MaxSdkBase.SdkConfiguration sdkConfiguration )
         {
-            OnPlatformInitialized();
+            InitializeFinished();
         }
 
         public override void DataSharableChanged(bool dataSharable)
         {
-            base.DataSharableChanged(dataSharable);
             // The same inverse flags as at Initialize are reapplied, so MAX follows the current
             // consent value.
             _dataSharable = dataSharable;
@@ -72,19 +96,18 @@ namespace Lanbenex.MarketingSDK.Production.Ads
         }
         
         /// <summary>
-        /// NetworkName fills both AdPlatformID and AdPlatform. AdUnitName carries the MAX ad unit
+        /// NetworkName is the mediated network that filled the ad. AdUnitID carries the MAX ad unit
         /// identifier.
         /// </summary>
         private Core.Ads.AdInfo ConvertAdInfo(MaxSdkBase.AdInfo adInfo)
         {
             return new Core.Ads.AdInfo
             {
-                AdPlatformID = adInfo.NetworkName,
-                AdUnitName = adInfo.AdUnitIdentifier,
-                CreativeIdentifier = adInfo.CreativeIdentifier,
+                NetworkName = adInfo.NetworkName,
+                AdUnitID = adInfo.AdUnitIdentifier,
+                CreativeID = adInfo.CreativeIdentifier,
                 Placement = adInfo.Placement,
-                Revenue = adInfo.Revenue,
-                AdPlatform = adInfo.NetworkName
+                Revenue = adInfo.Revenue
             };
         }
 
@@ -98,7 +121,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
                 MaxSdk.DestroyBanner(BannerAdUnitID);
             }
             
-            base.LoadBanner();
+            BannerLoadRequested(BannerAdUnitID);
             Debug.Log("Applovin Banner Ad loading start requested.");
             
             // Banners are automatically sized to 320x50 on phones and 728x90 on tablets
@@ -106,11 +129,6 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             MaxSdk.CreateBanner( BannerAdUnitID, MaxSdkBase.BannerPosition.BottomCenter);
             // Makes the area of the banner view that the ad does not cover transparent.
             MaxSdk.SetBannerBackgroundColor(BannerAdUnitID, Color.clear);
-            
-            MaxSdkCallbacks.Banner.OnAdClickedEvent += OnBannerAdClickedEvent;
-            MaxSdkCallbacks.Banner.OnAdLoadedEvent += OnBannerAdLoadedEvent;
-            MaxSdkCallbacks.Banner.OnAdLoadFailedEvent += OnBannerAdLoadFailedEvent;
-            MaxSdkCallbacks.Banner.OnAdRevenuePaidEvent += OnBannerRevenuePaidEvent;
         }
 
         public override void ShowBanner()
@@ -119,14 +137,13 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             // banner is visible.
             MaxSdk.StartBannerAutoRefresh(BannerAdUnitID);
             MaxSdk.ShowBanner(BannerAdUnitID);
-            base.ShowBanner();
+            BannerShowed(BannerAdUnitID);
         }
 
         public override void HideBanner()
         {
             MaxSdk.StopBannerAutoRefresh(BannerAdUnitID);
             MaxSdk.HideBanner(BannerAdUnitID);
-            base.HideBanner();
         }
 
         /// <summary>
@@ -143,7 +160,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
         private void OnBannerAdClickedEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
         {
             Debug.Log($"Applovin Banner Ad clicked!\nAd unit id: {adUnitId}\nAd info: {adInfo.NetworkName}");
-            OnBannerAdClicked(adInfo.NetworkName, adUnitId);
+            BannerClicked(adUnitId);
             
             var adEventValues = new AdEventValues
             {
@@ -163,7 +180,8 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             };
             LogAdEvent(AdEventType.Loaded, adEventValues);
             // The ad event is logged before the base class is told the banner loaded.
-            OnBannerAdLoaded(adInfo.NetworkName, adUnitID);
+            IsBannerLoaded = true;
+            BannerLoadFinished(adUnitID, true);
         }
         private void OnBannerAdLoadFailedEvent(string adUnitID, MaxSdkBase.ErrorInfo errorInfo)
         {
@@ -173,7 +191,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             // line prints the mediated network message instead.
             var adEventValues = new AdEventValues { errorMessage = $"Failed to load banner ad. {adUnitID}:{errorInfo.Message}", adPlatformID = errorInfo.MediatedNetworkName, adUnitID = adUnitID};
             LogAdEvent(AdEventType.LoadFailed, adEventValues);
-            OnBannerAdLoadFailed(errorInfo.MediatedNetworkName, adUnitID);
+            BannerLoadFinished(adUnitID, false);
         } 
         /// <summary>
         /// Reports banner revenue in USD. The unit id is sent as "unit/creative/placement", e.g.
@@ -203,24 +221,16 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             };
             
             // The base impression callback runs before the revenue is logged.
-            OnBannerAdImpression(adInfo.NetworkName, adUnitID, ConvertAdInfo(adInfo));
+            BannerImpression(adUnitID, ConvertAdInfo(adInfo));
             LogImpressionRevenue(eventValues, partnerValues);
         }
 
         public override void LoadInterstitial()
         {
-            base.LoadInterstitial();
+            InterstitialLoadRequested(InterstitialAdUnitID);
             Debug.Log("Applovin Interstitial Ad loading start requested.");
             
             MaxSdk.LoadInterstitial(InterstitialAdUnitID);
-            
-            MaxSdkCallbacks.Interstitial.OnAdLoadedEvent += OnInterstitialLoadedEvent;
-            MaxSdkCallbacks.Interstitial.OnAdLoadFailedEvent += OnInterstitialLoadFailedEvent;
-            MaxSdkCallbacks.Interstitial.OnAdDisplayedEvent += OnInterstitialDisplayedEvent;
-            MaxSdkCallbacks.Interstitial.OnAdDisplayFailedEvent += OnInterstitialAdFailedToDisplayEvent;
-            MaxSdkCallbacks.Interstitial.OnAdHiddenEvent += OnInterstitialHiddenEvent;
-            MaxSdkCallbacks.Interstitial.OnAdClickedEvent += OnInterstitialClickedEvent;
-            MaxSdkCallbacks.Interstitial.OnAdRevenuePaidEvent += OnInterstitialRevenuePaidEvent;
         }
         private void OnInterstitialLoadedEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
         {
@@ -232,7 +242,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
                 adUnitID = adUnitId
             };
             LogAdEvent(AdEventType.Loaded, adEventValues);
-            OnInterstitialAdLoaded(adInfo.NetworkName, adUnitId );
+            InterstitialLoadFinished(adUnitId, true);
         } 
         private void OnInterstitialLoadFailedEvent(string adUnitId, MaxSdkBase.ErrorInfo errorInfo)
         {
@@ -240,6 +250,8 @@ namespace Lanbenex.MarketingSDK.Production.Ads
 
             var adEventValues = new AdEventValues { errorMessage = errorInfo.MediatedNetworkErrorMessage, adPlatformID = errorInfo.MediatedNetworkName, adUnitID = adUnitId };
             LogAdEvent(AdEventType.LoadFailed, adEventValues);
+            // The manager retries the load after a growing delay.
+            InterstitialLoadFinished(adUnitId, false);
         }  
         private void OnInterstitialDisplayedEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
         {
@@ -249,7 +261,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             // events come in pairs.
             var adEventValues = new AdEventValues { adPlatformID = adInfo.NetworkName, adUnitID = adUnitId, needInterstitialLock = true, adInfo = ConvertAdInfo(adInfo)};
             LogAdEvent(AdEventType.Shown, adEventValues);
-            OnInterstitialAdShow();
+            InterstitialShowed(adUnitId);
         }
         
         private void OnInterstitialAdFailedToDisplayEvent(string adUnitId, MaxSdkBase.ErrorInfo errorInfo, MaxSdkBase.AdInfo adInfo)
@@ -259,8 +271,10 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             var adEventValues = new AdEventValues { errorMessage = errorInfo.MediatedNetworkErrorMessage, adPlatformID = adInfo.NetworkName, adUnitID = adUnitId, adInfo = ConvertAdInfo(adInfo)};
             LogAdEvent(AdEventType.ShowFailed, adEventValues);
             
-            // A failed show starts a new load so that a later show has an ad to use.
-            LoadInterstitial();
+            // A failed show is reported, then counts as a missed opportunity: the manager runs the
+            // caller's callback and starts a new load so that a later show has an ad to use.
+            InterstitialShowFinished(adUnitId, false);
+            InterstitialMissedOpportunity(adUnitId);
         } 
         private void OnInterstitialHiddenEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
         {
@@ -269,7 +283,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             var adEventValues = new AdEventValues { adPlatformID = adInfo.NetworkName, adUnitID = adUnitId, needInterstitialLock = false, adInfo = ConvertAdInfo(adInfo)};
             LogAdEvent(AdEventType.Dismissed, adEventValues);
             
-            OnInterstitialAdDismissed();
+            InterstitialShowFinished(adUnitId, true);
 
             // A shown interstitial is used up, so the next one starts loading as soon as this one
             // is dismissed.
@@ -297,7 +311,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
                 partnerAdID = adUnitId
             };
             
-            OnInterstitialAdImpression(adInfo.NetworkName, adUnitId, ConvertAdInfo(adInfo));
+            InterstitialImpression(adUnitId, ConvertAdInfo(adInfo));
             LogImpressionRevenue(eventValues, partnerValues);
         }
         public override bool IsInterstitialAvailable()
@@ -322,19 +336,10 @@ namespace Lanbenex.MarketingSDK.Production.Ads
 
         public override void LoadRewarded()
         {
-            base.LoadRewarded();
+            RewardedLoadRequested(RewardedAdUnitID);
             Debug.Log("Applovin Rewarded Ad loading start requested.");
             
             MaxSdk.LoadRewardedAd(RewardedAdUnitID);
-            
-            MaxSdkCallbacks.Rewarded.OnAdLoadedEvent += OnRewardedAdLoadedEvent;
-            MaxSdkCallbacks.Rewarded.OnAdLoadFailedEvent += OnRewardedAdLoadFailedEvent;
-            MaxSdkCallbacks.Rewarded.OnAdDisplayedEvent += OnRewardedAdDisplayedEvent;
-            MaxSdkCallbacks.Rewarded.OnAdDisplayFailedEvent += OnRewardedAdFailedToDisplayEvent;
-            MaxSdkCallbacks.Rewarded.OnAdHiddenEvent += OnRewardedAdHiddenEvent;
-            MaxSdkCallbacks.Rewarded.OnAdClickedEvent += OnRewardedAdClickedEvent;
-            MaxSdkCallbacks.Rewarded.OnAdRevenuePaidEvent += OnRewardedRevenuePaidEvent;
-            MaxSdkCallbacks.Rewarded.OnAdReceivedRewardEvent += OnRewardedAdReceivedRewardEvent;
         }
         private void OnRewardedAdLoadedEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
         {
@@ -346,7 +351,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
                 adUnitID = adUnitId,
             };
             LogAdEvent(AdEventType.Loaded, adEventValues);
-            OnRewardedAdLoaded(adInfo.NetworkName, adUnitId );
+            RewardedLoadFinished(adUnitId, true);
         } 
         private void OnRewardedAdLoadFailedEvent(string adUnitId, MaxSdkBase.ErrorInfo errorInfo)
         {
@@ -354,6 +359,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             
             var adEventValues = new AdEventValues { errorMessage = errorInfo.MediatedNetworkErrorMessage, adPlatformID = errorInfo.MediatedNetworkName, adUnitID = adUnitId };
             LogAdEvent(AdEventType.LoadFailed, adEventValues);
+            RewardedLoadFinished(adUnitId, false);
         }  
         private void OnRewardedAdDisplayedEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
         {
@@ -361,7 +367,7 @@ namespace Lanbenex.MarketingSDK.Production.Ads
 
             var adEventValues = new AdEventValues { adPlatformID = adInfo.NetworkName, adUnitID = adUnitId, needInterstitialLock = true, adInfo = ConvertAdInfo(adInfo) };
             LogAdEvent(AdEventType.Shown, adEventValues);
-            OnRewardedAdShow();
+            RewardedShowed(adUnitId);
         }
         
         private void OnRewardedAdFailedToDisplayEvent(string adUnitId, MaxSdkBase.ErrorInfo errorInfo, MaxSdkBase.AdInfo adInfo)
@@ -371,7 +377,8 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             var adEventValues = new AdEventValues { errorMessage = errorInfo.MediatedNetworkErrorMessage, adPlatformID = adInfo.NetworkName, adUnitID = adUnitId, adInfo = ConvertAdInfo(adInfo)};
             LogAdEvent(AdEventType.ShowFailed, adEventValues);
             
-            LoadRewarded();
+            RewardedShowFinished(adUnitId, false, false);
+            RewardedMissedOpportunity(adUnitId);
         } 
         private void OnRewardedAdHiddenEvent(string adUnitId, MaxSdkBase.AdInfo adInfo)
         {
@@ -382,8 +389,8 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             
             // The reward flag is passed to the dismiss handler and then reset. This way the next
             // rewarded ad starts as not earned, and the reward callback sets it true again.
-            OnRewardedAdDismissed(CurrentRewardEarned, adInfo.NetworkName, adUnitId);
-            CurrentRewardEarned = false;
+            RewardedShowFinished(adUnitId, true, IsRewardEarned);
+            IsRewardEarned = false;
 
             LoadRewarded();
         }
@@ -400,12 +407,11 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             {
                 adPlatformID = adInfo.NetworkName,
                 adUnitID = $"{adUnitId}/{adInfo.CreativeIdentifier}/{adInfo.Placement}",
-                origin = CurrentOrigin,
                 adInfo = ConvertAdInfo(adInfo)
             };
             // The flag is set before the event is logged. The dismiss handler reads it later, even
             // though the reward callback may arrive before the ad is hidden.
-            CurrentRewardEarned = true;
+            RewardEarned();
 
             LogAdEvent(AdEventType.RewardEarned, eventValues);
         }
@@ -426,9 +432,9 @@ namespace Lanbenex.MarketingSDK.Production.Ads
                 partnerAdID = adUnitId
             };
             
-            // CurrentOrigin ties the impression to the place in the game that requested the
+            // The manager ties the impression to the place in the game that requested the
             // rewarded ad.
-            OnRewardedAdImpression(adInfo.NetworkName, adUnitId, CurrentOrigin, ConvertAdInfo(adInfo));
+            RewardedImpression(adUnitId, ConvertAdInfo(adInfo));
             LogImpressionRevenue(eventValues, partnerValues);
         }
 
@@ -448,6 +454,27 @@ namespace Lanbenex.MarketingSDK.Production.Ads
             {
                 Debug.Log("Applovin Rewarded Ad is not ready yet.");
             }
+        }
+
+        /// <summary>
+        /// Writes the ad event and its values to the log; the analytics events go through the base's
+        /// notifications.
+        /// </summary>
+        private void LogAdEvent(AdEventType adEventType, AdEventValues values)
+        {
+            Debug.Log($"Applovin ad event {adEventType}: network {values.adPlatformID}, unit {values.adUnitID}" +
+                      (values.errorMessage != null ? $", error {values.errorMessage}" : "") +
+                      (values.adInfo != null ? $", revenue {values.adInfo.Revenue}" : "") +
+                      $", game locked {values.needInterstitialLock}");
+        }
+
+        /// <summary>
+        /// Writes what the impression paid and the partner that served it to the log.
+        /// </summary>
+        private void LogImpressionRevenue(AdRevenueEventValues revenueValues, PartnerValues partnerValues)
+        {
+            Debug.Log($"Applovin impression revenue: {revenueValues.value} {revenueValues.currency} from {revenueValues.adPlatformID} for {revenueValues.adUnitID}" +
+                      $" (partner {partnerValues.partnerName}/{partnerValues.partnerApplicationID} {partnerValues.partnerApplicationVersion}, ad {partnerValues.partnerAdID})");
         }
     }
 }

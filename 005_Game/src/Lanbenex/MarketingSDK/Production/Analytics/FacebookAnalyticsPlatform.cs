@@ -31,21 +31,20 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		public override void Initialize(bool dataSharable)
 		{
 			APMG.Log(ELogSenderType.AP, "[LanbeNex]FacebookAnalyticsPlatform.Initialize", false);
-			// Every call adds these subscriptions again, so calling Initialize twice makes each
-			// config load or clear log twice. Both handlers only write to the log.
-			Settings.OnConfigLoad += OnSDKConfigFetched;
-			Settings.OnConfigClear += OnSDKConfigClear;
-			var appID = Settings.GetField(SettingsKeys.FACEBOOK_APP_ID, "");
+			// Every call adds this subscription again, so calling Initialize twice makes each
+			// remote config load log twice. The handler only writes to the log.
+			Core.MarketingSDK.RemoteConfig.OnLoadingCompleted += () => OnSDKConfigFetched(Settings);
+			var appID = Settings.SDKConfigs.FacebookAppId;
 
 			// PlatformID is set before the app ID check, so it keeps the campaign ID even when
 			// initialization then fails.
-			if (Settings.HasField(SettingsKeys.FACEBOOK_CAMPAIGN_ID))
+			if (Core.MarketingSDK.RemoteConfig.HasKey(SettingsKeys.FACEBOOK_CAMPAIGN_ID))
 			{
-				PlatformID = Settings.GetField(SettingsKeys.FACEBOOK_CAMPAIGN_ID);
+				PlatformID = Core.MarketingSDK.RemoteConfig.GetString(SettingsKeys.FACEBOOK_CAMPAIGN_ID);
 			}
 
-			// Only this exact text counts as an unconfigured app. Any other value, including the
-			// empty default for a missing field, goes on to FB.Init.
+			// Only this exact text counts as an unconfigured app. Any other value, including an
+			// empty app ID, goes on to FB.Init.
 			if (appID == "FillThisInOnTheServer")
 			{
 				APMG.Log(ELogSenderType.AP, "[LanbeNex]AnalyticsPlatformBase.Initialize", true);
@@ -191,17 +190,17 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 			// Each query key is the AdInfo member name taken by nameof, so renaming a member
 			// renames its key. The whole string is only written to the log, escaped as one piece
 			// by Uri.EscapeDataString.
-			var logUrl = $"{Settings.PLATFORM_END_POINT}a?{nameof(AdInfo.adRevenue)}={adInfo.adRevenue}&{nameof(AdInfo.adRevenuePrecision)}={adInfo.adRevenuePrecision}&{nameof(AdInfo.clcv)}={adInfo.clcv}&{nameof(AdInfo.clrate)}={adInfo.clrate}&{nameof(AdInfo.clck)}={adInfo.clck}&{nameof(AdInfo.cpm)}={adInfo.cpm}&{nameof(AdInfo.cpm443)}={adInfo.cpm443}&{nameof(AdInfo.cpm941)}={adInfo.cpm941}&{nameof(AdInfo.country)}={adInfo.country}&{nameof(AdInfo.fill_rate)}={adInfo.fill_rate}&{nameof(AdInfo.session_impressions)}={adInfo.session_impressions}&{nameof(AdInfo.ltv)}={adInfo.ltv}&{nameof(AdInfo.fillrate)}={adInfo.fillrate}&{nameof(AdInfo.net_type)}={adInfo.net_type}";
+			var logUrl = $"{nameof(AdInfo.NetworkName)}={adInfo.NetworkName}&{nameof(AdInfo.AdUnitID)}={adInfo.AdUnitID}&{nameof(AdInfo.Placement)}={adInfo.Placement}&{nameof(AdInfo.CreativeID)}={adInfo.CreativeID}&{nameof(AdInfo.Revenue)}={adInfo.Revenue}";
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FacebookAnalyticsPlatform.LogBannerAdImpressionEvent {Uri.EscapeDataString(logUrl)}", false);
-			// cpm is the price per thousand impressions, so one impression is worth cpm / 1000: a
-			// cpm of 2.5 gives 0.0025. The currency goes under FB_CURRENCY_ENCODED. Banner
+			// The value is what this one impression paid, in USD as the ad networks report it. The
+			// currency goes under FB_CURRENCY_ENCODED. Banner
 			// impressions send the ad SDK under "Adjust", while interstitial and rewarded
 			// impressions send the platform ID under AD_PLATFORM.
 			LogGenericEventWithParams(AnalyticsEventKeys.AdsKeys.AD_IMPRESSION, new (nameof(Adjust), adSDK)
 							, new (AnalyticsEventKeys.AdsKeys.AD_TYPE, AdType.BANNER)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
-							, new (AnalyticsEventKeys.AdsKeys.FB_CURRENCY_ENCODED, adInfo.fb_currency)
-							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.cpm / 1000.0));
+							, new (AnalyticsEventKeys.AdsKeys.FB_CURRENCY_ENCODED, "USD")
+							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.Revenue));
 		}
 		public override void LogInterstitialAdLoadRequestedEvent(string adPlatformID, string adUnitID)
 		{
@@ -227,12 +226,10 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		public override void LogInterstitialAdShowFailedEvent(string adSDK, string adUnitID, AdFailReason adFailReason)
 		{
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FacebookAnalyticsPlatform.LogInterstitialAdShowFailedEvent", false);
-			// The reported origin is the one carried by adFailReason.
 			LogGenericEventWithParams(AnalyticsEventKeys.AdsKeys.AD_FAILED_TO_DISPLAY, new (nameof(Adjust), adSDK)
 							, new (AnalyticsEventKeys.AdsKeys.AD_TYPE, AdType.INTESTITIAL)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
-							, new (AnalyticsEventKeys.AdsKeys.AD_FAIL_TO_DISPLAY_REASON, adFailReason.Message)
-							, new (AnalyticsEventKeys.AdsKeys.ORIGIN, adFailReason.Origin));
+							, new (AnalyticsEventKeys.AdsKeys.AD_FAIL_TO_DISPLAY_REASON, adFailReason.ToString()));
 		}
 		public override void LogInterstitialAdClickedEvent(string adSDK, string adUnitID)
 		{
@@ -250,13 +247,13 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		}
 		public override void LogInterstitialAdImpressionEvent(string adPlatformID, string adUnitID, AdInfo adInfo)
 		{
-			var logUrl = $"{Settings.PLATFORM_END_POINT}a?{nameof(AdInfo.adRevenue)}={adInfo.adRevenue}&{nameof(AdInfo.adRevenuePrecision)}={adInfo.adRevenuePrecision}&{nameof(AdInfo.clcv)}={adInfo.clcv}&{nameof(AdInfo.clrate)}={adInfo.clrate}&{nameof(AdInfo.clck)}={adInfo.clck}&{nameof(AdInfo.cpm)}={adInfo.cpm}&{nameof(AdInfo.cpm443)}={adInfo.cpm443}&{nameof(AdInfo.cpm941)}={adInfo.cpm941}&{nameof(AdInfo.country)}={adInfo.country}&{nameof(AdInfo.fill_rate)}={adInfo.fill_rate}&{nameof(AdInfo.session_impressions)}={adInfo.session_impressions}&{nameof(AdInfo.ltv)}={adInfo.ltv}&{nameof(AdInfo.fillrate)}={adInfo.fillrate}&{nameof(AdInfo.net_type)}={adInfo.net_type}";
+			var logUrl = $"{nameof(AdInfo.NetworkName)}={adInfo.NetworkName}&{nameof(AdInfo.AdUnitID)}={adInfo.AdUnitID}&{nameof(AdInfo.Placement)}={adInfo.Placement}&{nameof(AdInfo.CreativeID)}={adInfo.CreativeID}&{nameof(AdInfo.Revenue)}={adInfo.Revenue}";
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FacebookAnalyticsPlatform.LogInterstitialAdImpressionEvent {Uri.EscapeDataString(logUrl)}", false);
 			LogGenericEventWithParams(AnalyticsEventKeys.AdsKeys.AD_IMPRESSION, new (AnalyticsEventKeys.AdsKeys.AD_TYPE, AdType.INTESTITIAL)
 							, new (AnalyticsEventKeys.AdsKeys.AD_PLATFORM, adPlatformID)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
-							, new (AnalyticsEventKeys.AdsKeys.FB_CURRENCY_ENCODED, adInfo.fb_currency)
-							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.cpm / 1000.0));
+							, new (AnalyticsEventKeys.AdsKeys.FB_CURRENCY_ENCODED, "USD")
+							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.Revenue));
 		}
 
 		public override void LogRewardedAdLoadRequestedEvent(string adPlatformID, string adUnitID)
@@ -284,13 +281,11 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		public override void LogRewardedAdShowFailedEvent(string adSDK, string adUnitID, string origin, AdFailReason adFailReason)
 		{
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FacebookAnalyticsPlatform.LogRewardedAdShowFailedEvent", false);
-			// The origin argument is not sent with this event. ORIGIN is taken from
-			// adFailReason.Origin instead.
 			LogGenericEventWithParams(AnalyticsEventKeys.AdsKeys.AD_FAILED_TO_DISPLAY, new (nameof(Adjust), adSDK)
 							, new (AnalyticsEventKeys.AdsKeys.AD_TYPE, AdType.REWARDED)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
-							, new (AnalyticsEventKeys.AdsKeys.AD_FAIL_TO_DISPLAY_REASON, adFailReason.Message)
-							, new (AnalyticsEventKeys.AdsKeys.ORIGIN, adFailReason.Origin));
+							, new (AnalyticsEventKeys.AdsKeys.AD_FAIL_TO_DISPLAY_REASON, adFailReason.ToString())
+							, new (AnalyticsEventKeys.AdsKeys.ORIGIN, origin));
 		}
 
 		public override void LogRewardedAdRewardEarnedEvent(string adSDK, string adUnitID, string origin)
@@ -311,7 +306,7 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		}
 		public override void LogRewardedAdImpressionEvent(string adPlatformID, string adUnitID, string origin, AdInfo adInfo)
 		{
-			var logUrl = $"{Settings.PLATFORM_END_POINT}a?{nameof(AdInfo.adRevenue)}={adInfo.adRevenue}&{nameof(AdInfo.adRevenuePrecision)}={adInfo.adRevenuePrecision}&{nameof(AdInfo.clcv)}={adInfo.clcv}&{nameof(AdInfo.clrate)}={adInfo.clrate}&{nameof(AdInfo.clck)}={adInfo.clck}&{nameof(AdInfo.cpm)}={adInfo.cpm}&{nameof(AdInfo.cpm443)}={adInfo.cpm443}&{nameof(AdInfo.cpm941)}={adInfo.cpm941}&{nameof(AdInfo.country)}={adInfo.country}&{nameof(AdInfo.fill_rate)}={adInfo.fill_rate}&{nameof(AdInfo.session_impressions)}={adInfo.session_impressions}&{nameof(AdInfo.ltv)}={adInfo.ltv}&{nameof(AdInfo.fillrate)}={adInfo.fillrate}&{nameof(AdInfo.net_type)}={adInfo.net_type}";
+			var logUrl = $"{nameof(AdInfo.NetworkName)}={adInfo.NetworkName}&{nameof(AdInfo.AdUnitID)}={adInfo.AdUnitID}&{nameof(AdInfo.Placement)}={adInfo.Placement}&{nameof(AdInfo.CreativeID)}={adInfo.CreativeID}&{nameof(AdInfo.Revenue)}={adInfo.Revenue}";
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FacebookAnalyticsPlatform.LogRewardedAdImpressionEvent {Uri.EscapeDataString(logUrl)}", false);
 			// Unlike the banner and interstitial impressions, this one also carries the placement
 			// origin alongside the value and currency.
@@ -319,8 +314,8 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 							, new (AnalyticsEventKeys.AdsKeys.AD_PLATFORM, adPlatformID)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
 							, new (AnalyticsEventKeys.AdsKeys.ORIGIN, origin)
-							, new (AnalyticsEventKeys.AdsKeys.FB_CURRENCY_ENCODED, adInfo.fb_currency)
-							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.cpm / 1000.0));
+							, new (AnalyticsEventKeys.AdsKeys.FB_CURRENCY_ENCODED, "USD")
+							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.Revenue));
 		}
 
 		#endregion

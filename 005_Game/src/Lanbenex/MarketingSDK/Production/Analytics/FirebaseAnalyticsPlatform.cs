@@ -45,6 +45,8 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 						// FirebaseSDKPostInitialize use, so it must run first.
 						FirebaseApp.Create();
 						FirebaseSDKPostInitialize();
+						_isSDKReady = true;
+						InvokeSDKInitSuccess(this);
 					}
 					else {
 						// An unavailable dependency status is likewise only logged, and the
@@ -64,9 +66,9 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		private void FirebaseSDKPostInitialize()
 		{
 			// This handler is never removed, and each call to this method adds another. It runs
-			// only on config loads that happen after this point.
-			Settings.OnConfigLoad += settings => {
-				var campaignID = settings.GetField(SettingsKeys.FIREBASE_CAMPAIGN_ID,"");
+			// only on remote config loads that happen after this point.
+			Core.MarketingSDK.RemoteConfig.OnLoadingCompleted += () => {
+				var campaignID = Core.MarketingSDK.RemoteConfig.GetString(SettingsKeys.FIREBASE_CAMPAIGN_ID);
 
 				// Blank or missing campaign IDs leave the previous PlatformID in place rather than
 				// clearing it.
@@ -178,16 +180,16 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		{
 			// Query keys are the AdInfo member names from nameof. The string is only logged,
 			// escaped as one piece by Uri.EscapeDataString.
-			var logUrl = $"{Settings.PLATFORM_END_POINT}a?{nameof(AdInfo.adRevenue)}={adInfo.adRevenue}&{nameof(AdInfo.adRevenuePrecision)}={adInfo.adRevenuePrecision}&{nameof(AdInfo.clcv)}={adInfo.clcv}&{nameof(AdInfo.clrate)}={adInfo.clrate}&{nameof(AdInfo.clck)}={adInfo.clck}&{nameof(AdInfo.cpm)}={adInfo.cpm}&{nameof(AdInfo.cpm443)}={adInfo.cpm443}&{nameof(AdInfo.cpm941)}={adInfo.cpm941}&{nameof(AdInfo.country)}={adInfo.country}&{nameof(AdInfo.fill_rate)}={adInfo.fill_rate}&{nameof(AdInfo.session_impressions)}={adInfo.session_impressions}&{nameof(AdInfo.ltv)}={adInfo.ltv}&{nameof(AdInfo.fillrate)}={adInfo.fillrate}&{nameof(AdInfo.net_type)}={adInfo.net_type}";
+			var logUrl = $"{nameof(AdInfo.NetworkName)}={adInfo.NetworkName}&{nameof(AdInfo.AdUnitID)}={adInfo.AdUnitID}&{nameof(AdInfo.Placement)}={adInfo.Placement}&{nameof(AdInfo.CreativeID)}={adInfo.CreativeID}&{nameof(AdInfo.Revenue)}={adInfo.Revenue}";
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FirebaseAnalyticsPlatform.LogBannerAdImpressionEvent {Uri.EscapeDataString(logUrl)}", false);
 			// The currency goes under PARAM_CURRENCY here, while the Facebook adapter sends the
-			// same fb_currency value under FB_CURRENCY_ENCODED. The value is cpm / 1000, so a cpm
-			// of 4.0 gives 0.004 per impression.
+			// same currency under FB_CURRENCY_ENCODED. The value is what this one impression paid,
+			// in USD as the ad networks report it.
 			LogGenericEventWithParams(AnalyticsEventKeys.AdsKeys.AD_IMPRESSION, new (nameof(Adjust), adSDK)
 							, new (AnalyticsEventKeys.AdsKeys.AD_TYPE, AdType.BANNER)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
-							, new (AnalyticsEventKeys.AdsKeys.PARAM_CURRENCY, adInfo.fb_currency)
-							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.cpm / 1000.0));
+							, new (AnalyticsEventKeys.AdsKeys.PARAM_CURRENCY, "USD")
+							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.Revenue));
 		}
 		public override void LogInterstitialAdLoadRequestedEvent(string adPlatformID, string adUnitID)
 		{
@@ -213,12 +215,10 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		public override void LogInterstitialAdShowFailedEvent(string adSDK, string adUnitID, AdFailReason adFailReason)
 		{
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FirebaseAnalyticsPlatform.LogInterstitialAdShowFailedEvent", false);
-			// The reported origin is the one carried by adFailReason.
 			LogGenericEventWithParams(AnalyticsEventKeys.AdsKeys.AD_FAILED_TO_DISPLAY, new (nameof(Adjust), adSDK)
 							, new (AnalyticsEventKeys.AdsKeys.AD_TYPE, AdType.INTESTITIAL)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
-							, new (AnalyticsEventKeys.AdsKeys.AD_FAIL_TO_DISPLAY_REASON, adFailReason.Message)
-							, new (AnalyticsEventKeys.AdsKeys.ORIGIN, adFailReason.Origin));
+							, new (AnalyticsEventKeys.AdsKeys.AD_FAIL_TO_DISPLAY_REASON, adFailReason.ToString()));
 		}
 		public override void LogInterstitialAdClickedEvent(string adSDK, string adUnitID)
 		{
@@ -237,13 +237,13 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 
 		public override void LogInterstitialAdImpressionEvent(string adPlatformID, string adUnitID, AdInfo adInfo)
 		{
-			var logUrl = $"{Settings.PLATFORM_END_POINT}a?{nameof(AdInfo.adRevenue)}={adInfo.adRevenue}&{nameof(AdInfo.adRevenuePrecision)}={adInfo.adRevenuePrecision}&{nameof(AdInfo.clcv)}={adInfo.clcv}&{nameof(AdInfo.clrate)}={adInfo.clrate}&{nameof(AdInfo.clck)}={adInfo.clck}&{nameof(AdInfo.cpm)}={adInfo.cpm}&{nameof(AdInfo.cpm443)}={adInfo.cpm443}&{nameof(AdInfo.cpm941)}={adInfo.cpm941}&{nameof(AdInfo.country)}={adInfo.country}&{nameof(AdInfo.fill_rate)}={adInfo.fill_rate}&{nameof(AdInfo.session_impressions)}={adInfo.session_impressions}&{nameof(AdInfo.ltv)}={adInfo.ltv}&{nameof(AdInfo.fillrate)}={adInfo.fillrate}&{nameof(AdInfo.net_type)}={adInfo.net_type}";
+			var logUrl = $"{nameof(AdInfo.NetworkName)}={adInfo.NetworkName}&{nameof(AdInfo.AdUnitID)}={adInfo.AdUnitID}&{nameof(AdInfo.Placement)}={adInfo.Placement}&{nameof(AdInfo.CreativeID)}={adInfo.CreativeID}&{nameof(AdInfo.Revenue)}={adInfo.Revenue}";
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FirebaseAnalyticsPlatform.LogInterstitialAdImpressionEvent {Uri.EscapeDataString(logUrl)}", false);
 			LogGenericEventWithParams(AnalyticsEventKeys.AdsKeys.AD_IMPRESSION, new (AnalyticsEventKeys.AdsKeys.AD_TYPE, AdType.INTESTITIAL)
 							, new (AnalyticsEventKeys.AdsKeys.AD_PLATFORM, adPlatformID)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
-							, new (AnalyticsEventKeys.AdsKeys.PARAM_CURRENCY, adInfo.fb_currency)
-							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.cpm / 1000.0));
+							, new (AnalyticsEventKeys.AdsKeys.PARAM_CURRENCY, "USD")
+							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.Revenue));
 		}
 
 		public override void LogRewardedAdLoadRequestedEvent(string adPlatformID, string adUnitID)
@@ -271,13 +271,11 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		public override void LogRewardedAdShowFailedEvent(string adSDK, string adUnitID, string origin, AdFailReason adFailReason)
 		{
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FirebaseAnalyticsPlatform.LogRewardedAdShowFailedEvent", false);
-			// The origin argument is not sent with this event. ORIGIN comes from
-			// adFailReason.Origin.
 			LogGenericEventWithParams(AnalyticsEventKeys.AdsKeys.AD_FAILED_TO_DISPLAY, new (nameof(Adjust), adSDK)
 							, new (AnalyticsEventKeys.AdsKeys.AD_TYPE, AdType.REWARDED)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
-							, new (AnalyticsEventKeys.AdsKeys.AD_FAIL_TO_DISPLAY_REASON, adFailReason.Message)
-							, new (AnalyticsEventKeys.AdsKeys.ORIGIN, adFailReason.Origin));
+							, new (AnalyticsEventKeys.AdsKeys.AD_FAIL_TO_DISPLAY_REASON, adFailReason.ToString())
+							, new (AnalyticsEventKeys.AdsKeys.ORIGIN, origin));
 		}
 		public override void LogRewardedAdRewardEarnedEvent(string adSDK, string adUnitID, string origin)
 		{
@@ -297,7 +295,7 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 		}
 		public override void LogRewardedAdImpressionEvent(string adPlatformID, string adUnitID, string origin, AdInfo adInfo)
 		{
-			var logUrl = $"{Settings.PLATFORM_END_POINT}a?{nameof(AdInfo.adRevenue)}={adInfo.adRevenue}&{nameof(AdInfo.adRevenuePrecision)}={adInfo.adRevenuePrecision}&{nameof(AdInfo.clcv)}={adInfo.clcv}&{nameof(AdInfo.clrate)}={adInfo.clrate}&{nameof(AdInfo.clck)}={adInfo.clck}&{nameof(AdInfo.cpm)}={adInfo.cpm}&{nameof(AdInfo.cpm443)}={adInfo.cpm443}&{nameof(AdInfo.cpm941)}={adInfo.cpm941}&{nameof(AdInfo.country)}={adInfo.country}&{nameof(AdInfo.fill_rate)}={adInfo.fill_rate}&{nameof(AdInfo.session_impressions)}={adInfo.session_impressions}&{nameof(AdInfo.ltv)}={adInfo.ltv}&{nameof(AdInfo.fillrate)}={adInfo.fillrate}&{nameof(AdInfo.net_type)}={adInfo.net_type}";
+			var logUrl = $"{nameof(AdInfo.NetworkName)}={adInfo.NetworkName}&{nameof(AdInfo.AdUnitID)}={adInfo.AdUnitID}&{nameof(AdInfo.Placement)}={adInfo.Placement}&{nameof(AdInfo.CreativeID)}={adInfo.CreativeID}&{nameof(AdInfo.Revenue)}={adInfo.Revenue}";
 			APMG.Log(ELogSenderType.AP, $"[LanbeNex]FirebaseAnalyticsPlatform.LogRewardedAdImpressionEvent {Uri.EscapeDataString(logUrl)}", false);
 			// Only the rewarded impression adds the placement origin to the value and currency
 			// parameters.
@@ -305,8 +303,8 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
 							, new (AnalyticsEventKeys.AdsKeys.AD_PLATFORM, adPlatformID)
 							, new (AnalyticsEventKeys.AdsKeys.AD_UNIT_ID, adUnitID)
 							, new (AnalyticsEventKeys.AdsKeys.ORIGIN, origin)
-							, new (AnalyticsEventKeys.AdsKeys.PARAM_CURRENCY, adInfo.fb_currency)
-							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.cpm / 1000.0));
+							, new (AnalyticsEventKeys.AdsKeys.PARAM_CURRENCY, "USD")
+							, new (AnalyticsEventKeys.AdsKeys.VALUE, adInfo.Revenue));
 		}
 		#endregion
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using GameAnalyticsSDK;
 using Lanbenex.MarketingSDK.Core;
 using Lanbenex.MarketingSDK.Core.Ads;
@@ -25,29 +26,28 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
         /// </summary>
         public override void Initialize(bool dataSharable)
         {
-            base.Initialize(dataSharable);
             PlatformID = "game_analytics";
             GameAnalytics.SettingsGA.AllowIDFA = dataSharable;
             GameAnalytics.SettingsGA.AllowIDFV = dataSharable;
-            MonoBehaviourHook.Instance.StartCoroutine(InitializeWaitDelay());
+            MonoHandler.StartCoroutine(InitializeWaitDelay());
         }
 
         IEnumerator InitializeWaitDelay()
         {
             // Waits one frame, so GameAnalytics.Initialize runs after every setting above is
-            // applied. Events logged in the same frame as this call reach GameAnalytics before its
-            // Initialize.
+            // applied. Events logged in the same frame as this call are cached until then and
+            // replayed once GameAnalytics has started.
             yield return null;
             GameAnalytics.Initialize();
+            InvokeSDKInitSuccess(this);
         }
 
         /// <summary>
-        /// Only the base state changes here. AllowIDFA and AllowIDFV keep the values they were
-        /// given at Initialize.
+        /// Nothing changes here. AllowIDFA and AllowIDFV keep the values they were given at
+        /// Initialize.
         /// </summary>
         public override void DataSharableChanged(bool dataSharable)
         {
-            base.DataSharableChanged(dataSharable);
         }
         
         public static void OnSDKConfigFetched(Settings settings)
@@ -75,6 +75,15 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
                 var debugMessage = $"Log Generic Event\nKey: {key}";
                 UIHelper.CreateEventLog(debugMessage).Forget();
             }
+        }
+
+        /// <summary>
+        /// Each value adds a level to the design event id, so (key "BannerAdShown", "applovin")
+        /// becomes "<tag>:BannerAdShown:applovin".
+        /// </summary>
+        private void LogGenericEvent(string key, string value, params string[] values)
+        {
+            LogGenericEvent(string.Join(":", new[] { key, value }.Concat(values)));
         }
 
         /// <summary>
@@ -120,11 +129,11 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
                     eventData.Add(parameter.Item1, parameter.Item2);
                 }
             }
-            eventData.Add(DefaultEventParameters.LevelIndex, levelProgressIndex);
-            eventData.Add(DefaultEventParameters.LevelID, levelID);
+            eventData.Add(LevelProgressIndexKey, levelProgressIndex);
+            eventData.Add(LevelIDKey, levelID);
             // A null levelTime is left out of both the event data and the debug message.
             if (levelTime is not null)
-                eventData.Add(DefaultEventParameters.LevelTime, levelTime);
+                eventData.Add(LevelTimeKey, levelTime);
             
             // levelID serves as the progression name, and the same value also goes into the event
             // data.
@@ -143,22 +152,22 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
         // Banner Ad Events
         public override void LogBannerAdLoadRequestedEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.BannerAdLoadRequested, adPlatformID);
+            LogGenericEvent(BannerAdLoadRequestedKey, adPlatformID);
         }   
 
         public override void LogBannerAdLoadedEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.BannerAdLoaded, adPlatformID);
+            LogGenericEvent(BannerAdLoadedKey, adPlatformID);
         }
 
         public override void LogBannerAdShownEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.BannerAdShown, adPlatformID);
+            LogGenericEvent(BannerAdShownKey, adPlatformID);
         }
 
         public override void LogBannerAdClickedEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.BannerAdClicked, adPlatformID);
+            LogGenericEvent(BannerAdClickedKey, adPlatformID);
         }
 
         /// <summary>
@@ -170,17 +179,17 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
         // Interstitial Ad Events
         public override void LogInterstitialAdLoadRequestedEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.InterstitialAdLoadRequested, adPlatformID);
+            LogGenericEvent(InterstitialAdLoadRequestedKey, adPlatformID);
         }
 
         public override void LogInterstitialAdLoadedEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.InterstitialAdLoaded, adPlatformID);
+            LogGenericEvent(InterstitialAdLoadedKey, adPlatformID);
         }
 
         public override void LogInterstitialAdShownEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.InterstitialAdShown, adPlatformID);
+            LogGenericEvent(InterstitialAdShownKey, adPlatformID);
         }
 
         public override void LogInterstitialAdShowFailedEvent(string adPlatformID, string adUnitID, AdFailReason adFailReason)
@@ -188,18 +197,18 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
             // The fail reason travels as its integer enum value in the design event and as a
             // GAAdError in the separate ad event, so one failure produces two GameAnalytics
             // events.
-            LogGenericEvent(CommonEventNames.InterstitialAdShowFailed, adPlatformID, ((int)adFailReason).ToString());
+            LogGenericEvent(InterstitialAdShowFailedKey, adPlatformID, ((int)adFailReason).ToString());
             GameAnalytics.NewAdEvent(GAAdAction.FailedShow, GAAdType.Interstitial, adPlatformID, adUnitID, AdFailReasonToGAAdError(adFailReason));
         }
 
         public override void LogInterstitialAdClickedEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.InterstitialAdClicked, adPlatformID);
+            LogGenericEvent(InterstitialAdClickedKey, adPlatformID);
         }
 
         public override void LogInterstitialMissedOpportunityEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.InterstitialAdMissedOpportunity, adPlatformID);
+            LogGenericEvent(InterstitialMissedOpportunity, adPlatformID);
         }
         
         public override void LogInterstitialAdImpressionEvent(string adPlatformID, string adUnitID, AdInfo adInfo)
@@ -209,33 +218,33 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
         // Rewarded Ad Events
         public override void LogRewardedAdLoadRequestedEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.RewardedAdLoadRequested, adPlatformID);
+            LogGenericEvent(RewardedAdLoadRequestedKey, adPlatformID);
         }
 
         public override void LogRewardedAdLoadedEvent(string adPlatformID, string adUnitID)
         {
-            LogGenericEvent(CommonEventNames.RewardedAdLoaded, adPlatformID);
+            LogGenericEvent(RewardedAdLoadedKey, adPlatformID);
         }
 
         public override void LogRewardedAdShownEvent(string adPlatformID, string adUnitID, string origin)
         {
-            LogGenericEvent(CommonEventNames.RewardedAdShown, adPlatformID);
+            LogGenericEvent(RewardedAdShownKey, adPlatformID);
         }
 
         public override void LogRewardedAdShowFailedEvent(string adPlatformID, string adUnitID, string origin, AdFailReason adFailReason)
         {
-            LogGenericEvent(CommonEventNames.RewardedAdShowFailed, adPlatformID, ((int)adFailReason).ToString());
+            LogGenericEvent(RewardedAdShowFailedKey, adPlatformID, ((int)adFailReason).ToString());
             GameAnalytics.NewAdEvent(GAAdAction.FailedShow, GAAdType.RewardedVideo, adPlatformID, adUnitID, AdFailReasonToGAAdError(adFailReason));
         }
 
         public override void LogRewardedAdRewardEarnedEvent(string adPlatformID, string adUnitID, string origin)
         {
-            LogGenericEvent(CommonEventNames.RewardedAdRewardEarned, adPlatformID);
+            LogGenericEvent(RewardedAdRewardEarnedKey, adPlatformID);
         }
 
         public override void LogRewardedMissedOpportunityEvent(string adPlatformID, string adUnitID, string origin)
         {
-            LogGenericEvent(CommonEventNames.RewardedAdMissedOpportunity, adPlatformID);
+            LogGenericEvent(RewardedMissedOpportunity, adPlatformID);
         }
         
         public override void LogRewardedAdImpressionEvent(string adPlatformID, string adUnitID, string origin, AdInfo adInfo)
@@ -263,7 +272,7 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
         }
         
         /// <summary>
-        /// Unknown statuses fall through to Undefined, the same as LevelStatus.Undefined.
+        /// Statuses without a GameAnalytics counterpart (Skip) fall through to Undefined.
         /// </summary>
         private GAProgressionStatus LevelStatusToGAProgressionStatus(LevelStatus levelStatus)
         {
@@ -271,12 +280,10 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
             {
                 case LevelStatus.Start:
                     return GAProgressionStatus.Start;
-                case LevelStatus.Complete:
+                case LevelStatus.Success:
                     return GAProgressionStatus.Complete;
                 case LevelStatus.Fail:
                     return GAProgressionStatus.Fail;
-                case LevelStatus.Undefined:
-                    return GAProgressionStatus.Undefined;
                 default:
                     return GAProgressionStatus.Undefined;
             }

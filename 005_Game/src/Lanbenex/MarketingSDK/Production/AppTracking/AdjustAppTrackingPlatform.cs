@@ -10,19 +10,20 @@ namespace Lanbenex.MarketingSDK.Production.AppTracking
     /// </summary>
     public class AdjustAppTrackingPlatform : Core.AppTracking.AppTrackingPlatformBase
     {
-        private readonly string AdjustAppToken;
-        private readonly AdjustEnvironment AdjustEnvironment;
+        private readonly string AdjustAppToken = Core.MarketingSDK.Settings.SDKConfigs.AdjustAppToken;
+        private readonly AdjustEnvironment AdjustEnvironment = (AdjustEnvironment)Core.MarketingSDK.Settings.AdjustEnvironment;
+
+        private Core.AppTracking.ATTStatus ATTStatus;
         
         public override void Initialize(bool dataSharable)
         {
-            base.Initialize(dataSharable);
             // The value is bool.ToString, so "True" or "False". It is added before InitSdk, so it
             // is attached from the first session on.
             Adjust.AddGlobalPartnerParameter("isDataSharable", dataSharable.ToString());
             
             // The log level is mapped by enum name. A name with no AdjustLogLevel match falls back
             // to Suppress.
-            if (!Enum.TryParse<AdjustLogLevel>(Core.MarketingSDK.LogLevel.ToString(), out var adjustLogLevel))
+            if (!Enum.TryParse<AdjustLogLevel>(Settings.LogLevel.ToString(), out var adjustLogLevel))
             {
                 Debug.LogError("Failed to parse log level");
                 adjustLogLevel = AdjustLogLevel.Suppress;
@@ -61,6 +62,7 @@ namespace Lanbenex.MarketingSDK.Production.AppTracking
 
             // InitSdk comes last so Adjust starts with every option above applied.
             Adjust.InitSdk(adjustConfig);
+            IsInitialized = true;
         }
 
         public static void OnValidate(Core.MarketingSDK marketingSDK)
@@ -69,7 +71,6 @@ namespace Lanbenex.MarketingSDK.Production.AppTracking
 
         public override void DataSharableChanged(bool dataSharable)
         {
-            base.DataSharableChanged(dataSharable);
         }
 
         private void SessionFailureCallback(AdjustSessionFailure failure)
