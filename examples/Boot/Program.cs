@@ -11,7 +11,7 @@ EngineHost.Reset();
 EngineHost.SetPrefsFile(Environment.GetEnvironmentVariable("GAME_PREFS_FILE") ?? System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"));
 BootScene.Build();
 EngineHost.Step();
-Console.WriteLine("Ready: the menu is shown.");
+Console.WriteLine("The boot scene is running; the menu shows once the marketing SDK has loaded remote config.");
 
 string line;
 while ((line = Console.ReadLine()) != null)
@@ -42,7 +42,15 @@ while ((line = Console.ReadLine()) != null)
             EngineHost.Step();
             break;
         case "axis": EngineHost.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
-        case "wait": EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+        case "wait":
+            // Frames take a little real time too, so the web requests the game sends can answer meanwhile.
+            int frames = (int)Math.Ceiling(float.Parse(words[1], CultureInfo.InvariantCulture) / EngineHost.FrameTime - 1e-4);
+            for (int frame = 0; frame < frames; frame++)
+            {
+                EngineHost.Step();
+                System.Threading.Thread.Sleep(1);
+            }
+            break;
         case "option":
             PropertyInfo property = typeof(SROptions).GetProperty(words[1]);
             if (property != null) property.SetValue(SROptions.Current, Convert.ChangeType(words[2], property.PropertyType, CultureInfo.InvariantCulture));
