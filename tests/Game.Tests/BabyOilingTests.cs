@@ -16,9 +16,7 @@ namespace Game.Tests
 
         public BabyOilingTests()
         {
-            PlayerPrefs.SetInt("GDPRConsentStatus", (int)Lanbenex.MarketingSDK.Core.GDPR.ConsentStatus.Accepted);
-            _gameManager = BootScene.Build();
-            _gameManager.GameData.levelOrder = Boot.Scenes.BabyOiling.Id.ToString();
+            _gameManager = BootGame(Boot.Scenes.BabyOiling.Id);
             MMVibrationManager.Played.Clear();
             EngineHost.Run(0.2f);
             _gameManager.MiniGameController.OnMiniGameFinished += g => _log.Add("finished");

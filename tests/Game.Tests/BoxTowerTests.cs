@@ -19,9 +19,7 @@ namespace Game.Tests
 
         public BoxTowerTests()
         {
-            PlayerPrefs.SetInt("GDPRConsentStatus", (int)Lanbenex.MarketingSDK.Core.GDPR.ConsentStatus.Accepted);
-            GameManager gameManager = BootScene.Build();
-            gameManager.GameData.levelOrder = Boot.Scenes.BoxTower.Id.ToString();
+            GameManager gameManager = BootGame(Boot.Scenes.BoxTower.Id);
             _game = gameManager.MiniGameController.miniGames.OfType<BoxTowerMiniGame>().Single();
             gameManager.MiniGameController.OnMiniGameFinished += g => _log.Add("finished");
 

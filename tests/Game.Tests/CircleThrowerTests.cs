@@ -19,16 +19,7 @@ namespace Game.Tests
         public CircleThrowerTests()
         {
             new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.CircleThrower.Build(root.transform);
-            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            _controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            _controller.InitializeAfterLoading(gameData);
+            _controller = ControllerFor(Boot.Scenes.CircleThrower.Build, out _game);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _game.OnThrow += (used, all) => _log.Add($"throw {used}/{all}");
             Circle.OnThrowingEnd += OnThrowingEnd;

@@ -18,16 +18,7 @@ namespace Game.Tests
 
         public CradleRockingTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.CradleRocking.Build(root.transform);
-            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            _controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            _controller.InitializeAfterLoading(gameData);
+            _controller = ControllerFor(Boot.Scenes.CradleRocking.Build, out _game);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _controller.OnHideTutorialRequested += () => _log.Add("hide tutorial");
             _game.rockingZones.OnChangedZone += zone => _log.Add(zone.ToString());

@@ -22,6 +22,37 @@ namespace Game.Tests
             UnityEngine.Random.InitState(0);
         }
 
+        /// <summary>
+        /// A mini-game's part of the boot scene and a MiniGameController holding it, joined as the boot joins them, with
+        /// the game's ID as the level order; the test then creates and starts the level.
+        /// </summary>
+        protected static MiniGameController ControllerFor<T>(Func<Transform, T> buildScene, out T game) where T : BaseMiniGame
+        {
+            var root = new GameObject("Scene");
+            root.SetActive(false);
+            game = buildScene(root.transform);
+            var controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
+            controller.miniGames = new BaseMiniGame[] { game };
+            root.SetActive(true);
+
+            var gameData = ScriptableObject.CreateInstance<GameData>();
+            gameData.levelOrder = game.ID.ToString();
+            controller.InitializeAfterLoading(gameData);
+            return controller;
+        }
+
+        /// <summary>
+        /// The boot scene as examples/Boot builds it, with one level as its whole order. The consent is stored first, so
+        /// the marketing SDK starts without asking; a few frames later the menu shows.
+        /// </summary>
+        protected static GameManager BootGame(int levelId)
+        {
+            PlayerPrefs.SetInt("GDPRConsentStatus", (int)Lanbenex.MarketingSDK.Core.GDPR.ConsentStatus.Accepted);
+            GameManager gameManager = Boot.BootScene.Build();
+            gameManager.GameData.levelOrder = levelId.ToString();
+            return gameManager;
+        }
+
         public virtual void Dispose()
         {
             EngineHost.Reset();

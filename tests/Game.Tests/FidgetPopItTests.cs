@@ -15,17 +15,8 @@ namespace Game.Tests
 
         public FidgetPopItTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.FidgetPopIt.Build(root.transform);
-            var controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            controller.InitializeAfterLoading(gameData);
-            root.GetComponentInChildren<FidgetPopItUI>(true).Initialize(controller);
+            var controller = ControllerFor(Boot.Scenes.FidgetPopIt.Build, out _game);
+            UnityEngine.Object.FindObjectOfType<FidgetPopItUI>(true).Initialize(controller);
             controller.OnMiniGameFinished += g => _log.Add("finished");
             controller.CreateLevel(_game.ID);
             controller.StartLevel();

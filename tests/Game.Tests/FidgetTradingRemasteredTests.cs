@@ -27,17 +27,8 @@ namespace Game.Tests
             RunAnalytics.Instance.Events.Clear();
             Articy.DealGoodThreshold = 0;
             Articy.DealNeutralThreshold = 0;
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.FidgetTradingRemastered.Build(root.transform);
-            var controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            controller.InitializeAfterLoading(gameData);
-            _ui = root.GetComponentInChildren<FidgetTradingRemasteredUI>(true);
+            var controller = ControllerFor(Boot.Scenes.FidgetTradingRemastered.Build, out _game);
+            _ui = UnityEngine.Object.FindObjectOfType<FidgetTradingRemasteredUI>(true);
             _ui.Initialize(controller);
             controller.OnMiniGameFinished += g => _log.Add("finished");
             _game.OnDealQualityUpdate += _deals.Add;

@@ -15,16 +15,7 @@ namespace Game.Tests
 
         public FigureSortingTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.FigureSorting.Build(root.transform);
-            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            _controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            _controller.InitializeAfterLoading(gameData);
+            _controller = ControllerFor(Boot.Scenes.FigureSorting.Build, out _game);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _controller.CreateLevel(_game.ID);
             _controller.StartLevel();

@@ -14,16 +14,7 @@ namespace Game.Tests
 
         public FoodBenderTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.FoodBender.Build(root.transform);
-            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            _controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            _controller.InitializeAfterLoading(gameData);
+            _controller = ControllerFor(Boot.Scenes.FoodBender.Build, out _game);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _controller.OnMiniGameFailed += g => _log.Add("failed");
             Play();

@@ -17,9 +17,7 @@ namespace Game.Tests
 
         public GameFlowTests()
         {
-            PlayerPrefs.SetInt("GDPRConsentStatus", (int)Lanbenex.MarketingSDK.Core.GDPR.ConsentStatus.Accepted);
-            _gameManager = BootScene.Build();
-            _gameManager.GameData.levelOrder = Boot.Scenes.PillowThrowing.Id.ToString();
+            _gameManager = BootGame(Boot.Scenes.PillowThrowing.Id);
             MMVibrationManager.Played.Clear();
         }
 

@@ -15,16 +15,7 @@ namespace Game.Tests
 
         public HalfMatchingTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.HalfMatching.Build(root.transform);
-            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            _controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            _controller.InitializeAfterLoading(gameData);
+            _controller = ControllerFor(Boot.Scenes.HalfMatching.Build, out _game);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _controller.OnGamePointsChanged += (change, animate) => _log.Add("points " + change);
             _controller.CreateLevel(_game.ID);

@@ -15,16 +15,7 @@ namespace Game.Tests
 
         public JigsawPuzzleTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.JigsawPuzzle.Build(root.transform);
-            var controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            controller.InitializeAfterLoading(gameData);
+            var controller = ControllerFor(Boot.Scenes.JigsawPuzzle.Build, out _game);
             controller.OnMiniGameFinished += g => _log.Add("finished");
             controller.OnShowTutorialRequested += (type, at) => _log.Add("tutorial " + type);
             controller.OnHideTutorialRequested += () => _log.Add("tutorial hidden");

@@ -12,16 +12,7 @@ namespace Game.Tests
 
         public PillowThrowingTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            PillowThrowingMiniGame game = Boot.Scenes.PillowThrowing.Build(root.transform);
-            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            _controller.miniGames = new BaseMiniGame[] { game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = game.ID.ToString();
-            _controller.InitializeAfterLoading(gameData);
+            _controller = ControllerFor(Boot.Scenes.PillowThrowing.Build, out PillowThrowingMiniGame game);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _controller.OnMiniGameFailed += g => _log.Add("failed");
             _controller.OnGamePointsChanged += (change, animate) => _log.Add("points " + change);

@@ -14,16 +14,7 @@ namespace Game.Tests
 
         public PoundAndRollTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.PoundAndRoll.Build(root.transform);
-            var controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            controller.InitializeAfterLoading(gameData);
+            var controller = ControllerFor(Boot.Scenes.PoundAndRoll.Build, out _game);
             controller.OnMiniGameFinished += g => _log.Add("finished");
             controller.CreateLevel(_game.ID);
             controller.StartLevel();

@@ -17,9 +17,7 @@ namespace Game.Tests
 
         public StickerDecorationTests()
         {
-            PlayerPrefs.SetInt("GDPRConsentStatus", (int)Lanbenex.MarketingSDK.Core.GDPR.ConsentStatus.Accepted);
-            GameManager gameManager = BootScene.Build();
-            gameManager.GameData.levelOrder = Boot.Scenes.StickerDecoration.Id.ToString();
+            GameManager gameManager = BootGame(Boot.Scenes.StickerDecoration.Id);
             _game = gameManager.MiniGameController.miniGames.OfType<StickerDecorationMiniGame>().Single();
             EngineHost.Run(0.2f);
             Assert.All(_game.stickerInfos, info => Assert.False(info.sticker.gameObject.activeSelf));

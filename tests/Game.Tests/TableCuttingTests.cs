@@ -18,9 +18,7 @@ namespace Game.Tests
 
         public TableCuttingTests()
         {
-            PlayerPrefs.SetInt("GDPRConsentStatus", (int)Lanbenex.MarketingSDK.Core.GDPR.ConsentStatus.Accepted);
-            GameManager gameManager = BootScene.Build();
-            gameManager.GameData.levelOrder = Boot.Scenes.TableCutting.Id.ToString();
+            GameManager gameManager = BootGame(Boot.Scenes.TableCutting.Id);
             _game = gameManager.MiniGameController.miniGames.OfType<TableCuttingMiniGame>().Single();
             EngineHost.Run(0.2f);
             gameManager.MiniGameController.OnMiniGameFinished += g => _log.Add("finished");

@@ -13,16 +13,7 @@ namespace Game.Tests
 
         public TearTapeTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            _game = Boot.Scenes.TearTape.Build(root.transform);
-            var controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            controller.InitializeAfterLoading(gameData);
+            var controller = ControllerFor(Boot.Scenes.TearTape.Build, out _game);
             controller.OnMiniGameFinished += g => _log.Add("finished");
             _game.OnTape += (current, total) => _log.Add($"tape {current}/{total}");
             _game.OnFirstTapePos += position => _log.Add("first tape");
