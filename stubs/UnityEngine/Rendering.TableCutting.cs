@@ -20,18 +20,7 @@ namespace UnityEngine
         /// <summary>The drawn shape's local bounds (the mesh filter's mesh, or none) carried into world space.</summary>
         public Bounds bounds
         {
-            get
-            {
-                Bounds local = LocalBounds;
-                Matrix4x4 m = transform.localToWorldMatrix;
-                var b = new Bounds(m.MultiplyPoint3x4(local.center), Vector3.zero);
-                for (int i = 0; i < 8; i++)
-                {
-                    Vector3 e = local.extents;
-                    b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-                }
-                return b;
-            }
+            get => LocalBounds.TransformedBy(transform.localToWorldMatrix);
         }
 
         internal virtual Bounds LocalBounds

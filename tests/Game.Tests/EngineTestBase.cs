@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Boot;
 using UnityEngine;
 using Xunit;
 
@@ -24,12 +25,14 @@ namespace Game.Tests
 
         /// <summary>
         /// A mini-game's part of the boot scene and a MiniGameController holding it, joined as the boot joins them, with
-        /// the game's ID as the level order; the test then creates and starts the level.
+        /// the game's ID as the level order; the test then creates and starts the level. A game that reads Camera.main
+        /// gets the boot scene's camera.
         /// </summary>
-        protected static MiniGameController ControllerFor<T>(Func<Transform, T> buildScene, out T game) where T : BaseMiniGame
+        protected static MiniGameController ControllerFor<T>(Func<Transform, T> buildScene, out T game, bool withMainCamera = false) where T : BaseMiniGame
         {
             var root = new GameObject("Scene");
             root.SetActive(false);
+            if (withMainCamera) SceneBuilder.Child(root.transform, "Main Camera", typeof(Camera)).At(0f, 1f, -10f).tag = "MainCamera";
             game = buildScene(root.transform);
             var controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
             controller.miniGames = new BaseMiniGame[] { game };
@@ -48,7 +51,7 @@ namespace Game.Tests
         protected static GameManager BootGame(int levelId)
         {
             PlayerPrefs.SetInt("GDPRConsentStatus", (int)Lanbenex.MarketingSDK.Core.GDPR.ConsentStatus.Accepted);
-            GameManager gameManager = Boot.BootScene.Build();
+            GameManager gameManager = BootScene.Build();
             gameManager.GameData.levelOrder = levelId.ToString();
             return gameManager;
         }

@@ -19,17 +19,7 @@ namespace Game.Tests
 
         public FruitCuttingTests()
         {
-            var root = new GameObject("Scene");
-            root.SetActive(false);
-            SceneBuilder.Child(root.transform, "Main Camera", typeof(Camera)).At(0f, 1f, -10f).tag = "MainCamera";
-            _game = Boot.Scenes.FruitCutting.Build(root.transform);
-            _controller = new GameObject("MiniGameController").AddComponent<MiniGameController>();
-            _controller.miniGames = new BaseMiniGame[] { _game };
-            root.SetActive(true);
-
-            var gameData = ScriptableObject.CreateInstance<GameData>();
-            gameData.levelOrder = _game.ID.ToString();
-            _controller.InitializeAfterLoading(gameData);
+            _controller = ControllerFor(Boot.Scenes.FruitCutting.Build, out _game, withMainCamera: true);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _controller.OnMiniGameFailed += g => _log.Add("failed");
         }

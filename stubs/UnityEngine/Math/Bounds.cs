@@ -24,6 +24,15 @@ namespace UnityEngine
             center = min + extents;
         }
         public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+
+        /// <summary>The box around these local bounds' eight corners carried through the matrix (a collider's or renderer's world bounds).</summary>
+        internal Bounds TransformedBy(Matrix4x4 m)
+        {
+            var b = new Bounds(m.MultiplyPoint3x4(center), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(m.MultiplyPoint3x4(center + new Vector3((i & 1) == 0 ? -extents.x : extents.x, (i & 2) == 0 ? -extents.y : extents.y, (i & 4) == 0 ? -extents.z : extents.z)));
+            return b;
+        }
         public void Encapsulate(Bounds bounds)
         {
             Encapsulate(bounds.center - bounds.extents);
