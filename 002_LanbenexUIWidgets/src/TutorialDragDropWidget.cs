@@ -5,37 +5,37 @@ using UnityEngine.UI;
 namespace Lanbenex.UI.Widgets
 {
 	/// <summary>
-	/// Moves the hand to the drop target, shows the tap mark there, then disables its own
-	/// GameObject.
+	/// Presses at the hand's start, drags the hand to the drop target, lets go there and pauses, then starts again.
 	/// </summary>
 	public class TutorialDragDropWidget : MonoBehaviour
 	{
 		private void OnEnable()
 		{
+			this._handStartPosition = this.handImage.transform.position;
+			this.ResetHand();
 			Sequence tutorialSequence = DOTween.Sequence();
-			tutorialSequence.Insert(0f, DOTween.To(() => this.handImage.transform.position, delegate(Vector3 _)
+			tutorialSequence.AppendInterval(this.tapAnimationTime);
+			tutorialSequence.Append(DOTween.To(() => this._handStartPosition, delegate(Vector3 _)
 			{
 				this.handImage.transform.position = _;
-			}, this.handImage.transform.position, this.moveAnimationTime).OnComplete(delegate
-			{
-				this.tapImage.transform.position = this.handImage.transform.position;
-				this.tapImage.gameObject.SetActive(true);
-			})).AppendInterval(this.tapAnimationTime).OnComplete(delegate
+			}, this.dropTarget.transform.position, this.moveAnimationTime));
+			tutorialSequence.AppendCallback(delegate
 			{
 				this.tapImage.gameObject.SetActive(false);
-			}).Append(DOTween.To(() => 0f, delegate(float v)
-			{
-				this.handImage.transform.position = this.dropTarget.transform.position;
-			}, 0f, this.moveAnimationTime).OnComplete(delegate
-			{
-				this.handImage.transform.position = this.dropTarget.transform.position;
-			})).AppendInterval(this.tapAnimationTime).OnComplete(delegate
-			{
-				this.gameObject.SetActive(false);
 			});
+			tutorialSequence.AppendInterval(this.pauseTime);
 			// SetLoops(-1) repeats forever; the sequence is rebuilt on every OnEnable.
-			tutorialSequence.SetEase(Ease.Linear).SetLoops(-1).Play<Sequence>();
+			tutorialSequence.SetEase(Ease.Linear).SetLoops(-1).OnStepComplete(this.ResetHand).Play<Sequence>();
 			this._tutorialSequence = tutorialSequence;
+		}
+
+		/// <summary>
+		/// The hand back at its start with the tap mark pressed, as each loop starts.
+		/// </summary>
+		private void ResetHand()
+		{
+			this.handImage.transform.position = this._handStartPosition;
+			this.tapImage.gameObject.SetActive(true);
 		}
 
 		private void LateUpdate()
@@ -47,15 +47,16 @@ namespace Lanbenex.UI.Widgets
 		}
 
 		/// <summary>
-		/// Rewind returns the tweened images to their starting state; the widget then snaps back
-		/// onto its parent's position.
+		/// The loop ends and the hand goes back to its start; the widget then snaps back onto its
+		/// parent's position.
 		/// </summary>
 		private void OnDisable()
 		{
 			if (this._tutorialSequence != null)
 			{
-				this._tutorialSequence.Rewind(false);
+				this._tutorialSequence.Kill(false);
 			}
+			this.ResetHand();
 			base.transform.position = base.transform.parent.position;
 		}
 
@@ -74,5 +75,7 @@ namespace Lanbenex.UI.Widgets
 		public float moveAnimationTime;
 
 		private Sequence _tutorialSequence;
+
+		private Vector3 _handStartPosition;
 	}
 }

@@ -26,6 +26,14 @@ namespace Lanbenex.UI.Widgets
 			this.handImage.transform.position = worldPos;
 		}
 
+		/// <summary>
+		/// The hand goes back to the figure's centre, so the next showing draws it in the same place.
+		/// </summary>
+		private void OnDisable()
+		{
+			this.handImage.transform.position = this._handStartPosition;
+		}
+
 		private void LateUpdate()
 		{
 			if (this.handImage != null)

@@ -28,7 +28,7 @@ namespace Lanbenex.UI.Widgets
 			{
 				this.handImage.transform.localPosition = _;
 			}, this.GetTargetPoint(true), this.slideAnimationTime));
-			this._tutorialSequence.SetEase(Ease.Linear).SetLoops(-1).Play<Sequence>();
+			this._tutorialSequence.SetEase(Ease.Linear).SetLoops(-1).OnStepComplete(this.ResetHand).Play<Sequence>();
 		}
 
 		private void LateUpdate()
@@ -39,12 +39,25 @@ namespace Lanbenex.UI.Widgets
 			}
 		}
 
+		/// <summary>
+		/// Ends the loop, so showing the hand again starts one afresh.
+		/// </summary>
 		private void OnDisable()
 		{
 			if (this._tutorialSequence != null)
 			{
-				this._tutorialSequence.Rewind(false);
+				this._tutorialSequence.Kill(false);
 			}
+			this.ResetHand();
+		}
+
+		/// <summary>
+		/// Puts the hand and the tap mark back as each loop starts: the loop enlarged the hand and hid the mark.
+		/// </summary>
+		private void ResetHand()
+		{
+			this.handImage.transform.localScale = Vector3.one;
+			this.tapImage.gameObject.SetActive(true);
 		}
 
 		/// <summary>

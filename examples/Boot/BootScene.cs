@@ -91,6 +91,7 @@ namespace Boot
                 w.dropTarget.gameObject.At(200f, 0f);
                 w.tapAnimationTime = 0.5f;
                 w.moveAnimationTime = 1f;
+                w.pauseTime = 0.5f;
             });
             handler.swipeWidget = Widget<TutorialSwipeWidget>(handler.transform, (w, hand, tap) => { w.handImage = hand; w.tapImage = tap; w.swipeDistance = 200f; w.tapAnimationTime = 0.5f; w.swipeAnimationTime = 1f; w.pauseTime = 0.5f; });
             handler.sliderWidget = Widget<TutorialSliderWidget>(handler.transform, (w, hand, tap) => { w.handImage = hand; w.tapImage = tap; w.slideAngle = Mathf.PI / 2f; w.slideDistance = 200f; w.tapAnimationTime = 0.5f; w.slideAnimationTime = 1f; w.pauseTime = 0.5f; });

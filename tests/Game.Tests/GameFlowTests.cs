@@ -148,6 +148,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TutorialHandsLoopAndStartAfreshWhenShownAgain()
+        {
+            EngineHost.Run(0.2f);
+            UI.ShowPanel(UI.gameplayPanel);
+            TutorialHandler tutorial = UI.gameplayPanel.tutorialHandler;
+            TutorialTapWidget tap = tutorial.tapWidget;
+            tutorial.ShowPopup(TutorialType.Tap, TutorialHandler.ShowHandType.SingleHandFromAbove, null);
+
+            EngineHost.Run(1.1f);
+            Assert.False(tap.tapImage.gameObject.activeSelf);
+            Assert.Equal(Vector3.one * 2f, tap.handImage.transform.localScale);
+            EngineHost.Run(0.5f);
+            Assert.True(tap.tapImage.gameObject.activeSelf);
+            Assert.Equal(Vector3.one, tap.handImage.transform.localScale);
+
+            EngineHost.Run(1f);
+            tutorial.HidePopup();
+            tutorial.ShowPopup(TutorialType.Tap, TutorialHandler.ShowHandType.SingleHandFromAbove, null);
+            Assert.True(tap.tapImage.gameObject.activeSelf);
+            EngineHost.Run(0.9f);
+            Assert.True(tap.tapImage.gameObject.activeSelf);
+            Assert.Equal(Vector3.one, tap.handImage.transform.localScale);
+
+            TutorialDragDropWidget drag = tutorial.dragDropWidget;
+            tutorial.ShowPopup(TutorialType.Drag, TutorialHandler.ShowHandType.SingleHandFromAbove, new Vector2(0.5f, 0.5f));
+            Vector3 start = drag.handImage.transform.position;
+            EngineHost.Run(1.6f);
+            Assert.Equal(drag.dropTarget.position, drag.handImage.transform.position);
+            Assert.False(drag.tapImage.gameObject.activeSelf);
+            tutorial.HidePopup();
+            tutorial.ShowPopup(TutorialType.Drag, TutorialHandler.ShowHandType.SingleHandFromAbove, new Vector2(0.5f, 0.5f));
+            Assert.Equal(start, drag.handImage.transform.position);
+            Assert.True(drag.tapImage.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void LevelTestingPicksTheTestIdAndATutorialRequestShowsItsWidget()
         {
             var probe = new GameObject("Probe").AddComponent<ProbeMiniGame>();
