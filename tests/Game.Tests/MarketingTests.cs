@@ -92,33 +92,29 @@ namespace Game.Tests
             Logged.Add($"{status} {levelProgressIndex}");
     }
 
-    public class MarketingTests : EngineTestBase
+    /// <summary>Tests that boot the marketing SDK: its Settings asset is shared by the process, so what a test changes is put back.</summary>
+    public abstract class SdkTestBase : EngineTestBase
     {
-        private readonly Settings _settings = MarketingSDK.Settings;
+        protected readonly Settings _settings = MarketingSDK.Settings;
         private readonly string _savedSettings;
-        private readonly List<string> _log = new List<string>();
 
-        public MarketingTests()
+        protected SdkTestBase()
         {
             _savedSettings = JsonUtility.ToJson(_settings);
-            Application.logMessageReceived += Record;
         }
 
         public override void Dispose()
         {
-            Application.logMessageReceived -= Record;
             JsonUtility.FromJsonOverwrite(_savedSettings, _settings);
             base.Dispose();
         }
 
-        private void Record(string condition, string stackTrace, LogType type) => _log.Add(condition);
+        protected static MarketingSDK BootSdk() => new GameObject("MarketingSDK").AddComponent<MarketingSDK>();
 
-        private static MarketingSDK BootSdk() => new GameObject("MarketingSDK").AddComponent<MarketingSDK>();
-
-        private static void StoreConsent(ConsentStatus status) => PlayerPrefs.SetInt("GDPRConsentStatus", (int)status);
+        protected static void StoreConsent(ConsentStatus status) => PlayerPrefs.SetInt("GDPRConsentStatus", (int)status);
 
         /// <summary>Runs frames until the condition holds, letting real time pass for the requests to the local server.</summary>
-        private static void RunUntil(Func<bool> condition)
+        protected static void RunUntil(Func<bool> condition)
         {
             var watch = Stopwatch.StartNew();
             while (!condition())
@@ -128,6 +124,24 @@ namespace Game.Tests
                 Thread.Sleep(1);
             }
         }
+    }
+
+    public class MarketingTests : SdkTestBase
+    {
+        private readonly List<string> _log = new List<string>();
+
+        public MarketingTests()
+        {
+            Application.logMessageReceived += Record;
+        }
+
+        public override void Dispose()
+        {
+            Application.logMessageReceived -= Record;
+            base.Dispose();
+        }
+
+        private void Record(string condition, string stackTrace, LogType type) => _log.Add(condition);
 
         [Fact]
         public void BootChecksTheConnectionThenConsentThenLoadsRemoteConfigAndKeepsTheSession()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using com.adjust.sdk;
 using Facebook.Unity;
 using Firebase;
@@ -24,14 +22,10 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>The SDK booted with the released build's platforms: AppLovin MAX ads, Facebook, Firebase and GameAnalytics analytics, Adjust tracking.</summary>
-    public class ProductionPlatformsTests : EngineTestBase
+    public class ProductionPlatformsTests : SdkTestBase
     {
-        private readonly Settings _settings = MarketingSDK.Settings;
-        private readonly string _savedSettings;
-
         public ProductionPlatformsTests()
         {
-            _savedSettings = JsonUtility.ToJson(_settings);
             MaxSdk.Reset();
             FB.Reset();
             FirebaseApp.Reset();
@@ -51,7 +45,6 @@ namespace Game.Tests
         public override void Dispose()
         {
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            JsonUtility.FromJsonOverwrite(_savedSettings, _settings);
             base.Dispose();
         }
 
@@ -62,23 +55,6 @@ namespace Game.Tests
             _settings.AnalyticsPlatformTypeName = analyticsPlatforms.Select(t => t.FullName).ToArray();
         }
 
-        private static void BootSdk(bool consented = true)
-        {
-            if (consented) PlayerPrefs.SetInt("GDPRConsentStatus", (int)ConsentStatus.Accepted);
-            new GameObject("MarketingSDK").AddComponent<MarketingSDK>();
-        }
-
-        private static void RunUntil(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(watch.Elapsed.TotalSeconds < 10, "timed out");
-                EngineHost.Step();
-                Thread.Sleep(1);
-            }
-        }
-
         private static FB.AppEvent FacebookEvent(string name, string adType = null) =>
             FB.LoggedEvents.Last(e => e.Name == name && (adType == null || e.Parameters.TryGetValue("ad_type", out object type) && (string)type == adType));
 
@@ -87,6 +63,7 @@ namespace Game.Tests
         {
             UseMaxAds(typeof(FacebookAnalyticsPlatform));
             MaxSdk.ImpressionRevenue = 0.004;
+            StoreConsent(ConsentStatus.Accepted);
             BootSdk();
             EngineHost.Run(0.3f);
             AdManager ads = MarketingSDK.Ads;
@@ -134,6 +111,7 @@ namespace Game.Tests
         {
             UseMaxAds();
             Application.internetReachability = NetworkReachability.NotReachable;
+            StoreConsent(ConsentStatus.Accepted);
             BootSdk();
             EngineHost.Run(0.2f);
             Assert.Single(MaxSdk.LoadRequests, "interstitial-unit");
@@ -151,6 +129,7 @@ namespace Game.Tests
         public void AMaxShowFailureAnswersTheCallerIsReportedAndLoadsAgain()
         {
             UseMaxAds(typeof(FacebookAnalyticsPlatform), typeof(GameAnalyticsPlatform));
+            StoreConsent(ConsentStatus.Accepted);
             BootSdk();
             EngineHost.Run(0.3f);
             var results = new List<bool>();
@@ -176,6 +155,7 @@ namespace Game.Tests
             {
                 typeof(FacebookAnalyticsPlatform).FullName, typeof(FirebaseAnalyticsPlatform).FullName, typeof(GameAnalyticsPlatform).FullName
             };
+            StoreConsent(ConsentStatus.Accepted);
             BootSdk();
             RunUntil(() => MarketingSDK.Analytics != null && MarketingSDK.Analytics.PlatformCount == 3);
             AnalyticsManager analytics = MarketingSDK.Analytics;
@@ -212,6 +192,7 @@ namespace Game.Tests
         {
             _settings.SDKConfigs.FacebookAppId = "FillThisInOnTheServer";
             _settings.AnalyticsPlatformTypeName = new[] { typeof(FacebookAnalyticsPlatform).FullName };
+            StoreConsent(ConsentStatus.Accepted);
             BootSdk();
             EngineHost.Run(0.3f);
 
@@ -228,7 +209,7 @@ namespace Game.Tests
             _settings.GeoCheckURL = server.Url + "json";
             _settings.AppTrackingPlatformTypeName = typeof(AdjustAppTrackingPlatform).FullName;
             _settings.AdjustEnvironment = MLAdjustEnvironment.Production;
-            BootSdk(consented: false);
+            BootSdk();
             RunUntil(() => Object.FindObjectOfType<PrivacyPolicyPanel>() != null);
 
             MarketingSDK.AppTracking.TrackInterstitialImpressionEvent();
@@ -249,6 +230,7 @@ namespace Game.Tests
         public void TheTrackingPromptIsShownOnceAndItsAnswerMappedToATTStatus()
         {
             _settings.AppTrackingPlatformTypeName = typeof(AdjustAppTrackingPlatform).FullName;
+            StoreConsent(ConsentStatus.Accepted);
             BootSdk();
             EngineHost.Run(0.2f);
             AppTrackingManager tracking = MarketingSDK.AppTracking;
