@@ -22,6 +22,7 @@ namespace Boot
 
             GameObject camera = Child(root.transform, "Main Camera", typeof(Camera)).At(0f, 1f, -10f);
             camera.tag = "MainCamera";
+            camera.GetComponent<Camera>().depth = -1f; // as a new scene's Main Camera: a mini-game's own camera draws over it
             Child(root.transform, "MarketingSDK", typeof(MarketingSDK));
 
             var gameData = ScriptableObject.CreateInstance<GameData>();
@@ -75,6 +76,11 @@ namespace Boot
             ui.losePanel = Child<LosePanel>(canvas, "LosePanel");
             ui.losePanel.retryButton = Child<Button>(ui.losePanel.transform, "Retry");
             ui.losePanel.noThanksButton = Child<Button>(ui.losePanel.transform, "NoThanks");
+            var noThanks = ui.losePanel.noThanksButton.gameObject.AddComponent<NoThanksButton>();
+            noThanks.parentCanvasGroup = noThanks.gameObject.AddComponent<CanvasGroup>();
+            noThanks.playFadeInOnEnable = true;
+            noThanks.fadeInDelay = 2f;
+            noThanks.fadeInDuration = 0.5f;
             return ui;
         }
 

@@ -21,9 +21,10 @@ namespace UnityEngine
         public int pixelHeight => Screen.height;
         public float aspect => (float)pixelWidth / pixelHeight;
 
+        /// <summary>The enabled camera tagged MainCamera that draws last (the highest depth), which the player sees.</summary>
         public static Camera main =>
             EngineLoop.AllGameObjects().Where(g => g.activeInHierarchy && g.CompareTag("MainCamera"))
-                .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+                .Select(g => g.GetComponent<Camera>()).Where(c => c != null && c.enabled).OrderByDescending(c => c.depth).FirstOrDefault();
 
         private Vector2 HalfSize(float depth)
         {

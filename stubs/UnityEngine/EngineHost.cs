@@ -55,12 +55,19 @@ namespace UnityEngine
         public static void Key(KeyCode key, bool down) => Input.SetKey(key, down);
         public static void SetAxis(string axisName, float value) => Input.SetAxis(axisName, value);
 
-        /// <summary>Clicks the active, interactable button or toggle of that name; false when there is none.</summary>
+        /// <summary>Clicks the active, interactable button or toggle of that name; false when there is none. An exception in a listener is logged, as Unity's event system does.</summary>
         public static bool Click(string name)
         {
             Selectable target = Object.FindObjectsOfType<Selectable>().FirstOrDefault(s => s.name == name && s.IsClickable());
             if (target == null) return false;
-            target.Click();
+            try
+            {
+                target.Click();
+            }
+            catch (Exception ex)
+            {
+                Debug.LogException(ex);
+            }
             return true;
         }
     }

@@ -320,11 +320,14 @@ namespace UnityEngine
 
         #region Frame
 
+        /// <summary>Sends the message to the behaviours running when the phase begins; one switched on during it runs from the next.</summary>
         private static void ForEachRunning(string message)
         {
-            foreach (Behaviour b in s_Behaviours.ToArray())
-                if (b.m_Started && Object.IsAlive(b) && b.isActiveAndEnabled) Send(b, message, null);
+            foreach (Behaviour b in s_Behaviours.Where(Running).ToArray())
+                if (Running(b)) Send(b, message, null);
         }
+
+        private static bool Running(Behaviour b) => b.m_Started && Object.IsAlive(b) && b.isActiveAndEnabled;
 
         /// <summary>One frame in Unity's order: fixed steps, pointer messages, Start, Update, coroutines, Invoke, tweens, LateUpdate, end of frame, Destroy.</summary>
         internal static void Frame(float dt)

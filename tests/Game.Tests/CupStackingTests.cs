@@ -26,6 +26,7 @@ namespace Game.Tests
         private void Tap(Cup cup)
         {
             Vector3 at = _game.gameCamera.cameraComponent.WorldToScreenPoint(cup.transform.position);
+            Assert.True(at.x > 20f && at.x < Screen.width - 20f, $"{cup.name} is off screen at x {at.x}");
             EngineHost.PointerDown(at);
             EngineHost.Step();
             EngineHost.PointerUp(at);

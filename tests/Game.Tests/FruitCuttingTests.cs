@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Fruit Cutting: after the camera's 1.85 s drop each tap cuts the top of the stack of four; all four cut wins, the
-    /// knife on an obstacle loses. Fruits turned round (0, 180, 0) get an obstacle put in above one of them.
+    /// knife on an obstacle loses. A fruit turned round (0, 180, 0), as the bottom one of the scene, may get an obstacle put in above it.
     /// </summary>
     public class FruitCuttingTests : EngineTestBase
     {
@@ -41,6 +41,7 @@ namespace Game.Tests
         [Fact]
         public void CuttingThroughTheStackWins()
         {
+            _game.GetComponentsInChildren<Fruit>(true).Single(f => f.name == "Fruit 0").transform.localEulerAngles = Vector3.zero;
             Start();
             Tap(2f);
             for (int i = 0; i < 3; i++) Tap();
@@ -55,6 +56,7 @@ namespace Game.Tests
         [Fact]
         public void TapsWhileTheKnifeCutsAreLost()
         {
+            _game.GetComponentsInChildren<Fruit>(true).Single(f => f.name == "Fruit 0").transform.localEulerAngles = Vector3.zero;
             Start();
             EngineHost.Run(2f);
             for (int i = 0; i < 4; i++) Tap(0.05f);
@@ -69,8 +71,6 @@ namespace Game.Tests
         [Fact]
         public void TheKnifeOnAnObstacleLoses()
         {
-            foreach (Fruit fruit in _game.GetComponentsInChildren<Fruit>(true).Where(f => f.name.StartsWith("Fruit ")))
-                fruit.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
             Start();
             EngineHost.Run(2f);
             Fruit obstacle = _game.GetComponentsInChildren<Fruit>().Single(f => f.IsObstacle);

@@ -42,11 +42,11 @@ namespace Boot.Scenes
             game.cups = new List<Cup>();
             for (int i = 0; i < 10; i++)
             {
-                var cup = Child(root.transform, "Cup " + i, typeof(Cup), typeof(MeshRenderer), typeof(BoxCollider)).At(i - 4.5f, 0f).GetComponent<Cup>();
+                var cup = Child(root.transform, "Cup " + i, typeof(Cup), typeof(MeshRenderer), typeof(BoxCollider)).At((i - 4.5f) * 0.6f, 0f).GetComponent<Cup>();
                 cup.gameObject.layer = LayerMask.NameToLayer("Cup");
                 cup.meshRenderer = cup.GetComponent<MeshRenderer>();
                 cup.cupCollider = cup.GetComponent<BoxCollider>();
-                ((BoxCollider)cup.cupCollider).size = new Vector3(0.8f, 1f, 0.8f);
+                ((BoxCollider)cup.cupCollider).size = new Vector3(0.5f, 1f, 0.5f);
                 cup.tableRender = Child(cup.transform, "Table");
                 cup.tableRender.SetActive(false);
                 cup.babyBedEffect = Child(cup.transform, "BabyBedEffect");

@@ -23,6 +23,7 @@ namespace Boot.Scenes
             var game = root.AddComponent<FruitCuttingMiniGame>();
             game.ID = Id;
             game.miniGameCamera = Child<Camera>(root.transform, "Camera");
+            game.miniGameCamera.tag = "MainCamera";
             Child<ParticleSystem>(Child<CloudsManager>(root.transform, "Clouds").transform, "Cloud");
 
             GameLogic logic = game.GameLogic = Child<GameLogic>(root.transform, "GameLogic");
@@ -53,6 +54,7 @@ namespace Boot.Scenes
             {
                 GameObject stacked = Object.Instantiate(prefab, pool.transform);
                 stacked.name = "Fruit " + i;
+                if (i == 0) stacked.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
                 stacked.SetActive(true);
             }
             return game;

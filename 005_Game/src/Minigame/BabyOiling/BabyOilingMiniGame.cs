@@ -182,8 +182,8 @@ namespace Minigame.BabyOiling
             GameManager.Instance.InputHandler.Vertical(false, true);
             GameManager.Instance.InputHandler.onAxisChanged += hv =>
             {
-                // Only non-zero axes reach ToolController.
-                if (hv.x != 0 || hv.y != 0)
+                // Only non-zero axes reach ToolController, and only while this object is active.
+                if ((hv.x != 0 || hv.y != 0) && gameObject.activeInHierarchy)
                     ToolController();
             };
             GameManager.Instance.InputHandler.onPointerDown += b => { isPlayerPlaying = false; };

@@ -145,7 +145,7 @@ namespace _FidgetPopItMiniGame.Scripts
 
         private void CreateLevelPopIt()
         {
-            _popItOfLevel = Instantiate(popItPrefab).transform;
+            _popItOfLevel = Instantiate(popItPrefab, transform).transform;
             // The bubbles tapped and timed are the level copy's.
             _popItItemList = new List<PopitItem>(_popItOfLevel.GetComponentsInChildren<PopitItem>());
         }
