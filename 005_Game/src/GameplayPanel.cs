@@ -26,6 +26,7 @@ public class GameplayPanel : UIPanel
 	protected override void OnShowPanel()
 	{
 		this.gameInfoText.text = string.Empty;
+		this.tutorialHandler.HidePopup();
 		this.HideAllMiniGameUIs(false);
 	}
 
@@ -138,7 +139,6 @@ public class GameplayPanel : UIPanel
 
 	private void HideAllMiniGameUIs(bool forceHide = false)
 	{
-		this.tutorialHandler.HidePopup();
 		if (forceHide)
 		{
 			foreach (KeyValuePair<string, BaseMiniGameUI> keyValuePair in this._miniGameUIDict)

@@ -133,18 +133,17 @@ public class PathDrawer : MonoBehaviour
     private void DrawPath()
     {
         //Loop through all the node matrices, and set their positions for the arc shape.
+        distance = 0;
         for (float i = 0; i < NodeCount; i++)
         {
-            // distance and x are fields, so they keep their values across calls instead of
-            // restarting at zero.
             distance += (Mathf.Lerp(MinDistance, MaxDistance, ((float)i / NodeCount)));
             x += (Mathf.Lerp(0f, 0f, ((float)i / NodeCount)));
             y = (Width) * curve.Evaluate((float)i / NodeCount);
             SetMatrixPositions(i, y);
         }
-        // Column 3 of a TRS matrix is its translation, so the direction is the last node's
-        // position.
-        currentDirection = nodeMatrices[nodeMatrices.Count - 1].GetColumn(3);
+        // Column 3 of a TRS matrix is its translation, so the direction is from here to the last
+        // node.
+        currentDirection = (Vector3)nodeMatrices[nodeMatrices.Count - 1].GetColumn(3) - transform.position;
     }
 
     private void SetMatrixPositions(float x, float y)
@@ -152,7 +151,7 @@ public class PathDrawer : MonoBehaviour
         Quaternion rotation = defaultRotation;
 
         //Create a new Matrix
-        Matrix4x4 mat = Matrix4x4.TRS(transform.position, rotation, nodeScale * transform.localScale);
+        Matrix4x4 mat = Matrix4x4.TRS(transform.position + rotation * new Vector3(0, y, distance), rotation, nodeScale * transform.localScale);
 
         //Store the matrix
         nodeMatrices[(int)x] = mat;

@@ -38,7 +38,7 @@ EngineHost.Run(0.5f);
 
 EngineHost.PointerDown(new Vector2(540f, 960f));
 EngineHost.Step();
-Console.WriteLine($"path preview: {Graphics.DrawnThisFrame.Count} nodes at {drawer.transform.position}, turned {drawer.transform.eulerAngles.y:0}°");
+Console.WriteLine($"path preview: {Graphics.DrawnThisFrame.Count} nodes from {(Vector3)Graphics.DrawnThisFrame[0].GetColumn(3)} to {(Vector3)Graphics.DrawnThisFrame[^1].GetColumn(3)}, drawer at {drawer.transform.position} turned {drawer.transform.eulerAngles.y:0}°");
 EngineHost.PointerUp(new Vector2(540f, 960f));
 EngineHost.Run(0.5f);
 Rigidbody[] projectiles = UnityEngine.Object.FindObjectsOfType<Rigidbody>().Where(r => r.name.StartsWith("Projectile(")).ToArray();

@@ -59,6 +59,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PuttingTheNumbersInOrderWins()
+        {
+            Vector3[] slots = Cards.Select(c => c.GetPosition()).OrderByDescending(p => p.y).ThenBy(p => p.x).ToArray();
+            Assert.Contains(Cards, c => !c.IsOnCorrectPosition);
+            for (int n = 0; n < slots.Length; n++)
+            {
+                GameCard card = Cards.Single(c => c.GetComponentInChildren<TextMeshPro>().text == n.ToString());
+                if (card.GetPosition() != slots[n])
+                    Swap(card, CardAt(slots[n]));
+            }
+            EngineHost.Run(1.5f);
+
+            Assert.Equal("finished", _log[^1]);
+        }
+
+        [Fact]
         public void TheCardsFillEverySlotAndCardZeroStartsInItsPlace()
         {
             GameCard[] cards = Cards;
@@ -86,6 +102,27 @@ namespace Game.Tests
             Assert.Equal(bStart, a.GetPosition());
             Assert.Equal(aStart, b.GetPosition());
             Assert.True(a.IsOnCorrectPosition);
+        }
+    }
+
+    /// <summary>Jigsaw Puzzle from the boot scene: the gameplay panel's tap hint.</summary>
+    public class JigsawPuzzleFromTheStartTests : EngineTestBase
+    {
+        [Fact]
+        public void TheTapHintShowsAtTheStartAndStaysUntilTheFirstPick()
+        {
+            GameManager gameManager = BootGame(Boot.Scenes.JigsawPuzzle.Id);
+            var game = gameManager.MiniGameController.miniGames.OfType<JigsawPuzzleMiniGame>().Single();
+            GameObject hint = Object.FindObjectOfType<UIController>().gameplayPanel.tutorialHandler.tapWidget.gameObject;
+            EngineHost.Run(0.2f);
+            EngineHost.Click("Start");
+            EngineHost.Run(2f);
+            Assert.True(hint.activeSelf);
+
+            Vector2 screen = game.miniGameCamera.WorldToScreenPoint(game.Container.GetComponentInChildren<GameCard>().GetPosition());
+            EngineHost.PointerDown(screen);
+            EngineHost.Step();
+            Assert.False(hint.activeSelf);
         }
     }
 }

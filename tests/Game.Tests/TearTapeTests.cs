@@ -38,16 +38,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TearingEveryBoxInOrderWinsWhenTheCameraHasFlownUp()
+        public void TearingEveryBoxInOrderWinsAfterAShortFlightUp()
         {
             TearBox(0);
             Assert.True(_game.Boxes[1].gameObject.activeSelf);
             TearBox(1);
 
             Assert.Equal(new[] { "tape 0/3", "first tape", "tape 1/3", "tape 2/3" }, _log.GetRange(0, 4));
-            EngineHost.Run(245f);
-            Assert.DoesNotContain("finished", _log);
-            EngineHost.Run(10f);
+            EngineHost.Run(4f);
 
             Assert.Equal("BoxComplete", _game.soundManager.audioSource.clip.name);
             Assert.Equal("finished", _log[^1]);

@@ -75,8 +75,8 @@ namespace Game.MiniGame
             }
 
             _camAnim.Kill();
-            // Also speed-based: 500 units at 2 units/s is about 250 s before FinishGame runs.
-            transform.DOLocalMove(transform.localPosition + Vector3.up * 500, 2f).SetSpeedBased(true)
+            // The last rise of 500 units takes 2 s, then FinishGame runs.
+            transform.DOLocalMove(transform.localPosition + Vector3.up * 500, 2f)
                 .OnComplete(FinishGame);
         }
 

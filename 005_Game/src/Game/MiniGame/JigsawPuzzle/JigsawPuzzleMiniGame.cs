@@ -60,11 +60,11 @@ namespace Game.MiniGame.JigsawPuzzle
             {
                 var newCard = Instantiate(Card, Container);
                 var position = SlotPosition(i);
-                // The card that belongs in slot i shows the index of i in the shuffled list and
-                // takes the colour at that same index, so its number and colour always match. It
-                // starts in the slot of its number.
-                newCard.Init(newNumbers.IndexOf(i), position, Colors[newNumbers.IndexOf(i)]);
-                newCard.SetPosition(SlotPosition(newNumbers.IndexOf(i)));
+                // The card in slot i shows the index of i in the shuffled list and takes the
+                // colour at that same index, so its number and colour always match.
+                // It belongs in the slot of its number.
+                newCard.Init(newNumbers.IndexOf(i), SlotPosition(newNumbers.IndexOf(i)), Colors[newNumbers.IndexOf(i)]);
+                newCard.SetPosition(position);
                 _gameCards.Add(newCard);
             }
         }
