@@ -49,6 +49,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StrokesWithLiftsBetweenThemOilHerAndWin()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Hold(new Vector2(-50f, -50f), 0.5f);
+                EngineHost.PointerUp(Press);
+                EngineHost.Step();
+            }
+            EngineHost.Run(1f);
+            Assert.Equal(new[] { "finished" }, _log);
+        }
+
+        [Fact]
         public void AwayFromTheCentreOnlyTheSplatsOilHer()
         {
             Hold(new Vector2(50f, 0f), 3.2f);

@@ -190,12 +190,10 @@ namespace Minigame.BabyOiling
             GameManager.Instance.InputHandler.onPointerUp += b =>
             {
                 // The handlers stay subscribed, so they act only while this object is active.
-                // Clearing the list resets the splat count used for progress to 0.
                 if (gameObject.activeInHierarchy)
                 {
                     hitTimer = 0;
                     isPlayerPlaying = true;
-                    GameLogic.SplatObjectsList.Clear();
 
                     GameLogic.LotionTool.gameObject.transform.localPosition = initialPos;
                 }
