@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Baby Swaddling: the first tap starts play on the level after the one saved in the archive file; level 1 is won by
-    /// tapping its columns up to the last, level 0 by five different pieces.
+    /// tapping its columns up to the last, level 0 by five different pieces, levels 2 and 3 by all their pieces.
     /// </summary>
     public class BabySwaddlingTests : EngineTestBase
     {
@@ -78,6 +78,18 @@ namespace Game.Tests
             TapPiece(0, 4);
             EngineHost.Run(1.1f);
             Assert.Equal("finished", _log.Last());
+        }
+
+        [Fact]
+        public void LevelTwoIsWonByItsFourPiecesAndTheWinIsSavedWhereTheLevelIsRead()
+        {
+            ES3.Save("SaveKey1", 1, ES3.ArchivedFilePath);
+            Start();
+            foreach (int piece in new[] { 0, 0, 1, 2, 3 })
+                TapPiece(2, piece);
+            EngineHost.Run(1.1f);
+            Assert.Equal("finished", _log.Last());
+            Assert.Equal(0, ES3.Load<int>("SaveKey1", ES3.ArchivedFilePath));
         }
 
         [Fact]

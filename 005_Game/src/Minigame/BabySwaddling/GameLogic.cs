@@ -155,7 +155,7 @@ namespace Minigame.BabySwaddling
                     // Counts distinct opened pieces, so level 0 ends on the fifth different piece.
                     if (openedObjects.Count == 5)
                     {
-                        ES3.Save<int>("SaveKey1", 0);
+                        ES3.Save<int>("SaveKey1", 0, ES3.ArchivedFilePath);
                         onFinished?.Invoke();
                         return;
                     }
@@ -172,7 +172,7 @@ namespace Minigame.BabySwaddling
 
                     if ((ES3.Load<int>("SaveKey1", ES3.ArchivedFilePath)) >= count)
                     {
-                        ES3.Save<int>("SaveKey1", 0);
+                        ES3.Save<int>("SaveKey1", 0, ES3.ArchivedFilePath);
                         onFinished?.Invoke();
                         return;
                     }
@@ -180,8 +180,13 @@ namespace Minigame.BabySwaddling
                     break;
 
                 case 2:
-                    break;
                 case 3:
+                    if (openedObjects.Count >= swaddles[LevelIndex].GetComponentsInChildren<RollObject>().Length)
+                    {
+                        ES3.Save<int>("SaveKey1", 0, ES3.ArchivedFilePath);
+                        onFinished?.Invoke();
+                        return;
+                    }
                     break;
 
                 default:
