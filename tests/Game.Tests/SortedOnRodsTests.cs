@@ -9,7 +9,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// Sorted On Rods: the collector, dragged by the pointer, vacuums the collectibles in its reach and on release drops
-    /// them onto the rod under it; once all four are released, the rod of the last release decides the win.
+    /// them onto the rod under it; once all four are released, the level is won if every release was on a rod of its
+    /// colour.
     /// </summary>
     public class SortedOnRodsTests : EngineTestBase
     {
@@ -22,7 +23,7 @@ namespace Game.Tests
             _controller = ControllerFor(Boot.Scenes.SortedOnRods.Build, out _game, withMainCamera: true);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _controller.OnMiniGameFailed += g => _log.Add("failed");
-            Random.InitState(3);
+            Random.InitState(9);
             _controller.CreateLevel(_game.ID);
             _controller.StartLevel();
             EngineHost.Run(1.1f);
@@ -68,6 +69,15 @@ namespace Game.Tests
             Assert.Empty(_log);
             EngineHost.Run(1f);
             Assert.Equal(new[] { "finished" }, _log);
+        }
+
+        [Fact]
+        public void RedsOnTheBlueRodFailEvenWhenTheBluesFollow()
+        {
+            foreach (Collectible collectible in Collectibles.OrderBy(c => ColorOf(c) == Color.blue))
+                Carry(collectible.transform.position, Rod(Color.blue));
+            EngineHost.Run(2f);
+            Assert.Equal(new[] { "failed" }, _log);
         }
 
         [Fact]

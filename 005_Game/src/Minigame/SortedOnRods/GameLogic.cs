@@ -23,7 +23,7 @@ namespace Minigame.SortedOnRods
         RodScript[] _rods;
 
         int _releasedCount;
-        bool _isSuccessRod;
+        bool _isSuccessRod = true;
 
         internal int Level { set; get; }
 
@@ -204,8 +204,8 @@ namespace Minigame.SortedOnRods
         private void Collector_onReleased(int relasedCount, bool successRod)
         {
             _releasedCount += relasedCount;
-            // Only the rod of the latest release decides success.
-            _isSuccessRod = successRod;
+            // Success holds only while every release is on a rod of its colour.
+            _isSuccessRod &= successRod;
             // 6 released of 24 reports 0.25.
             onPercentageChanged?.Invoke(Mathf.Max((float)_releasedCount / _initialCollectibleCount, 0.0f));
         }
