@@ -885,6 +885,7 @@ namespace Lanbenex.MarketingSDK.Core
             // Unsubscribes first so a completion raised again while this method runs cannot
             // re-enter it.
             RemoteConfig.OnLoadingCompleted -= RemoteConfigManager_OnLoadingCompleted;
+            Ads.SetInterstitialCooldown(Settings.DiscardInterstitialCooldown ? 0f : MarketingSDKRemoteConfigs.InterstitialCooldown);
 
             //for develop build create new LoadingPanel but for production we dont have to init that again since its not destroyed
             if (!LoadingPanel.Initialized || GameObject.FindObjectOfType<DialogPanel>() == null)

@@ -1,7 +1,7 @@
 // Stand-in for the AppLovin MAX SDK (MaxSdk): no ad network is reached. What the game sets is kept; an ad is filled by a
 // simulated mediated network (its name and what an impression pays are plain state) unless the device is offline, and each
 // result reaches the game a frame later through MaxSdkCallbacks, as MAX's native callbacks do. A full-screen ad stays on
-// screen until the user closes it (CloseAd).
+// screen until the user closes it: its close button (a UI button named MaxAdClose) or CloseAd.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,6 +31,7 @@ public class MaxSdk : MaxSdkBase
     private static readonly HashSet<string> s_Loading = new HashSet<string>();
     private static readonly HashSet<string> s_Ready = new HashSet<string>();
     private static bool s_RewardedOnScreen;
+    private static UnityEngine.UI.Button s_CloseButton;
 
     internal class Banner
     {
@@ -129,6 +130,7 @@ public class MaxSdk : MaxSdkBase
         string adUnit = AdOnScreen;
         bool rewarded = s_RewardedOnScreen;
         AdOnScreen = null;
+        if (s_CloseButton != null) UnityEngine.Object.Destroy(s_CloseButton.gameObject);
         NativeMessages.Send(() =>
         {
             MaxSdkCallbacks.AdEvents events = rewarded ? MaxSdkCallbacks.Rewarded : MaxSdkCallbacks.Interstitial;
@@ -168,6 +170,8 @@ public class MaxSdk : MaxSdkBase
         }
         AdOnScreen = adUnit;
         s_RewardedOnScreen = rewarded;
+        s_CloseButton = new GameObject("MaxAdClose").AddComponent<UnityEngine.UI.Button>();
+        s_CloseButton.onClick.AddListener(() => CloseAd());
         NativeMessages.Send(() =>
         {
             events.Displayed(adUnit, Info(adUnit));

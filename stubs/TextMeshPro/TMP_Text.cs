@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public partial class TMP_FontAsset : Object { }
+    public partial class TMP_FontAsset : ScriptableObject { }
 
     public partial class TMP_Text : MaskableGraphic
     {

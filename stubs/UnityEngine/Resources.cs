@@ -45,8 +45,16 @@ namespace UnityEngine
             ScriptableObject asset = ScriptableObject.CreateInstance(fileType);
             asset.name = name;
             JsonUtility.FromJsonOverwrite(text, asset);
-            foreach (JsonProperty p in root.EnumerateObject()) SetReference(asset, p, null);
+            SetReferences(asset, root);
             return asset;
+        }
+
+        /// <summary>Sets the references among an asset's fields and inside the serializable classes it holds, as Unity's serializer does.</summary>
+        private static void SetReferences(object target, JsonElement values)
+        {
+            foreach (JsonProperty p in values.EnumerateObject())
+                if (!SetReference(target, p, null) && p.Value.ValueKind == JsonValueKind.Object && target.GetType().GetField(p.Name)?.GetValue(target) is object nested)
+                    SetReferences(nested, p.Value);
         }
 
         private static Type FindType(string name) =>

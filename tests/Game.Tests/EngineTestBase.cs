@@ -56,6 +56,15 @@ namespace Game.Tests
             return gameManager;
         }
 
+        /// <summary>A tap in the middle of the screen.</summary>
+        protected static void Tap()
+        {
+            EngineHost.PointerDown(new Vector2(540f, 960f));
+            EngineHost.Step();
+            EngineHost.PointerUp(new Vector2(540f, 960f));
+            EngineHost.Step();
+        }
+
         public virtual void Dispose()
         {
             EngineHost.Reset();

@@ -21,14 +21,6 @@ namespace Game.Tests
             MMVibrationManager.Played.Clear();
         }
 
-        private static void Tap()
-        {
-            EngineHost.PointerDown(new Vector2(540f, 960f));
-            EngineHost.Step();
-            EngineHost.PointerUp(new Vector2(540f, 960f));
-            EngineHost.Step();
-        }
-
         private void StartPlaying()
         {
             EngineHost.Run(0.2f);
@@ -85,6 +77,24 @@ namespace Game.Tests
             EngineHost.Step();
             Assert.Equal(GameState.Gameplay, _gameManager.GameState);
             Assert.Equal("Level 2", UI.gameplayPanel.levelText.text);
+        }
+
+        [Fact]
+        public void TwoWinsWithinTheRemoteCooldownShowOneInterstitial()
+        {
+            EngineHost.Run(31f, 0.5f);
+            StartPlaying();
+            EngineHost.Run(2.7f);
+            Tap();
+            EngineHost.Run(3.5f);
+            Assert.True(EngineHost.Click("InterstitialClose"));
+            EngineHost.Step();
+            EngineHost.Run(2.7f);
+            Tap();
+            EngineHost.Run(3.5f);
+
+            Assert.Equal("Level 3", UI.gameplayPanel.levelText.text);
+            Assert.False(EngineHost.Click("InterstitialClose"));
         }
 
         [Fact]

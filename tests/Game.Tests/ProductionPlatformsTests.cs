@@ -107,6 +107,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlayerClosesTheMaxInterstitialAfterAWinAndTheNextLevelFollows()
+        {
+            UseMaxAds();
+            _settings.DiscardInterstitialCooldown = true;
+            GameManager game = BootGame(Boot.Scenes.PillowThrowing.Id);
+            EngineHost.Run(0.3f);
+            Assert.True(EngineHost.Click("Start"));
+            EngineHost.Run(2.7f);
+            Tap();
+            EngineHost.Run(3.5f);
+            Assert.Equal("interstitial-unit", MaxSdk.AdOnScreen);
+            Assert.Equal(GameState.Finish, game.GameState);
+
+            Assert.True(EngineHost.Click("MaxAdClose"));
+            EngineHost.Run(0.1f);
+            Assert.Null(MaxSdk.AdOnScreen);
+            Assert.Equal(GameState.Gameplay, game.GameState);
+            Assert.Equal(1, game.GameData.PlayerLinearLevelIndex);
+        }
+
+        [Fact]
         public void AFailedMaxLoadIsRetriedByTheManager()
         {
             UseMaxAds();

@@ -159,9 +159,10 @@ namespace Game.Tests
             Assert.Equal(4, (await DataPrefs.Fetch("async", Task.FromResult(new Progress { level = 4 }))).level);
             Assert.Equal(4, (await DataPrefs.Fetch("async", Task.FromResult(new Progress { level = 9 }))).level);
 
-            // a value type is never null, so its factory is not called
-            Assert.Equal(0, DataPrefs.Fetch("number", () => 5));
-            Assert.False(DataPrefs.Contains("number"));
+            Assert.Equal(5, DataPrefs.Fetch("number", () => 5));
+            Assert.Equal(5, DataPrefs.Fetch("number", () => 6));
+            Assert.True(DataPrefs.Fetch("flag", () => true));
+            Assert.True(DataPrefs.Get<bool>("flag"));
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace Game.Tests
             CreativeVideoRecording overlay = StartOverlay();
 
             Assert.Same(_settings, CreativeVideoRecording.Settings);
-            Assert.NotNull(overlay.GetComponentInChildren<TagLineWidget>());
+            Assert.Equal("ArialRounded", overlay.GetComponentInChildren<TagLineWidget>().tagLineText.font.name);
             Assert.NotNull(overlay.GetComponentInChildren<PostProcessVolume>());
             Assert.False(VideoRecordingScene.GameCanvas.enabled);
 
@@ -64,6 +64,7 @@ namespace Game.Tests
             preset.enabled.value = true;
             _settings.postProcessingSettings.postProcessVolumePrefab.sharedProfile.settings.Add(preset);
             EngineHost.Step();
+            _settings.postProcessingSettings.postProcessVolumePrefab.sharedProfile.settings.Remove(preset);
 
             var volume = overlay.GetComponentInChildren<PostProcessVolume>();
             int layer = volume.gameObject.layer;

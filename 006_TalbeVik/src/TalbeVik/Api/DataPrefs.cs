@@ -63,10 +63,9 @@ namespace TalbeVik.Api
         /// <param name="value">A function that computes the value if the key is not found</param>
         public static T Fetch<T>(string key, Func<T> value)
         {
-            // A missing key is recognised only by a null result. For a value type T the result is
-            // never null, so the factory is not called then.
+            // A missing key is told by Contains, so the factory runs for a value type T too.
             var data = Get<T>(key);
-            if (data != null)
+            if (Contains(key))
             {
                 return data;
             }
@@ -89,7 +88,7 @@ namespace TalbeVik.Api
             // The task is passed in already created, so its work may run even when the key exists;
             // it is awaited only on a miss.
             var data = Get<T>(key);
-            if (data != null)
+            if (Contains(key))
             {
                 return data;
             }
