@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DG.Tweening;
 using Game.MiniGame.Beading;
 using UnityEngine;
@@ -49,9 +50,35 @@ public class BeadingMiniGame : BaseMiniGame
     private FinishedBeadBox[] _finishedBeadBoxes;
     private BeadFirstBox[] _beadFirstBoxes;
     private Vector3 _initialCameraPos;
+    private (Transform part, Transform parent, Vector3 position, Quaternion rotation)[] _startPlaces;
+
+    private void Awake()
+    {
+        // The level is played again in place, so the parts a round moves go back to where they start.
+        _startPlaces = new[] { miniGameCamera.transform, beadBox.transform, syringe.holderTransform, syringe.transform, heatGun.transform, heatGun.transform.parent }
+            .Select(part => (part, part.parent, part.localPosition, part.localRotation)).ToArray();
+    }
 
     protected override void OnMiniGameStart()
     {
+        foreach (var (part, parent, position, rotation) in _startPlaces)
+        {
+            part.SetParent(parent, false);
+            part.SetLocalPositionAndRotation(position, rotation);
+        }
+        beadBox.transform.parent.gameObject.SetActive(true);
+        heatGun.transform.parent.gameObject.SetActive(false);
+        // The last round's boxes go, and its melted picture is made whole again.
+        foreach (Transform box in beadBox.beadFirstBoxParent)
+            Destroy(box.gameObject);
+        foreach (Transform box in beadBox.beadFallArea)
+            Destroy(box.gameObject);
+        MeltedBeadBox picture = beadTable.GetComponentInChildren<MeltedBeadBox>();
+        picture.meltParticle.SetActive(false);
+        picture.isHaloRingMolten = false;
+        foreach (Game.MiniGame.Beading.Bead bead in picture.GetComponentsInChildren<Game.MiniGame.Beading.Bead>())
+            bead.Initialize(bead.Coordinates, bead.IsRequired);
+
         _activeLevel = firstLevel;
         // Shared hit buffer for both overlap queries. NonAlloc calls report at most this many
         // colliders per frame and ignore any extra ones. With no colours, no bead is ever found.

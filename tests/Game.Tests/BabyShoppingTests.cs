@@ -9,7 +9,7 @@ namespace Game.Tests
     /// <summary>Baby Shopping's rules: each word is typed on the shuffled keys and submitted; the right word scans the item, the last one wins.</summary>
     public class BabyShoppingTests : EngineTestBase
     {
-        private readonly BabyShoppingMiniGame _game;
+        private BabyShoppingMiniGame _game;
         private readonly MiniGameController _controller;
         private readonly List<string> _log = new List<string>();
 
@@ -82,6 +82,29 @@ namespace Game.Tests
             EngineHost.Run(1.6f);
             Assert.Equal("toy", _game.monitor.targetText.text);
             Assert.Equal(new[] { "landed milk" }, _log);
+        }
+
+        [Fact]
+        public void TheLevelPlayedAgainStartsWithAnEmptyScanZoneAndIsWonByTheSameTyping()
+        {
+            EngineHost.Reset(); // the boot scene in place of the constructor's
+            _game = BootGame(Boot.Scenes.BabyShopping.Id).MiniGameController.miniGames.OfType<BabyShoppingMiniGame>().Single();
+            _game.OnMiniGameFinished += g => _log.Add("finished");
+            EngineHost.Run(0.2f);
+            Assert.True(EngineHost.Click("Start"));
+
+            for (int round = 1; round <= 2; round++)
+            {
+                EngineHost.Run(1.1f);
+                Assert.Empty(_game.scanZone.GetComponentsInChildren<BabyShoppingItem>());
+                foreach (string word in _game.words)
+                {
+                    Type(word);
+                    EngineHost.Run(2.7f);
+                }
+                Assert.Equal(round, _log.Count(e => e == "finished"));
+                EngineHost.Click("InterstitialClose");
+            }
         }
     }
 }

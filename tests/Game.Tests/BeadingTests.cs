@@ -12,7 +12,7 @@ namespace Game.Tests
     /// </summary>
     public class BeadingTests : EngineTestBase
     {
-        private readonly BeadingMiniGame _game;
+        private BeadingMiniGame _game;
         private readonly MiniGameController _controller;
         private readonly List<string> _log = new List<string>();
 
@@ -115,6 +115,30 @@ namespace Game.Tests
             Assert.True(Picture.isHaloRingMolten);
             Assert.False(Picture.string1.IsMeltedEnough);
             Assert.False(Picture.meltParticle.activeSelf);
+        }
+
+        [Fact]
+        public void TheLevelPlayedAgainStartsAfreshAndIsWonByTheSamePlay()
+        {
+            EngineHost.Reset(); // the boot scene in place of the constructor's
+            _game = BootGame(Boot.Scenes.Beading.Id).MiniGameController.miniGames.OfType<BeadingMiniGame>().Single();
+            _game.OnMiniGameFinished += g => _log.Add("finished");
+            EngineHost.Run(0.2f);
+            Assert.True(EngineHost.Click("Start"));
+
+            for (int round = 1; round <= 2; round++)
+            {
+                PickABoxAndPourItsBeads();
+                Assert.Equal(12, BeadsInCup().Length);
+                SuckUpABead();
+                EngineHost.Run(3.5f);
+                Drag(_game.beadTable.position + Vector3.up, 6f);
+                Assert.False(Picture.string1.IsMeltedEnough);
+                EngineHost.Run(3.5f);
+                Assert.Equal(round, _log.Count);
+                EngineHost.Click("InterstitialClose");
+                EngineHost.Run(0.1f);
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.MiniGame.CircleThrower;
 using UnityEngine;
 using Xunit;
@@ -13,7 +14,7 @@ namespace Game.Tests
     public class CircleThrowerTests : EngineTestBase, IDisposable
     {
         private readonly MiniGameController _controller;
-        private readonly CircleThrowerMiniGame _game;
+        private CircleThrowerMiniGame _game;
         private readonly List<string> _log = new List<string>();
 
         public CircleThrowerTests()
@@ -76,6 +77,29 @@ namespace Game.Tests
             EngineHost.Run(1.5f);
             Assert.Equal(new[] { "throw 1/5", "miss", "throw 2/5", "hit" }, _log);
             Assert.NotEqual(missed, _game.circleController.CurrentCircle);
+        }
+
+        [Fact]
+        public void TheLevelPlayedAgainStacksFreshCirclesWhereTheFirstRoundDidAndIsWonByTheSameThrows()
+        {
+            EngineHost.Reset(); // the boot scene in place of the constructor's
+            _game = BootGame(Boot.Scenes.CircleThrower.Id).MiniGameController.miniGames.OfType<CircleThrowerMiniGame>().Single();
+            _game.OnMiniGameFinished += g => _log.Add("finished");
+            EngineHost.Run(0.2f);
+            Assert.True(EngineHost.Click("Start"));
+            EngineHost.Step();
+            Vector3 firstCircle = _game.circleController.CurrentCircle.transform.position;
+
+            for (int round = 1; round <= 2; round++)
+            {
+                Assert.Equal(firstCircle, _game.circleController.CurrentCircle.transform.position);
+                Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<Circle>().Length);
+                for (int i = 0; i < 3; i++) ThrowWhenAimed();
+                EngineHost.Run(2f);
+                Assert.Equal(round, _log.Count(e => e == "finished"));
+                EngineHost.Click("InterstitialClose");
+                EngineHost.Run(0.1f);
+            }
         }
     }
 }

@@ -94,5 +94,25 @@ namespace Game.Tests
             Assert.True(held > -1f);
             Assert.True(Slider < held - 0.3f);
         }
+
+        [Fact]
+        public void TheLevelPlayedAgainStartsWithTheCribLetGoAndIsWonByTheSameRocking()
+        {
+            EngineHost.Reset(); // the boot scene in place of the constructor's
+            BootGame(Boot.Scenes.CradleRocking.Id).MiniGameController.OnMiniGameFinished += g => _log.Add("finished");
+            EngineHost.Run(0.2f);
+            Assert.True(EngineHost.Click("Start"));
+
+            for (int round = 1; round <= 2; round++)
+            {
+                Hold(OnCrib, 2f);
+                EngineHost.Run(1f);
+                Hold(OnCrib, 1f);
+                EngineHost.Run(1.5f);
+                Assert.Equal(round, _log.Count);
+                EngineHost.Click("InterstitialClose");
+                EngineHost.Run(0.1f);
+            }
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace Game.Tests
     public class CupStackingTests : EngineTestBase
     {
         private readonly MiniGameController _controller;
-        private readonly CupStackingMiniGame _game;
+        private CupStackingMiniGame _game;
         private readonly List<string> _log = new List<string>();
 
         public CupStackingTests()
@@ -115,6 +115,26 @@ namespace Game.Tests
             Assert.Contains("hide", _log);
             Assert.True(cup.transform.position.x > 1.5f);
             Assert.Equal(0f, cup.transform.position.y, 3);
+        }
+
+        [Fact]
+        public void TheLevelPlayedAgainStartsWithEveryCupFreeAndIsWonByTheSameStacking()
+        {
+            EngineHost.Reset(); // the boot scene in place of the constructor's
+            _game = BootGame(Boot.Scenes.CupStacking.Id).MiniGameController.miniGames.OfType<CupStackingMiniGame>().Single();
+            _game.OnMiniGameFinished += g => _log.Add("finished");
+            EngineHost.Run(0.2f);
+            Assert.True(EngineHost.Click("Start"));
+
+            for (int round = 1; round <= 2; round++)
+            {
+                EngineHost.Step();
+                List<Cup> cups = _game.cups;
+                for (int i = 0; i < 9; i++) Stack(cups[i], cups[i + 1]);
+                EngineHost.Run(1f);
+                Assert.Equal(round, _log.Count);
+                EngineHost.Click("InterstitialClose");
+            }
         }
     }
 }

@@ -148,6 +148,9 @@ namespace Boot.Scenes
             bead.beadCollider = collider;
             bead.beadRenderer = beadObject.GetComponent<MeshRenderer>();
             bead.beadRenderer.sharedMaterial = new Material((Shader)null) { color = color };
+            bead.beadRodRenderer = Child<MeshRenderer>(beadObject.transform, "Rod");
+            bead.beadRodRenderer.sharedMaterial = new Material((Shader)null);
+            bead.highlightRenderer = Child<MeshRenderer>(beadObject.transform, "Highlight");
             bead.cylindrifyDeformer = beadObject.GetComponent<CylindrifyDeformer>();
             bead.scaleDeformerTransform = beadObject.transform;
             return bead;

@@ -34,8 +34,13 @@ namespace Game.MiniGame.BabyShopping
 
         protected override void OnMiniGameStart()
         {
-            // Each round starts from the first word; the handlers are taken off first, so a replay doesn't add them twice.
+            // Each round starts from the first word, with the last round's items and customers gone; the handlers are
+            // taken off first, so a replay doesn't add them twice.
             _currentIndex = 0;
+            foreach (BabyShoppingItem item in GetComponentsInChildren<BabyShoppingItem>())
+                Destroy(item.gameObject);
+            foreach (BabyShoppingCustomer customer in customerParent.GetComponentsInChildren<BabyShoppingCustomer>())
+                Destroy(customer.gameObject);
             keyboard.OnFinishedTyping -= Keyboard_OnFinishedTyping;
             keyboard.OnFinishedTyping += Keyboard_OnFinishedTyping;
             for (int i = 0; i < keyboard.buttons.Length; i++)

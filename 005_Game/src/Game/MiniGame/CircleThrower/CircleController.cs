@@ -12,11 +12,22 @@ namespace Game.MiniGame.CircleThrower
         public float Gap;
         public Circle CurrentCircle { get; private set; }
 
-        private Circle[] _circles;
+        private Circle[] _circles = new Circle[0];
         private int _currentIndex;
+        private Vector3 _startPosition;
+
+        private void Awake()
+        {
+            _startPosition = transform.localPosition;
+        }
 
         public void Initialize(int count, Vector3 middlePos)
         {
+            // A round played again stacks fresh circles from the first round's place: the last round's circles go.
+            foreach (Circle circle in _circles)
+                Destroy(circle.gameObject);
+            _currentIndex = 0;
+            transform.localPosition = _startPosition;
             _circles = new Circle[count];
             for (int i = 0; i < count; i++)
             {

@@ -32,6 +32,7 @@ public class PathController : MonoBehaviour
         // field defaults. For example, EndPoint at local x -3 gives x 1.5.
         middleNormalizedPos = new Vector3(Mathf.Abs(EndPoint.localPosition.x) / 2, middleNormalizedPos.y,
             middleNormalizedPos.z);
+        _aim = EndPoint.position - StartPoint.position;
     }
 
     private void Update()
@@ -63,7 +64,7 @@ public class PathController : MonoBehaviour
 
     /// <summary>
     /// Builds a path of count segments, each moved by a random MovingController, and starts the
-    /// first one from the end point's place.
+    /// first one from the end point's starting place, where a round played again puts it back.
     /// </summary>
     public void Initialize(int count)
     {
@@ -74,7 +75,7 @@ public class PathController : MonoBehaviour
         }
 
         CurrentPath = new PathSegment { Path = new Path { computer = Spline, Controllers = controllers }, SegmentIndexNumber = 0 };
-        _aim = EndPoint.position - StartPoint.position;
+        EndPoint.position = StartPoint.position + _aim;
         _swingTime = 0f;
         _isMoving = true;
     }

@@ -35,6 +35,12 @@ namespace Game.MiniGame.CradleRocking
 		private bool _isNormalized;
 		private int _lastProgress;
 		private int _lastVibrationProgress;
+		private Quaternion _cradleStartRotation;
+
+		private void Awake()
+		{
+			_cradleStartRotation = cradleRotationPoint.rotation;
+		}
 
 		protected override void OnMiniGameStart()
 		{
@@ -42,7 +48,12 @@ namespace Game.MiniGame.CradleRocking
 
 			_progress = 0f;
 			_finishedMiniGame = false;
+			// A round played again starts with the crib let go and at rest, and the last round's handlers taken off.
+			_canRockCradle = false;
+			cradleRotationPoint.rotation = _cradleStartRotation;
+			rockingZones.Deactivate(this);
 			rockingZones.Initialize(this);
+			rockingZones.OnChangedZone -= RockingZones_OnChangedZone;
 			rockingZones.OnChangedZone += RockingZones_OnChangedZone;
 			_currentZone = RockingZones.State.WhiteZone;
 		}

@@ -71,6 +71,9 @@ namespace Game.MiniGame.CradleRocking
             
             miniGame.OnHoldingButton += MiniGame_OnHoldingButton;
             miniGame.OnReleasedButton += MiniGame_OnReleasedButton;
+            // The slider starts let go at the bottom, also when the last round ended with it held.
+            _isHolding = false;
+            SetSliderValue(-MinSliderPosition);
         }
 
         public void Deactivate(CradleRockingMiniGame miniGame)

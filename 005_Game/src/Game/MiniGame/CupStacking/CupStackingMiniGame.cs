@@ -39,10 +39,28 @@ namespace Game.MiniGame.CupStacking
 		private Cup _targetCup;
 		private Cup _lastTargetedCup;
 
+		private void Awake()
+		{
+			// A level played again reuses the cups, so where each one stands is kept.
+			foreach (var cup in cups) cup.InitialPosition = cup.transform.localPosition;
+		}
+
 		protected override void OnMiniGameStart()
 		{
 			base.OnMiniGameStart();
 			Instance = this;
+			// The last round's stack is taken apart first.
+			foreach (var cup in cups)
+			{
+				cup.transform.SetParent(transform, false);
+				cup.transform.localPosition = cup.InitialPosition;
+				cup.transform.localScale = Vector3.one;
+				cup.targetedParent = null;
+				cup.stackOrder = 0;
+				cup.cupCollider.enabled = true;
+				cup.tableRender.SetActive(false);
+				cup.babyBedEffect.SetActive(true);
+			}
 			// Shuffled before any cup is set up, so which cup becomes the table cup and which is
 			// opened first changes each round.
 			Shuffle(cups);
