@@ -43,6 +43,7 @@ public class FigureSortingMiniGame : BaseMiniGame
 
         // Plain assignment replaces any handler set before.
         allCubeController.OnGameFinished = AllCubeController_OnGameFinished;
+        allCubeController.ResetAll();
     }
 
     private void AllCubeController_OnGameFinished()

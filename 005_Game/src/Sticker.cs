@@ -142,6 +142,16 @@ public class Sticker : MonoBehaviour
     }
 
     /// <summary>
+    /// Puts the sticker back on the sheet under parent, still and unpeeled, for a new round.
+    /// </summary>
+    public void Restick(Transform parent, Quaternion rotation)
+    {
+        transform.SetParent(parent);
+        transform.rotation = rotation;
+        IsUnstickAnimActive = _currentInputExists = false;
+    }
+
+    /// <summary>
     /// Renderer.material gives this renderer its own material instance, so the texture change
     /// affects only this sticker.
     /// </summary>

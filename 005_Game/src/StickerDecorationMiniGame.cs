@@ -25,6 +25,7 @@ public class StickerDecorationMiniGame : BaseMiniGame
     }
 
     private Vector3[] _stickerFinalPositions;
+    private Quaternion[] _stickerStartRotations;
     private int[] _stickerMaterialRenderQueues;
 
     private Plane _stickerInputPlane;
@@ -41,10 +42,12 @@ public class StickerDecorationMiniGame : BaseMiniGame
 
         // Get reference sticker positions
         _stickerFinalPositions = new Vector3[stickerInfos.Length];
+        _stickerStartRotations = new Quaternion[stickerInfos.Length];
         for (var i = 0; i < stickerInfos.Length; i++)
         {
             var sticker = stickerInfos[i].sticker;
             _stickerFinalPositions[i] = sticker.transform.position;
+            _stickerStartRotations[i] = sticker.transform.rotation;
             // Earlier entries get a higher sortingOrder: with 4 stickers, index 0 gets 4 and index
             // 3 gets 1.
             sticker.stickerMeshRenderer.sortingOrder = stickerInfos.Length - i;
@@ -98,6 +101,13 @@ public class StickerDecorationMiniGame : BaseMiniGame
     protected override void OnMiniGameStart()
     {
         _isInputEnabled = true;
+        // The object is reused when the level is retried or comes round again, so every sticker lies on the
+        // sheet again.
+        for (var i = 0; i < stickerInfos.Length; i++)
+        {
+            stickerInfos[i].isUnsticked = false;
+            stickerInfos[i].sticker.Restick(referenceStickerParent, _stickerStartRotations[i]);
+        }
         ChooseRandomStickers();
         foreach (StickerInfo stickerInfo in this.stickerInfos)
         {

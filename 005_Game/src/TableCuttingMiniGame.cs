@@ -18,6 +18,7 @@ public class TableCuttingMiniGame : BaseMiniGame
     private Vector3 _moveOffset;
     private Vector3 _targetPosition;
     private bool _isHiddenTutorial;
+    private Vector3 _cutterHeadStartPosition;
 
 
     [Serializable]
@@ -31,8 +32,17 @@ public class TableCuttingMiniGame : BaseMiniGame
 
     public event Action<float> OnProgressChanged;
 
+    private void Awake()
+    {
+        _cutterHeadStartPosition = table.cutterHead.position;
+    }
+
     protected override void OnMiniGameStart()
     {
+        // A round played again starts with the cutter head back at its start.
+        table.cutterHead.position = _cutterHeadStartPosition;
+        table.rulerMeshRenderer.material.SetFloat("_RulerPosition", _cutterHeadStartPosition.x);
+        _moveOffset = Vector3.zero;
         table.OnCubeReleased -= Table_OnCubeReleased;
         table.OnCubeReleased += Table_OnCubeReleased;
         table.OnTableCleaned -= Table_OnTableCleaned;

@@ -98,4 +98,34 @@ namespace Game.Tests
             Assert.Contains("finished", _log);
         }
     }
+
+    /// <summary>Figure Sorting from the boot scene: the next round lays its figures afresh.</summary>
+    public class FigureSortingFromTheStartTests : EngineTestBase
+    {
+        [Fact]
+        public void TheNextRoundIsWonByTheSameMoves()
+        {
+            GameManager gameManager = BootGame(Boot.Scenes.FigureSorting.Id);
+            var game = gameManager.MiniGameController.miniGames.OfType<FigureSortingMiniGame>().Single();
+            int finished = 0;
+            gameManager.MiniGameController.OnMiniGameFinished += g => finished++;
+            EngineHost.Run(0.2f);
+            EngineHost.Click("Start");
+
+            for (int round = 1; round <= 2; round++)
+            {
+                foreach (int stick in new[] { 0, 1, 2, 1 })
+                {
+                    EngineHost.Run(0.5f);
+                    Vector2 screen = Camera.main.WorldToScreenPoint(game.allCubeController.transform.Find("Sticks").GetChild(stick).position);
+                    EngineHost.PointerDown(screen);
+                    EngineHost.Step();
+                    EngineHost.PointerUp(screen);
+                }
+                EngineHost.Run(1.5f);
+                Assert.Equal(round, finished);
+                EngineHost.Click("InterstitialClose");
+            }
+        }
+    }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Game.MiniGame.FoodBender;
 using UnityEngine;
 using Xunit;
@@ -73,6 +74,37 @@ namespace Game.Tests
             Play();
             Assert.Equal(first, _game.Spoon.transform.position);
             Assert.Equal(new[] { "finished", "finished" }, _log);
+        }
+    }
+
+    /// <summary>Food Bender from the boot scene: a retried round and the next one start with the whole spoon.</summary>
+    public class FoodBenderFromTheStartTests : EngineTestBase
+    {
+        [Fact]
+        public void ARetriedRoundAndTheNextOneStartWithTheWholeSpoonAndAreWonTheSameWay()
+        {
+            GameManager gameManager = BootGame(Boot.Scenes.FoodBender.Id);
+            Spoon spoon = gameManager.MiniGameController.miniGames.OfType<FoodBenderMiniGame>().Single().Spoon;
+            int finished = 0;
+            gameManager.MiniGameController.OnMiniGameFinished += g => finished++;
+            EngineHost.Run(0.2f);
+            EngineHost.Click("Start");
+            EngineHost.SetAxis("Vertical", 1f);
+            EngineHost.SetAxis("Horizontal", -1f);
+            EngineHost.Run(1f);
+            EngineHost.SetAxis("Horizontal", 0f);
+            Assert.True(EngineHost.Click("Retry"));
+
+            for (int round = 1; round <= 2; round++)
+            {
+                Assert.Equal(Vector3.one, spoon.Visual.localScale);
+                Assert.True(spoon.TrailObject.activeSelf && !spoon.HitParticle.gameObject.activeSelf);
+                EngineHost.PointerMove(new Vector2(1080f, 960f));
+                EngineHost.Run(2.5f);
+                Assert.Equal(round, finished);
+                EngineHost.Click("InterstitialClose");
+                EngineHost.Step();
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Game.MiniGame.ParentSwiping;
 using UnityEngine;
 using Xunit;
@@ -37,7 +38,7 @@ namespace Game.Tests
             EngineHost.Run(0.5f);
         }
 
-        private static void Swipe(float dx)
+        internal static void Swipe(float dx)
         {
             EngineHost.PointerDown(new Vector2(540f, 960f));
             EngineHost.Step();
@@ -83,6 +84,38 @@ namespace Game.Tests
             Swipe(300f);
             EngineHost.Run(2f);
             Assert.Equal(new[] { "MoveRight" }, _log);
+        }
+    }
+
+    /// <summary>Parent Swiping from the boot scene: a retried round and the next one start afresh.</summary>
+    public class ParentSwipingFromTheStartTests : EngineTestBase
+    {
+        [Fact]
+        public void ARetriedRoundAndTheNextOneAreWonByTheSamePlay()
+        {
+            GameManager gameManager = BootGame(Boot.Scenes.ParentSwiping.Id);
+            var game = gameManager.MiniGameController.miniGames.OfType<ParentSwipingMiniGame>().Single();
+            game.allBabies = new[] { game.allBabies[0] };
+            var log = new List<string>();
+            gameManager.MiniGameController.OnMiniGameFinished += g => log.Add("finished");
+            EngineHost.Run(0.2f);
+            EngineHost.Click("Start");
+            EngineHost.Run(0.5f);
+            ParentSwipingTests.Swipe(-300f);
+            EngineHost.Run(2f);
+            Assert.True(EngineHost.Click("Retry"));
+
+            for (int round = 1; round <= 2; round++)
+            {
+                EngineHost.Run(0.5f);
+                foreach (float dx in new[] { 300f, -300f, -300f })
+                {
+                    ParentSwipingTests.Swipe(dx);
+                    EngineHost.Run(2f);
+                }
+                Assert.Equal(round, log.Count);
+                EngineHost.Click("InterstitialClose");
+            }
         }
     }
 }

@@ -53,9 +53,9 @@ namespace Game.Tests
             Sticker lifted = Lifted;
 
             Peel(lifted.transform.position);
+            Assert.True(lifted.transform.IsChildOf(_game.finalStickerParent));
             EngineHost.Run(1.5f);
 
-            Assert.True(lifted.transform.IsChildOf(_game.finalStickerParent));
             Assert.Equal(new[] { "finished" }, _log);
         }
 
@@ -71,6 +71,24 @@ namespace Game.Tests
 
             Assert.Same(_game.finalStickerParent, other.transform.parent);
             Assert.Equal(new[] { "failed" }, _log);
+        }
+
+        [Fact]
+        public void ARetriedRoundAndTheNextOneStartWithEveryStickerOnTheSheet()
+        {
+            EngineHost.Run(2f);
+            Peel(Others[0].transform.position);
+            EngineHost.Run(1.5f);
+            Assert.True(EngineHost.Click("Retry"));
+
+            for (int round = 1; round <= 2; round++)
+            {
+                EngineHost.Run(2f);
+                Peel(Lifted.transform.position);
+                EngineHost.Run(1.5f);
+                EngineHost.Click("InterstitialClose");
+            }
+            Assert.Equal(new[] { "failed", "finished", "finished" }, _log);
         }
 
         [Fact]

@@ -51,15 +51,28 @@ namespace Game.Tests
             Assert.Equal(8, Cubes.Length);
 
             Drag(0.5f, 5.5f);
+            Cube thrown = Cubes[0];
+            Assert.False(thrown.thisRigidbody.isKinematic);
+            Assert.True(thrown.transform.position.x > 0.5f && thrown.transform.position.y < 0f);
             EngineHost.Run(1.5f);
 
             // The 4th cube cleans the table; the fresh grid laid under the cutter counts from nothing.
             Assert.Equal(new[] { "progress 0.125", "progress 0.25", "progress 0.375", "progress 0.5", "progress 0.125", "progress 0.25" },
                 _log.TakeWhile(entry => entry != "finished"));
             Assert.Single(_log, "finished");
-            Cube thrown = Cubes[0];
-            Assert.False(thrown.thisRigidbody.isKinematic);
-            Assert.True(thrown.transform.position.x > 0.5f && thrown.transform.position.y < 0f);
+        }
+
+        [Fact]
+        public void TheNextRoundStartsAfreshAndIsWonTheSameWay()
+        {
+            Drag(0.5f, 5.5f);
+            EngineHost.Run(1.5f);
+            string[] firstRound = _log.ToArray();
+            _log.Clear();
+
+            Drag(0.5f, 5.5f);
+            EngineHost.Run(1.5f);
+            Assert.Equal(firstRound, _log);
         }
 
         [Fact]

@@ -30,6 +30,20 @@ namespace Game.MiniGame.FigureSorting
             FigureSortingMiniGame.Instance.OnCubeDrop += FindNewPosition;
         }
 
+        /// <summary>
+        /// The object is reused when the level comes round again, so the last round's sticks and figures go
+        /// and new ones are laid. The first round is laid by Start.
+        /// </summary>
+        public void ResetAll()
+        {
+            if (_objectStacks == null) return;
+            foreach (var figure in GetComponentsInChildren<DragObject>())
+                Destroy(figure.gameObject);
+            for (var i = 1; i <= _stickCount; i++)
+                Destroy(transform.GetChild(transform.childCount - i).gameObject);
+            InitializeAll(Random.Range(1, 3));
+        }
+
         private void FindNewPosition(int newStickNo,int oldStickNo)
         {
             // An empty stick has no figure to send, so the taps just end.

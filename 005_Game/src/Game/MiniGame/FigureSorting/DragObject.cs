@@ -67,6 +67,14 @@ namespace Game.MiniGame.FigureSorting
             FigureSortingMiniGame.Instance.OnSecondTapFinished += NoneTapped;
             FigureSortingMiniGame.Instance.OnSecondTap += DropIt;
         }
+
+        private void OnDestroy()
+        {
+            FigureSortingMiniGame.Instance.OnSendyLimits -= SetyLimits;
+            FigureSortingMiniGame.Instance.OnCubeTapped -= AnyTapped;
+            FigureSortingMiniGame.Instance.OnSecondTapFinished -= NoneTapped;
+            FigureSortingMiniGame.Instance.OnSecondTap -= DropIt;
+        }
         private Vector3 GetMouseWorldPos()
         {
             // Pixel coordinates (x, y)

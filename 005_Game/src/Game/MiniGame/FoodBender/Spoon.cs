@@ -37,6 +37,7 @@ namespace Game.MiniGame.FoodBender
 		}
 
 		private Vector3 _visualInitRot;
+		private Vector3 _visualInitScale;
 		private float _playTime;
 		private bool _targetPlayTimeReached;
 		private Tween _shakeTween;
@@ -55,6 +56,7 @@ namespace Game.MiniGame.FoodBender
 			// Height over width, e.g. 1920/1080 ≈ 1.78. It scales the vertical mouse offset into
 			// the same units as the horizontal one.
 			_screenRatio = _screenDim.y / _screenDim.x;
+			_visualInitScale = Visual.localScale;
 		}
 
 		public void Initialize(Vector3 position, Quaternion rotation)
@@ -63,6 +65,11 @@ namespace Game.MiniGame.FoodBender
 			transform.rotation = rotation;
 
 			Visual.localRotation = Quaternion.identity;
+			// A spoon used again comes back whole: the last food shrank it and hid its trail, an obstacle
+			// left its hit particle on.
+			Visual.localScale = _visualInitScale;
+			TrailObject.SetActive(true);
+			HitParticle.gameObject.SetActive(false);
 			_playTime = 0f;
 			_targetPlayTimeReached = false;
 		}

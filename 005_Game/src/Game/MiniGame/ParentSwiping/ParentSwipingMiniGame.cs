@@ -50,12 +50,37 @@ namespace Game.MiniGame.ParentSwiping
         private ParentCouple _babyNotGivenCouple;
         private Transform _currentBabyCradle;
         private int _babyGivenCount;
+        private (Vector3 position, Quaternion rotation, bool isCorrectCouple)[] _coupleStarts;
+
+        private void Awake()
+        {
+            _coupleStarts = Array.ConvertAll(parentCouples, couple => (couple.transform.position, couple.transform.rotation, couple.isCorrectCouple));
+        }
 
         /// <summary>
         /// Anything that needs to be initialized before the game starts, should be in this function
         /// </summary>
         protected override void OnMiniGameStart()
         {
+            // The object is reused when the level is retried or comes round again, so the last round's babies and
+            // copied couples go, the scene's couples stand as they started and the count starts over.
+            foreach (var cradle in cradles)
+                foreach (var baby in cradle.GetComponentsInChildren<ParentSwipingBaby>())
+                    Destroy(baby.gameObject);
+            foreach (var couple in coupleParent.GetComponentsInChildren<ParentCouple>())
+                if (Array.IndexOf(parentCouples, couple) < 0)
+                    Destroy(couple.gameObject);
+            for (var i = 0; i < parentCouples.Length; i++)
+            {
+                parentCouples[i].transform.DOKill();
+                parentCouples[i].transform.SetPositionAndRotation(_coupleStarts[i].position, _coupleStarts[i].rotation);
+                parentCouples[i].isCorrectCouple = _coupleStarts[i].isCorrectCouple;
+                parentCouples[i].parents[0].gameObject.SetActive(true);
+            }
+            _selectedBabies.Clear();
+            _couplesInLine.Clear();
+            _babyGivenCount = 0;
+            _sliderManager.Slider.value = 0f;
             // Generate Babies here
             GenerateBabies();
             GenerateParents();
@@ -72,7 +97,9 @@ namespace Game.MiniGame.ParentSwiping
             _selectedBabies.RemoveAt(0);
             _canSwipe = true;
             SwipeListener.Instance.swipeTreshold = swipeTreshold;
+            SwipeListener.Instance.OnSwipeLeftEvent -= OnSwipeLeft;
             SwipeListener.Instance.OnSwipeLeftEvent += OnSwipeLeft;
+            SwipeListener.Instance.OnSwipeRightEvent -= OnSwipeRight;
             SwipeListener.Instance.OnSwipeRightEvent += OnSwipeRight;
             ReceiveCouplesPosition();
         }

@@ -25,6 +25,11 @@ namespace Game.MiniGame.TableCutting
 
         public void Init(TableCuttingMiniGame.TablePair tablePair)
         {
+            // The object is reused when the level comes round again, so the last round's cubes go and
+            // the count starts over.
+            foreach (var cube in GetComponentsInChildren<Cube>(true))
+                Destroy(cube.gameObject);
+            _releasedCubeCount = 0;
             tableSize = tablePair.TableSize;
             // Ruler x and z scale come from RulerScale.x / 10, y scale from RulerScale.y / 100.
             ruler.localScale = new Vector3(tablePair.RulerScale.x / 10f, tablePair.RulerScale.y / 100f,
