@@ -29,18 +29,22 @@ public class BoxTowerMiniGame : BaseMiniGame
     private float _lastHeight;
     private float _cubeUnit;
     private Vector3 _floorTriggerStartPosition;
+    private Vector3 _baseBoxStartPosition;
 
     private void Awake()
     {
         _floorTriggerStartPosition = floorTrigger.transform.localPosition;
+        _baseBoxStartPosition = baseBox.transform.localPosition;
     }
 
     protected override void OnMiniGameStart()
     {
-        // The object is reused when the level comes round again, so the last round's boxes go and
-        // the count starts over.
+        // The object is reused when the level comes round again, so the last round's boxes go, the
+        // base box stops swaying and is put back, and the count starts over.
         foreach (BoxPiece piece in boxBase.GetComponentsInChildren<BoxPiece>())
             Destroy(piece.gameObject);
+        DOTween.Kill(baseBox.transform);
+        baseBox.transform.localPosition = _baseBoxStartPosition;
         _placedBoxCount = 0;
         floorTrigger.transform.localPosition = _floorTriggerStartPosition;
 

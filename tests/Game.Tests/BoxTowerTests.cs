@@ -85,5 +85,23 @@ namespace Game.Tests
             Assert.Equal(1f, Pieces[0].transform.localScale.y);
             Assert.Equal(0.5f, Pieces[0].transform.localPosition.y, 3);
         }
+
+        [Fact]
+        public void AfterATrimmedTowerTheNextRoundStartsWithTheBaseBoxStillAndPlaysTheSame()
+        {
+            for (int round = 1; round <= 2; round++)
+            {
+                for (int i = 0; i < 5; i++, EngineHost.Run(0.1f))
+                    Assert.Equal(0f, _game.baseBox.transform.localPosition.x);
+                TapWhen(0, h => h <= 2.35f);
+                EngineHost.Run(4.2f);
+                TapWhen(1, h => h >= 2.45f);
+                EngineHost.Run(1.2f);
+                Assert.Equal(round, _log.Count);
+                Assert.True(EngineHost.Click("InterstitialClose"));
+                EngineHost.Step();
+                Assert.True(EngineHost.Click("InterstitialClose"));
+            }
+        }
     }
 }

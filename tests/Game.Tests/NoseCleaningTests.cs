@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Game.MiniGame.NoseCleaning;
 using UnityEngine;
 using Xunit;
@@ -75,6 +76,38 @@ namespace Game.Tests
             _game.LosePoints(2);
 
             Assert.Equal(new[] { "points 3", "points -2" }, _log);
+        }
+    }
+
+    /// <summary>Nose Cleaning from the boot scene, played two rounds in a row.</summary>
+    public class NoseCleaningFromTheStartTests : EngineTestBase
+    {
+        [Fact]
+        public void TheNextRoundStartsWithTheCameraAndSlimesWhereTheyWereAndIsWonTheSameWay()
+        {
+            GameManager gameManager = BootGame(Boot.Scenes.NoseCleaning.Id);
+            var game = gameManager.MiniGameController.miniGames.OfType<NoseCleaningMiniGame>().Single();
+            int finished = 0;
+            gameManager.MiniGameController.OnMiniGameFinished += g => finished++;
+            EngineHost.Run(0.2f);
+            Lanbenex.MarketingSDK.Core.MarketingSDK.Ads.SetInterstitialCooldown(1000f);
+            EngineHost.Click("Start");
+            EngineHost.Step();
+            Vector3 cameraStart = game.CameraTransform.localPosition, slimeStart = game.Syringe.Slimes[0].transform.localPosition;
+
+            for (int round = 1; round <= 2; round++)
+            {
+                Assert.Equal(cameraStart, game.CameraTransform.localPosition);
+                Assert.Equal(slimeStart, game.Syringe.Slimes[0].transform.localPosition);
+                foreach (float wait in new[] { 0.6f, 0.6f, 4f })
+                {
+                    EngineHost.PointerDown(new Vector2(540f, 960f));
+                    EngineHost.Step();
+                    EngineHost.PointerUp(new Vector2(540f, 960f));
+                    EngineHost.Run(wait);
+                }
+                Assert.Equal(round, finished);
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Game.MiniGame;
 using UnityEngine;
 using Xunit;
@@ -77,6 +78,42 @@ namespace Game.Tests
             Assert.Equal(1, _game.Boxes[0].CurrentIndex);
             Assert.Equal(2f, _game.Boxes[0].BoxAnimator.speed);
             Assert.Equal(new[] { "tape 0/3", "first tape" }, _log);
+        }
+    }
+
+    /// <summary>Tear Tape from the boot scene, played two rounds in a row.</summary>
+    public class TearTapeFromTheStartTests : EngineTestBase
+    {
+        [Fact]
+        public void TheNextRoundStartsWhereTheFirstDidAndIsWonTheSameWay()
+        {
+            GameManager gameManager = BootGame(Boot.Scenes.TearTape.Id);
+            var game = gameManager.MiniGameController.miniGames.OfType<TearTapeMiniGame>().Single();
+            int finished = 0;
+            var cameraAtStart = new List<Vector3>();
+            gameManager.MiniGameController.OnMiniGameFinished += g => finished++;
+            gameManager.MiniGameController.OnMiniGameStarted += g => cameraAtStart.Add(game.miniGameCamera.transform.position);
+            EngineHost.Run(0.2f);
+            Lanbenex.MarketingSDK.Core.MarketingSDK.Ads.SetInterstitialCooldown(1000f);
+            EngineHost.Click("Start");
+            EngineHost.Step();
+
+            for (int round = 1; round <= 2; round++)
+            {
+                Assert.Equal(cameraAtStart[0], cameraAtStart[round - 1]);
+                Assert.False(game.Boxes[1].gameObject.activeSelf);
+                foreach (Box box in game.Boxes)
+                    foreach (Tape tape in box.Tapes)
+                    {
+                        Vector2 screen = Camera.main.WorldToScreenPoint(tape.transform.position);
+                        EngineHost.PointerDown(screen);
+                        EngineHost.Step();
+                        EngineHost.PointerUp(screen);
+                        EngineHost.Run(0.6f);
+                    }
+                EngineHost.Run(4f);
+                Assert.Equal(round, finished);
+            }
         }
     }
 }

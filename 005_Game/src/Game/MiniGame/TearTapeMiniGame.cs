@@ -14,9 +14,11 @@ namespace Game.MiniGame
         public Box[] Boxes;
 
         private Tween _camAnim;
+        private Vector3 _startPosition;
 
         private void Awake()
         {
+            _startPosition = transform.localPosition;
             foreach (Box box in Boxes)
             {
                 box.OnMistake += Box_OnMistake;
@@ -27,6 +29,11 @@ namespace Game.MiniGame
 
         protected override void OnMiniGameStart()
         {
+            // The object is reused when the level comes round again, so it goes back down to where
+            // it started and the last round's boxes are put away.
+            transform.localPosition = _startPosition;
+            foreach (Box box in Boxes)
+                box.gameObject.SetActive(false);
             BoxIndex = 0;
             Boxes[BoxIndex].gameObject.SetActive(true);
             Boxes[BoxIndex].StartBox();

@@ -17,6 +17,7 @@ namespace Game.MiniGame.NoseCleaning
 
         private Tween _tween;
         private Tween _stepTween;
+        private Vector3 _cameraStartPosition;
 
         public event Action<float> OnProgressChanged;
         public Action OnComplete;
@@ -30,16 +31,20 @@ namespace Game.MiniGame.NoseCleaning
         private void Awake()
         {
             Syringe.OnPressed += Syringe_OnPressed;
+            _cameraStartPosition = CameraTransform.localPosition;
         }
 
         protected override void OnMiniGameStart()
         {
-            // The object is reused for every try, so each round starts with three steps and an
-            // empty syringe.
+            // The object is reused for every try, so each round starts with three steps, an empty
+            // syringe and the camera where it started.
             StepCount = 3;
             _fillAmount = 0f;
             Completed = false;
             Syringe.SetFillAmount(0f);
+            for (int i = 0; i < Syringe.Slimes.Length; i++)
+                Syringe.Slimes[i].SetAnimationTime(0f);
+            CameraTransform.localPosition = _cameraStartPosition;
         }
 
         /// <summary>
