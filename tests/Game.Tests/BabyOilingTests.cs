@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Boot;
+using Lanbenex.MarketingSDK.Core;
 using Minigame.BabyOiling;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
@@ -36,8 +37,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HoldingTheHandOverTheBabyOilsHerAndWins()
+        public void HoldingTheHandOverTheBabyOilsHerAndWinsEachRound()
         {
+            MarketingSDK.Ads.SetInterstitialCooldown(0f);
             Hold(new Vector2(-50f, -50f), 1f);
             Assert.Empty(_log);
             Assert.Contains(HapticTypes.HeavyImpact, MMVibrationManager.Played);
@@ -46,6 +48,11 @@ namespace Game.Tests
             Assert.Equal(new[] { "finished" }, _log);
             EngineHost.Run(2f);
             Assert.Equal(new[] { "finished" }, _log);
+
+            // The level comes round again after the interstitial, and the hand held on oils her afresh.
+            Assert.True(EngineHost.Click("InterstitialClose"));
+            EngineHost.Run(2f);
+            Assert.Equal(new[] { "finished", "finished" }, _log);
         }
 
         [Fact]

@@ -94,5 +94,24 @@ namespace Game.Tests
             EngineHost.Run(2.2f);
             Assert.Equal(0f, piece.ShapeRenderer.transform.localPosition.y);
         }
+
+        [Fact]
+        public void LevelZeroPlayedAgainStartsOnItsFirstTapAndNeedsFivePiecesAgain()
+        {
+            for (int round = 1; round <= 2; round++)
+            {
+                ES3.Save("SaveKey1", 3, ES3.ArchivedFilePath);
+                _controller.ClearLevel();
+                Start();
+                foreach (int piece in new[] { 0, 0, 1, 1, 2, 3 })
+                    TapPiece(0, piece);
+                EngineHost.Run(1.1f);
+                Assert.Equal(round - 1, _log.Count(e => e == "finished"));
+
+                TapPiece(0, 4);
+                EngineHost.Run(1.1f);
+                Assert.Equal(round, _log.Count(e => e == "finished"));
+            }
+        }
     }
 }

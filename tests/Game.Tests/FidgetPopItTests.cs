@@ -49,6 +49,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheNextRoundWaitsForItsFirstTapAndIsWonByPoppingEveryBubbleAgain()
+        {
+            var controller = Object.FindObjectOfType<MiniGameController>();
+            Quaternion start = Bubbles[0].transform.parent.rotation;
+            for (int round = 1; round <= 2; round++)
+            {
+                Assert.Equal(start, Bubbles[0].transform.parent.rotation);
+                Tap(Bubbles[0]);
+                Assert.False(Bubbles[0].isPopped);
+                foreach (PopitItem bubble in Bubbles) Tap(bubble);
+                EngineHost.Run(1.5f);
+                Assert.Equal(round, _log.Count);
+
+                controller.ClearLevel();
+                controller.CreateLevel(_game.ID);
+                controller.StartLevel();
+                EngineHost.Step();
+            }
+        }
+
+        [Fact]
         public void TheFirstTapOnlyStartsAndAPoppedBubbleCountsOnce()
         {
             Tap(Bubbles[0]);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Articy.GlobalVariables;
 using FidgetTradingRemasteredMiniGame;
+using MoreMountains.NiceVibrations;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -139,6 +140,29 @@ namespace Game.Tests
 
             Assert.All(_game.mainPlayerController.ThrowObjectList, item => Assert.NotEqual(Vector3.zero, item.GetComponent<Rigidbody>().velocity));
             Assert.Equal(_game.mainPlayerController.tradeButton.thrownObjectContainer, _game.mainPlayerController.ThrowObjectList[0].transform.parent);
+        }
+
+        [Fact]
+        public void TheNextRoundDealsAfreshAndTheSameTradeWinsItAgain()
+        {
+            var controller = UnityEngine.Object.FindObjectOfType<MiniGameController>();
+            Transform item1 = _game.MainPlayerThrowObjects[0].transform;
+            Vector3 start = item1.position;
+            MMVibrationManager.Played.Clear();
+            for (int round = 1; round <= 2; round++)
+            {
+                Assert.Equal((start, 3), (item1.position, _game.MainPlayerThrowObjects.Count));
+                ThrowItem("Item1");
+                Tap(_game.mainPlayerController.tradeButton);
+                EngineHost.Run(2f);
+                Assert.Equal(round, _log.Count);
+                Assert.Equal((1.1f, round), (Articy.LastTradeResult, MMVibrationManager.Played.Count));
+                Assert.NotEqual(start, item1.position);
+
+                controller.ClearLevel();
+                controller.CreateLevel(_game.ID);
+                controller.StartLevel();
+            }
         }
     }
 }

@@ -48,6 +48,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheNextRoundHangsANewTradableFromTheHandAndATradeWinsAgain()
+        {
+            var controller = Object.FindObjectOfType<MiniGameController>();
+            Vector3 hand = _game.playerTrading.hand.position;
+            Press(KeyCode.A);
+            EngineHost.Run(1.5f);
+            controller.ClearLevel();
+            controller.CreateLevel(_game.ID);
+            controller.StartLevel();
+            EngineHost.Step();
+
+            Tradable hanging = TradableOf(_game.playerTrading, 0);
+            Assert.Equal(hand, _game.playerTrading.hand.position);
+            Assert.True(hanging.solidBody.isKinematic);
+            Press(KeyCode.A);
+            EngineHost.Run(1.5f);
+            Assert.Equal(new[] { "finished", "finished" }, _log);
+            Assert.False(hanging.solidBody.isKinematic);
+        }
+
+        [Fact]
         public void WantingMoreGoesOnAndARejectClosesTheDeal()
         {
             Press(KeyCode.M);

@@ -19,7 +19,7 @@ namespace Game.Tests
 
         public FruitCuttingTests()
         {
-            _controller = ControllerFor(Boot.Scenes.FruitCutting.Build, out _game, withMainCamera: true);
+            _controller = ControllerFor(Boot.Scenes.FruitCutting.Build, out _game);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _controller.OnMiniGameFailed += g => _log.Add("failed");
         }
@@ -79,6 +79,25 @@ namespace Game.Tests
             EngineHost.Run(4.5f);
             Assert.Equal(new[] { "failed" }, _log);
             Assert.True(obstacle.transform.localPosition.y < -2f);
+        }
+
+        [Fact]
+        public void AfterALossTheRetriedRoundStartsAfreshAndIsWon()
+        {
+            Start();
+            EngineHost.Run(2f);
+            for (int i = 0; i < 4; i++) Tap();
+            EngineHost.Run(4.5f);
+            Assert.Equal(new[] { "failed" }, _log);
+
+            Random.InitState(5); // a sequence that puts no obstacle in
+            _controller.ClearLevel();
+            Start();
+            EngineHost.Run(2f);
+            Assert.Equal(-4f, Camera.main.transform.position.y, 3);
+            for (int i = 0; i < 4; i++) Tap();
+            EngineHost.Run(1.5f);
+            Assert.Equal(new[] { "failed", "finished" }, _log);
         }
     }
 }

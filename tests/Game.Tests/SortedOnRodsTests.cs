@@ -19,7 +19,7 @@ namespace Game.Tests
 
         public SortedOnRodsTests()
         {
-            _controller = ControllerFor(Boot.Scenes.SortedOnRods.Build, out _game, withMainCamera: true);
+            _controller = ControllerFor(Boot.Scenes.SortedOnRods.Build, out _game);
             _controller.OnMiniGameFinished += g => _log.Add("finished");
             _controller.OnMiniGameFailed += g => _log.Add("failed");
             Random.InitState(3);
@@ -81,6 +81,29 @@ namespace Game.Tests
             EngineHost.Run(2f);
 
             Assert.Equal(new[] { "failed" }, _log);
+        }
+
+        [Fact]
+        public void TheNextRoundStartsWithTheCameraAndTheCollectorBackAndIsSortedAgain()
+        {
+            void SortAll()
+            {
+                foreach (Collectible collectible in Collectibles)
+                    Carry(collectible.transform.position, Rod(ColorOf(collectible)));
+                EngineHost.Run(1f);
+            }
+            Vector3 camera = Camera.main.transform.position, collector = Collector.position;
+            SortAll();
+            _controller.ClearLevel();
+            Random.InitState(9);
+            _controller.CreateLevel(_game.ID);
+            _controller.StartLevel();
+            EngineHost.Run(1.1f);
+            Assert.Equal((camera, collector), (Camera.main.transform.position, Collector.position));
+
+            SortAll();
+            Assert.Equal(camera.y - 1.5f, Camera.main.transform.position.y, 3);
+            Assert.Equal(new[] { "finished", "finished" }, _log);
         }
     }
 }

@@ -50,10 +50,19 @@ namespace FidgetTradingRemasteredMiniGame
 			this.opponentController.OnTurnComplete += this.OpponentController_OnTurnComplete;
 			this.opponentController.OnHandHitActionButton += this.OpponentController_OnHandHitActionButton;
 			this.opponentController.OnObjectThrown += this.OpponentController_OnObjectThrown;
+			this._mainPlayerStartThrowObjects = this.MainPlayerThrowObjects.ToArray();
 		}
 
 		protected override void OnMiniGameStart()
 		{
+			// The object is reused when the level comes round again, so the deal starts over from
+			// nothing thrown, each side's objects back in place.
+			this.DealQuality = 0f;
+			this.IsGameCompleted = false;
+			this.MainPlayerThrowObjects = new List<ThrowObject>(this._mainPlayerStartThrowObjects);
+			this.mainPlayerController.ResetAll();
+			this.mainPlayerController.mfgtMoretext.gameObject.SetActive(false);
+			this.opponentController.ResetAll();
 			this.SetTurnState(FidgetTradingTurnState.MainPlayer, FidgetTradingAction.None);
 		}
 
@@ -273,5 +282,7 @@ namespace FidgetTradingRemasteredMiniGame
 		public SubRound[] subRounds;
 
 		private const float DealQualityLimitingPercentage = 0.5f;
+
+		private ThrowObject[] _mainPlayerStartThrowObjects;
 	}
 }

@@ -22,6 +22,12 @@ namespace FidgetTradingRemasteredMiniGame
 		protected override void OnStartMiniGame(BaseMiniGame miniGame)
 		{
 			this._miniGame = (FidgetTradingRemasteredMiniGame)miniGame;
+			// The game is reused when the level comes round again: its handlers below are added on
+			// the first start only, and the items answer taps and the progress starts over.
+			bool firstStart = !this._miniGame.MainPlayerController.IsInitialized;
+			this.throwItemContainer.blocksRaycasts = true;
+			this.progressBatImage.fillAmount = 0f;
+			this.progressArrowImage.fillAmount = 1f;
 			this.itemAreaContainer.DOFade(1f, 0.5f);
 			this.uiContainer.DOFade(1f, 0.5f);
 			this.optionUndealedButtonContainer.DOFade(1f, 0.5f);
@@ -30,7 +36,7 @@ namespace FidgetTradingRemasteredMiniGame
 			this._miniGame.MainPlayerController.OnInventoryUpdate += this.MainPlayerController_OnInventoryUpdate;
 			// Each thrown object reopens raycasts on the item container; a click closes them at
 			// ThrowItemButton_OnClick.
-			this._miniGame.MainPlayerController.OnObjectThrown += delegate
+			if (firstStart) this._miniGame.MainPlayerController.OnObjectThrown += delegate
 			{
 				this.throwItemContainer.blocksRaycasts = false;
 			};
@@ -40,16 +46,16 @@ namespace FidgetTradingRemasteredMiniGame
 			this._miniGame.OtherSidePlayerController.Initialize(this._miniGame.OtherSidePlayerThrowObjects.ToArray());
 			// The buttons are re-enabled when the main player's turn ends; hitting an action
 			// button disables them.
-			this._miniGame.MainPlayerController.OnTurnComplete += delegate(FidgetTradingAction chosenAction)
+			if (firstStart) this._miniGame.MainPlayerController.OnTurnComplete += delegate(FidgetTradingAction chosenAction)
 			{
 				this.StartInfoTextAnimation();
 				this.SetButtonsInteractable(true);
 			};
-			this._miniGame.OtherSidePlayerController.OnTurnComplete += delegate(FidgetTradingAction chosenAction)
+			if (firstStart) this._miniGame.OtherSidePlayerController.OnTurnComplete += delegate(FidgetTradingAction chosenAction)
 			{
 				this.StartInfoTextAnimation();
 			};
-			this._miniGame.MainPlayerController.OnHandHitActionButton += delegate(FidgetTradingActionButton actionButton)
+			if (firstStart) this._miniGame.MainPlayerController.OnHandHitActionButton += delegate(FidgetTradingActionButton actionButton)
 			{
 				this.SetButtonsInteractable(false);
 			};
@@ -64,7 +70,7 @@ namespace FidgetTradingRemasteredMiniGame
 				{
 					itemButton.SetItemCount(1);
 					itemButton.SetEnabled(true);
-					itemButton.OnClick += delegate
+					if (firstStart) itemButton.OnClick += delegate
 					{
 						// Resetting scale and rotation first keeps repeated taps from stacking
 						// punch and shake offsets.
@@ -81,8 +87,6 @@ namespace FidgetTradingRemasteredMiniGame
 					itemButton.SetEnabled(false);
 				}
 			}
-			// The resting Y is read again in case the layout moved since Awake.
-			this._infoTextCenterY = this.infoTextTransform.anchoredPosition.y;
 			this.StartInfoTextAnimation();
 		}
 

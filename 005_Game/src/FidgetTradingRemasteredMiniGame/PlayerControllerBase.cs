@@ -94,6 +94,7 @@ namespace FidgetTradingRemasteredMiniGame
 			// an override cannot read them yet.
 			this.OnInitialize();
 			this.ThrowObjectList = throwObjectList;
+			this._throwObjectStarts = Array.ConvertAll(throwObjectList, throwObject => (throwObject.transform.parent, throwObject.transform.localPosition, throwObject.transform.localRotation));
 			// GetActionButton scans this array in order and returns the first button whose action
 			// matches.
 			this._allActionButtons = new FidgetTradingActionButton[]
@@ -114,6 +115,35 @@ namespace FidgetTradingRemasteredMiniGame
 					localScale = Vector3.one
 				}
 			}.transform;
+		}
+
+		/// <summary>
+		/// Another round: the objects back where they lay at Initialize, the hand back with no click
+		/// or throw under way, no action taken and no button lit. Before Initialize there is nothing
+		/// to reset.
+		/// </summary>
+		public void ResetAll()
+		{
+			if (!this.IsInitialized)
+			{
+				return;
+			}
+			this._handModelButtonClickSequence.Kill(false);
+			this.handModel.localPosition = this._handModelOrigPosition;
+			for (int i = 0; i < this.ThrowObjectList.Length; i++)
+			{
+				Transform throwObject = this.ThrowObjectList[i].transform;
+				throwObject.SetParent(this._throwObjectStarts[i].parent);
+				throwObject.localPosition = this._throwObjectStarts[i].position;
+				throwObject.localRotation = this._throwObjectStarts[i].rotation;
+				throwObject.GetComponent<Rigidbody>().velocity = throwObject.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+			}
+			this.IsThrowProcessActive = false;
+			this._sideAction = this.OtherSideAction = FidgetTradingAction.None;
+			for (int i = 0; i < this._allActionButtons.Length; i++)
+			{
+				this._allActionButtons[i].ShowResult(FidgetTradingAction.None);
+			}
 		}
 
 		// Token: 0x06001CF8 RID: 7416 RVA: 0x000F7395 File Offset: 0x000F5795
@@ -362,6 +392,8 @@ namespace FidgetTradingRemasteredMiniGame
 
 		// Token: 0x04002058 RID: 8280
 		private Vector3 _handModelOrigPosition;
+
+		private (Transform parent, Vector3 position, Quaternion rotation)[] _throwObjectStarts;
 
 		// Token: 0x04002059 RID: 8281
 		private Sequence _handModelButtonClickSequence;

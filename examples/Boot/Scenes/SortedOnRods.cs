@@ -22,6 +22,7 @@ namespace Boot.Scenes
             var game = root.AddComponent<SortedOnRodsMiniGame>();
             game.ID = Id;
             game.miniGameCamera = Child<Camera>(root.transform, "Camera");
+            game.miniGameCamera.gameObject.At(0f, 1f, -10f).tag = "MainCamera";
             game.CenterPos = Child(root.transform, "CenterPos").At(-1.6f, 3f).transform;
 
             Transform prefabs = Child(root.transform, "Prefabs").transform;

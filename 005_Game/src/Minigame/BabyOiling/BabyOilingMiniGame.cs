@@ -73,7 +73,7 @@ namespace Minigame.BabyOiling
                     GameManager.Instance.PlayVibration(MoreMountains.NiceVibrations.HapticTypes.HeavyImpact);
                 }
 
-                // Fires on the first applying frame only; nothing here clears _firstApply.
+                // Fires on the first applying frame of a round only.
                 if(!_firstApply) {
                     _firstApply = true;
                     OnFirstApply?.Invoke();
@@ -203,6 +203,11 @@ namespace Minigame.BabyOiling
         }
         protected override void OnMiniGameStart() {
             base.OnMiniGameStart();
+            // The object is reused when the level comes round again, so the last round's lotion,
+            // splats and hand go and its flags start over.
+            GameLogic.ResetAll();
+            GameLogic.LotionTool.Initialize();
+            lotioningCompleted = centerTaken = _firstApply = false;
             isGameStarted = true;
             Initialize();
             Debug.Log("ENTER STARTED: " + name);

@@ -52,7 +52,8 @@ namespace Minigame.BabyOiling {
         }
 
         internal void ResetAll() {
-            SplatObjectsList.Clear();
+            // The list is the pool the splats are laid from, so they are put away, not dropped.
+            SplatObjectsList.ForEach(s => s.SetActive(false));
 
             _lotionTempValue = 0;
 

@@ -54,7 +54,7 @@ namespace Minigame.BabySwaddling
 
         private void Input_Handled()
         {
-            // Only the first handled input starts play. Later inputs do nothing here.
+            // Only the first handled input of a round starts play. Later inputs do nothing here.
             if (!_firstRoll)
             {
                 _firstRoll = true;
@@ -78,6 +78,11 @@ namespace Minigame.BabySwaddling
 
         protected override void OnMiniGameStart()
         {
+            // The object is reused when the level comes round again, so the swaddles are hidden
+            // until the first tap starts play afresh.
+            _firstRoll = false;
+            foreach (GameObject swaddle in GameLogic.swaddles)
+                swaddle.SetActive(false);
             Initialize();
         }
     }

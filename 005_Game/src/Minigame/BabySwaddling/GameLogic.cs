@@ -42,6 +42,7 @@ namespace Minigame.BabySwaddling
         internal void ResetAll()
         {
             ES3.DeleteFile();
+            openedObjects.Clear();
 
             foreach (var swaddle in swaddles)
             {

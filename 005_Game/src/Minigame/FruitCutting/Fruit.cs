@@ -104,6 +104,9 @@ namespace Minigame.FruitCutting
             }
         }
 
+        // Whole again for another round
+        internal void ResetAll() => canPass = false;
+
         internal bool Cut()
         {
             // Set for obstacles and fruits alike.

@@ -141,6 +141,9 @@ namespace Minigame.FruitCutting
 
         protected override void OnMiniGameStart()
         {
+            // The object is reused when the level comes round again, so the camera goes back up
+            // and the knife is free again; the stack is put back when the level's pool is picked.
+            GameLogic.ResetAll();
             isPlayerPlaying = false;
 
             _stateID = GetInstanceID();

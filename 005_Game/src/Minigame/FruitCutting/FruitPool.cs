@@ -115,6 +115,18 @@ namespace Minigame.FruitCutting
             }
         }
 
+        // The level's stack again, none of it cut, the spares put away and the count from zero
+        internal void ResetAll()
+        {
+            ReturnAll();
+            foreach (Fruit fruit in GetComponentsInChildren<Fruit>(true))
+                fruit.ResetAll();
+            CurrentFruits.Clear();
+            CurrentFruits.AddRange(GetComponentsInChildren<Fruit>(true).Except(_models));
+            Stack();
+            FruitCount = 0;
+        }
+
         // The knife goes through the stack's closest one, which is returned
         internal Fruit GentleFruit()
         {

@@ -76,7 +76,7 @@ namespace Minigame.FruitCutting
 
         internal void ResetAll()
         {
-            isCrashed = false;
+            isCrashed = isHit = false;
             CameraMover.transform.localPosition = Vector3.zero;
         }
 
@@ -102,12 +102,14 @@ namespace Minigame.FruitCutting
             FruitPool = GameContainer.Find("Container").GetComponentsInChildren<FruitPool>()[Level == 0 ? 0 : Level - 1];
             FruitPool.gameObject.SetActive(true);
             GameContainer.Find("Container").gameObject.SetActive(true);
+            FruitPool.ResetAll();
 
             CameraMover.Initialize();
 
-            // Each run adds one more CreateFruit handler per fruit. This class never removes them.
+            // Removed first, so a fruit has one CreateFruit handler however many rounds are run.
             foreach (var item in FruitPool.GetComponentsInChildren<Fruit>())
             {
+                item.OnCreated -= CreateFruit;
                 item.OnCreated += CreateFruit;
             }
 
@@ -380,8 +382,8 @@ namespace Minigame.FruitCutting
 
         internal void Cut(bool immediate = false)
         {
-            // Input is ignored while a cut or hit is running, after a crash, and for good once
-            // isHit is set, since this class never clears it.
+            // Input is ignored while a cut or hit is running, after a crash, and once isHit is set,
+            // until ResetAll starts the next round.
             if (isCutting || isCrashed || isHit)
                 return;
 

@@ -22,7 +22,7 @@ namespace Minigame.SortedOnRods
         internal event Action onFirstCollecectibleCollected;
 
         List<Collectible> collecteds;
-        bool firstCollectibleCollected;
+        internal bool firstCollectibleCollected;
         RodScript _targetRod;
         RodScript[] _rods;
         RodScript tempRod;
@@ -80,8 +80,8 @@ namespace Minigame.SortedOnRods
 
         private void AddCollectible(Collectible collectible)
         {
-            // Duplicates are ignored. The first-collected flag is never cleared in this class, so
-            // that event fires at most once per instance.
+            // Duplicates are ignored. GameLogic.ResetAll clears the first-collected flag, so that
+            // event fires once a round.
             if(collecteds.Contains(collectible) == false) 
             {
                 collecteds.Add(collectible);

@@ -56,7 +56,9 @@ namespace Minigame.SortedOnRods
             _collectibleCount = 0;
             _initialCollectibleCount = 0;
             _releasedCount = 0;
+            _isSuccessRod = true;
             Collector.releaseRange = 0;
+            Collector.firstCollectibleCollected = false;
             // The loop length comes from the current Level, so _rods must have been built for that
             // same level. Destroyed instances are replaced by the prefab references themselves,
             // not by new instances.

@@ -28,6 +28,14 @@ namespace Minigame.SortedOnRods
         private bool isInitialMove;
         private Vector3 refPos;
         private float speed;
+        private Vector3 _cameraStartPosition;
+        private Vector3 _collectorStartPosition;
+
+        private void Awake()
+        {
+            _cameraStartPosition = miniGameCamera.transform.localPosition;
+            _collectorStartPosition = GameLogic.Collector.transform.localPosition;
+        }
 
         private void OnEnable()
         {
@@ -144,6 +152,12 @@ namespace Minigame.SortedOnRods
 
         protected override void OnMiniGameStart()
         {
+            // The object is reused when the level comes round again, so the last round's rods go,
+            // the counts start over and the camera and the collector are back where they started.
+            GameLogic.ResetAll();
+            miniGameCamera.transform.localPosition = _cameraStartPosition;
+            GameLogic.Collector.transform.localPosition = _collectorStartPosition;
+            centerTaken = false;
             isPlayerPlaying = false;
 
             // Unsubscribed in the handler, so it fires at most once per start.

@@ -152,7 +152,13 @@ namespace _FidgetPopItMiniGame.Scripts
         
         protected override void OnMiniGameStart()
         {
-            
+            // The object is reused when the level comes round again, so its pop-it is turned back
+            // with every bubble unpopped, and the first tap (which runs this too) starts play.
+            foreach (PopitItem item in _popItItemList)
+                item.isPopped = false;
+            _popItOfLevel.localRotation = popItPrefab.transform.localRotation;
+            poppedItemCount = randomPlayingSoundTimeIndex = 0;
+            isStarted = isFinished = false;
         }
 
         private void OnDestroy()

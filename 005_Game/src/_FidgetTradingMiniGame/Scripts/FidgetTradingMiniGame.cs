@@ -74,6 +74,12 @@ namespace _FidgetTradingMiniGame.Scripts
         //when we want the minigame to start
         protected override void OnMiniGameStart()
         {
+            // The object is reused when the level comes round again, so both sides are put back
+            // and the deal is open again.
+            playerTrading.ResetAll();
+            aiController.ResetAll();
+            isTradeDone = isDeny = false;
+
             // Runs before the getter setup, so an immediate scam throws at start whether or not
             // this is a creative level.
             if (showScamImmediate && isScamScenario) //if we have a scam scenario but the user wants to show the scam instantly
@@ -140,8 +146,8 @@ namespace _FidgetTradingMiniGame.Scripts
         //if the player has interacted with the minigame
         public void ButtonPressed (bool isPlayer)
         {
-            // isDeny starts false and is only ever set true in this method, so outside scams the
-            // first press asks the opponent for more and every later press throws.
+            // isDeny starts each round false and is only set true in this method, so outside scams
+            // the first press asks the opponent for more and every later press throws.
             if (isPlayer)//player starts by default
             {
                 if (isScamScenario && isOpponentScamScenario)//if we have a scam scenario and the scam must appear on the opponent

@@ -125,6 +125,26 @@ namespace _FidgetTradingMiniGame.Scripts
             DisablePhysic();
         }
 
+        /// <summary>
+        /// Another round, as Start left the side: the last round's tradables go and new ones are
+        /// made, the hand back at its place.
+        /// </summary>
+        public void ResetAll()
+        {
+            // There is nothing to reset until Start has made the tradables.
+            if (tradeList.Count == 0) return;
+
+            foreach (Tradable tradable in tradeList)
+                Destroy(tradable.gameObject);
+            tradeList.Clear();
+            tradeRigidList.Clear();
+            nextObjectToThrow = 0;
+            hand.position = handDefaultPos;
+            CreateListObjects();
+            if (isOpponent)
+                JumpFidgets();
+        }
+
         public void GiveMore()
         {
             // Button index 0 = add, 1 = reject, 2 = trade. HandMove plays the matching particle.
