@@ -71,7 +71,7 @@ namespace Game.Tests
             GameManager gameManager = BootGame(Boot.Scenes.FruitCutting.Id);
             Transform bootCamera = GameObject.Find("Main Camera").transform;
             EngineHost.Run(0.2f);
-            Random.InitState(1); // a sequence that puts the obstacle in
+            Random.InitState(5); // a sequence that puts the obstacle in above the top fruit
             StartPlaying();
             EngineHost.Run(2f);
             for (int i = 0; i < 4; i++) Tap(new Vector2(540f, 960f), 0.2f);

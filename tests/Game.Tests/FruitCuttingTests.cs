@@ -8,8 +8,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Fruit Cutting: after the camera's 1.85 s drop each tap cuts the top of the stack of four; all four cut wins, the
-    /// knife on an obstacle loses. A fruit turned round (0, 180, 0), as the bottom one of the scene, may get an obstacle put in above it.
+    /// Fruit Cutting: after the camera's 1.85 s drop each tap cuts the top of the stack; cutting the level's four wins,
+    /// the knife on an obstacle loses. An obstacle may be put in above a fruit turned round (0, 180, 0), as the bottom and
+    /// the top one of the scene, and the spare fruits are then fed on top of the stack.
     /// </summary>
     public class FruitCuttingTests : EngineTestBase
     {
@@ -38,25 +39,38 @@ namespace Game.Tests
             EngineHost.Run(after);
         }
 
-        [Fact]
-        public void CuttingThroughTheStackWins()
+        private void Unturn()
         {
-            _game.GetComponentsInChildren<Fruit>(true).Single(f => f.name == "Fruit 0").transform.localEulerAngles = Vector3.zero;
-            Start();
-            Tap(2f);
+            foreach (Fruit fruit in _game.GetComponentsInChildren<Fruit>(true))
+                fruit.transform.localEulerAngles = Vector3.zero;
+        }
+
+        private void AssertObstacleFedOver(int index)
+        {
+            List<Fruit> stack = _game.GameLogic.FruitPool.CurrentFruits;
+            Assert.Equal(8, stack.Distinct().Count());
+            Assert.Equal(8, stack.Count);
+            Assert.True(stack[index].IsObstacle);
+        }
+
+        [Fact]
+        public void AnObstacleUnderTheFedFruitsIsNotReachedAndTheRoundIsWon()
+        {
+            Start(); // the test's random sequence puts the obstacle in above the bottom fruit
+            EngineHost.Run(2f);
+            AssertObstacleFedOver(1);
+
             for (int i = 0; i < 3; i++) Tap();
             EngineHost.Run(2f);
             Assert.Empty(_log);
-
             Tap(1.1f);
-            Tap(2f);
             Assert.Equal(new[] { "finished" }, _log);
         }
 
         [Fact]
         public void TapsWhileTheKnifeCutsAreLost()
         {
-            _game.GetComponentsInChildren<Fruit>(true).Single(f => f.name == "Fruit 0").transform.localEulerAngles = Vector3.zero;
+            Unturn();
             Start();
             EngineHost.Run(2f);
             for (int i = 0; i < 4; i++) Tap(0.05f);
@@ -69,32 +83,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheKnifeOnAnObstacleLoses()
+        public void TheKnifeOnAnObstacleBeforeTheCountLoses()
         {
+            Random.InitState(5); // a sequence that puts the obstacle in above the top fruit
             Start();
             EngineHost.Run(2f);
-            Fruit obstacle = _game.GetComponentsInChildren<Fruit>().Single(f => f.IsObstacle);
+            AssertObstacleFedOver(4);
+            Fruit obstacle = _game.GameLogic.FruitPool.CurrentFruits[4];
 
             for (int i = 0; i < 4; i++) Tap();
             EngineHost.Run(4.5f);
             Assert.Equal(new[] { "failed" }, _log);
-            Assert.True(obstacle.transform.localPosition.y < -2f);
+            Assert.True(obstacle.transform.localPosition.y < 0f);
         }
 
         [Fact]
         public void AfterALossTheRetriedRoundStartsAfreshAndIsWon()
         {
+            Random.InitState(5);
             Start();
             EngineHost.Run(2f);
             for (int i = 0; i < 4; i++) Tap();
             EngineHost.Run(4.5f);
             Assert.Equal(new[] { "failed" }, _log);
 
-            Random.InitState(5); // a sequence that puts no obstacle in
+            Random.InitState(0);
             _controller.ClearLevel();
             Start();
             EngineHost.Run(2f);
             Assert.Equal(-4f, Camera.main.transform.position.y, 3);
+            AssertObstacleFedOver(1);
             for (int i = 0; i < 4; i++) Tap();
             EngineHost.Run(1.5f);
             Assert.Equal(new[] { "failed", "finished" }, _log);

@@ -8,8 +8,8 @@ namespace Boot.Scenes
 {
     /// <summary>
     /// Fruit Cutting's part of the boot scene: the game container (shown when play starts) with the knife and the first
-    /// level's pool, a stack of four fruits; the pool's models are three fruits and an obstacle, made from one blank
-    /// fruit prefab.
+    /// level's pool, a stack of four fruits, the bottom and the top one turned (0, 180, 0) so an obstacle may be put in
+    /// above either; the pool's models are three fruits and an obstacle, made from one blank fruit prefab.
     /// </summary>
     public static class FruitCutting
     {
@@ -54,7 +54,7 @@ namespace Boot.Scenes
             {
                 GameObject stacked = Object.Instantiate(prefab, pool.transform);
                 stacked.name = "Fruit " + i;
-                if (i == 0) stacked.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+                if (i == 0 || i == StackHeight - 1) stacked.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
                 stacked.SetActive(true);
             }
             return game;

@@ -108,7 +108,8 @@ namespace Minigame.FruitCutting
                 if (stack.fruits.Count >= height)
                     break;
 
-                if (fruit.IsObstacle || models != null && !models.Contains(_models.IndexOf(fruit)))
+                // A placed fruit's OnCreated may have fed the stack already, so the spares left are checked again
+                if (!DeactiveObjects.Contains(fruit) || fruit.IsObstacle || models != null && !models.Contains(_models.IndexOf(fruit)))
                     continue;
 
                 Place(fruit, stack.fruits, heightIndex < 0 ? stack.fruits.Count : Mathf.Min(heightIndex, stack.fruits.Count));

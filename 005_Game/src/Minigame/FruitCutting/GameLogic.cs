@@ -107,14 +107,15 @@ namespace Minigame.FruitCutting
             CameraMover.Initialize();
 
             // Removed first, so a fruit has one CreateFruit handler however many rounds are run.
-            foreach (var item in FruitPool.GetComponentsInChildren<Fruit>())
+            // The spares are included, so placing the obstacle feeds the stack.
+            foreach (var item in FruitPool.GetComponentsInChildren<Fruit>(true))
             {
                 item.OnCreated -= CreateFruit;
                 item.OnCreated += CreateFruit;
             }
 
             // The setup is the same for every level. With isCreating false, each call below only
-            // tries to place an obstacle and never generates a fruit.
+            // tries to place an obstacle; placing it feeds the stack through the generation branch.
             if (FruitPool != null && Level == 0)
             {
                 _initialFruitCount = FruitPool.CurrentFruits.Count;
@@ -173,8 +174,8 @@ namespace Minigame.FruitCutting
 
         /// <summary>
         /// While isCreating is false, this only tries to place an obstacle. The generation branch
-        /// runs only for calls that arrive while isCreating is true, which this class sets only
-        /// around CreateObstacle.
+        /// runs for the calls that arrive while isCreating is true, which this class sets only
+        /// around CreateObstacle: the placed obstacle's OnCreated, then each fed fruit's.
         /// </summary>
         void CreateFruit(int heightIndex)
         {
