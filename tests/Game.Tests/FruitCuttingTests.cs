@@ -94,7 +94,7 @@ namespace Game.Tests
             for (int i = 0; i < 4; i++) Tap();
             EngineHost.Run(4.5f);
             Assert.Equal(new[] { "failed" }, _log);
-            Assert.True(obstacle.transform.localPosition.y < 0f);
+            Assert.Equal(-2f, obstacle.transform.localPosition.y, 3); // fallen 4 from its place at 2
         }
 
         [Fact]
