@@ -196,7 +196,7 @@ namespace Lanbenex.UI.Widgets
 			{
 				this._text.color = this.warningColor;
 				float t = this.TimeLeft / this.warningDuration;
-				Vector3 scale = Vector3.Lerp(this._originalScale, this._originalScale * this.warningScale, t);
+				Vector3 scale = Vector3.Lerp(this._originalScale * this.warningScale, this._originalScale, t);
 				this._text.transform.localScale = scale;
 				return;
 			}

@@ -109,8 +109,8 @@ namespace Lanbenex.UI.Widgets
             TotalItemCount = num;
             ActiveItemIndex = activeItemIndex;
 
-            // Each call adds new knobs and bars to the lists without removing earlier ones, so a
-            // second Initialize adds to the row.
+            // Each call replaces the knobs and bars of an earlier one, so a second Initialize (a
+            // level restart) lays out a fresh row.
             CreateUIElements(itemIcons.Length);
             InitializeLayout(itemIcons.Length);
             InitializeUIElements(itemIcons.Length, activeItemIndex);
@@ -132,6 +132,16 @@ namespace Lanbenex.UI.Widgets
 
         private void CreateUIElements(int itemCount)
         {
+            foreach (StageProgressWidgetKnob knob in _knobs)
+            {
+                UnityEngine.Object.Destroy(knob.gameObject);
+            }
+            _knobs.Clear();
+            foreach (StageProgressWidgetFillBar fillBar in _fillBars)
+            {
+                UnityEngine.Object.Destroy(fillBar.gameObject);
+            }
+            _fillBars.Clear();
             for (int i = 0; i < itemCount; i++)
             {
                 StageProgressWidgetKnob item = UnityEngine.Object.Instantiate(knobSample, base.transform);
@@ -148,16 +158,16 @@ namespace Lanbenex.UI.Widgets
         {
             RectTransform rectTransform = (RectTransform)fillBarSample.transform;
             RectTransform rectTransform2 = (RectTransform)base.transform;
-            // Every bar gets the same width, the container width less two knob distances, and the
-            // sample bar's height. All bars are placed at the origin, not between their knobs.
-            float x = rectTransform2.rect.width - knobDistance * 2f;
+            // Every bar spans one knob distance (plus fillBarSizeOffset) at the sample bar's height,
+            // centred between knob i and knob i+1.
+            float x = knobDistance + fillBarSizeOffset;
             float y = rectTransform.rect.height;
             Vector2 sizeDelta = new Vector2(x, y);
             for (int i = 0; i < _fillBars.Count; i++)
             {
                 StageProgressWidgetFillBar stageProgressWidgetFillBar = _fillBars[i];
                 RectTransform obj = (RectTransform)stageProgressWidgetFillBar.transform;
-                obj.anchoredPosition = Vector2.zero;
+                obj.anchoredPosition = new Vector2(knobDistance * (-0.5f - (float)i), 0f);
                 obj.sizeDelta = sizeDelta;
                 obj.eulerAngles = Vector3.zero;
             }

@@ -49,7 +49,9 @@ namespace Game.Tests
             EngineHost.Run(1.5f);
             Assert.Equal("1", text.text);
             Assert.Equal(Color.white, text.color);
-            EngineHost.Run(1f);
+            EngineHost.Run(0.6f);
+            Assert.InRange(text.transform.localScale.x, 1f, 1.2f);
+            EngineHost.Run(0.4f);
             Assert.Equal(Color.red, text.color);
             Assert.Equal(1.5f, text.transform.localScale.x, 1);
             EngineHost.Run(1f);
@@ -385,6 +387,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InitializingAgainLaysOutOneRowWithEachBarBetweenItsKnobs()
+        {
+            StageProgressWidget widget = Stages(new Sprite(), new Sprite());
+            widget.Initialize(4, 2);
+            widget.Initialize(3, 1);
+            EngineHost.Step();
+
+            StageProgressWidgetKnob[] knobs = widget.GetComponentsInChildren<StageProgressWidgetKnob>();
+            StageProgressWidgetFillBar[] bars = widget.GetComponentsInChildren<StageProgressWidgetFillBar>();
+            Assert.Equal(new[] { 0f, -100f, -200f }, knobs.Select(k => ((RectTransform)k.transform).anchoredPosition.x));
+            Assert.Equal(new[] { -50f, -150f }, bars.Select(b => ((RectTransform)b.transform).anchoredPosition.x));
+            Assert.All(bars, b => Assert.Equal(100f, ((RectTransform)b.transform).sizeDelta.x));
+            Assert.Equal(new[] { 1f, 0f }, bars.Select(b => b.fillImage.fillAmount));
+        }
+
+        [Fact]
         public void PassingTheLastStageCallsBackAtOnce()
         {
             StageProgressWidget widget = Stages(new Sprite(), new Sprite());
@@ -402,6 +420,25 @@ namespace Game.Tests
         }
 
         #endregion
+
+        [Fact]
+        public void HoldHintShowsItsTapMarkAgainEachLoop()
+        {
+            var hold = Widget<TutorialHoldWidget>();
+            hold.handImage = Ui<Image>(hold.transform);
+            hold.tapImage = Ui<Image>(hold.transform);
+            hold.tapAnimationTime = 0.5f;
+            hold.holdAnimationTime = 1f;
+            hold.pauseTime = 0.5f;
+            hold.gameObject.SetActive(true);
+
+            EngineHost.Run(0.7f);
+            Assert.False(hold.tapImage.gameObject.activeSelf);
+            EngineHost.Run(0.5f);
+            Assert.True(hold.tapImage.gameObject.activeSelf);
+            EngineHost.Run(0.5f);
+            Assert.False(hold.tapImage.gameObject.activeSelf);
+        }
 
         [Fact]
         public void JoystickFollowsThePointerWithinItsRadiusOnAScaledCanvasAndHidesAfterRelease()
