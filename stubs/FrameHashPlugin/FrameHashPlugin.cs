@@ -9,11 +9,11 @@ public static class FrameHashPlugin
     public static IntPtr GetDevice() => s_Device;
 
     /// <summary>Scales the source region into the destination texture (nearest pixel), optionally flipped vertically.</summary>
-    public static void ConvertTexture(int source, int destination, int format, IntPtr sourceBuffer, IntPtr destinationBuffer,
+    public static void ConvertTexture(IntPtr source, IntPtr destination, int format, IntPtr sourceBuffer, IntPtr destinationBuffer,
         int x, int y, int width, int height, bool flip)
     {
-        var src = Texture.FromNativePtr((IntPtr)source) as Texture2D ?? throw new ArgumentException("Unknown source texture.", nameof(source));
-        var dst = Texture.FromNativePtr((IntPtr)destination) as Texture2D ?? throw new ArgumentException("Unknown destination texture.", nameof(destination));
+        var src = Texture.FromNativePtr(source) as Texture2D ?? throw new ArgumentException("Unknown source texture.", nameof(source));
+        var dst = Texture.FromNativePtr(destination) as Texture2D ?? throw new ArgumentException("Unknown destination texture.", nameof(destination));
         for (int row = 0; row < dst.height; row++)
         {
             int sy = y + row * height / dst.height;

@@ -302,6 +302,8 @@ namespace Game.Tests
             frame.ReadPayload();
 
             Assert.Matches("^3:[0-9A-F]+$", red);
+            // every one of the 480x270 pixels goes into the hash, red as the bytes blue, green, red
+            Assert.Equal("3:" + FrameHashPlugin.ComputeHash(Enumerable.Repeat(new byte[] { 0, 0, 255 }, 480 * 270).SelectMany(b => b).ToArray()).ToString("X"), red);
             Assert.NotEqual(red, blue);
             Assert.Equal(red, state.HeaderData.PerfectHash);
 
@@ -309,6 +311,30 @@ namespace Game.Tests
             new ThumbnailTextures(state).ReadPayload();
             Assert.InRange(state.HeaderData.RandomSeed, 0, 9999);
             Assert.Equal(ReplaySettings.Instance.targetFps, state.HeaderData.FrameRate);
+        }
+
+        [Fact]
+        public void AnEmptyBufferPoolHandsOutNoBuffer()
+        {
+            using var pool = new BufferPool();
+            Assert.False(pool.GetValues().IsCreated);
+        }
+
+        [Fact]
+        public void AVideoSetWithoutResolutionsRecordsAtTheScreens()
+        {
+            VideoSet[] sets = ReplaySettings.Instance.videoSets;
+            ReplaySettings.Instance.videoSets = new[] { new VideoSet() };
+            EngineHost.SetScreenSize(720, 1280);
+            try
+            {
+                var resolution = MainSettings.GetPreferredResolution();
+                Assert.Equal((720, 1280), (resolution.width, resolution.height));
+            }
+            finally
+            {
+                ReplaySettings.Instance.videoSets = sets;
+            }
         }
 
         [Fact]
@@ -347,6 +373,7 @@ namespace Game.Tests
             credentials.UserToken = await new Users().SignInAsync(credentials.UserEmail, credentials.UserPassword);
             Assert.False(await new Replays().RecordAsync(credentials.PackageId, new Replay { name = "never-created" }.ToJson(), null));
             Assert.Empty(server.Replays);
+            await Assert.ThrowsAnyAsync<Exception>(() => Replays.GetStringAsync(server.BaseUrl + "/traces/1.json"));
         }
 
         [Fact]

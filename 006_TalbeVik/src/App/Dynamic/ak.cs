@@ -23,7 +23,7 @@ namespace App.Dynamic
 		private static IntPtr GetDevice() => FrameHashPlugin.GetDevice();
 
 		[MethodImpl(MethodImplOptions.PreserveSig)]
-		private static void ConvertTexture(int p0, int p1, int p2, IntPtr p3, IntPtr p4, int p5, int p6, int p7, int p8, bool p9) => FrameHashPlugin.ConvertTexture(p0, p1, p2, p3, p4, p5, p6, p7, p8, p9);
+		private static void ConvertTexture(IntPtr p0, IntPtr p1, int p2, IntPtr p3, IntPtr p4, int p5, int p6, int p7, int p8, bool p9) => FrameHashPlugin.ConvertTexture(p0, p1, p2, p3, p4, p5, p6, p7, p8, p9);
 
 		[MethodImpl(MethodImplOptions.PreserveSig)]
 		private static ulong ComputeHash(byte[] p0) => FrameHashPlugin.ComputeHash(p0);
@@ -42,8 +42,8 @@ namespace App.Dynamic
 			{
 				this.scaledTexture = new Texture2D(480, 270, TextureFormat.RGBA32, false);
 			}
-			// Native texture pointers are cast to int before the native conversion call.
-			ConvertTexture((int)this.screenTexture.GetNativeTexturePtr(), (int)this.scaledTexture.GetNativeTexturePtr(), 3, IntPtr.Zero, IntPtr.Zero, 0, 0, this.screenTexture.width, this.screenTexture.height, true);
+			// Native texture pointers are handed to the native conversion call at their full width.
+			ConvertTexture(this.screenTexture.GetNativeTexturePtr(), this.scaledTexture.GetNativeTexturePtr(), 3, IntPtr.Zero, IntPtr.Zero, 0, 0, this.screenTexture.width, this.screenTexture.height, true);
 			byte[] rawTextureData = this.scaledTexture.GetRawTextureData();
 			// The RGB texture and its byte buffer are created together. A missing buffer alone
 			// also forces both to be rebuilt.
@@ -51,13 +51,13 @@ namespace App.Dynamic
 			if (flag2)
 			{
 				this.rgbTexture = new Texture2D(480, 270, TextureFormat.RGB24, false);
-				this.rgbBuffer = new byte[207360];
+				this.rgbBuffer = new byte[388800];
 			}
 			this.rgbTexture.SetPixelData<byte>(rawTextureData, 0, 0);
 			this.rgbTexture.Apply();
 			// Each 4-byte RGBA pixel is written as 3 bytes in reversed order, dropping alpha:
-			// source bytes 2, 1, 0 go to offsets 0, 1, 2. 207360 is 69120 times 3.
-			for (int j = 0; j < 69120; j++)
+			// source bytes 2, 1, 0 go to offsets 0, 1, 2. 388800 is 129600 (480x270) times 3.
+			for (int j = 0; j < 129600; j++)
 			{
 				this.rgbBuffer[j * 3] = rawTextureData[j * 4 + 2];
 				this.rgbBuffer[j * 3 + 1] = rawTextureData[j * 4 + 1];
@@ -128,7 +128,8 @@ namespace App.Dynamic
 			NativeArray<float> nativeArray;
 			if (flag)
 			{
-				nativeArray = this.GetBuffer(0);
+				// No buffer to hand out: an array that is not created.
+				nativeArray = default(NativeArray<float>);
 			}
 			else
 			{

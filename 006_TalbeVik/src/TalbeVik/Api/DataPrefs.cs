@@ -35,7 +35,7 @@ namespace TalbeVik.Api
                 return PlayerPrefs.GetString(key);
             }
 
-            return PlayerPrefs.GetString(key);
+            return DeserializeValue<string>(PlayerPrefs.GetString(key));
         }
         
         public static void Set<T>(string key, T value)

@@ -16,7 +16,8 @@ namespace TalbeVik.Settings
         public static SystemLanguage GetSystemLanguage() => Application.systemLanguage;
 
         /// <summary>
-        /// The first resolution of the defined video sets, or the screen's when none is defined.
+        /// The first video set's first resolution (the screen's when that set has none), or the screen's
+        /// when no video set is defined.
         /// </summary>
         public static Resolution GetPreferredResolution() =>
             ReplaySettings.Instance.videoSets.SelectMany(set => set.ResolutionsOrDefault).FirstOrDefault()

@@ -29,7 +29,12 @@ namespace TalbeVik.Settings
         /// Set only in OnAfterDeserialize, so it stays 0 until the object is deserialized.
         /// </summary>
         public int RecordsNumber { get; private set; }
-        public Resolution[] ResolutionsOrDefault => resolutions;
+        /// <summary>
+        /// The set's resolutions, or the screen's when none is configured.
+        /// </summary>
+        public Resolution[] ResolutionsOrDefault => resolutions != null && resolutions.Length > 0
+            ? resolutions
+            : new[] { new Resolution { width = Screen.width, height = Screen.height } };
 
         public void OnBeforeSerialize()
         {

@@ -22,6 +22,12 @@ namespace TalbeVik.Playground.Api
             using (var request = UnityWebRequest.Get(url))
             {
                 await request.SendWebRequest();
+                // An error answer is not the text asked for, so it throws as the service's other calls do.
+                if (request.result != UnityWebRequest.Result.Success)
+                {
+                    throw new Exception($"GET {url} failed: {request.error}");
+                }
+
                 return request.downloadHandler.text;
             }
         }
