@@ -85,6 +85,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheKeysAreLockedWhileARightWordIsScannedAndUntilTheNextCustomerArrives()
+        {
+            Type("milk");
+            Tap(_game.keyboard.submitButton.transform);
+            EngineHost.Run(1.6f);
+            Assert.Equal("toy", _game.monitor.targetText.text);
+            Assert.Equal(new[] { "landed milk" }, _log);
+
+            Tap(_game.keyboard.buttons.First(b => b.ContainingChar == 't').transform);
+            Assert.Equal("", Screen());
+            EngineHost.Run(1f);
+            Type("toy");
+            Assert.Equal("toy", Screen());
+        }
+
+        [Fact]
         public void TheLevelPlayedAgainStartsWithAnEmptyScanZoneAndIsWonByTheSameTyping()
         {
             EngineHost.Reset(); // the boot scene in place of the constructor's

@@ -118,6 +118,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APictureBeadKeepsItsRodsColourAndARecolouredPlacedBeadIsUnsquashed()
+        {
+            Bead bead = Picture.haloRing1;
+            Assert.Equal(Color.white, bead.beadRodRenderer.sharedMaterial.color);
+
+            bead.PutToTable(bead.transform.position + Vector3.up, false);
+            bead.SetColor(Color.red, 1);
+            Assert.Equal(Vector3.one, bead.scaleDeformerTransform.localScale);
+            Assert.False(bead.IsPlaced);
+        }
+
+        [Fact]
         public void TheLevelPlayedAgainStartsAfreshAndIsWonByTheSamePlay()
         {
             EngineHost.Reset(); // the boot scene in place of the constructor's

@@ -152,7 +152,7 @@ namespace Boot.Scenes
             bead.beadRodRenderer.sharedMaterial = new Material((Shader)null);
             bead.highlightRenderer = Child<MeshRenderer>(beadObject.transform, "Highlight");
             bead.cylindrifyDeformer = beadObject.GetComponent<CylindrifyDeformer>();
-            bead.scaleDeformerTransform = beadObject.transform;
+            bead.scaleDeformerTransform = Child(beadObject.transform, "ScaleDeformer").transform;
             return bead;
         }
     }

@@ -85,6 +85,8 @@ namespace Game.MiniGame.BabyShopping
             }
 
             keyboard.Initialize(currentWord);
+            // Initialize leaves every key interactable, so the keys are locked again until the customer has arrived.
+            keyboard.ToggleButtons(false, false);
             monitor.Initialize(currentWord, currentCost);
 
             _currentCustomer.SetCustomer(currentWord, () =>
@@ -109,8 +111,9 @@ namespace Game.MiniGame.BabyShopping
             if (CompareWords(typedWord))
             {
                 // On a correct answer the item moves first, and the monitor is cleared only after
-                // the move finishes.
+                // the move finishes. Keys and submit stay locked until the next word deals them.
                 monitor.AnimateCorrectAnswer(1f, () => { PlaceCurrentItem(monitor.ClearScreen); });
+                keyboard.ToggleButtons(false, true);
             }
             else
             {

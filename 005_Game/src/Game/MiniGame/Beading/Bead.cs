@@ -81,7 +81,12 @@ namespace Game.MiniGame.Beading
             IsRequired = isRequired;
 
             // Changing sharedMaterial affects every renderer that uses that material, not just
-            // this bead.
+            // this bead. The rod's own color is captured first if no rod color has done so yet.
+            if (_beadRodDefaultColor == default(Color))
+            {
+                _beadRodDefaultColor = beadRodRenderer.sharedMaterial.color;
+            }
+
             beadRodRenderer.sharedMaterial.color = _beadRodDefaultColor;
             gameObject.layer = Layers.Table;
             IsPlaced = false;
@@ -135,6 +140,8 @@ namespace Game.MiniGame.Beading
             {
                 transform.localEulerAngles = Vector3.zero;
                 transform.localScale = Vector3.one;
+                scaleDeformerTransform.localEulerAngles = Vector3.zero;
+                scaleDeformerTransform.localScale = Vector3.one;
 
                 beadRodRenderer.sharedMaterial.color = _beadRodDefaultColor;
 

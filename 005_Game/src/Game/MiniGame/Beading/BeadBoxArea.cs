@@ -62,14 +62,14 @@ namespace Game.MiniGame.Beading
             IsInitialized = true;
         }
         /// <summary>
-        /// This enables the first beadCount beads in child order and never disables any.
+        /// This enables the first beadCount beads in child order and disables the rest.
         /// </summary>
         public void ActivateBeads(int beadCount)
         {
             int availableBeadCount = Mathf.Min(beadCount, _boxBeads.Length);
 
-            for (int i = 0; i < availableBeadCount; i++)
-                _boxBeads[i].SetActiveBead(true);
+            for (int i = 0; i < _boxBeads.Length; i++)
+                _boxBeads[i].SetActiveBead(i < availableBeadCount);
         }
 
         /// <summary>
@@ -134,6 +134,7 @@ namespace Game.MiniGame.Beading
                            bead.SetActiveBead(true);
                        }
 
+                       ActivateBeads(Mathf.FloorToInt(currentPercentage * _boxBeads.Length));
                        endAction?.Invoke();
                    })
                    .SetUpdate(true);
