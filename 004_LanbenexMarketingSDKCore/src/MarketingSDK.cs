@@ -566,14 +566,14 @@ namespace Lanbenex.MarketingSDK.Core
             go.transform.SetParent(transform);
             // Looks up credentials by the type name with "Manager" removed. Example:
             // AppsFlyerManager matches ServiceType "AppsFlyer". If no entry matches, credentials
-            // is null.
+            // is null and the manager is created, as it has no environment to differ.
             var credentials = Settings.ServiceCredentials.Find(x => x.ServiceType == typeof(T).Name.Replace("Manager", ""));
             T manager = default;
 
             //If first session for manager environment is not equal sdk settings environment then "get" function returns null because manager is not created
             if (Settings.UseTestModeOnFirstSession == true && IsFirstSession == true)
             {
-                if (Settings.SDKEnvironment != credentials.Environment)
+                if (credentials != null && Settings.SDKEnvironment != credentials.Environment)
                 {
                     // The GameObject created above is left in place with no manager, and the
                     // caller's list receives null for this type.

@@ -167,6 +167,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TestModeOnTheFirstSessionSkipsOnlyAServiceOfAnotherEnvironment()
+        {
+            _settings.UseTestModeOnFirstSession = true;
+            _settings.ServiceCredentials = new List<ServiceCredential> { new ServiceCredential { ServiceType = "AppsFlyer", Environment = "Test" } };
+            StoreConsent(ConsentStatus.Accepted);
+            BootSdk();
+            EngineHost.Run(0.2f);
+
+            Assert.True(MarketingSDK.Ads.IsInitialized);
+            Assert.True(MarketingSDK.RemoteConfig.IsLoadingCompleted);
+            Assert.Contains("[DDNAManager] initialized", _log);
+            Assert.DoesNotContain("[AppsFlyerManager] initialized", _log);
+        }
+
+        [Fact]
         public void RemoteConfigFillsTheDefinitionClassesOnce()
         {
             StoreConsent(ConsentStatus.Accepted);

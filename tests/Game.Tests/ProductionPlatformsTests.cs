@@ -244,7 +244,20 @@ namespace Game.Tests
             Assert.Equal(AdjustLogLevel.Error, Adjust.Config.LogLevel);
             Assert.Equal(SystemInfo.deviceUniqueIdentifier, Adjust.Config.ExternalDeviceId);
             Assert.Equal("True", Adjust.GlobalPartnerParameters["isDataSharable"]);
+            Assert.False(Adjust.Config.CoppaCompliantEnabled);
             Assert.Equal(new[] { "impression-token" }, Adjust.TrackedEvents.Select(e => e.EventToken));
+        }
+
+        [Fact]
+        public void AdjustIsCoppaCompliantForAPlayerWhoRejectedSharing()
+        {
+            _settings.AppTrackingPlatformTypeName = typeof(AdjustAppTrackingPlatform).FullName;
+            StoreConsent(ConsentStatus.Rejected);
+            BootSdk();
+            EngineHost.Run(0.2f);
+
+            Assert.Equal("False", Adjust.GlobalPartnerParameters["isDataSharable"]);
+            Assert.True(Adjust.Config.CoppaCompliantEnabled);
         }
 
         [Fact]

@@ -57,7 +57,9 @@ namespace Lanbenex.MarketingSDK.Production.AppTracking
             adjustConfig.setEventSuccessDelegate(EventSuccessCallback);
             adjustConfig.setLinkMeEnabled(true);
 
-            if (Core.MarketingSDK.AdvertisingTrackingEnabled)
+            // COPPA compliance keeps Adjust from sharing data with third parties, so it is on for a
+            // player who does not allow advertising tracking.
+            if (!Core.MarketingSDK.AdvertisingTrackingEnabled)
                 adjustConfig.setCoppaCompliantEnabled(true);
 
             // InitSdk comes last so Adjust starts with every option above applied.
