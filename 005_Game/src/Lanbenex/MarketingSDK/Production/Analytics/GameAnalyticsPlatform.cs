@@ -16,7 +16,7 @@ namespace Lanbenex.MarketingSDK.Production.Analytics
     /// Forwards marketing events to GameAnalytics as design, progression and ad events. Each logged
     /// event is also mirrored to the on-screen event log through UIHelper.
     /// </summary>
-    public partial class GameAnalyticsPlatform : AnalyticsPlatformBase
+    public class GameAnalyticsPlatform : AnalyticsPlatformBase
     {
         public override string PlatformID { get; protected set; }
 
