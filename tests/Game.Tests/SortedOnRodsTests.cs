@@ -115,5 +115,43 @@ namespace Game.Tests
             Assert.Equal(camera.y - 1.5f, Camera.main.transform.position.y, 3);
             Assert.Equal(new[] { "finished", "finished" }, _log);
         }
+
+        [Fact]
+        public void DraggedOffItsRodTheCollectorStaysThereAndAPieceOutsideTheEdgeDehoversWhatItHolds()
+        {
+            Collectible[] collectibles = Collectibles;
+            Vector3 rod = Rod(ColorOf(collectibles[0])) - new Vector3(0.35f, 0f, 0f);
+            Carry(collectibles[0].transform.position, rod);
+            EngineHost.PointerDown(Camera.main.WorldToScreenPoint(Collector.position));
+            EngineHost.Step();
+            EngineHost.PointerMove(Camera.main.WorldToScreenPoint(rod + Vector3.right));
+            EngineHost.Step();
+            Assert.True(Vector2.Distance(rod, Collector.position) < 0.5f);
+            EngineHost.PointerUp(Vector2.zero);
+
+            Carry(collectibles[1].transform.position);
+            Assert.True(collectibles[1].Line.activeSelf);
+            Collector.position = new Vector3(-0.1f, Collector.position.y, 0f);
+            collectibles[3].transform.position = new Vector3(0.25f, Collector.position.y, 0f); // in reach, right of the edge area
+            EngineHost.Step();
+            Assert.False(collectibles[1].Line.activeSelf);
+        }
+
+        [Fact]
+        public void ARoundLeftBeforeItsRodsAreBuiltLeavesTheRodPrefabsWhole()
+        {
+            RodScript[] prefabs = _game.GameLogic.RodsCollection[0].Rods;
+            for (int round = 0; round < 2; round++)
+            {
+                _controller.ClearLevel();
+                _controller.CreateLevel(_game.ID);
+                _controller.StartLevel();
+                EngineHost.Run(0.5f);
+            }
+            EngineHost.Run(1f);
+
+            Assert.All(prefabs, p => Assert.True(p != null));
+            Assert.Equal(2, Object.FindObjectsOfType<RodScript>().Length);
+        }
     }
 }

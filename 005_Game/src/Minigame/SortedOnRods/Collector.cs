@@ -149,7 +149,7 @@ namespace Minigame.SortedOnRods
                 {
                     collectible.ActiveLineVisual(releaseRange, CollectorId);
                     // Any collectible outside the edge area empties both lists and drops
-                    // everything gathered earlier in this frame.
+                    // everything gathered earlier in this frame, dehovered like any held one dropped below.
                     if (EdgeController.IsInside(collectible.Body.position, Vector4.zero) == true)//collider bounds offset
                     {
                         Vector3 targetLocalPos = transform.localScale;
@@ -164,6 +164,7 @@ namespace Minigame.SortedOnRods
                     }
                     else
                     {
+                        collecteds.ForEach(held => held.Dehover());
                         collecteds.Clear();
                         inRanges.Clear();
                     }
@@ -228,9 +229,9 @@ namespace Minigame.SortedOnRods
 
                 if (rodDistance <= threshold && Vector3.Magnitude(newPosDelta) > 0.5f)
                 {
-                    // The body is snapped to the world origin and stopped. The delta is divided by
+                    // The body is stopped where it is, over the rod. The delta is divided by
                     // 100 and then scaled by 10000, so the net force is delta * speed * 100.
-                    Body.position = Vector3.zero;
+                    Body.position = new Vector3(currentPos.x, currentPos.y, Body.position.z);
                     Body.velocity = Vector3.zero;
                     newPosDelta /= 100;
                     finalDeltaForce = newPosDelta * speed * 10000f;

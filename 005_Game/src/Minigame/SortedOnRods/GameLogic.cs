@@ -60,8 +60,8 @@ namespace Minigame.SortedOnRods
             Collector.releaseRange = 0;
             Collector.firstCollectibleCollected = false;
             // The loop length comes from the current Level, so _rods must have been built for that
-            // same level. Destroyed instances are replaced by the prefab references themselves,
-            // not by new instances.
+            // same level. Destroyed instances leave empty slots until DelayedStart builds new ones,
+            // so the prefabs are never held, reset or destroyed here.
             int count = RodsCollection[Level].Rods.Length;
             for (int i = 0; i < count; i++)
             {
@@ -70,7 +70,7 @@ namespace Minigame.SortedOnRods
                     Destroy(_rods[i].gameObject);
                 }
 
-                _rods[i] = RodsCollection[Level].Rods[i];
+                _rods[i] = null;
             }
 
             foreach (var rod in _rods)

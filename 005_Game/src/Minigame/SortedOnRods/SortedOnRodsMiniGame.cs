@@ -109,14 +109,14 @@ namespace Minigame.SortedOnRods
                     camTweener = Camera.main.transform.DOMoveY(Camera.main.transform.position.y - 1.5f, 0.4f)
                         .SetLink(gameObject).SetId(_stateID).SetEase(Ease.Linear);
                     camSequence.Append(camTweener);
-                    camSequence.AppendCallback(() => DOTween.Kill(camSequence));
                     camSequence.AppendCallback(() =>
                     {
                         // Captured only after the 0.4s drop finishes, so the follow below targets
-                        // the lowered camera.
+                        // the lowered camera; the sequence is killed only after this.
                         refPos = Camera.main.transform.position;
                         isInitialMove = true;
                     });
+                    camSequence.AppendCallback(() => DOTween.Kill(camSequence));
                 }
 
             }
