@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Boot;
 using Minigame.FruitCutting;
 using UnityEngine;
@@ -63,6 +64,7 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) Tap();
             EngineHost.Run(2f);
             Assert.Empty(_log);
+            Assert.Equal(0.3f, _game.GameLogic.Progress, 3); // each fruit slashed
             Tap(1.1f);
             Assert.Equal(new[] { "finished" }, _log);
         }
@@ -116,6 +118,22 @@ namespace Game.Tests
             for (int i = 0; i < 4; i++) Tap();
             EngineHost.Run(1.5f);
             Assert.Equal(new[] { "failed", "finished" }, _log);
+        }
+
+        [Fact]
+        public void APoolWithOnlyAnObstacleLeftToHandOutGivesNothing()
+        {
+            FruitPool pool = _game.GetComponentInChildren<FruitPool>(true);
+            pool.Models.RemoveAt(0); // two fruits and the obstacle
+            Start();
+            EngineHost.Run(2f);
+            pool.ReturnAll();
+            Fruit[] fruits = { pool.GetObject(), pool.GetObject() };
+            Task<Fruit> third = Task.Run(pool.GetObject);
+
+            Assert.True(third.Wait(1000));
+            Assert.Null(third.Result);
+            Assert.All(fruits, fruit => Assert.False(fruit.IsObstacle));
         }
     }
 }

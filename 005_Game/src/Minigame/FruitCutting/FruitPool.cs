@@ -160,11 +160,13 @@ namespace Minigame.FruitCutting
                 }
 
                 // Obstacles are handed out only while more than two fruits are active. Otherwise
-                // the loop draws again.
+                // the loop draws again, and with only obstacles left there is nothing to hand out.
                 if(fruit.IsObstacle)
                 {
                     if(ActiveObjects.Count <= 2)
                     {
+                        if (DeactiveObjects.All(x => x.IsObstacle))
+                            return null;
                         continue;
                     }
                     else

@@ -422,8 +422,8 @@ namespace Minigame.FruitCutting
             CheckGame();
 
             yield return new WaitForSeconds(0.025f);
-            // Raised only when the removed fruit is an OBSTACLE and the round has not crashed.
-            if (activatedFruit != null && activatedFruit.Type == FruitType.OBSTACLE)
+            // Raised when the removed one is a fruit, not an OBSTACLE, and the round has not crashed.
+            if (activatedFruit != null && activatedFruit.Type != FruitType.OBSTACLE)
                 if (!isCrashed)
                     onFruitSlashed?.Invoke();
 
