@@ -13,8 +13,8 @@ public class TTcamera2D : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// Copies the whole position, z included, so the camera takes the target's depth; without a
-		// target it stays still.
-		if (target) transform.position = target.position;
+		// Follows the target's x and y and keeps its own depth, so the target stays in front of the
+		// camera; without a target it stays still.
+		if (target) transform.position = new Vector3(target.position.x, target.position.y, transform.position.z);
 	}
 }

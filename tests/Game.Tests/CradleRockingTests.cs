@@ -41,6 +41,8 @@ namespace Game.Tests
         [Fact]
         public void RockingInTheGoodZonesWithABreakLullsTheBabyAndWins()
         {
+            var progress = new List<float>();
+            _game.OnProgressChanged += p => progress.Add(p);
             Hold(OnCrib, 2f);
             EngineHost.Run(1f);
             Assert.Equal(new[] { "GreenZone", "YellowZone", "GreenZone" }, _log);
@@ -51,6 +53,10 @@ namespace Game.Tests
             Assert.Equal("finished", _log[^1]);
             Assert.Single(_log, "finished");
             Assert.True(_game.sleepingParticle.isPlaying);
+            // Each frame of rocking raises the progress by 0.9, up to 100.
+            Assert.Equal(0.9f, progress[0], 3);
+            Assert.Equal(progress[^2] + 0.9f, progress[^1], 3);
+            Assert.True(progress[^1] >= 100f);
         }
 
         [Fact]

@@ -78,5 +78,23 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) Tap(cube);
             Assert.Equal(start, cube.side);
         }
+
+        [Fact]
+        public void OnADeviceAFingerHeldOnACubeTurnsItOnce()
+        {
+            Application.isMobilePlatform = true;
+            TurningCube cube = _game.cubes[0];
+            TurningCube.Side start = cube.side;
+            int turns = cube.ClickCount;
+            Vector2 screen = Camera.main.WorldToScreenPoint(cube.transform.position);
+
+            EngineHost.Touch(0, screen, TouchPhase.Began);
+            EngineHost.Run(1f);
+            EngineHost.Touch(0, screen, TouchPhase.Ended);
+            EngineHost.Run(0.3f);
+
+            Assert.Equal(turns + 1, cube.ClickCount);
+            Assert.Equal((TurningCube.Side)(((int)start + 1) % 4), cube.side);
+        }
     }
 }

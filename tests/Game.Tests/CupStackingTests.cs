@@ -54,7 +54,7 @@ namespace Game.Tests
             Assert.Single(_log, "finished");
             Assert.Equal(9, cups.Count(c => c.targetedParent != null));
             Assert.All(cups.Take(9), c => Assert.True(c.transform.IsChildOf(cups[9].transform)));
-            Assert.Equal(new[] { "hide", "show Tap", "finished" }, _log.Skip(_log.Count - 3));
+            Assert.Equal(new[] { "show Tap", "hide", "finished" }, _log.Skip(_log.Count - 3));
         }
 
         [Fact]
@@ -80,6 +80,19 @@ namespace Game.Tests
             Assert.Equal(0.8f, cups[2].transform.localScale.x, 3);
             Assert.Equal(1, cups[2].stackOrder);
             Assert.False(cups[2].cupCollider.enabled);
+        }
+
+        [Fact]
+        public void ACupPutBackPlainShowsTheCupsNestedInItPlainToo()
+        {
+            List<Cup> cups = _game.cups;
+            cups[5].AddToInteriorStack(cups[4]);
+            EngineHost.Run(2f);
+
+            cups[5].Close();
+            Assert.Same(cups[4].OutlinedMaterial, cups[4].meshRenderer.sharedMaterial);
+            cups[5].Open();
+            Assert.Same(cups[4].OriginalMaterial, cups[4].meshRenderer.sharedMaterial);
         }
 
         [Fact]

@@ -103,6 +103,23 @@ namespace Game.Tests
             Assert.Equal(aStart, b.GetPosition());
             Assert.True(a.IsOnCorrectPosition);
         }
+
+        [Fact]
+        public void ASelectedCardIsReplacedByAHelperOfItsColourTargetedAtItsPlace()
+        {
+            GameCard card = Cards[3];
+            Vector3 at = card.GetPosition();
+            Color colour = card.GetComponent<SpriteRenderer>().color;
+
+            GameCard helper = card.Select();
+            EngineHost.Step();
+
+            Assert.True(card == null);
+            Assert.Equal("Helper", helper.name);
+            Assert.Equal(at, helper.GetPosition());
+            Assert.Equal(at, helper.TargetPosition);
+            Assert.Equal(colour, helper.GetComponent<SpriteRenderer>().color);
+        }
     }
 
     /// <summary>Jigsaw Puzzle from the boot scene: the gameplay panel's tap hint.</summary>

@@ -62,5 +62,29 @@ namespace Game.Tests
 
             Assert.Equal(new[] { true, false, false }, balls.Select(b => b.IsFallen));
         }
+
+        [Fact]
+        public void APoundBringsTheRisingHammerDownAtOnce()
+        {
+            Transform hammer = _game.baby.hammerBottomPoint;
+            EngineHost.Run(20f);
+            Assert.True(hammer.localPosition.y > 1.1f);
+
+            _game.baby.Pound();
+            EngineHost.Run(0.45f);
+
+            Assert.Equal(_game.baby.minHammerHeight, hammer.localPosition.y, 2);
+        }
+
+        [Fact]
+        public void RemovingTheBallsLaunchesTheOnesOnThePaths()
+        {
+            Ball[] balls = Balls;
+            _game.ballHolder.RemoveBalls();
+            EngineHost.Step();
+
+            Assert.Equal(balls, Balls);
+            Assert.All(balls, b => Assert.False(b.GetComponent<Rigidbody>().isKinematic));
+        }
     }
 }

@@ -180,6 +180,7 @@ namespace Game.MiniGame.CradleRocking
 		{
 			var val = barSpeed * 0.3f;
 			_progress += val;
+			OnProgressChanged?.Invoke(_progress);
 			
 
 			if (_progress >= 100)

@@ -37,7 +37,7 @@ namespace Game.MiniGame.CubeTurning
 		private void Update()
 		{
 			if (IsCompleted || IsWaitingForEnd) return;
-			bool hasInteraction = Application.isMobilePlatform ? Input.touchCount > 0 : Input.GetMouseButtonDown(0);
+			bool hasInteraction = Application.isMobilePlatform ? Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began : Input.GetMouseButtonDown(0);
 
 			if (!hasInteraction) return;
 			var cameraToUse = Camera.main;

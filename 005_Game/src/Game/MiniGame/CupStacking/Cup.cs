@@ -252,7 +252,7 @@ namespace Game.MiniGame.CupStacking
             {
                 foreach (var cup in list)
                 {
-                    cup.meshRenderer.material = OutlinedMaterial;
+                    cup.meshRenderer.material = isOutlined ? OutlinedMaterial : OriginalMaterial;
                 }
             }
         }

@@ -240,7 +240,8 @@ namespace Game.MiniGame.CupStacking
 					_activeCup = activeCup;
 					
 					CheckFinishGame();
-					ShowTutorial(TutorialType.Tap);
+					// The hint stays hidden once the stack has won the round.
+					if (!IsWaitingForEnd) ShowTutorial(TutorialType.Tap);
 				});
 		}
 

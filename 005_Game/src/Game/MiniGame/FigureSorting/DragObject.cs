@@ -170,11 +170,12 @@ namespace Game.MiniGame.FigureSorting
 
             
             _isTapped = false;
+            currentStick = _movingStick;
 
             EventManager.instance.TriggerEvent(Events.MINIGAME_DESELECT_3D, gameObject);
 
-            // A release always sends the figure back to where it was pressed. CheckStick runs when
-            // that tween finishes.
+            // A release always sends the figure back to where it was pressed, on the stick it was
+            // pressed on. CheckStick runs when that tween finishes.
             NewPosition(_oldPosition);
         }
 

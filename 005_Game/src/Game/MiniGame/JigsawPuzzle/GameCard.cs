@@ -29,7 +29,8 @@ namespace Game.MiniGame.JigsawPuzzle
         /// </summary>
         public GameCard Select()
         {
-            var card = new GameObject("Helper").AddComponent<GameCard>();
+            var card = Instantiate(this, transform.parent);
+            card.name = "Helper";
             Vector3 cardPosition = GetPosition();
             card.Init(0, cardPosition, GetComponent<SpriteRenderer>().color);
             card.gameObject.SetActive(true);

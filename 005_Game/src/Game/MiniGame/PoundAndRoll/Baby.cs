@@ -39,7 +39,8 @@ namespace Game.MiniGame.PoundAndRoll
 
         public void Pound()
         {
-            _hammerSequence.PrependInterval(0.3f).Append(
+            // A pound of its own: the looping hammer sequence has started, so nothing can be added to it.
+            DOTween.Sequence().PrependInterval(0.3f).Append(
                     hammerBottomPoint
                         .DOLocalMoveY(minHammerHeight,
                             0.1f))

@@ -55,17 +55,17 @@ namespace Game.MiniGame.PoundAndRoll
 
         public void RemoveBalls()
         {
-            // An existing Ball on a child is launched; otherwise a new ball is spawned and
-            // launched the same way.
+            // An existing Ball on a path or under it, where GenerateBallsAndObstacles puts it, is
+            // launched; otherwise a new ball is spawned and launched the same way.
             for (var i = 0; i < 3; i++)
             {
                 var spline = ballsParent.GetChild(i).GetComponent<Dreamteck.Splines.SplineComputer>();
-                if (ballsParent.GetChild(i).GetComponent<Ball>() != null)
+                if (ballsParent.GetChild(i).GetComponentInChildren<Ball>() != null)
                 {
-                    ballsParent.GetChild(i).GetComponent<Ball>().GetComponent<Rigidbody>().isKinematic = false;
+                    ballsParent.GetChild(i).GetComponentInChildren<Ball>().GetComponent<Rigidbody>().isKinematic = false;
                     // The two impulses add up to (2, 5, 2): up and out diagonally.
-                    ballsParent.GetChild(i).GetComponent<Ball>().GetComponent<Rigidbody>().AddForce(new Vector3(0, 5, 0), ForceMode.Impulse);
-                    ballsParent.GetChild(i).GetComponent<Ball>().GetComponent<Rigidbody>().AddForce(new Vector3(2, 0, 2), ForceMode.Impulse);
+                    ballsParent.GetChild(i).GetComponentInChildren<Ball>().GetComponent<Rigidbody>().AddForce(new Vector3(0, 5, 0), ForceMode.Impulse);
+                    ballsParent.GetChild(i).GetComponentInChildren<Ball>().GetComponent<Rigidbody>().AddForce(new Vector3(2, 0, 2), ForceMode.Impulse);
                     Debug.Log("Kocluc");
                 }
                 else
