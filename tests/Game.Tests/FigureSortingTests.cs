@@ -97,6 +97,20 @@ namespace Game.Tests
             Assert.Equal(new[] { 0, 2, 0 }, Counts());
             Assert.Contains("finished", _log);
         }
+
+        [Fact]
+        public void AFigurePressedAndLetGoIsBackOnItsStick()
+        {
+            DragObject toy = _game.allCubeController.transform.GetChild(0).GetComponentInChildren<DragObject>();
+            Vector3 screen = Camera.main.WorldToScreenPoint(toy.transform.position);
+            EngineHost.PointerDown(screen);
+            EngineHost.Step();
+            Assert.Equal(-1, toy.currentStick);
+
+            EngineHost.PointerUp(screen);
+            EngineHost.Run(0.5f);
+            Assert.Equal(0, toy.currentStick);
+        }
     }
 
     /// <summary>Figure Sorting from the boot scene: the next round lays its figures afresh.</summary>
