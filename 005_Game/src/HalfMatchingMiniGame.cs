@@ -119,10 +119,11 @@ public class HalfMatchingMiniGame : BaseMiniGame
         Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition - new Vector3(0, 0, -9.5f)) + moverOffset;
         Ray ray = new Ray(pos, Camera.main.transform.forward);
 
-        // Both casts use the same ray, so the hits match. The move layer is tested first and wins
-        // if a layer is in both masks.
-        bool moveTypeRay = Physics.Raycast(ray, out hitMover);
-        bool mergeTypeRay = Physics.Raycast(ray, out hitClose);
+        // Each cast sees only its own layers, so the held half or another one under the pointer
+        // doesn't hide the area or the place. The move layer is tested first and wins if a layer
+        // is in both masks.
+        bool moveTypeRay = Physics.Raycast(ray, out hitMover, Mathf.Infinity, moveLayer);
+        bool mergeTypeRay = Physics.Raycast(ray, out hitClose, Mathf.Infinity, mergePlaceLayer);
 
         // Layer 0 stands in when nothing is hit. The ray result still guards each branch.
         int hitLayer = hitMover.collider != null ? hitMover.collider.gameObject.layer : 0;

@@ -133,10 +133,11 @@ public class Sticker : MonoBehaviour
             var localRotation = sticker.transform.localRotation;
             localRotation.eulerAngles = new Vector3(localRotation.eulerAngles.x, yRot,0);
             sticker.transform.localRotation = localRotation;
+            // Only the parent's tilt about X is cleared, so its swing about Z shows.
             var parentLocalRotation =   parent.localRotation;
             if ( parentLocalRotation.x != 0f  || parentLocalRotation.z != 0f)
             {
-                parent.localRotation = new Quaternion(0f, parentLocalRotation.y, 0f, parentLocalRotation.w);
+                parent.localRotation = Quaternion.Euler(0f, parentLocalRotation.eulerAngles.y, parentLocalRotation.eulerAngles.z);
             }
         };
     }

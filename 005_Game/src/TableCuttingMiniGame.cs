@@ -93,8 +93,9 @@ public class TableCuttingMiniGame : BaseMiniGame
                 _moveOffset = table.cutterHead.transform.position - mousePosition;
             }
 
-            // Set Target : For harmonical gap distance between mouse and cutter hard movements 
-            _targetPosition = _targetPosition + (mousePosition - table.cutterHead.transform.position);
+            // Set Target : For harmonical gap distance between mouse and cutter hard movements; the
+            // cutter head goes to the pointer plus the press offset, however long it is held.
+            _targetPosition = mousePosition;
         }
     }
 

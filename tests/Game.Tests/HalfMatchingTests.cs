@@ -94,6 +94,44 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeldHalfFollowsThePointerOverItselfAndIsPutOnTheMergePlace()
+        {
+            HalfObject half = Halves().OrderBy(h => h.Id).First();
+            EngineHost.PointerDown(At(half.transform.position.x, half.transform.position.y - 0.25f));
+            EngineHost.Step();
+            foreach (Vector2 to in new[] { At(0f, 3f), At(0.3f, 3.2f) })
+            {
+                EngineHost.PointerMove(to);
+                EngineHost.Run(0.1f);
+            }
+            Assert.Equal(0.3f, half.transform.position.x, 2);
+            EngineHost.PointerMove(MergePlace);
+            EngineHost.Run(0.1f);
+            EngineHost.PointerUp(MergePlace);
+            EngineHost.Run(0.5f);
+
+            Assert.True(half.IsPlaced);
+            Assert.Equal(new[] { "points 10" }, _log);
+        }
+
+        [Fact]
+        public void AWaitingHalfTakenBackOutLeavesTheMergePlaceEmpty()
+        {
+            HalfObject[] halves = Halves().OrderBy(h => h.Id).ToArray();
+            var animated = new List<bool>();
+            _game.mergePlace.OnGainGamePointsRequested += (points, animate) => animated.Add(animate);
+            Drag(halves[0], MergePlace);
+            _game.mergePlace.CheckAndRemoveHalfObject(halves[0]);
+            Drag(halves[1], MergePlace);
+            EngineHost.Run(2f);
+
+            // The other half waits on the place alone: no pair is made without its partner.
+            Assert.Equal(new[] { false, false }, animated);
+            Assert.False(halves[0].IsPlaced);
+            Assert.True(halves[0].gameObject.activeSelf && halves[1].gameObject.activeSelf);
+        }
+
+        [Fact]
         public void AHalfLetGoAwayFromTheMergePlaceGoesBackToTheSpawnPointAndCanBePutLater()
         {
             HalfObject[] halves = Halves().OrderBy(h => h.Id).ToArray();

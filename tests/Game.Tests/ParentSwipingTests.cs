@@ -62,6 +62,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHandoverSendsTheNextBabyUpAndReportsProgressAsAFraction()
+        {
+            var progress = new List<float>();
+            _game.OnProgressChanged += value => progress.Add(value);
+            ParentSwipingBaby[] babies = Object.FindObjectsOfType<ParentSwipingBaby>().Where(baby => baby.gameObject.activeInHierarchy).ToArray();
+            Vector3[] starts = babies.Select(baby => baby.transform.position).ToArray();
+
+            Swipe(300f);
+            EngineHost.Run(2.5f);
+
+            // The baby handed over goes on to its side and the next one comes up; the others wait in their cradles.
+            Assert.Equal(2, babies.Where((baby, i) => baby.transform.position != starts[i]).Count());
+            Assert.All(progress, value => Assert.InRange(value, 0f, 1f));
+            Assert.Equal(1f / 3f, progress[^1], 3);
+        }
+
+        [Fact]
         public void AWrongSwipeLosesAndLocksTheSwipes()
         {
             Swipe(-300f);

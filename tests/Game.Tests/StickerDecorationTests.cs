@@ -92,6 +92,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AForcedCurlSwingsTheStickersParent()
+        {
+            EngineHost.Run(2f);
+            Transform pivot = Lifted.transform.parent;
+            var swing = new List<float>();
+
+            Lifted.ForceStartCurl();
+            for (int i = 0; i < 100; i++)
+            {
+                EngineHost.Step();
+                swing.Add(pivot.localEulerAngles.z);
+            }
+
+            // The swings about Z turn it back and forth from the 90.9 it was lifted to, and it stays a true rotation.
+            Assert.True(swing.Max() > 95f && swing.Min() < 80f);
+            Assert.Equal(1f, Quaternion.Dot(pivot.localRotation, pivot.localRotation), 3);
+        }
+
+        [Fact]
         public void StickersShowOnTheirShuffledSpotsAndOnlyAReachedTabOfAStillStickerPeels()
         {
             Sticker lifting = _game.stickerInfos.Single(info => info.sticker.IsUnstickAnimActive).sticker;

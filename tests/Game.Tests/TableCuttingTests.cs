@@ -56,8 +56,9 @@ namespace Game.Tests
             Assert.True(thrown.transform.position.x > 0.5f && thrown.transform.position.y < 0f);
             EngineHost.Run(1.5f);
 
-            // The 4th cube cleans the table; the fresh grid laid under the cutter counts from nothing.
-            Assert.Equal(new[] { "progress 0.125", "progress 0.25", "progress 0.375", "progress 0.5", "progress 0.125", "progress 0.25" },
+            // The 4th cube cleans the table; the fresh grid of the fetched pair (10 × 6 mm: 4 columns of 3 cubes) laid under
+            // the cutter counts from nothing.
+            Assert.Equal(new[] { "progress 0.125", "progress 0.25", "progress 0.375", "progress 0.5", "progress 0.083333336", "progress 0.16666667", "progress 0.25" },
                 _log.TakeWhile(entry => entry != "finished"));
             Assert.Single(_log, "finished");
         }
@@ -84,6 +85,35 @@ namespace Game.Tests
             Assert.Equal(new[] { "progress 0.125", "progress 0.25" }, _log);
             Assert.Equal(8, Cubes.Length);
             Assert.InRange(_game.table.cutterHead.position.x, 0.0028f, 0.0032f);
+        }
+
+        [Fact]
+        public void ACubeOfTheCleanedGridCountsNoMore()
+        {
+            Cube kept = Cubes.OrderBy(cube => cube.transform.position.x).Last();
+            Drag(0.5f, 5.5f);
+            _log.Clear();
+
+            kept.transform.position = new Vector3(0.05f, 0f, 0f);
+            Trigger("K_Release", kept.transform.position);
+            EngineHost.Step(0.02f);
+
+            Assert.False(kept.thisRigidbody.isKinematic);
+            Assert.Empty(_log);
+        }
+
+        [Fact]
+        public void TheCutterFollowsThePointerBackAfterItWasHeldPastTheCuttersReach()
+        {
+            EngineHost.PointerDown(Over(0.5f));
+            EngineHost.Step();
+            EngineHost.PointerMove(Over(11.6f));
+            EngineHost.Run(3f);
+            Assert.Equal(0.011f, _game.table.cutterHead.position.x, 5);
+
+            EngineHost.PointerMove(Over(6f));
+            EngineHost.Run(0.15f);
+            Assert.InRange(_game.table.cutterHead.position.x, 0.0058f, 0.0062f);
         }
 
         [Fact]

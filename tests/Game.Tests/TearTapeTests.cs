@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Game.MiniGame;
 using UnityEngine;
 using Xunit;
@@ -67,6 +68,37 @@ namespace Game.Tests
             Tap(0, 1);
             Tap(0, 0);
             Assert.Equal(new[] { "tape 0/3", "first tape" }, _log);
+        }
+
+        [Fact]
+        public void ABoxCallsBackOnceItsTapesAreCleared()
+        {
+            _game.Boxes[0].Initialize(0f, () => _log.Add("box cleared"));
+            TearBox(0);
+
+            Assert.Equal(new[] { "tape 0/3", "first tape", "tape 1/3", "tape 2/3", "box cleared" }, _log);
+        }
+
+        [Fact]
+        public void ATapeCallsBackWithEveryPointsUnrollPositionsAndOnceUnrolled()
+        {
+            Tape tape = _game.Boxes[0].Tapes[1];
+            var positions = (List<Vector3>)typeof(Tape).GetField("_unrollPositions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tape);
+            EngineHost.Run(0.5f);
+            Vector3[] atCallback = null;
+            tape.Initialize(1, false, 0f, () => atCallback = positions.ToArray());
+            EngineHost.Run(0.5f);
+
+            // 12 points, each sampled at 6 angles at its own place on the spline (a turn about x leaves its offset along x).
+            Assert.Equal(72, atCallback.Length);
+            Assert.Equal(12, atCallback.Distinct().Count());
+
+            var unrolled = new List<Tape.TapeStatus>();
+            tape.Unroll(0.5f, () => unrolled.Add(tape.Status));
+            EngineHost.Run(0.4f);
+            Assert.Empty(unrolled);
+            EngineHost.Run(0.2f);
+            Assert.Equal(new[] { Tape.TapeStatus.Unrolled }, unrolled);
         }
 
         [Fact]

@@ -49,6 +49,9 @@ namespace Game.MiniGame
     public void Initialize(float animDuration, Action OnComplete)
     {
       _animDuration = animDuration;
+      // The callback joins the box's OnComplete once, however often the box is initialized.
+      this.OnComplete -= OnComplete;
+      this.OnComplete += OnComplete;
 
       for (int i = 0; i < Tapes.Length; i++)
       {

@@ -73,17 +73,21 @@ namespace Game.MiniGame
 
       _splinePointPercentages.Clear();
       _unrollPositions.Clear();
+      var routines = new List<Coroutine>();
 
       for (int i = 0; i < SplineComputer.pointCount; i++)
       {
         float ang = -75;
         float lastAng = -15;
+        // The routines outlive this iteration, so each keeps its own point index.
+        int pointIndex = i;
 
+        // ang climbs from -75 by 10 a frame while it is below lastAng: six samples a point.
         IEnumerator Routine()
         {
-          while (ang > lastAng)
+          while (ang < lastAng)
           {
-            var posee = SplineComputer.Evaluate((double)i / SplineComputer.pointCount);
+            var posee = SplineComputer.Evaluate((double)pointIndex / SplineComputer.pointCount);
             
             var rotatedPos = RotatePointAroundPivot(posee.position, posee.position - Vector3.right * b, new Vector3(ang, 0, 0));
 
@@ -95,8 +99,12 @@ namespace Game.MiniGame
           }
         }
 
-        StartCoroutine(Routine());
+        routines.Add(StartCoroutine(Routine()));
       }
+
+      // The collider and the callback wait for every point's unroll positions.
+      foreach (var routine in routines)
+        yield return routine;
 
       UpdateCollider();
 
@@ -114,11 +122,11 @@ namespace Game.MiniGame
 
       _status = TapeStatus.Rolling;
 
-      OnComplete?.Invoke();
-
       yield return new WaitForSeconds(duration);
 
       _status = TapeStatus.Unrolled;
+
+      OnComplete?.Invoke();
     }
 
     public void Roll(float duration, Action OnComplete = null) => StartCoroutine(RollRoutine(duration, OnComplete));

@@ -52,6 +52,8 @@ namespace Game.MiniGame.HalfMatching
         /// </summary>
         public void MoveToPoint(Vector3 position)
         {
+            // A half moved off the merge place no longer counts as put there.
+            IsPlaced = false;
             _moveSequence = DOTween.Sequence();
 
             _moveSequence.Append(transform.DOMove(position, 0.2f));

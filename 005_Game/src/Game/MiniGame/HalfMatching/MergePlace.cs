@@ -79,9 +79,12 @@ namespace Game.MiniGame.HalfMatching
             if (_firstHalfObject == null) return;
             
             // Moving to its own position replays the waiting half's landing callback, which turns
-            // its collider and physics back on.
+            // its collider and physics back on. The place is empty again.
             if (halfObject.Id == _firstHalfObject.Id)
+            {
                 _firstHalfObject.MoveToPoint(_firstHalfObject.transform.position);
+                _firstHalfObject = null;
+            }
         }
     }
 }

@@ -106,9 +106,9 @@ namespace Game.MiniGame.ParentSwiping
 
         private void Update()
         {
-            // Every frame this sends the raw handover count, while the swipe handlers send a
-            // fraction of _totalBabyCount.
-            OnProgressChanged?.Invoke(_babyGivenCount);
+            // Every frame this sends the handed-over fraction of _totalBabyCount, as the swipe
+            // handlers do.
+            OnProgressChanged?.Invoke((float)_babyGivenCount / _totalBabyCount);
         }
 
         private void BabyGivenAction()
@@ -158,6 +158,10 @@ namespace Game.MiniGame.ParentSwiping
 
         private void GetNewBaby()
         {
+            // The next pending baby becomes current before it is moved: the one handed over stays
+            // with its parents.
+            _currentBaby = _selectedBabies[0];
+            _selectedBabies.RemoveAt(0);
             // Z distance rounded half up by adding 0.5 and truncating, so 2.3 becomes 2 and 2.6
             // becomes 3. The baby is aimed that far behind the point and 0.1 lower.
             var x = (int)((_couplesInLine[0].babyReceivePoint.position - _currentBaby.transform.position).z + 0.5f);
@@ -170,10 +174,6 @@ namespace Game.MiniGame.ParentSwiping
             var progress = (_babyGivenCount + 1f) / _totalBabyCount * 100f;
             DOTween.To(() => _sliderManager.Slider.value,
                 (value) => _sliderManager.Slider.value = value, progress, 1.0f);
-            // The tween above moves the baby still held in _currentBaby. The next pending baby
-            // only becomes current here.
-            _currentBaby = _selectedBabies[0];
-            _selectedBabies.RemoveAt(0);
         }
 
         private void MoveTheLine()

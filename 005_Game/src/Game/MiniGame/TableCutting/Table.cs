@@ -125,8 +125,12 @@ namespace Game.MiniGame.TableCutting
                 var tablePair =
                     TableCuttingData.GetTablePair(
                         TableCuttingData.TablePairCount - (GameManager.Instance.LevelNumber + Random.Range(1, 4)));
-                // SetTable spawns a fresh grid and recomputes _totalCubeCount before the released
-                // count restarts at 0.
+                // SetTable spawns a fresh grid of the fetched pair's size and recomputes
+                // _totalCubeCount before the released count restarts at 0; the old grid's cubes no
+                // longer count.
+                foreach (var cube in GetComponentsInChildren<Cube>(true))
+                    cube.OnReleased -= Cube_OnReleased;
+                tableSize = tablePair.TableSize;
                 SetTable();
                 _releasedCubeCount = 0;
 
