@@ -524,9 +524,10 @@ namespace Lanbenex.MarketingSDK.Core
             // If it's not iOS, handle initialization immediately
             if (!Native.ShowATTDialog())
             {
+                // Consent decides data sharing before tracking starts with it.
+                SDKBehaviours.ApplyAwakeBehaviours();
                 Debug.Log($"[MCSDK] MarketingSDK : GDPRController_OnConsentCheckFinished AppTracking InitLogic");
                 AppTracking.InitLogic();
-                SDKBehaviours.ApplyAwakeBehaviours();
                 // Subscribes before starting the fetch so a completion raised during the call is
                 // not missed. The handler unsubscribes itself, so it runs once per fetch.
                 RemoteConfig.OnLoadingCompleted += RemoteConfigManager_OnLoadingCompleted;
@@ -543,10 +544,10 @@ namespace Lanbenex.MarketingSDK.Core
             // When ATT dialog is finished, show GDPR consent if needed (for platforms not supporting GDPR asking at the beginning of the app)
             _gdprController.HandleATTDialogResult(dialogResult);
 
+            SDKBehaviours.ApplyAwakeBehaviours();
             Debug.Log($"[MCSDK] MarketingSDK : GDPRController_OnATTDialogResult AppTracking InitLogic");
             // Finally notify AppTracking module to initialize
             AppTracking.InitLogic();
-            SDKBehaviours.ApplyAwakeBehaviours();
 
             RemoteConfig.OnLoadingCompleted += RemoteConfigManager_OnLoadingCompleted;
             RemoteConfig.StartFetchRequest();

@@ -3,7 +3,7 @@ using Lanbenex.MarketingSDK.Core.GDPR;
 namespace Lanbenex.MarketingSDK.Core
 {
     /// <summary>
-    /// What the SDK does once consent and tracking are settled, before remote config is fetched.
+    /// What the SDK does once consent is settled, before tracking starts and remote config is fetched.
     /// </summary>
     public static class SDKBehaviours
     {

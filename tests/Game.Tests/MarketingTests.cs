@@ -101,6 +101,7 @@ namespace Game.Tests
         protected SdkTestBase()
         {
             _savedSettings = JsonUtility.ToJson(_settings);
+            DataSharableUtility.SetDataSharable(false); // as a new app starts, whatever an earlier test consented to
         }
 
         public override void Dispose()

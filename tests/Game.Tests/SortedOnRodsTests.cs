@@ -135,6 +135,7 @@ namespace Game.Tests
             collectibles[3].transform.position = new Vector3(0.25f, Collector.position.y, 0f); // in reach, right of the edge area
             EngineHost.Step();
             Assert.False(collectibles[1].Line.activeSelf);
+            Assert.Equal(_game.GameLogic.CollectibleArea, collectibles[1].transform.parent);
         }
 
         [Fact]

@@ -33,9 +33,11 @@ namespace Minigame.SortedOnRods
             Line.SetActive(true);
         }
 
+        // Hides the line and drops the piece out of the vacuum, where it is, back among the collectibles
         internal void Dehover()
         {
             Line.SetActive(false);
+            transform.SetParent(Collector.GetComponentInParent<GameLogic>().CollectibleArea, true);
         }
 
         internal void Vacuum(Transform vacuum, Vector3 localPos, bool immediate)
