@@ -70,12 +70,7 @@ namespace Lanbenex.UI.Widgets
 			{
 				this.IsCountdownActive = false;
 				this.TimeLeft = 0f;
-				Action onCountdownFinished = this.OnCountdownFinished;
-				if (onCountdownFinished == null)
-				{
-					return;
-				}
-				onCountdownFinished();
+				this.OnCountdownFinished?.Invoke();
 			}
 		}
 
@@ -85,7 +80,7 @@ namespace Lanbenex.UI.Widgets
 		/// </summary>
 		private void ApplyTimeFormat(float timeLeft)
 		{
-			TimeSpan timeSpan = TimeSpan.FromSeconds((double)timeLeft);
+			TimeSpan timeSpan = TimeSpan.FromSeconds(timeLeft);
 			switch (this.timerFormat)
 			{
 			case CountdownTextWidget.TimerFormat.SecondMinDigit:
@@ -113,10 +108,9 @@ namespace Lanbenex.UI.Widgets
 			case CountdownTextWidget.TimerFormat.SecondThreeDigit:
 			{
 				int seconds3 = (int)timeSpan.TotalSeconds;
-				TextMeshProUGUI text = this._text;
 				if (seconds3 != this._preFormatedTotalSeconds)
 				{
-					text.SetText(string.Format("{0:000}", seconds3));
+					this._text.SetText(string.Format("{0:000}", seconds3));
 					this._preFormatedTotalSeconds = seconds3;
 					return;
 				}
@@ -131,12 +125,11 @@ namespace Lanbenex.UI.Widgets
 				secondsRemainPart -= minutes * 60;
 				if (timeSpan.TotalMinutes >= 1.0)
 				{
-					TextMeshProUGUI text2 = this._text;
 					// The cache holds only the seconds part here, so 2:05 and 1:05 compare equal
 					// and the minute change is not redrawn until the seconds differ.
 					if (secondsRemainPart != this._preFormatedTotalSeconds)
 					{
-						text2.SetText(string.Format("{0}:{1:00}", minutes, secondsRemainPart), true);
+						this._text.SetText(string.Format("{0}:{1:00}", minutes, secondsRemainPart), true);
 						this._preFormatedTotalSeconds = secondsRemainPart;
 						return;
 					}
@@ -144,10 +137,9 @@ namespace Lanbenex.UI.Widgets
 				else
 				{
 					int wholeSeconds = (int)timeSpan.TotalSeconds;
-					TextMeshProUGUI text3 = this._text;
 					if (wholeSeconds != this._preFormatedTotalSeconds)
 					{
-						text3.SetText(string.Format("{0}", wholeSeconds), true);
+						this._text.SetText(string.Format("{0}", wholeSeconds), true);
 						this._preFormatedTotalSeconds = wholeSeconds;
 						return;
 					}
@@ -161,10 +153,9 @@ namespace Lanbenex.UI.Widgets
 				secondsRemainPart2 -= minutes2 * 60;
 				if (timeSpan.TotalMinutes >= 1.0)
 				{
-					TextMeshProUGUI text4 = this._text;
 					if (secondsRemainPart2 != this._preFormatedTotalSeconds)
 					{
-						text4.SetText(string.Format("{0:00}:{1:00}", minutes2, secondsRemainPart2), true);
+						this._text.SetText(string.Format("{0:00}:{1:00}", minutes2, secondsRemainPart2), true);
 						this._preFormatedTotalSeconds = secondsRemainPart2;
 						return;
 					}

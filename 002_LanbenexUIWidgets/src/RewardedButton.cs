@@ -31,8 +31,4 @@ public class RewardedButton : GenericButton
 			_shinyEffect.effectFactor = Mathf.Repeat(Time.time * ShinyEffectSpeed, 1f);
 		}
 	}
-
-	public RewardedButton()
-	{
-	}
 }

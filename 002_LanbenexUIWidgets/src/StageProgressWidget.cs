@@ -84,13 +84,13 @@ namespace Lanbenex.UI.Widgets
         /// </summary>
         public void Initialize(int itemCount, int activeItemIndex)
         {
-            Sprite[] array = new Sprite[itemCount];
+            Sprite[] itemIcons = new Sprite[itemCount];
             Sprite iconSprite = knobSample.iconImage.sprite;
             for (int i = 0; i < itemCount; i++)
             {
-                array[i] = iconSprite;
+                itemIcons[i] = iconSprite;
             }
-            Initialize(array, activeItemIndex);
+            Initialize(itemIcons, activeItemIndex);
         }
 
         public void Initialize(Sprite[] itemIcons, int activeItemIndex)
@@ -101,12 +101,12 @@ namespace Lanbenex.UI.Widgets
             {
                 return;
             }
-            int num = itemIcons.Length;
-            if (activeItemIndex < 0 || activeItemIndex >= num)
+            int itemCount = itemIcons.Length;
+            if (activeItemIndex < 0 || activeItemIndex >= itemCount)
             {
                 return;
             }
-            TotalItemCount = num;
+            TotalItemCount = itemCount;
             ActiveItemIndex = activeItemIndex;
 
             // Each call replaces the knobs and bars of an earlier one, so a second Initialize (a
@@ -144,41 +144,40 @@ namespace Lanbenex.UI.Widgets
             _fillBars.Clear();
             for (int i = 0; i < itemCount; i++)
             {
-                StageProgressWidgetKnob item = UnityEngine.Object.Instantiate(knobSample, base.transform);
-                _knobs.Add(item);
+                StageProgressWidgetKnob knob = UnityEngine.Object.Instantiate(knobSample, base.transform);
+                _knobs.Add(knob);
             }
             for (int j = 0; j < itemCount - 1; j++)
             {
-                StageProgressWidgetFillBar item2 = UnityEngine.Object.Instantiate(fillBarSample, base.transform);
-                _fillBars.Add(item2);
+                StageProgressWidgetFillBar fillBar = UnityEngine.Object.Instantiate(fillBarSample, base.transform);
+                _fillBars.Add(fillBar);
             }
         }
 
         private void InitializeLayout(int itemCount)
         {
-            RectTransform rectTransform = (RectTransform)fillBarSample.transform;
-            RectTransform rectTransform2 = (RectTransform)base.transform;
+            RectTransform fillBarSampleTransform = (RectTransform)fillBarSample.transform;
             // Every bar spans one knob distance (plus fillBarSizeOffset) at the sample bar's height,
             // centred between knob i and knob i+1.
             float x = knobDistance + fillBarSizeOffset;
-            float y = rectTransform.rect.height;
+            float y = fillBarSampleTransform.rect.height;
             Vector2 sizeDelta = new Vector2(x, y);
             for (int i = 0; i < _fillBars.Count; i++)
             {
                 StageProgressWidgetFillBar stageProgressWidgetFillBar = _fillBars[i];
-                RectTransform obj = (RectTransform)stageProgressWidgetFillBar.transform;
-                obj.anchoredPosition = new Vector2(knobDistance * (-0.5f - (float)i), 0f);
-                obj.sizeDelta = sizeDelta;
-                obj.eulerAngles = Vector3.zero;
+                RectTransform fillBarTransform = (RectTransform)stageProgressWidgetFillBar.transform;
+                fillBarTransform.anchoredPosition = new Vector2(knobDistance * (-0.5f - i), 0f);
+                fillBarTransform.sizeDelta = sizeDelta;
+                fillBarTransform.eulerAngles = Vector3.zero;
             }
-            RectTransform rectTransform3 = (RectTransform)knobSample.transform;
+            RectTransform knobSampleTransform = (RectTransform)knobSample.transform;
             for (int j = 0; j < _knobs.Count; j++)
             {
                 StageProgressWidgetKnob stageProgressWidgetKnob = _knobs[j];
-                RectTransform obj2 = (RectTransform)stageProgressWidgetKnob.transform;
-                obj2.anchoredPosition = new Vector2(knobDistance * (float)(-j), 0f);
-                obj2.sizeDelta = rectTransform3.sizeDelta;
-                obj2.eulerAngles = Vector3.zero;
+                RectTransform knobTransform = (RectTransform)stageProgressWidgetKnob.transform;
+                knobTransform.anchoredPosition = new Vector2(knobDistance * -j, 0f);
+                knobTransform.sizeDelta = knobSampleTransform.sizeDelta;
+                knobTransform.eulerAngles = Vector3.zero;
             }
         }
 

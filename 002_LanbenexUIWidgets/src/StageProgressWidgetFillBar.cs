@@ -48,15 +48,15 @@ namespace Lanbenex.UI.Widgets
             {
                 // Elapsed time is clamped so the last frame lands exactly on fill 1. For example,
                 // duration 0.5 at 0.62s elapsed gives 0.5/0.5 = 1.
-                float num = Time.time - _stagePassAnimationStartTime;
-                // A zero duration makes num/duration NaN on the first frame, though the animation
+                float elapsed = Time.time - _stagePassAnimationStartTime;
+                // A zero duration makes elapsed/duration NaN on the first frame, though the animation
                 // still finishes in that frame.
-                if (num > _stagePassAnimationDuration)
+                if (elapsed > _stagePassAnimationDuration)
                 {
-                    num = _stagePassAnimationDuration;
+                    elapsed = _stagePassAnimationDuration;
                 }
-                fillImage.fillAmount = num / _stagePassAnimationDuration;
-                if (num >= _stagePassAnimationDuration)
+                fillImage.fillAmount = elapsed / _stagePassAnimationDuration;
+                if (elapsed >= _stagePassAnimationDuration)
                 {
                     StagePassAnimationFinished();
                 }

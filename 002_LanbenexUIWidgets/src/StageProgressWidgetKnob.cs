@@ -69,16 +69,16 @@ namespace Lanbenex.UI.Widgets
         {
             if (_isStagePassAnimationActive)
             {
-                float num = Time.time - _stagePassAnimationStartTime;
-                if (num > _stagePassAnimationDuration)
+                float elapsed = Time.time - _stagePassAnimationStartTime;
+                if (elapsed > _stagePassAnimationDuration)
                 {
-                    num = _stagePassAnimationDuration;
+                    elapsed = _stagePassAnimationDuration;
                 }
                 // Linear step from start scale to 1. For example, start 0.5 at half duration gives
                 // (1-0.5)*0.5+0.5 = 0.75.
-                float num2 = (1f - _stagePassAnimationStartScale) * (num / _stagePassAnimationDuration) + _stagePassAnimationStartScale;
-                ((RectTransform)base.transform).localScale = new Vector3(num2, num2, 1f);
-                if (num >= _stagePassAnimationDuration)
+                float scale = (1f - _stagePassAnimationStartScale) * (elapsed / _stagePassAnimationDuration) + _stagePassAnimationStartScale;
+                ((RectTransform)base.transform).localScale = new Vector3(scale, scale, 1f);
+                if (elapsed >= _stagePassAnimationDuration)
                 {
                     StagePassAnimationFinished();
                 }

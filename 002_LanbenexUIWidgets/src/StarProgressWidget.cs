@@ -120,12 +120,12 @@ namespace Lanbenex.UI.Widgets
         {
             for (int i = 0; i < filledStarCount; i++)
             {
-                StarItem obj = starItems[i];
-                RectTransform parentTransform = obj.parentTransform;
+                StarItem starItem = starItems[i];
+                RectTransform parentTransform = starItem.parentTransform;
                 parentTransform.gameObject.SetActive(value: true);
                 parentTransform.DOKill();
                 parentTransform.localScale = Vector3.one;
-                obj.fillImage.fillAmount = 1f;
+                starItem.fillImage.fillAmount = 1f;
             }
         }
 

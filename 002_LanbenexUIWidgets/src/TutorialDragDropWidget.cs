@@ -15,9 +15,9 @@ namespace Lanbenex.UI.Widgets
 			this.ResetHand();
 			Sequence tutorialSequence = DOTween.Sequence();
 			tutorialSequence.AppendInterval(this.tapAnimationTime);
-			tutorialSequence.Append(DOTween.To(() => this._handStartPosition, delegate(Vector3 _)
+			tutorialSequence.Append(DOTween.To(() => this._handStartPosition, delegate(Vector3 position)
 			{
-				this.handImage.transform.position = _;
+				this.handImage.transform.position = position;
 			}, this.dropTarget.transform.position, this.moveAnimationTime));
 			tutorialSequence.AppendCallback(delegate
 			{

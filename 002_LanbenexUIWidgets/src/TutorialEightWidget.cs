@@ -48,8 +48,8 @@ namespace Lanbenex.UI.Widgets
 		/// </summary>
 		private Vector2 SampleFromEightShape(float factor)
 		{
-			float num = 6.2831855f * factor;
-			return new Vector2(Mathf.Cos(num), Mathf.Sin(num) * Mathf.Cos(num));
+			float angle = 6.2831855f * factor;
+			return new Vector2(Mathf.Cos(angle), Mathf.Sin(angle) * Mathf.Cos(angle));
 		}
 
 		/// <summary>

@@ -24,9 +24,9 @@ namespace Lanbenex.UI.Widgets
 			this._tutorialSequence.AppendInterval(this.pauseTime);
 			// Both endpoints are computed once, when the tween is built; changing slideAngle takes
 			// effect only on the next OnEnable.
-			this._tutorialSequence.Insert(0f, DOTween.To(() => this.GetTargetPoint(false), delegate(Vector3 _)
+			this._tutorialSequence.Insert(0f, DOTween.To(() => this.GetTargetPoint(false), delegate(Vector3 position)
 			{
-				this.handImage.transform.localPosition = _;
+				this.handImage.transform.localPosition = position;
 			}, this.GetTargetPoint(true), this.slideAnimationTime));
 			this._tutorialSequence.SetEase(Ease.Linear).SetLoops(-1).OnStepComplete(this.ResetHand).Play<Sequence>();
 		}

@@ -12,7 +12,6 @@ namespace Lanbenex.UI.Widgets;
 /// while this component remains.
 /// </summary>
 [RequireComponent(typeof(RectTransform))]
-[RequireComponent(typeof(RectTransform))]
 public class UnlockProgressWidget : MonoBehaviour
 {
 	[Header("References")]

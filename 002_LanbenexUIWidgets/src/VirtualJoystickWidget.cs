@@ -102,9 +102,7 @@ namespace Lanbenex.UI.Widgets
 
 		private void KnobUpdate(PointerEventData data)
 		{
-			Vector2 vector;
 			// localPoint is in canvas units, as the radius is, whatever the canvas scaleFactor
-			var hypotenuse = knobMoveRadius;
 			var local = useDynamicPositioning ? _contentContainer : _rectTransform;
 			RectTransformUtility.ScreenPointToLocalPointInRectangle(local, data.position, data.pressEventCamera, out var localPoint);
 
@@ -115,18 +113,18 @@ namespace Lanbenex.UI.Widgets
 				localPoint -= _anchorDifference * local.sizeDelta / 2;
 			}
 
-			// vector is zero, so Value always equals the knob position; a point at (300, 400) with
-			// a limit of 100 becomes (60, 80)
-			if (Vector2.Distance(localPoint, vector = Vector2.zero) >= hypotenuse)
+			// Value always equals the knob position; a point at (300, 400) with a limit of 100
+			// becomes (60, 80)
+			if (Vector2.Distance(localPoint, Vector2.zero) >= knobMoveRadius)
 			{
-				knobImage.rectTransform.anchoredPosition = Vector2.ClampMagnitude(localPoint, hypotenuse);
-				Value = Vector2.ClampMagnitude(localPoint - vector, hypotenuse);
+				knobImage.rectTransform.anchoredPosition = Vector2.ClampMagnitude(localPoint, knobMoveRadius);
+				Value = Vector2.ClampMagnitude(localPoint, knobMoveRadius);
 				OnValueChanged?.Invoke(Value);
 			}
 			else
 			{
 				knobImage.rectTransform.anchoredPosition = localPoint;
-				Value = localPoint - vector;
+				Value = localPoint;
 				OnValueChanged?.Invoke(Value);
 			}
 		}
@@ -164,7 +162,7 @@ namespace Lanbenex.UI.Widgets
 		
 		private void OnDrawGizmosSelected()
 		{
-			Gizmos.DrawWireSphere(transform.position, knobMoveRadius * 1);
+			Gizmos.DrawWireSphere(transform.position, knobMoveRadius);
 		}
 	}
 }
