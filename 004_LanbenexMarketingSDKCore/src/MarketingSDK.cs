@@ -96,8 +96,7 @@ namespace Lanbenex.MarketingSDK.Core
                 // The stored text comes from DateTime.ToString under the current culture and is
                 // parsed back with Convert.ToDateTime, so both must run under the same culture for
                 // the round trip to work.
-                DateTime result = Convert.ToDateTime(PlayerPrefs.GetString(FirstSessionDateTimeDataKey));
-                return result;
+                return Convert.ToDateTime(PlayerPrefs.GetString(FirstSessionDateTimeDataKey));
             }
             set
             {
@@ -118,8 +117,7 @@ namespace Lanbenex.MarketingSDK.Core
 
                 // The value is stored as a string and parsed back, so a stored value that is not a
                 // whole number makes this getter throw.
-                long result = Convert.ToInt64(PlayerPrefs.GetString(FirstSessionTimeDataKey));
-                return result;
+                return Convert.ToInt64(PlayerPrefs.GetString(FirstSessionTimeDataKey));
             }
             set
             {
@@ -151,8 +149,7 @@ namespace Lanbenex.MarketingSDK.Core
                     FirstSessionFlagData = true;
                 }
 
-                int result = PlayerPrefs.GetInt(FirstSessionFlagDataKey);
-                return result == 1;
+                return PlayerPrefs.GetInt(FirstSessionFlagDataKey) == 1;
             }
             set => PlayerPrefs.SetInt(FirstSessionFlagDataKey, value ? 1 : 0);
         }
@@ -168,8 +165,7 @@ namespace Lanbenex.MarketingSDK.Core
                     LastExperimentID = string.Empty;
                 }
 
-                string result = PlayerPrefs.GetString(LastExperimentIDDataKey);
-                return result;
+                return PlayerPrefs.GetString(LastExperimentIDDataKey);
             }
             set
             {
@@ -298,7 +294,7 @@ namespace Lanbenex.MarketingSDK.Core
             var prefab = Resources.Load("MarketingSDK/LanbenexSDKInfoDialog");
 
             var sdkObject = (GameObject)Instantiate(prefab);
-            var rect = sdkObject.GetComponent<RectTransform>()
+            sdkObject.GetComponent<RectTransform>()
                 .ApplySDKLayout(gameObject.name + "_" + prefab.name, gameObject, 0f);
             sdkObject.GetComponent<InfoDialogPanel>().Initialize(Settings);
             _infoDialogPanel = sdkObject.GetComponent<InfoDialogPanel>();
@@ -329,7 +325,7 @@ namespace Lanbenex.MarketingSDK.Core
 
             // The last argument is passed to ApplySDKLayout. It differs from the info-dialog call,
             // which passes a parent object and 0.
-            var rect = canvasObject.GetComponent<RectTransform>().ApplySDKLayout(
+            canvasObject.GetComponent<RectTransform>().ApplySDKLayout(
                 gameObject.name + "_" + prefab.name,3);
 
             LoadingPanel.Instance.gameObject.SetActive(true);
@@ -438,9 +434,8 @@ namespace Lanbenex.MarketingSDK.Core
                     Debug.Log("JOB | RAW Request Started");
 
                 float startTime = Time.realtimeSinceStartup;
-                bool initialCheck = IsConnectedToInternet;
 
-                if (!initialCheck)
+                if (!IsConnectedToInternet)
                 {
                     // Polls until the timeout. If no connection is found, the loop ends without
                     // calling the connection handler.
@@ -569,7 +564,6 @@ namespace Lanbenex.MarketingSDK.Core
             // AppsFlyerManager matches ServiceType "AppsFlyer". If no entry matches, credentials
             // is null and the manager is created, as it has no environment to differ.
             var credentials = Settings.ServiceCredentials.Find(x => x.ServiceType == typeof(T).Name.Replace("Manager", ""));
-            T manager = default;
 
             //If first session for manager environment is not equal sdk settings environment then "get" function returns null because manager is not created
             if (Settings.UseTestModeOnFirstSession == true && IsFirstSession == true)
@@ -581,7 +575,7 @@ namespace Lanbenex.MarketingSDK.Core
                     return default;
                 }
             }
-            manager = go.GetOrAddComponent<T>();
+            T manager = go.GetOrAddComponent<T>();
 
             StartCoroutine(DelayedManagerInitialize(manager));
 
@@ -664,7 +658,7 @@ namespace Lanbenex.MarketingSDK.Core
                 { AnalyticsParameters.AdUnitName, adUnitID },
             };
 
-            Native.LogEvent(SDKEvent.AdBAnnerImpression, parameters);
+            Native.LogEvent(SDKEvent.AdBannerImpression, parameters);
             Native.LogEvent(AnalyticsEvents.AdImpression, parameters);
 
             AppsFlyerManager.__StartAppsFlyerEvent(SDK.SDKEvent.AdImpression);
@@ -903,9 +897,9 @@ namespace Lanbenex.MarketingSDK.Core
                 }
 
                 var prefab = Resources.Load("MarketingSDK/LanbenexSDKLoading");
-                var k = (GameObject)Instantiate(prefab);
+                var canvasObject = (GameObject)Instantiate(prefab);
 
-                var rect = k.GetComponent<RectTransform>()
+                canvasObject.GetComponent<RectTransform>()
                     .ApplySDKLayout(
                         gameObject.name + "_" + prefab.name, 3);
 
@@ -929,17 +923,17 @@ namespace Lanbenex.MarketingSDK.Core
 
             if (hasBeenLoadedRemoteConfigSuccessfully)
             {
-                string differentExperimentId = RemoteConfig.GetString(SDKConstants.RemoteConfig_ExperimentID_Key);
+                string experimentId = RemoteConfig.GetString(SDKConstants.RemoteConfig_ExperimentID_Key);
 
                 Native.LogEvent(SDKEvent.ExperimentIdLogKey,
                     new Dictionary<string, object>
                     {
-                        {SDKEvent.ExperimentIdLogKey, differentExperimentId},
+                        {SDKEvent.ExperimentIdLogKey, experimentId},
                     });
 
                 if (hasBeenSetLastExperimentID)
                 {
-                    if (!LastExperimentID.Equals(differentExperimentId))
+                    if (!LastExperimentID.Equals(experimentId))
                     {
                         /* Someone changed the SDKConstants.RemoteConfig_ExperimentID_Key on Firebase Analytics. */
                         IsFirstSession = true;
@@ -961,7 +955,7 @@ namespace Lanbenex.MarketingSDK.Core
 
                 // Stores the new ID before the branch below, so the next launch compares against
                 // this value even when data is reset.
-                LastExperimentID = differentExperimentId;
+                LastExperimentID = experimentId;
 
                 // Only returning sessions send the experiment event to the tracking service. First
                 // sessions reset remote config instead.
@@ -983,7 +977,7 @@ namespace Lanbenex.MarketingSDK.Core
                         });
 
                     RemoteConfig.ResetData();
-                    Native.LogEvent(SDKEvent.RemoveConfigResetData,
+                    Native.LogEvent(SDKEvent.RemoteConfigResetData,
                         new Dictionary<string, object>());
                 }
             }
@@ -1033,15 +1027,14 @@ namespace Lanbenex.MarketingSDK.Core
         }
         #endregion
 
-        #region Utilities 1
+        #region Utilities
 
         private long GetUtcNowAsLong()
         {
             // Packs the current UTC time into a number of the form yyMMddHHmmss. Example: 14:05:09
             // on day 3 of month 2 of year 24 becomes 240203140509. The value sorts in time order
             // only within one century.
-            long result = long.Parse(DateTime.UtcNow.ToString("yyMMddHHmmss"));
-            return result;
+            return long.Parse(DateTime.UtcNow.ToString("yyMMddHHmmss"));
         }
 
         #endregion

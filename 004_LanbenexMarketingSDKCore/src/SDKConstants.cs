@@ -6,12 +6,12 @@ namespace Lanbenex.MarketingSDK.Core
     public static class SDKEvent
     {
         public const string ConversionUndefined = "ConversionUndefined";
-        public const string AdBAnnerImpression = "AdBannerImpression";
+        public const string AdBannerImpression = "AdBannerImpression";
         public const string AdInterstitialImpression = "AdInterstitialImpression";
         public const string AdRewardedImpression = "AdRewardedImpression";
         public const string ExperimentIdLogKey = "ExperimentID";
         public const string ExperimentIdWarningKey = "ExperimentIDWarning";
-        public const string RemoveConfigResetData = "RemoteConfigResetData";
+        public const string RemoteConfigResetData = "RemoteConfigResetData";
         public const string HasRemoteData = "HasRemoteData";
     }
 

@@ -125,7 +125,7 @@ namespace Lanbenex.MarketingSDK.Core.Ads
         /// </summary>
         protected bool IsTablet()
         {
-            var aspectRatio = (float)Screen.height / (float)Screen.width;
+            var aspectRatio = (float)Screen.height / Screen.width;
             return aspectRatio < 1.5f;
         }
     }

@@ -80,9 +80,6 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
             {
                 Debug.Log($"[AnalyticsManager][Initialize] available analytics platform count;{analyticsPlatformTypes.Length}");
 
-                // Get first session time
-                DateTime firstSessionDateTime = firstSessionTime;
-
                 analyticsPlatforms = new AnalyticsPlatformBase[analyticsPlatformTypes.Length];
                 _analyticsCacherTable = new Dictionary<AnalyticsPlatformBase, AnalyticsCacher>();
                 
@@ -114,7 +111,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
 
                         // Set first session user property
                         analyticsPlatform.SetUserProperty(FirstSessionStartTimeUserPropertyKey,
-                            firstSessionDateTime.ToUniversalTime().ToString("yyyy-MM-dd-HH:mm:ss"));
+                            firstSessionTime.ToUniversalTime().ToString("yyyy-MM-dd-HH:mm:ss"));
 
                         // Log first session event only if this is the first session
                         if (isFirstSession == true)
@@ -156,8 +153,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
         }
 
         /// <summary>
-        /// Every created platform is told about the change, including ones that were never
-        /// initialized because they are missing from platform settings.
+        /// Every created platform is told about the change.
         /// </summary>
         protected override void OnDataSharableChanged(bool dataSharable)
         {

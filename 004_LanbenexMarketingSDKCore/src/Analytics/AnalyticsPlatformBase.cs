@@ -50,10 +50,6 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
         #endregion
         #region Public properties
 
-        /// <summary>
-        /// AnalyticsManager looks this ID up with BinarySearch in platform settings to decide
-        /// whether to call Initialize, so it must match the settings entry exactly.
-        /// </summary>
         public abstract string PlatformID { get; protected set; }
         /// <summary>
         /// AnalyticsManager sends events directly only while this is true and otherwise caches
@@ -73,7 +69,7 @@ namespace Lanbenex.MarketingSDK.Core.Analytics
         #region Public methods
 
         /// <summary>
-        /// Called only for platforms whose PlatformID appears in platform settings.
+        /// Called for every platform AnalyticsManager creates from the settings.
         /// </summary>
         public abstract void Initialize(bool dataSharable);
 

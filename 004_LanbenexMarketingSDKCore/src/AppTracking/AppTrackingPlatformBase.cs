@@ -17,13 +17,13 @@ namespace Lanbenex.MarketingSDK.Core.AppTracking
     public bool IsInitialized { get; protected set; } = false;
 
     /// <summary>
-    /// Null until assigned by the base class; subclasses should not assume it is set before
+    /// Null until AppTrackingManager assigns it; subclasses should not assume it is set before
     /// initialization.
     /// </summary>
     protected internal UnityEngine.MonoBehaviour MonoHandler { get; internal set; } = null;
 
     /// <summary>
-    /// Null until assigned by the base class, like MonoHandler.
+    /// Null until AppTrackingManager assigns it, like MonoHandler.
     /// </summary>
     protected internal Settings Settings { get; internal set; } = null;
 
