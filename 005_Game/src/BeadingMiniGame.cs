@@ -313,7 +313,7 @@ public class BeadingMiniGame : BaseMiniGame
                 {
                     MeltedBeadPool.Instance.SpawnBead(
                         _finishedBeadBoxes[colorIndex].holderTransform.position, 
-                        _finishedBeadBoxes[colorIndex].R);
+                        _finishedBeadBoxes[colorIndex].transform);
                 }
 
                 // Runs for every bead, so the last bead's colour is the one that remains.
@@ -373,8 +373,8 @@ public class BeadingMiniGame : BaseMiniGame
     
     private void MoveSyringe()
     {
-        _targetSyringePosition = GetDragTarget(syringe.R);
-        var syringePos = syringe.R;
+        _targetSyringePosition = GetDragTarget(syringe.transform.position);
+        var syringePos = syringe.transform.position;
         var syringeTargetPos = _targetSyringePosition;
         var syringeDist = Vector3.Distance(syringePos, syringeTargetPos);
 
@@ -384,7 +384,7 @@ public class BeadingMiniGame : BaseMiniGame
             return;
         
         Vector3 dir = (syringeTargetPos - syringePos).normalized;
-        syringe.R = syringePos + dir * (syringe.speed * Time.deltaTime);
+        syringe.transform.position = syringePos + dir * (syringe.speed * Time.deltaTime);
     }
 
     private void CheckBead()
@@ -408,9 +408,7 @@ public class BeadingMiniGame : BaseMiniGame
         var rot = syringe.holderTransform.rotation;
         syringe.holderTransform.rotation = Quaternion.Lerp(rot, Quaternion.Euler(0f, 0f, 45f), 4f * Time.deltaTime);
 
-        var result = ChangeSyringeColor();
-
-        if (result)
+        if (ChangeSyringeColor())
         {
             // Cleared first so Update stops checking the syringe and doesn't finish the stage again
             // while the camera moves.
@@ -454,7 +452,7 @@ public class BeadingMiniGame : BaseMiniGame
             .SetDelay(0.75f)
             .OnComplete(() =>
             {
-                heatGun.R = new Vector3(0f, 1.055f, 0.204f);
+                heatGun.transform.position = new Vector3(0f, 1.055f, 0.204f);
             });
     }
 
@@ -489,8 +487,8 @@ public class BeadingMiniGame : BaseMiniGame
 
     private void CheckFinishMeltingStage()
     {
-        // Casts 15 units straight down from heatGun.R and only hits boxLayer.
-        if (!Physics.Raycast(heatGun.R, Vector3.down, out var hit, 15f, boxLayer)) 
+        // Casts 15 units straight down from heatGun.transform.position and only hits boxLayer.
+        if (!Physics.Raycast(heatGun.transform.position, Vector3.down, out var hit, 15f, boxLayer)) 
             return;
         
         var go = hit.collider.gameObject;
@@ -529,7 +527,7 @@ public class BeadingMiniGame : BaseMiniGame
 
         syringe.holderTransform.DOMove(targetPos, 0.5f);
         syringe.holderTransform.DORotate(new Vector3(0f, -103.15f, 0f), 0.5f);
-        syringe.R = new Vector3(0, 2.50800011e-05f, 0);
+        syringe.transform.position = new Vector3(0, 2.50800011e-05f, 0);
         
         heatGun.transform.parent.parent = meltedBeadParent;
         heatGun.transform.parent.gameObject.layer = LayerMask.NameToLayer("DefaultMoveArea");

@@ -30,7 +30,7 @@ public class DynamicSettings: MonoBehaviour
 	private float _stopTime;
 	private int _frameCountAvg;
 
-	public bool IsSelfFinishedTest
+	public bool IsTestPassed
 	{
 		get
 		{
@@ -116,7 +116,7 @@ public class DynamicSettings: MonoBehaviour
 		float elapsed = Time.realtimeSinceStartup - _testStartTime;
 		_frameCountAvg = elapsed > 0f ? Mathf.RoundToInt(_frameCountAvg / elapsed) : 0;
 
-		bool testPassed = IsSelfFinishedTest;
+		bool testPassed = IsTestPassed;
 		SavedTestResult = testPassed ? TestResult.Passed : TestResult.Failed;
 		SavedTestMinRequiredFPS = MinRequiredFPS;
 		OnTestFinished?.Invoke(testPassed);

@@ -27,7 +27,7 @@ public class FigureSortingMiniGame : BaseMiniGame
     public event Action<Vector3> OnCubeNewPosition;
     public event Action OnCubeLanded;
     public event Action<int> OnCubeTapped;
-    public event Action<List<float>> OnSendyLimits;
+    public event Action<List<float>> OnSendYLimits;
     public event Action<int> OnSecondTap;
     public event Action OnSecondTapFinished;
 
@@ -74,7 +74,7 @@ public class FigureSortingMiniGame : BaseMiniGame
 
     public void SendLimits(List<float> newHeight)
     {
-        OnSendyLimits?.Invoke(newHeight);
+        OnSendYLimits?.Invoke(newHeight);
     }
 
     public void SecondTap(int stickNo)

@@ -50,7 +50,7 @@ public class GameManager : MonoBehaviour
 	/// <summary>
 	/// Every mini-game UI under the gameplay panel, active or not.
 	/// </summary>
-	public static BaseMiniGameUI[] MungeMinigames() => Instance.uiController.gameplayPanel.GetComponentsInChildren<BaseMiniGameUI>(true);
+	public static BaseMiniGameUI[] GetMiniGameUIs() => Instance.uiController.gameplayPanel.GetComponentsInChildren<BaseMiniGameUI>(true);
 
 	private void Awake()
 	{

@@ -38,7 +38,7 @@ public class GameplayPanel : UIPanel
 	protected override void OnInitialize()
 	{
 		this._miniGameUIDict = new Dictionary<string, BaseMiniGameUI>();
-		foreach (BaseMiniGameUI miniGameUI in GameManager.MungeMinigames())
+		foreach (BaseMiniGameUI miniGameUI in GameManager.GetMiniGameUIs())
 		{
 			// Dictionary.Add throws on a duplicate key, so every mini-game UI needs a unique Name.
 			this._miniGameUIDict.Add(miniGameUI.Name, miniGameUI);
@@ -67,7 +67,7 @@ public class GameplayPanel : UIPanel
 	{
 		// Every change refreshes the total. A zero change clears the popup; a nonzero change
 		// animates it, only when playAnimation is true.
-		this.gamePointsText.text = ((double)GameManager.GamePoints).ToString();
+		this.gamePointsText.text = GameManager.GamePoints.ToString();
 		if (change == 0)
 		{
 			this.changePointsText.text = string.Empty;

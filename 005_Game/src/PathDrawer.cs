@@ -105,9 +105,9 @@ public class PathDrawer : MonoBehaviour
         // built up. Fired then waits 0.3 s before returning to Ready.
         if (firingMode == FiringMode.Fire)
         {
-            Rigidbody projectile = Instantiate(ProjectilePrefab, transform.position, transform.rotation) as Rigidbody;
+            Rigidbody projectile = Instantiate(ProjectilePrefab, transform.position, transform.rotation);
 
-            projectile.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            projectile.transform.localScale = Vector3.one;
             // Normalizing makes the force magnitude equal Speed however far the last node lies.
             currentDirection.Normalize();
 
@@ -136,9 +136,9 @@ public class PathDrawer : MonoBehaviour
         distance = 0;
         for (float i = 0; i < NodeCount; i++)
         {
-            distance += (Mathf.Lerp(MinDistance, MaxDistance, ((float)i / NodeCount)));
-            x += (Mathf.Lerp(0f, 0f, ((float)i / NodeCount)));
-            y = (Width) * curve.Evaluate((float)i / NodeCount);
+            distance += (Mathf.Lerp(MinDistance, MaxDistance, (i / NodeCount)));
+            x += (Mathf.Lerp(0f, 0f, (i / NodeCount)));
+            y = (Width) * curve.Evaluate(i / NodeCount);
             SetMatrixPositions(i, y);
         }
         // Column 3 of a TRS matrix is its translation, so the direction is from here to the last
@@ -146,7 +146,7 @@ public class PathDrawer : MonoBehaviour
         currentDirection = (Vector3)nodeMatrices[nodeMatrices.Count - 1].GetColumn(3) - transform.position;
     }
 
-    private void SetMatrixPositions(float x, float y)
+    private void SetMatrixPositions(float index, float y)
     {
         Quaternion rotation = defaultRotation;
 
@@ -154,6 +154,6 @@ public class PathDrawer : MonoBehaviour
         Matrix4x4 mat = Matrix4x4.TRS(transform.position + rotation * new Vector3(0, y, distance), rotation, nodeScale * transform.localScale);
 
         //Store the matrix
-        nodeMatrices[(int)x] = mat;
+        nodeMatrices[(int)index] = mat;
     }
 }

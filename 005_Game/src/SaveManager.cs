@@ -9,14 +9,14 @@ public class SaveManager
     public void LoadData(GameData gameData)
     {
         // On first run, flag it and write the current defaults so the key exists on the next load.
-        if (!PlayerPrefs.HasKey("SaveData"))
+        if (!PlayerPrefs.HasKey(SaveDataId))
         {
             this.IsNotLoadedEver = true;
             this.WriteAtPlayerPrefs(gameData.SaveData);
         }
         else
         {
-            string json = PlayerPrefs.GetString("SaveData");
+            string json = PlayerPrefs.GetString(SaveDataId);
             // Fills the existing SaveData object in place. Fields missing from the stored JSON keep
             // their current values.
             JsonUtility.FromJsonOverwrite(json, gameData.SaveData);
@@ -35,11 +35,11 @@ public class SaveManager
     private void WriteAtPlayerPrefs(SaveData saveData)
     {
         string value = JsonUtility.ToJson(saveData);
-        PlayerPrefs.SetString("SaveData", value);
+        PlayerPrefs.SetString(SaveDataId, value);
     }
 
     public void ResetSaveData()
     {
-        PlayerPrefs.DeleteKey("SaveData");
+        PlayerPrefs.DeleteKey(SaveDataId);
     }
 }

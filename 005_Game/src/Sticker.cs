@@ -51,7 +51,6 @@ public class Sticker : MonoBehaviour
     private void CreateBacksideObject()
     {
         var originalMeshFilter = GetComponent<MeshFilter>();
-        var newMeshFilter = originalMeshFilter;
 
         var parent = transform;
         var scale = parent.localScale;
@@ -71,7 +70,7 @@ public class Sticker : MonoBehaviour
             }
         };
         var backMeshFilter = backside.AddComponent<MeshFilter>();
-        backMeshFilter.mesh = newMeshFilter.mesh;
+        backMeshFilter.mesh = originalMeshFilter.mesh;
         _backsideMeshRenderer = backside.AddComponent<MeshRenderer>();
         _backsideMeshRenderer.materials = new[] { backSideMaterial };
         _backsideMeshRenderer.sortingOrder = stickerMeshRenderer.sortingOrder;
@@ -95,7 +94,6 @@ public class Sticker : MonoBehaviour
         var parent = sticker.transform.parent;
         
         var startLocalPos = new Vector3(0.61f, 0, -0.91f);
-        var startLocalZ = 90.9f;
         sticker.transform.localPosition = startLocalPos;
         Sequence seq = DOTween.Sequence();
         seq.SetDelay(0.2f);
@@ -169,8 +167,8 @@ public class Sticker : MonoBehaviour
     {
         if (IsUnstickAnimActive == false && _hasForceStartCurl==false) // anim curl effect
         {
-            float yOffsetTarget = 0.0051f;
-            Vector3 tabOffsetTarget = new Vector3(yOffsetTarget, 0, 0);
+            float tabOffsetX = 0.0051f;
+            Vector3 tabOffsetTarget = new Vector3(tabOffsetX, 0, 0);
             _preInputExists = _currentInputExists;
             var tabLocation = tabOffsetTarget + (_preInputExists ? _pivotPos : transform.position);
             DebugPoint(tabLocation, Color.blue);
@@ -300,8 +298,8 @@ public class Sticker : MonoBehaviour
     /// </summary>
     private void StartInput()
     {
-        float yOffsetTarget = 0.0051f;
-        Vector3 tabOffsetTarget = new Vector3(yOffsetTarget, 0, 0);
+        float tabOffsetX = 0.0051f;
+        Vector3 tabOffsetTarget = new Vector3(tabOffsetX, 0, 0);
         _pivotPos = tabOffsetTarget + transform.position;
 
         _initialInputDiff = _currentInputPos - _pivotPos;
@@ -464,11 +462,10 @@ public class Sticker : MonoBehaviour
     /// </summary>
     public Vector2 RotateDirection(Vector2 vector, float degrees)
     {
-        Vector2 clampedDirection = new Vector2(
+        return new Vector2(
             (vector.x * Mathf.Cos(degrees * Mathf.Deg2Rad)) - (vector.y * Mathf.Sin(degrees * Mathf.Deg2Rad)),
             (vector.x * Mathf.Sin(degrees * Mathf.Deg2Rad)) + (vector.y * Mathf.Cos(degrees * Mathf.Deg2Rad))
         );
-        return clampedDirection;
     }
 
     /// <summary>

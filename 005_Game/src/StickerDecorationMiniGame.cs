@@ -114,8 +114,8 @@ public class StickerDecorationMiniGame : BaseMiniGame
             // Removing before adding keeps a restarted game from attaching each handler twice.
             stickerInfo.sticker.OnStickerRemoved -= this.Sticker_OnStickerRemoved;
             stickerInfo.sticker.OnStickerRemoved += this.Sticker_OnStickerRemoved;
-            stickerInfo.sticker.OnUnstickAnimFinished -= this.StickerUnstickAnimStarted;
-            stickerInfo.sticker.OnUnstickAnimFinished += this.StickerUnstickAnimStarted;
+            stickerInfo.sticker.OnUnstickAnimFinished -= this.Sticker_OnUnstickAnimFinished;
+            stickerInfo.sticker.OnUnstickAnimFinished += this.Sticker_OnUnstickAnimFinished;
         }
 
         CreateReferenceSticker();
@@ -148,7 +148,7 @@ public class StickerDecorationMiniGame : BaseMiniGame
         }
     }
 
-    private void StickerUnstickAnimStarted(Sticker sticker)
+    private void Sticker_OnUnstickAnimFinished(Sticker sticker)
     {
         if (GetIndexOfSticker(sticker) >= 0)
         {

@@ -59,9 +59,9 @@ namespace Game.Tests
         /// <summary>Drags the syringe so that its tip runs over a bead in the cup and on past it.</summary>
         private void SuckUpABead()
         {
-            Vector3 tipOffset = _game.syringe.R - _game.syringe.insideCup.position;
+            Vector3 tipOffset = _game.syringe.transform.position - _game.syringe.insideCup.position;
             Vector3 overBead = BeadsInCup()[0].transform.position + tipOffset;
-            Drag(overBead + (overBead - _game.syringe.R).normalized * 0.3f, 3f);
+            Drag(overBead + (overBead - _game.syringe.transform.position).normalized * 0.3f, 3f);
         }
 
         [Fact]
@@ -103,9 +103,9 @@ namespace Game.Tests
         public void TheSyringeMovesOnlyWhileDraggedAndTheHeatGunMeltsTheRingsBeforeTheStrings()
         {
             PickABoxAndPourItsBeads();
-            Vector3 syringeAt = _game.syringe.R;
+            Vector3 syringeAt = _game.syringe.transform.position;
             EngineHost.Run(1f);
-            Assert.Equal(syringeAt, _game.syringe.R);
+            Assert.Equal(syringeAt, _game.syringe.transform.position);
 
             SuckUpABead();
             EngineHost.Run(3.5f);

@@ -25,7 +25,7 @@ namespace FidgetTradingRemasteredMiniGame
 			{
 				// The raw score runs from -1.666 to 1.666, but listeners and the opponent get it
 				// squeezed to ±0.5. For example, 1.1 becomes 0.5.
-				return Mathf.Clamp(this.DealQuality, -0.5f, 0.5f);
+				return Mathf.Clamp(this.DealQuality, -DealQualityLimitingPercentage, DealQualityLimitingPercentage);
 			}
 		}
 
@@ -157,19 +157,17 @@ namespace FidgetTradingRemasteredMiniGame
 		{
 			// Thresholds are stored in tenths, so 3 means 0.3. They are compared against the
 			// unclamped score.
-			float num = (float)ArticyGlobalVariables.Default.FidgetTrading.DealGoodThreshold / 10f;
-			float num2 = (float)ArticyGlobalVariables.Default.FidgetTrading.DealNeutralThreshold / 10f;
+			float goodThreshold = ArticyGlobalVariables.Default.FidgetTrading.DealGoodThreshold / 10f;
+			float neutralThreshold = ArticyGlobalVariables.Default.FidgetTrading.DealNeutralThreshold / 10f;
 			// Above the good threshold gives 1. Below the neutral threshold gives 3. Otherwise,
 			// including exact threshold values, it gives 2.
-			bool flag = this.DealQuality > num;
-			if (flag)
+			if (this.DealQuality > goodThreshold)
 			{
 				ArticyGlobalVariables.Default.FidgetTrading.LastTradeType = 1;
 			}
 			else
 			{
-				bool flag2 = this.DealQuality < num2;
-				if (flag2)
+				if (this.DealQuality < neutralThreshold)
 				{
 					ArticyGlobalVariables.Default.FidgetTrading.LastTradeType = 3;
 				}
@@ -185,11 +183,9 @@ namespace FidgetTradingRemasteredMiniGame
 			if (this.FtueManager.IsInFtue)
 			{
 				ETutorialMiniGamePhase eTutorialMiniGamePhase = this.mainPlayerController.TutorialMiniGamePhase;
-				bool flag3 = eTutorialMiniGamePhase != ETutorialMiniGamePhase.Phase8;
-				if (flag3)
+				if (eTutorialMiniGamePhase != ETutorialMiniGamePhase.Phase8)
 				{
-					bool flag4 = eTutorialMiniGamePhase != ETutorialMiniGamePhase.Phase10;
-					if (flag4)
+					if (eTutorialMiniGamePhase != ETutorialMiniGamePhase.Phase10)
 					{
 						RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Deny.Trade();
 					}
@@ -205,8 +201,7 @@ namespace FidgetTradingRemasteredMiniGame
 
 		private void UpdateDealQuality()
 		{
-			float dealQualityClamped = this.DealQualityClamped;
-			this.OnDealQualityUpdate?.Invoke(dealQualityClamped);
+			this.OnDealQualityUpdate?.Invoke(this.DealQualityClamped);
 		}
 
 		/// <summary>

@@ -8,17 +8,14 @@ using UnityEngine.UI;
 
 namespace FidgetTradingRemasteredMiniGame
 {
-	// Token: 0x020003B3 RID: 947
 	public class FidgetTradingRemasteredUI : BaseMiniGameUI
 	{
-		// Token: 0x06001CFF RID: 7423 RVA: 0x000F702F File Offset: 0x000F542F
 		private void Awake()
 		{
 			// Resting Y of the info text; the bounce animation offsets from it and returns to it.
 			this._infoTextCenterY = this.infoTextTransform.anchoredPosition.y;
 		}
 
-		// Token: 0x06001D00 RID: 7424 RVA: 0x000F7064 File Offset: 0x000F5464
 		protected override void OnStartMiniGame(BaseMiniGame miniGame)
 		{
 			this._miniGame = (FidgetTradingRemasteredMiniGame)miniGame;
@@ -90,7 +87,6 @@ namespace FidgetTradingRemasteredMiniGame
 			this.StartInfoTextAnimation();
 		}
 
-		// Token: 0x06001D01 RID: 7425 RVA: 0x000F714C File Offset: 0x000F554C
 		protected override void OnFinishGame(BaseMiniGame miniGame)
 		{
 			this.uiContainer.DOFade(0f, 0.5f);
@@ -103,7 +99,6 @@ namespace FidgetTradingRemasteredMiniGame
 			}
 		}
 
-		// Token: 0x06001D02 RID: 7426 RVA: 0x000F71C0 File Offset: 0x000F55C0
 		private void StartInfoTextAnimation()
 		{
 			// Bounce: up 25 over 0.25 s, down to −40 over 0.1 s, back to centre over 0.15 s, 0.5 s
@@ -122,7 +117,6 @@ namespace FidgetTradingRemasteredMiniGame
 			});
 		}
 
-		// Token: 0x06001D03 RID: 7427 RVA: 0x000F7260 File Offset: 0x000F5660
 		private void LateUpdate()
 		{
 			if (this._miniGame != null)
@@ -159,20 +153,17 @@ namespace FidgetTradingRemasteredMiniGame
 			}
 		}
 
-		// Token: 0x06001D04 RID: 7428 RVA: 0x000F730C File Offset: 0x000F570C
 		private void MiniGame_OnDealQualityUpdate(float dealQuality)
 		{
 			this.dealQualityBar.SetTargetDealQuality(dealQuality);
 		}
 
-		// Token: 0x06001D05 RID: 7429 RVA: 0x000F731A File Offset: 0x000F571A
 		private void MainPlayerController_OnInventoryUpdate()
 		{
 			// An empty inventory dims the item area to 0.25 instead of hiding it.
 			this.itemAreaContainer.DOFade(this._miniGame.MainPlayerThrowObjects.Count <= 0 ? 0.25f : 1f, 0.5f);
 		}
 
-		// Token: 0x06001D06 RID: 7430 RVA: 0x000F7350 File Offset: 0x000F5750
 		private void ThrowItemButton_OnClick(ThrowObject throwObject)
 		{
 			// The turn starts before the object leaves the list, using the other side's current
@@ -195,14 +186,11 @@ namespace FidgetTradingRemasteredMiniGame
 			}
 		}
 
-		// Token: 0x04002061 RID: 8289
 		[Header("References")]
 		public CanvasGroup throwItemContainer;
 
-		// Token: 0x04002062 RID: 8290
 		public DealQualityBar dealQualityBar;
 
-		// Token: 0x04002063 RID: 8291
 		public RectTransform infoTextTransform;
 
 		public CanvasGroup itemAreaContainer;
@@ -219,16 +207,12 @@ namespace FidgetTradingRemasteredMiniGame
 
 		public Image progressArrowImage;
 
-		// Token: 0x04002064 RID: 8292
 		private ThrowItemButton[] _throwItemButtons;
 
-		// Token: 0x04002065 RID: 8293
 		private Sequence[] _throwItemButtonSequences;
 
-		// Token: 0x04002066 RID: 8294
 		private FidgetTradingRemasteredMiniGame _miniGame;
 
-		// Token: 0x04002067 RID: 8295
 		private float _infoTextCenterY;
 	}
 }

@@ -26,7 +26,7 @@ namespace FidgetTradingRemasteredMiniGame
 			List<ThrowObject> list = new List<ThrowObject>();
 			for (int i = 0; i < 12; i++)
 			{
-				list.Add(this.TakableObjectFactory(new int?(i), false));
+				list.Add(this.TakableObjectFactory(i, false));
 			}
 			this.Inventory = list.ToArray();
 			this._shuffledObjectIndexes = new int[12];
@@ -49,7 +49,7 @@ namespace FidgetTradingRemasteredMiniGame
 			List<ThrowObject> list2 = new List<ThrowObject>();
 			for (int k = 0; k < 12; k++)
 			{
-				list2.Add(this.TakableObjectFactory(new int?(this._shuffledObjectIndexes[k]), true));
+				list2.Add(this.TakableObjectFactory(this._shuffledObjectIndexes[k], true));
 			}
 			this.Inventory = list2.ToArray();
 		}
@@ -95,19 +95,15 @@ namespace FidgetTradingRemasteredMiniGame
 			// throws.
 			FidgetTradingRemasteredMiniGame fidgetTradingRemasteredMiniGame = base.MiniGameController as FidgetTradingRemasteredMiniGame;
 			// Clicks outside the player's turn are ignored.
-			bool flag = fidgetTradingRemasteredMiniGame.TurnState != FidgetTradingTurnState.MainPlayer;
-			if (!flag)
+			if (fidgetTradingRemasteredMiniGame.TurnState == FidgetTradingTurnState.MainPlayer)
 			{
 				// Outside the tutorial and in Phase17, Trade is logged. Phases 19 to 22 log
 				// nothing, and other tutorial phases log Throw.
-				bool flag2 = base.TutorialMiniGamePhase != ETutorialMiniGamePhase.NotInTutorial;
-				if (flag2)
+				if (base.TutorialMiniGamePhase != ETutorialMiniGamePhase.NotInTutorial)
 				{
-					bool flag3 = base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase17;
-					if (flag3)
+					if (base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase17)
 					{
-						bool flag4 = base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase19 && base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase20 && base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase21 && base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase22;
-						if (flag4)
+						if (base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase19 && base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase20 && base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase21 && base.TutorialMiniGamePhase != ETutorialMiniGamePhase.Phase22)
 						{
 							RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Throw.Throw();
 						}
@@ -129,16 +125,14 @@ namespace FidgetTradingRemasteredMiniGame
 		public void ThrowFromInventory(ThrowObject throwObject)
 		{
 			// After a VimOfJealousy throw, ordinary throws stop being logged.
-			bool flag = throwObject.ThrowObjectType == ThrowObjectType.VimOfJealousy;
-			if (flag)
+			if (throwObject.ThrowObjectType == ThrowObjectType.VimOfJealousy)
 			{
-				RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Jealousy.Jealousy((float)base.OverallPerfectStreak);
+				RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Jealousy.Jealousy(base.OverallPerfectStreak);
 				base.VimOfJealousyThrown = true;
 			}
 			else
 			{
-				bool flag2 = !base.VimOfJealousyThrown;
-				if (flag2)
+				if (!base.VimOfJealousyThrown)
 				{
 					RunAnalytics.Instance.MiniGames.Interaction.FidgetTrading.Throw.Throw();
 				}
@@ -146,8 +140,7 @@ namespace FidgetTradingRemasteredMiniGame
 			// Only the first inventory object of the same type is launched.
 			foreach (ThrowObject throwObject2 in this.Inventory)
 			{
-				bool flag3 = throwObject2.ThrowObjectType == throwObject.ThrowObjectType;
-				if (flag3)
+				if (throwObject2.ThrowObjectType == throwObject.ThrowObjectType)
 				{
 					throwObject2.StartFlying();
 					break;
@@ -165,14 +158,12 @@ namespace FidgetTradingRemasteredMiniGame
 			for (int attempt = 0; attempt < 12; attempt++)
 			{
 				ThrowObject throwObject = this.Inventory[this._shuffledObjectIndexes[this._shufflePinIndex]];
-				bool flag2 = !throwObject.UsedUp;
-				if (flag2)
+				if (!throwObject.UsedUp)
 				{
 					return throwObject;
 				}
 				this._shufflePinIndex++;
-				bool flag3 = this._shufflePinIndex >= 12;
-				if (flag3)
+				if (this._shufflePinIndex >= 12)
 				{
 					this._shufflePinIndex = 0;
 				}

@@ -40,15 +40,13 @@ namespace FidgetTradingRemasteredMiniGame
 		{
 			// The checks run in a fixed order. Trade goes first, then deny, and both press at
 			// once. Only the fallback waits 1.5 to 2.4 seconds.
-			bool flag = dealQuality >= this.tradeQualityThreshold && this._tradeActionTurnCount >= 2;
-			if (flag)
+			if (dealQuality >= this.tradeQualityThreshold && this._tradeActionTurnCount >= MinTradeActionTurnCount)
 			{
 				this.PlayHandButtonClick(this.tradeButton.action);
 			}
 			else
 			{
-				bool flag2 = dealQuality >= this.denyQualityThreshold && this._denyActionTurnCount >= this.safeTurnCount;
-				if (flag2)
+				if (dealQuality >= this.denyQualityThreshold && this._denyActionTurnCount >= this.safeTurnCount)
 				{
 					this.PlayHandButtonClick(this.denyButton.action);
 				}
@@ -56,8 +54,7 @@ namespace FidgetTradingRemasteredMiniGame
 				{
 					// After three or more trade turns at a good score, the fallback always denies.
 					// Otherwise it has a 50% chance to deny.
-					bool flag3 = Random.Range(0f, 1f) < 0.5f || (dealQuality >= this.tradeQualityThreshold && this._tradeActionTurnCount >= 3);
-					if (flag3)
+					if (Random.Range(0f, 1f) < 0.5f || (dealQuality >= this.tradeQualityThreshold && this._tradeActionTurnCount >= MaxTradeActionTurnCount))
 					{
 						base.StartCoroutine(this.DelayedPlayHandButtonClick(FidgetTradingAction.Deny, Random.Range(1.5f, 2f)));
 					}
@@ -75,15 +72,13 @@ namespace FidgetTradingRemasteredMiniGame
 		private IEnumerator DelayedPlayHandButtonClick(FidgetTradingAction action, float delay)
 		{
 			yield return new WaitForSeconds(delay);
-			bool flag = action == FidgetTradingAction.Trade;
-			if (flag)
+			if (action == FidgetTradingAction.Trade)
 			{
 				this.PlayHandButtonClick(this.tradeButton.action);
 			}
 			else
 			{
-				bool flag2 = action == FidgetTradingAction.Deny;
-				if (flag2)
+				if (action == FidgetTradingAction.Deny)
 				{
 					this.PlayHandButtonClick(this.denyButton.action);
 				}
@@ -92,14 +87,12 @@ namespace FidgetTradingRemasteredMiniGame
 					global::UnityEngine.Debug.LogError("Unexpected action");
 				}
 			}
-			yield break;
 		}
 
 		private IEnumerator DelayedThrowObjectToBoard(ThrowObject throwObject, float delay)
 		{
 			yield return new WaitForSeconds(delay);
 			throwObject.StartFlying();
-			yield break;
 		}
 
 		private enum DealQualityOpinion

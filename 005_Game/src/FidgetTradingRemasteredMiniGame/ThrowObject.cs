@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace FidgetTradingRemasteredMiniGame
 {
-	// Token: 0x020003B5 RID: 949
 	[RequireComponent(typeof(Rigidbody))]
 	public class ThrowObject : MonoBehaviour
 	{
@@ -19,7 +18,6 @@ namespace FidgetTradingRemasteredMiniGame
 
 		public bool UsedUp { get; private set; }
 
-		// Token: 0x06001D0A RID: 7434 RVA: 0x000F785C File Offset: 0x000F5C5C
 		public void GetThrown(Vector3 spawnPosition, Vector3 targetPosition)
 		{
 			// The Rigidbody is fetched lazily, so GetThrown works even before Awake has run.
@@ -34,22 +32,18 @@ namespace FidgetTradingRemasteredMiniGame
 			// Each spin axis is random within ±π·strength rad/s.
 			Vector3 a = targetPosition - spawnPosition;
 			this._rigidbody.velocity = a * this.throwingStrength;
-			this._rigidbody.angularVelocity = new Vector3(UnityEngine.Random.Range(-1f, 1f) * 3.1415927f * this.throwingStrength, UnityEngine.Random.Range(-1f, 1f) * 3.1415927f * this.throwingStrength, UnityEngine.Random.Range(-1f, 1f) * 3.1415927f * this.throwingStrength);
+			this._rigidbody.angularVelocity = new Vector3(UnityEngine.Random.Range(-1f, 1f) * Mathf.PI * this.throwingStrength, UnityEngine.Random.Range(-1f, 1f) * Mathf.PI * this.throwingStrength, UnityEngine.Random.Range(-1f, 1f) * Mathf.PI * this.throwingStrength);
 		}
 
-		// Token: 0x0400205D RID: 8285
 		[Header("Data")]
 		public Sprite thumbnailSprite;
 
-		// Token: 0x0400205E RID: 8286
 		public int value;
 
 		public ThrowObjectType ThrowObjectType;
 
-		// Token: 0x0400205F RID: 8287
 		public float throwingStrength = 0.25f;
 
-		// Token: 0x04002060 RID: 8288
 		private Rigidbody _rigidbody;
 	}
 }

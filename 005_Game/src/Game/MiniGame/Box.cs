@@ -46,12 +46,12 @@ namespace Game.MiniGame
     /// <summary>
     /// Tape i gets index i, so taps must follow array order; even indices become spirals.
     /// </summary>
-    public void Initialize(float animDuration, Action OnComplete)
+    public void Initialize(float animDuration, Action onComplete)
     {
       _animDuration = animDuration;
       // The callback joins the box's OnComplete once, however often the box is initialized.
-      this.OnComplete -= OnComplete;
-      this.OnComplete += OnComplete;
+      this.OnComplete -= onComplete;
+      this.OnComplete += onComplete;
 
       for (int i = 0; i < Tapes.Length; i++)
       {

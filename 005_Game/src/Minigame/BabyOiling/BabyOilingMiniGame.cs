@@ -115,7 +115,7 @@ namespace Minigame.BabyOiling
         private void ToolController()
         {
             // Check for obtaining axis
-            Vector2 inputAxis = (Vector2) GameManager.Instance.GetAxisData;
+            Vector2 inputAxis = GameManager.Instance.GetAxisData;
             if (inputAxis != Vector2.zero)
             {
                 isPlayerPlaying = false;

@@ -126,7 +126,7 @@ namespace Minigame.BabyOiling {
 
         internal float LotionApplyingPercentage() {
             // A lotion value of 198 gives 0.9.
-            return (float) _lotionTempValue / 220f;
+            return _lotionTempValue / _lotionMaxValue;
         }
 
         private void OnDrawGizmos() {

@@ -47,7 +47,7 @@ namespace Minigame.FruitCutting
         }
 
         // The knife goes through it: sliced, or hit when hitMe; either way it leaves the stack
-        internal void Gentle(bool hitMe)
+        internal void CutThrough(bool hitMe)
         {
             Cut();
         }

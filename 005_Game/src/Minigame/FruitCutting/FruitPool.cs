@@ -129,10 +129,10 @@ namespace Minigame.FruitCutting
         }
 
         // The knife goes through the stack's closest one, which is returned
-        internal Fruit GentleFruit()
+        internal Fruit CutClosestFruit()
         {
             Fruit fruit = CurrentFruits.FirstOrDefault(x => x.IsClosest());
-            fruit?.Gentle(false);
+            fruit?.CutThrough(false);
             return fruit;
         }
 

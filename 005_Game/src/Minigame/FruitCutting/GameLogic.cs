@@ -417,7 +417,7 @@ namespace Minigame.FruitCutting
             // The short waits let the knife animation start before the fruit is removed. CheckGame
             // runs after CheckFruits so the count includes this cut.
             yield return new WaitForSeconds(0.025f);
-            Fruit activatedFruit = FruitPool.GentleFruit();
+            Fruit activatedFruit = FruitPool.CutClosestFruit();
             FruitPool.CheckFruits();
             CheckGame();
 
@@ -454,7 +454,7 @@ namespace Minigame.FruitCutting
             // onCrashed is skipped.
             if (activatedFruit != null)
             {
-                activatedFruit?.Gentle(hitMe: true);
+                activatedFruit?.CutThrough(hitMe: true);
 
                 haveObstacle = false;
                 FruitPool.CheckFruits();

@@ -13,8 +13,8 @@ namespace Minigame.SortedOnRods
         {
             // The offset is halved before any comparison.
             offset *= 0.5f;
-            bool xIsOnLeft = position.x < offset.z ? true : position.x > offset.x ? false : false;
-            bool yIsOnTop = position.y > offset.w ? true : position.y < offset.y ? false : false;
+            bool xIsOnLeft = position.x < offset.z;
+            bool yIsOnTop = position.y > offset.w;
 
             return (xIsOnLeft && yIsOnTop);
         }

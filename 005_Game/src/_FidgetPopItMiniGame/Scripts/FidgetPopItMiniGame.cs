@@ -53,7 +53,6 @@ namespace _FidgetPopItMiniGame.Scripts
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hit, 100f, popItLayer))
                 {
-                    // Passes the ray direction, not the hit point.
                     RotatePopIt(ray.direction);
                     PopItem(hit.collider.GetComponentInParent<PopitItem>());
                 }
@@ -116,9 +115,9 @@ namespace _FidgetPopItMiniGame.Scripts
             FinishMiniGame(1f);
         }
 
-        void RotatePopIt(Vector3 hitPos)
+        void RotatePopIt(Vector3 rayDirection)
         {
-            Vector3 direction = (hitPos - popItCameraFrontPos.forward);
+            Vector3 direction = (rayDirection - popItCameraFrontPos.forward);
             Quaternion rotation = Quaternion.LookRotation(direction);
 
             // Eases toward the target each frame. With rotateStrength 5 at 60 fps it covers about

@@ -68,7 +68,7 @@ namespace Game.MiniGame.BabyShopping
             float currentCost = 0f;
             // Item count is 4 plus difficulty clamped to 0..4, so 4 to 8 items. itemPositions
             // needs at least 8 entries at top difficulty.
-            for (int i = 0; i < 4 + (int)Mathf.Clamp(GameData.difficultyLevel, 0, 4); i++)
+            for (int i = 0; i < 4 + Mathf.Clamp(GameData.difficultyLevel, 0, 4); i++)
             {
                 BabyShoppingItem babyShoppingItem = ObjectPoolRoot.InstantiateInHolder<BabyShoppingItem>(itemPrefab,
                     itemPositions[i], true, Quaternion.identity, true);

@@ -20,8 +20,7 @@ namespace Game.MiniGame.BabyShopping
 
         public void Initialize(char containingChar)
         {
-            Transform tr;
-            (tr = transform).localScale = Vector3.one;
+            transform.localScale = Vector3.one;
             ContainingChar = containingChar;
             letter.text = ContainingChar.ToString();
             
@@ -30,7 +29,7 @@ namespace Game.MiniGame.BabyShopping
             
             // Captured before the keyboard shuffle moves the button, so it holds the pre-shuffle
             // spot.
-            _initialPosition = tr.position;
+            _initialPosition = transform.position;
         }
         
         public void PressButton()

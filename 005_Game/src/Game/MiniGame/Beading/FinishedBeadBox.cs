@@ -9,11 +9,6 @@ public class FinishedBeadBox : MonoBehaviour
     [Header("Parts"), SerializeField] public Transform holderTransform;
     [SerializeField] public MeshRenderer beadRenderer;
 
-    /// <summary>
-    /// The box itself, which the melted beads spawned for it are put under.
-    /// </summary>
-    public Transform R => transform;
-
     public void Create() {}
 
     /// <summary>

@@ -8,15 +8,6 @@ public class HeatGun : MonoBehaviour
     [SerializeField] public float speed;
 
     /// <summary>
-    /// The heat gun's position in the world, from which it blows straight down.
-    /// </summary>
-    public Vector3 R
-    {
-        get => transform.position;
-        set => transform.position = value;
-    }
-
-    /// <summary>
     /// Starts melting each bead under the gun; a bead already melting goes on.
     /// </summary>
     public void MeltBead(params Bead[] beads)

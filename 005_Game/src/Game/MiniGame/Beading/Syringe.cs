@@ -26,15 +26,6 @@ namespace Game.MiniGame.Beading
         public bool IsActive { get; private set; }
 
         /// <summary>
-        /// The syringe's position in the world.
-        /// </summary>
-        public Vector3 R
-        {
-            get => transform.position;
-            set => transform.position = value;
-        }
-
-        /// <summary>
         /// Cached once in hierarchy order; SetActiveLastBeads treats the last entries of this array
         /// as the beads that stay.
         /// </summary>

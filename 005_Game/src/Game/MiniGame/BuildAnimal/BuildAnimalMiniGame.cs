@@ -115,7 +115,6 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
                 //mevcut childin dönüşünü alıyorum
                 var childRota = childIndex * _angle;
                 child.localRotation = Quaternion.identity;
-                ;
                 child.localPosition = Vector3.zero;
                 // The child sits at local zero, so its world position equals the container's. That
                 // position is used as the offset, pushed back by Radius.
@@ -170,8 +169,8 @@ public partial class BuildAnimalMiniGame : BaseMiniGame
             // For example, 8 objects places parts 45 degrees apart.
             var angle = 360f / objects.Length;
             var childRotation = i * angle;
-            var head = shuffledObjects[i];
-            var item = Instantiate(head, container);
+            var part = shuffledObjects[i];
+            var item = Instantiate(part, container);
             var itemRotation = Quaternion.Euler(0, childRotation, 0);
             item.transform.localRotation = itemRotation;
             item.transform.localPosition = new Vector3(item.transform.localPosition.x,

@@ -75,9 +75,9 @@ namespace Game.MiniGame.CradleRocking
 				if (touch0.phase == TouchPhase.Began)
 				{
 #if !UNITY_EDITOR
-					if (Physics.Raycast(minigameCamera.GetComponent<Camera>().ScreenPointToRay(touch0.position), out RaycastHit hit200, 100f))
+					if (Physics.Raycast(minigameCamera.GetComponent<Camera>().ScreenPointToRay(touch0.position), out RaycastHit anyHit, 100f))
 					{
-						Debug.LogError(hit200.collider.name);
+						Debug.LogError(anyHit.collider.name);
 					}
 #endif
 				
@@ -111,9 +111,9 @@ namespace Game.MiniGame.CradleRocking
 			{
 				if (Input.GetMouseButtonDown(0))
 				{
-					if (Physics.Raycast(minigameCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out RaycastHit hit200, 100f))
+					if (Physics.Raycast(minigameCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out RaycastHit anyHit, 100f))
 					{
-						Debug.LogError(hit200.collider.name);
+						Debug.LogError(anyHit.collider.name);
 					}
 					
 					var ray = minigameCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);

@@ -99,7 +99,7 @@ namespace Game.MiniGame.FigureSorting
             
             for (var i = 0; i < _stickCount; i++)
             {
-                var yyy = new Stack<GameObject>();
+                var objectStack = new Stack<GameObject>();
                 
                 // Clones are appended at the end, so child 3 stays the same template on every
                 // pass.
@@ -109,7 +109,7 @@ namespace Game.MiniGame.FigureSorting
                 
                 // Translate defaults to local space, which spaces the sticks 0.8 apart along z.
                 baseGroundd.transform.Translate(new Vector3(_stickFirstX,0,i * _stickDistance));
-                _objectStacks.Add(yyy);
+                _objectStacks.Add(objectStack);
                 
             }
             
@@ -135,7 +135,7 @@ namespace Game.MiniGame.FigureSorting
         {
             if (CheckWin())
             {
-                SendyLimits(-1);
+                DisableStackedFigureColliders(-1);
                 OnGameFinished?.Invoke();
             }
         }
@@ -157,7 +157,7 @@ namespace Game.MiniGame.FigureSorting
             }
         }
         
-        private void SendyLimits(int currentStick)
+        private void DisableStackedFigureColliders(int currentStick)
         {
           
             // This disables the colliders of every stacked figure, which stops their collisions

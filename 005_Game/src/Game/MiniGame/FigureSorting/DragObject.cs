@@ -62,7 +62,7 @@ namespace Game.MiniGame.FigureSorting
 
         private void Start()
         {
-            FigureSortingMiniGame.Instance.OnSendyLimits += SetyLimits;
+            FigureSortingMiniGame.Instance.OnSendYLimits += SetYLimits;
             FigureSortingMiniGame.Instance.OnCubeTapped += AnyTapped;
             FigureSortingMiniGame.Instance.OnSecondTapFinished += NoneTapped;
             FigureSortingMiniGame.Instance.OnSecondTap += DropIt;
@@ -70,7 +70,7 @@ namespace Game.MiniGame.FigureSorting
 
         private void OnDestroy()
         {
-            FigureSortingMiniGame.Instance.OnSendyLimits -= SetyLimits;
+            FigureSortingMiniGame.Instance.OnSendYLimits -= SetYLimits;
             FigureSortingMiniGame.Instance.OnCubeTapped -= AnyTapped;
             FigureSortingMiniGame.Instance.OnSecondTapFinished -= NoneTapped;
             FigureSortingMiniGame.Instance.OnSecondTap -= DropIt;
@@ -247,7 +247,7 @@ namespace Game.MiniGame.FigureSorting
             _movingStick = _stickCount - _movingStick - 1;
         }
 
-        private void SetyLimits(List<float> yLimits)
+        private void SetYLimits(List<float> yLimits)
         {
             _yMoveLimits = yLimits;
         }

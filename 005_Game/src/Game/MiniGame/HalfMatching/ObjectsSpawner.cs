@@ -70,7 +70,6 @@ namespace Game.MiniGame.HalfMatching
         /// </summary>
         private void ResetAvailableObjectList()
         {
-            PairObjectsList = new List<PairObjects>();
             PairObjectsList = pairObjectsDictionary.GetAllFrom();
 
             _availableObjectIds = new List<int>();

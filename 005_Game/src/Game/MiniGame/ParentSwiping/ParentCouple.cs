@@ -76,9 +76,7 @@ namespace Game.MiniGame.ParentSwiping
         }
 
         public void MoveToPoint(
-#pragma warning disable CS0618
             Vector3 point, [System.Runtime.InteropServices.Optional] TweenCallback completeAction)
-#pragma warning restore CS0618
         {
             ToggleWalkingAnimation(true);
             // Kills any running move or turn so that two tweens never drive the same transform.
@@ -132,7 +130,7 @@ namespace Game.MiniGame.ParentSwiping
         private void LookAtTarget(Quaternion target)
         {
             // Stored in _moveTween so MoveToPoint can kill the turn and MoveForward waits for it.
-            _moveTween = transform.transform.DOLocalRotate(target.eulerAngles, 0.5f).SetEase(Ease.InSine);
+            _moveTween = transform.DOLocalRotate(target.eulerAngles, 0.5f).SetEase(Ease.InSine);
         }
 
 

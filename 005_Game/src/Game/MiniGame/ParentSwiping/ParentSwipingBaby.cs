@@ -15,9 +15,7 @@ namespace Game.MiniGame.ParentSwiping
         private Sequence _moveSequence;
 
         public void MoveToPoint(
-#pragma warning disable CS0618
             Vector3 point, [System.Runtime.InteropServices.Optional] TweenCallback completeAction)
-#pragma warning restore CS0618
         {
             // The move lasts 4 s with OutSine easing. The callback, if given, fires when the
             // sequence completes.

@@ -28,7 +28,7 @@ namespace Game.MiniGame.PoundAndRoll
         public void GenerateBallsAndObstacles()
         {
             // 120 degrees per segment for the three splines.
-            const float ob = 360f / 3;
+            const float segmentAngle = 360f / 3;
             // Needs at least 3 children under ballsParent and 3 entries in each prefab array.
             for (var i = 0; i < 3; i++)
             {
@@ -48,7 +48,7 @@ namespace Game.MiniGame.PoundAndRoll
                 // Works out to obstacleCount * 60 degrees, e.g. 180 for 3; the same value is set
                 // on every pass.
                 topPart.transform.localRotation =
-                    Quaternion.Euler(new Vector3(0f, obstacleCount * (ob * 0.5f) / 2f * 2, 0f));
+                    Quaternion.Euler(new Vector3(0f, obstacleCount * (segmentAngle * 0.5f) / 2f * 2, 0f));
 
             }
         }

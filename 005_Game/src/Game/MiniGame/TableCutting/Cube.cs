@@ -11,12 +11,12 @@ namespace Game.MiniGame.TableCutting
         public Rigidbody thisRigidbody;
         private bool _isReleased;
 
-        private static readonly int Color = Shader.PropertyToID("_Color");
+        private static readonly int ColorId = Shader.PropertyToID("_Color");
         public event Action OnReleased;
 
         public void SetColor(Color color)
         {
-            thisRenderer.material.SetColor(Color, color);
+            thisRenderer.material.SetColor(ColorId, color);
         }
 
         private void Release(Vector3 force)

@@ -145,8 +145,7 @@ namespace Lanbenex.MarketingSDK.Production.AppTracking
         public override Core.AppTracking.ATTStatus GetATTStatus()
         {
             // Asks Adjust each time and leaves the cached ATTStatus unchanged.
-            var adjustStatus = (Core.AppTracking.ATTStatus)Adjust.GetAppTrackingAuthorizationStatus();
-            return adjustStatus;
+            return (Core.AppTracking.ATTStatus)Adjust.GetAppTrackingAuthorizationStatus();
         }
     }
 }
