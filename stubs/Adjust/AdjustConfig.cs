@@ -1,5 +1,5 @@
 // Stand-in for the Adjust SDK for Unity (com.adjust.sdk.AdjustConfig): the start-up settings, kept as given. The
-// environment and log level enums are the game's own copies (005_Game/src/com/adjust/sdk), out of this assembly's sight,
+// environment and log level enums are the game's own copies (Game/src/com/adjust/sdk), out of this assembly's sight,
 // so they are kept as System.Enum.
 using System;
 
