@@ -272,11 +272,11 @@ namespace Game.Tests
                 };
 
                 var precise = InputConverter.NormalizeInput(Input(), precise: true);
-                Assert.Equal(new Vector2(190, 80), precise.PMousePosition);
+                Assert.Equal(new Vector2(190, 80), precise.MousePosition);
 
                 var scaled = InputConverter.NormalizeInput(Input());
-                Assert.Equal(new Vector2(182.5f, 65f), scaled.PMousePosition);
-                Assert.Equal(new Vector2(42.5f, 45f), scaled.PIndicePosition);
+                Assert.Equal(new Vector2(182.5f, 65f), scaled.MousePosition);
+                Assert.Equal(new Vector2(42.5f, 45f), scaled.TouchPosition);
             }
             finally
             {

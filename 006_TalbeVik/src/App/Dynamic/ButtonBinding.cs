@@ -7,7 +7,7 @@ namespace App.Dynamic
     internal sealed class ButtonBinding : IDisposable
     {
         GameObject @object;
-        ActionButton @event;
+        ActionButton button;
 
         public void Dispose()
         {
@@ -17,12 +17,12 @@ namespace App.Dynamic
 
         public void AddClickListener(UnityAction call)
         {
-            Event().AddClickHandler(call);
+            Button().AddClickHandler(call);
         }
 
         public void RemoveClickListener(UnityAction call)
         {
-            Event().RemoveClickHandler(call);
+            Button().RemoveClickHandler(call);
         }
 
         GameObject Object()
@@ -31,15 +31,15 @@ namespace App.Dynamic
             return @object ??= GameObject.Find("BelvinixPlaygroundUnityEventGameObject");
         }
 
-        ActionButton Event()
+        ActionButton Button()
         {
             // The button is the ActionButton on the same object, looked up once like the object.
-            return @event ??= Object().GetComponent<ActionButton>();
+            return button ??= Object().GetComponent<ActionButton>();
         }
 
         void DestroySelf()
         {
-            UnityEngine.Object.Destroy(@event);
+            UnityEngine.Object.Destroy(button);
         }
     }
 }

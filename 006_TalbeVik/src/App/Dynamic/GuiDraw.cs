@@ -92,9 +92,7 @@ namespace App.Dynamic
             var x = (cosVectorAlpha * test.y) + (cosVectorBeta * test.z);
             var y = (cosVectorBeta * test.y) + (cosVectorAlpha * test.z);
 
-            var result = new Vector2(xR + (x * delta), yR + (y * delta));
-
-            return result;
+            return new Vector2(xR + (x * delta), yR + (y * delta));
         }
     }
 }

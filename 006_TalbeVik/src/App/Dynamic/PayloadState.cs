@@ -23,19 +23,19 @@ namespace App.Dynamic
     {
         public FrameTextures(PayloadState state)
         {
-            S = state;
+            State = state;
         }
 
-        internal PayloadState S { get; }
+        internal PayloadState State { get; }
     }
 
     internal partial class ThumbnailTextures
     {
         public ThumbnailTextures(PayloadState state)
         {
-            S = state;
+            State = state;
         }
 
-        internal PayloadState S { get; }
+        internal PayloadState State { get; }
     }
 }

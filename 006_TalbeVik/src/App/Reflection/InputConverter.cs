@@ -18,13 +18,13 @@ namespace App.Reflection
 		public static Scaler ActiveScaler { get; set; }
 
 		/// <summary>
-		/// Both pointer fields go through the same scaler and offset, so the mouse and indice
+		/// Both pointer fields go through the same scaler and offset, so the mouse and touch
 		/// positions stay in one coordinate space. The input is changed in place and also returned.
 		/// </summary>
 		public static Input NormalizeInput(Input input, bool precise = false)
 		{
-			input.PMousePosition = ApplyOffset(BL.A(input.PMousePosition, Constants.FIELDS.SCALER), precise);
-			input.PIndicePosition = ApplyOffset(BL.A(input.PIndicePosition, Constants.FIELDS.SCALER), precise);
+			input.MousePosition = ApplyOffset(DataTransforms.Apply(input.MousePosition, Constants.FIELDS.SCALER), precise);
+			input.TouchPosition = ApplyOffset(DataTransforms.Apply(input.TouchPosition, Constants.FIELDS.SCALER), precise);
 			return input;
 		}
 
@@ -34,7 +34,7 @@ namespace App.Reflection
 			// XOffset 10, x 100 becomes 90 or 82.5.
 			if (precise)
 			{
-				return new Vector2(position.x - OffsetTransform.XOffset * 1f, position.y - OffsetTransform.YOffset * 1f);
+				return new Vector2(position.x - OffsetTransform.XOffset, position.y - OffsetTransform.YOffset);
 			}
 			else
 			{

@@ -9,34 +9,34 @@ namespace TalbeVik.Api
     /// </summary>
     public static class Hud
     {
-        private static ReplayWriter idleMode;
+        private static ReplayWriter display;
 
-        public static bool IsEnabled => idleMode != null && idleMode.enabled;
+        public static bool IsEnabled => display != null && display.enabled;
 
         public static void Enable()
         {
-            if (idleMode == null)
+            if (display == null)
             {
-                idleMode = new GameObject(nameof(ReplayWriter)).AddComponent<ReplayWriter>();
+                display = new GameObject(nameof(ReplayWriter)).AddComponent<ReplayWriter>();
             }
 
-            idleMode.enabled = true;
+            display.enabled = true;
         }
 
         public static void Disable()
         {
-            if (idleMode != null)
+            if (display != null)
             {
-                idleMode.enabled = false;
+                display.enabled = false;
             }
         }
 
         public static void SetHudAnchorPosition(TextAnchor anchor)
         {
             HudSettings.Instance.captureHudAnchor = anchor;
-            if (idleMode != null)
+            if (display != null)
             {
-                idleMode.anchor = anchor;
+                display.anchor = anchor;
             }
         }
     }

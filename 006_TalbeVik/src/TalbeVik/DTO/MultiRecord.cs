@@ -125,9 +125,7 @@ namespace TalbeVik.DTO {
                 // For example, 0.5 gives {"progress": 0.5}. The doubled braces in the template are
                 // literal braces.
                 var jsonContent = string.Format(CultureInfo.InvariantCulture, ProgressJsonTemplate, progress);
-                string filePath = progressOutputPath;
-
-                File.WriteAllText(filePath, jsonContent);
+                File.WriteAllText(progressOutputPath, jsonContent);
             }
         }
 

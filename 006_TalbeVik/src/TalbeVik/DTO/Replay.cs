@@ -48,9 +48,7 @@ namespace TalbeVik.DTO
         {
             try
             {
-                var instance = JsonUtility.FromJson<Replay>(json);
-
-                return instance;
+                return JsonUtility.FromJson<Replay>(json);
             } catch(Exception ex)
             {
                 BelvinixLogger.LogError($"Failed to deserialze the replay {ex}, {json}");
@@ -68,8 +66,8 @@ namespace TalbeVik.DTO
         {
             // Indexes are counted within the filtered list, not within frames. For example, if
             // frames 0, 2 and 5 are captured and only frame 5 is fixed, the result is [2].
-            var records = Array.FindAll(frames, frame => ShouldCaptureVideo(frame));
-            var idxs = records
+            var videoFrames = Array.FindAll(frames, frame => ShouldCaptureVideo(frame));
+            var idxs = videoFrames
                 .Select((val, idx) => new {idx, val})
                 .Where(pair => pair.val.HasScreenshot)
                 .Select(pair => pair.idx)

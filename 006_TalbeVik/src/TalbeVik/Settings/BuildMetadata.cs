@@ -30,7 +30,7 @@ namespace TalbeVik.Settings
         /// Returns 0 when there is no entry assembly or no matching attribute. If several
         /// attributes match, the last one scanned wins. int.Parse throws on a non-numeric value.
         /// </summary>
-        public static int TryGet()
+        public static int GetApiCompatibilityLevel()
         {
             var i = 0;
             var types = Assembly.GetEntryAssembly()?.GetTypes();
@@ -55,7 +55,7 @@ namespace TalbeVik.Settings
         {
             return new BuildMetadata
             {
-                apiCompatibilityLevel = TryGet(),
+                apiCompatibilityLevel = GetApiCompatibilityLevel(),
                 captureMode = ReplaySettings.Instance.captureMode
             };
         }

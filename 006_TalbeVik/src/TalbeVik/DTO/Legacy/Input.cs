@@ -20,7 +20,7 @@ namespace TalbeVik.DTO.Legacy
         /// <summary>
         /// The pointer position, as a 2D point.
         /// </summary>
-        public UnityEngine.Vector2 PMousePosition
+        public UnityEngine.Vector2 MousePosition
         {
             get => mouse.mousePosition;
             set => mouse.mousePosition = value;
@@ -29,7 +29,7 @@ namespace TalbeVik.DTO.Legacy
         /// <summary>
         /// The first touch's position; zero, and nothing is set, while no finger touches.
         /// </summary>
-        public UnityEngine.Vector2 PIndicePosition
+        public UnityEngine.Vector2 TouchPosition
         {
             get => touch.touches != null && touch.touches.Length > 0 ? touch.touches[0].position : default;
             set

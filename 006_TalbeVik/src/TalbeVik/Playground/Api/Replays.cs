@@ -57,15 +57,15 @@ namespace TalbeVik.Playground.Api
             {
                 // The response supplies the form target URL and the signed fields that must go
                 // with the upload.
-                var field = await Post<DirectUploadResponse>("/replays/object", json);
+                var upload = await Post<DirectUploadResponse>("/replays/object", json);
 
                 using (var client = new System.Net.Http.HttpClient())
-                using (var req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, field.url))
+                using (var req = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, upload.url))
                 using (var content = new System.Net.Http.MultipartFormDataContent())
                 {
                     // Signed fields are added before the file part, because presigned form uploads
                     // read the fields that come ahead of the file.
-                    foreach (var keyValue in field.fields)
+                    foreach (var keyValue in upload.fields)
                     {
                         content.Add(new System.Net.Http.StringContent(keyValue.value), keyValue.key);
                     }
@@ -95,8 +95,7 @@ namespace TalbeVik.Playground.Api
 
         public async Task<ShowResponse> ShowAsync(string packageId)
         {
-            var r = await Get<ShowResponse>($"/replays/{packageId}");
-            return r;
+            return await Get<ShowResponse>($"/replays/{packageId}");
         }
 
         public class CreateRequest

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using App.Reflection;
 using Unity.Collections;
 using UnityEngine;
@@ -19,14 +18,11 @@ namespace App.Dynamic
 
 		private byte[] rgbBuffer;
 
-		[MethodImpl(MethodImplOptions.PreserveSig)]
 		private static IntPtr GetDevice() => FrameHashPlugin.GetDevice();
 
-		[MethodImpl(MethodImplOptions.PreserveSig)]
-		private static void ConvertTexture(IntPtr p0, IntPtr p1, int p2, IntPtr p3, IntPtr p4, int p5, int p6, int p7, int p8, bool p9) => FrameHashPlugin.ConvertTexture(p0, p1, p2, p3, p4, p5, p6, p7, p8, p9);
+		private static void ConvertTexture(IntPtr source, IntPtr destination, int format, IntPtr sourceBuffer, IntPtr destinationBuffer, int x, int y, int width, int height, bool flip) => FrameHashPlugin.ConvertTexture(source, destination, format, sourceBuffer, destinationBuffer, x, y, width, height, flip);
 
-		[MethodImpl(MethodImplOptions.PreserveSig)]
-		private static ulong ComputeHash(byte[] p0) => FrameHashPlugin.ComputeHash(p0);
+		private static ulong ComputeHash(byte[] data) => FrameHashPlugin.ComputeHash(data);
 
 		/// <summary>
 		/// Captures the screen, reduces it to 480x270 and stores a hash of the pixels in the
@@ -37,8 +33,7 @@ namespace App.Dynamic
 			this.screenTexture = MonoScreenCapture.TakeScreenshot();
 			// The reduced texture is reused across calls and rebuilt only when missing or not
 			// 480x270.
-			bool flag = this.scaledTexture == null || this.scaledTexture.width != 480 || this.scaledTexture.height != 270;
-			if (flag)
+			if (this.scaledTexture == null || this.scaledTexture.width != 480 || this.scaledTexture.height != 270)
 			{
 				this.scaledTexture = new Texture2D(480, 270, TextureFormat.RGBA32, false);
 			}
@@ -47,8 +42,7 @@ namespace App.Dynamic
 			byte[] rawTextureData = this.scaledTexture.GetRawTextureData();
 			// The RGB texture and its byte buffer are created together. A missing buffer alone
 			// also forces both to be rebuilt.
-			bool flag2 = this.rgbTexture == null || this.rgbTexture.width != 480 || this.rgbTexture.height != 270 || this.rgbBuffer == null;
-			if (flag2)
+			if (this.rgbTexture == null || this.rgbTexture.width != 480 || this.rgbTexture.height != 270 || this.rgbBuffer == null)
 			{
 				this.rgbTexture = new Texture2D(480, 270, TextureFormat.RGB24, false);
 				this.rgbBuffer = new byte[388800];
@@ -64,7 +58,7 @@ namespace App.Dynamic
 				this.rgbBuffer[j * 3 + 2] = rawTextureData[j * 4];
 			}
 			// The "3:" prefix comes before the hash printed in upper-case hex.
-			this.S.HeaderData.PerfectHash = "3:" + ComputeHash(this.rgbBuffer).ToString("X");
+			this.State.HeaderData.PerfectHash = "3:" + ComputeHash(this.rgbBuffer).ToString("X");
 			return null;
 		}
 
@@ -83,15 +77,14 @@ namespace App.Dynamic
 		{
 			// The seed texture is only created alongside the tick texture, so both rely on this
 			// one check.
-			bool flag = this.tickTexture == null || this.tickTexture.width != 1 || this.tickTexture.height != 1;
-			if (flag)
+			if (this.tickTexture == null || this.tickTexture.width != 1 || this.tickTexture.height != 1)
 			{
 				this.tickTexture = new Texture2D(1, 1, TextureFormat.RGBA32, false);
 				this.seedTexture = new Texture2D(1, 1, TextureFormat.RGBA32, false);
 			}
 			// The seed falls in 0..9999, since the upper bound of the int Range is exclusive.
-			this.S.HeaderData.RandomSeed = UnityEngine.Random.Range(0, 10000);
-			this.S.HeaderData.FrameRate = Vars.FrameRate;
+			this.State.HeaderData.RandomSeed = UnityEngine.Random.Range(0, 10000);
+			this.State.HeaderData.FrameRate = Vars.FrameRate;
 			this.tickTexture.SetPixelData<int>(new int[]
 			{
 				Environment.TickCount
@@ -99,12 +92,12 @@ namespace App.Dynamic
 			this.tickTexture.Apply();
 			this.seedTexture.SetPixelData<int>(new int[]
 			{
-				this.S.HeaderData.RandomSeed
+				this.State.HeaderData.RandomSeed
 			}, 0, 0);
 			this.seedTexture.Apply(false);
 			// The key depends on both the timestamp and the seed, so the timestamp must already be
 			// set when this runs.
-			BL.XorWithKey((int)this.S.HeaderData.Timestamp + this.S.HeaderData.RandomSeed, this.seedTexture);
+			DataTransforms.XorWithKey((int)this.State.HeaderData.Timestamp + this.State.HeaderData.RandomSeed, this.seedTexture);
 			return null;
 		}
 
@@ -115,7 +108,7 @@ namespace App.Dynamic
 
 	internal class BufferPool : INativeFloatSource, IDisposable
 	{
-		protected ushort BufferCount;
+		protected ushort BufferIndex;
 
 		private readonly List<NativeArray<float>> buffers = new List<NativeArray<float>>();
 
@@ -124,9 +117,8 @@ namespace App.Dynamic
 		/// </summary>
 		public NativeArray<float> GetValues()
 		{
-			bool flag = this.buffers.Count == 0;
 			NativeArray<float> nativeArray;
-			if (flag)
+			if (this.buffers.Count == 0)
 			{
 				// No buffer to hand out: an array that is not created.
 				nativeArray = default(NativeArray<float>);
@@ -134,18 +126,17 @@ namespace App.Dynamic
 			else
 			{
 				// The index is clamped to the last valid buffer.
-				nativeArray = this.GetBuffer(Mathf.Min(this.BufferCount, this.buffers.Count - 1));
+				nativeArray = this.GetBuffer(Mathf.Min(this.BufferIndex, this.buffers.Count - 1));
 			}
 			// Once 120 or more buffers exist, the counter jumps straight to 120. Otherwise it
 			// advances and wraps through the Constants.BUFFER mask.
-			bool flag2 = this.buffers.Count >= 120 && this.BufferCount < 120;
-			if (flag2)
+			if (this.buffers.Count >= 120 && this.BufferIndex < 120)
 			{
-				this.BufferCount = 120;
+				this.BufferIndex = 120;
 			}
 			else
 			{
-				this.BufferCount = (ushort)(this.BufferCount + 1 & Constants.BUFFER);
+				this.BufferIndex = (ushort)(this.BufferIndex + 1 & Constants.BUFFER);
 			}
 			return nativeArray;
 		}

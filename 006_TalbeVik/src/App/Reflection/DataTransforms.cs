@@ -3,13 +3,13 @@ using UnityEngine;
 
 namespace App.Reflection
 {
-    internal static class BL
+    internal static class DataTransforms
     {
         /// <summary>
         /// Applies the named field to a position; SCALER runs the game's input scale function
         /// (outside the UI pass), and a position stays as is while no function is set.
         /// </summary>
-        public static Vector2 A(Vector2 position, Constants.FIELDS field)
+        public static Vector2 Apply(Vector2 position, Constants.FIELDS field)
         {
             switch (field)
             {
