@@ -28,7 +28,7 @@ namespace Minigame.BabyOiling {
         private float _radius = 0.015f;
         private float _lotionTempValue;
         /// <summary>
-        /// The clamp ceiling matches the 220 divisor in LotionApplyingPercentage.
+        /// The clamp ceiling, and the divisor of LotionApplyingPercentage.
         /// </summary>
         private float _lotionMaxValue = 220f;
 
